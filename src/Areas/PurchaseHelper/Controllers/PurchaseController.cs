@@ -1,0 +1,195 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+using Com.ZenmeTro.Service.Interfaces;
+using Com.ZenmeTro.M.WebStore.WebBase;
+using Com.ZenmeTro.Service.ViewModels;
+using Com.ZenmeTro.Member;
+using Com.ZenmeTro.Utils;
+using Com.ZenmeTro.Service.Member;
+using Com.ZenmeTro.Service.ViewModels.Enum;
+
+namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
+{
+    public partial class PurchaseController : WechatController
+    {
+        // GET: /PurchaseHelper/Purchase/
+
+        private readonly IInquiryService _InquiryService;
+        private readonly IGoodsRecipientAddressService _IGoodsRecipientAddressService;
+        private readonly IInvoiceService _InvoiceService;
+        private readonly IProductCbnumberService _productCbnumberService;
+        private readonly ISaleOrderService _saleOrderService;
+        private readonly IAutoAssignTaskService _autoAssignTaskService;
+        private readonly IMarketingCouponService _marketingCouponService;
+        private readonly IMemberService _memberService;
+        private readonly IPaymentInstructService _paymentInstructService;
+        private readonly IAccountService _accountService;
+        private int pageSize = 10;
+        public PurchaseController(IInquiryService inquiryService
+            , IGoodsRecipientAddressService goodsrecipientaddress
+            , IInvoiceService invoice
+            , IProductCbnumberService productCbnumberService
+            , ISaleOrderService saleOrderService
+            , IAutoAssignTaskService autoAssignTaskService
+            , IMarketingCouponService marketingCouponService
+            , IMemberService memberService
+            , IPaymentInstructService paymentInstructService
+            , IAccountService accountService)
+        {
+            this._InquiryService = inquiryService;
+            this._IGoodsRecipientAddressService = goodsrecipientaddress;
+            this._InvoiceService = invoice;
+            this._productCbnumberService = productCbnumberService;
+            this._saleOrderService = saleOrderService;
+            this._autoAssignTaskService = autoAssignTaskService;
+            this._marketingCouponService = marketingCouponService;
+            this._memberService = memberService;
+            this._paymentInstructService = paymentInstructService;
+            this._accountService = accountService;
+        }
+
+
+        // GET: /Purchase/BuildPurchaseOrder/Id
+        [NeedLogin]
+        public ActionResult BuildPurchaseOrder(string id, bool isTax)
+        {
+            string viewName = "BuildPurchaseOrder";
+            string[] inquiryIds = id.Split(new string[] {"-"},StringSplitOptions.RemoveEmptyEntries);
+            List<InquiryContractViewModel> inquiryContractList = new List<InquiryContractViewModel>(inquiryIds.Length);
+            foreach (var inquiryIdStr in inquiryIds)
+            {
+                var strs = inquiryIdStr.Split(new string[] { "|" }, StringSplitOptions.RemoveEmptyEntries);
+                if (strs.Length == 2)
+                {
+                    long inquiryId=int.Parse(strs[0]);
+                    long ctId=int.Parse(strs[1]);
+                    var inquiryContract = _InquiryService.GetInquiryContract(inquiryId, ctId);
+                    inquiryContract.QuotationContract.FirstOrDefault().IsDirectSalesSupply = !string.IsNullOrEmpty(inquiryContract.QuotationContract.FirstOrDefault().DirectSupplierName) && inquiryContract.QuotationContract.FirstOrDefault().SupplierNameOfQuatation != "采购帮优选商家";
+                    inquiryContractList.Add(inquiryContract);
+                }
+            }
+
+
+            List<NoUseCoupon> method1 = _marketingCouponService.GetNoUseCouponBrandId(this.UserName);
+            List<NoUseCoupon> method2 = _marketingCouponService.GetNoUseCouponBrandProductPackageId();
+            IList<MarketingCouponViewModel> couponList = _marketingCouponService.GetMarketingCoupons(this.UserName);
+            //获取询盘引起的金额
+            var inquiryPlatPrice = inquiryContractList.Where(o => o.QuotationContract.FirstOrDefault().IsDirectSalesSupply);
+            var purchasePlatPrice = inquiryContractList.Where(o => !o.QuotationContract.FirstOrDefault().IsDirectSalesSupply);
+
+
+            var couponForCustomerList = _marketingCouponService.GetReceiveCoupons(this.UserName);
+
+
+            //计算可在此订单使用卡券信息
+            var canUseCouponCount = 0;
+            CouponUsePlatformEnum curPlat = CouponUsePlatformEnum.COMMON_WEB;
+            if (this.IsWeChat)
+            {
+                curPlat = CouponUsePlatformEnum.WXM_MALL;
+            }
+            if(couponForCustomerList!=null)
+            {
+                couponForCustomerList = couponForCustomerList.Where(o => ((MarketingCouponViewModel)o).CouponUsePlatformID.GetEnumList<CouponUsePlatformEnum>().Contains(CouponUsePlatformEnum.PLATFORM)
+                                    || ((MarketingCouponViewModel)o).CouponUsePlatformID.GetEnumList<CouponUsePlatformEnum>().Contains(curPlat)).ToList();
+            }
+            foreach (var coupon in couponForCustomerList ?? new List<MarketingCouponForCustomerViewModel>())
+            {
+                bool isHaveCanUseCoupon = false;
+                //产品
+                if (((MarketingCouponViewModel)coupon).BusinessMode.GetEnumList<BusinessModeEnum>().Contains(BusinessModeEnum.PLATFORM) || ((MarketingCouponViewModel)coupon).BusinessMode.GetEnumList<BusinessModeEnum>().Contains(BusinessModeEnum.PRODUCT_TO_PRODUCT))
+                {
+                    decimal priceSum = 0;
+                    //计算该优惠卡券的产品金额
+                    foreach (var inquiryContract in inquiryPlatPrice)
+                    {
+                        var isNotContainsBrand = method1.Find(b => b.BrandId == inquiryContract.BrandId);
+                        var isNotContainsPackage = method2.Find(p => p.BrandProductPackageId == inquiryContract.BrandProductPackageId);
+                        bool isExisted = false;
+                        if ((isNotContainsBrand == null && isNotContainsPackage == null) || ((MarketingCouponViewModel)coupon).MarketingCouponTypeID == 1)
+                        {
+                            isExisted = true; //在我有关的信息里面要是有剔除的地方就跳过去 
+                        }
+                        if (isExisted)
+                        {
+                            foreach (var quotationContract in inquiryContract.QuotationContract.FirstOrDefault().Items)
+                            {
+                                if (((MarketingCouponViewModel)coupon).Owner == "sales@zenmetro.com")
+                                {
+                                    priceSum = priceSum + quotationContract.Price;
+                                }
+                                else
+                                {
+                                    if (inquiryContract.QuotationContract.FirstOrDefault().DirectSupplierName == ((MarketingCouponViewModel)coupon).Owner)
+                                    {
+                                        priceSum = priceSum + quotationContract.Price;
+                                    }
+                                }
+                            }
+                        }
+                    }
+                    if (priceSum > 0 && priceSum >= ((MarketingCouponViewModel)coupon).BottomAmountMoney)
+                    {
+                        if (!isHaveCanUseCoupon)
+                        {
+                            isHaveCanUseCoupon = true;
+                            canUseCouponCount = canUseCouponCount + 1;
+                        }
+                    }
+                }
+                //平台
+                if (((MarketingCouponViewModel)coupon).BusinessMode.GetEnumList<BusinessModeEnum>().Contains(BusinessModeEnum.PLATFORM) || ((MarketingCouponViewModel)coupon).BusinessMode.GetEnumList<BusinessModeEnum>().Contains(BusinessModeEnum.PRODUCT_TO_PLATFORM))
+                {
+                    decimal platFormPriceSum = 0;
+                    foreach (var inquiryContract in purchasePlatPrice)
+                    {
+                        foreach (var quotationContract in inquiryContract.QuotationContract.FirstOrDefault().Items)
+                        {
+                            if (((MarketingCouponViewModel)coupon).Owner == "sales@zenmetro.com")
+                            {
+                                platFormPriceSum = platFormPriceSum + quotationContract.Price;
+                            }
+                            else
+                            {
+                                if (inquiryContract.QuotationContract.FirstOrDefault().Owner == ((MarketingCouponViewModel)coupon).Owner)
+                                {
+                                    platFormPriceSum = platFormPriceSum + quotationContract.Price;
+                                }
+                            }
+
+                        }
+                    }
+                    if (platFormPriceSum > 0 && platFormPriceSum >= ((MarketingCouponViewModel)coupon).BottomAmountMoney)
+                    {
+                        if (!isHaveCanUseCoupon)
+                        {
+                            isHaveCanUseCoupon = true;
+                            canUseCouponCount = canUseCouponCount + 1;
+                        }
+                    }
+                }
+
+            }
+
+            //收获地址选择
+            IList<GoodsRecipientAddressViewModel> addresses = _IGoodsRecipientAddressService.GetAll(this.UserName);
+
+        
+            ViewBag.Invoice = _InvoiceService.Get(this.UserName);
+
+            ViewBag.IinquiryContract = inquiryContractList;
+            ViewBag.Address = addresses;
+            ViewBag.IsTax = isTax;
+            ViewBag.CanUseCouponCount = canUseCouponCount;
+            ViewBag.CanUseCouponPrice = 0;
+            ViewBag.HasMarkCoupon = couponList != null && couponList.Where(o => o.CouponUsePlatformID.GetEnumList<CouponUsePlatformEnum>().Contains(CouponUsePlatformEnum.PLATFORM)
+                || o.CouponUsePlatformID.GetEnumList<CouponUsePlatformEnum>().Contains(curPlat)).Count() > 0;
+            ViewBag.NoUseCouponBrandIdList = method1;
+            ViewBag.NoUseCouponPackageIdList = method2;
+            return View(viewName);
+        }
+    }
+}
