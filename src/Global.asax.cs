@@ -29,6 +29,7 @@ namespace Com.ZenmeTro.M.WebStore
                {
                    FieldInfo fieldSessionStateStoreProvider = typeof(SessionStateModule).GetField("_store", BindingFlags.Instance | BindingFlags.NonPublic);
                    FieldInfo fieldConfigMode = typeof(SessionStateModule).GetField("s_configMode", BindingFlags.Static | BindingFlags.Instance | BindingFlags.NonPublic);
+                   if (fieldConfigMode == null) break; // Mono's SessionStateModule has no such field
                    SessionStateMode sessionMode = (SessionStateMode)fieldConfigMode.GetValue(sessionModule);
                    if (sessionMode == SessionStateMode.StateServer) //repeat multiple web site sesion end key bug
                    {

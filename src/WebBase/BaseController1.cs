@@ -66,7 +66,7 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
                 string errCode = DateTime.Now.ToString("yyyyMMddHHmmss");
                 string strErr = string.Format("系统出现了异常，请联系客服。<br />错误代码：{0}", errCode);
                 //显示客户端IP
-                string reMsg = string.Format("{0}\r\n RawUrl={1}，IP：{2} ,refer:{3} \r\n", strErr, Request.RawUrl, Request.IPAddress(), Request.UrlReferrer);
+                string reMsg = string.Format("{0}\r\n RawUrl={1}，IP：{2} ,refer:{3} \r\n", strErr, Request.RawUrl, HttpContextExtensions.IPAddress, Request.UrlReferrer);
                 if (exceptionType == typeof(HttpAntiForgeryException))
                 {
                     //不允许跨站。单独处理 XHR AJAX 请求返回错误

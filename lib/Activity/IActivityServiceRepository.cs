@@ -1,0 +1,6 @@
+namespace Com.ZenmeTro.Activity
+{
+    public interface IActivityServiceRepository
+    {
+    }
+}

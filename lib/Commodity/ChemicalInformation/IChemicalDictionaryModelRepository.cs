@@ -1,0 +1,6 @@
+namespace Com.ZenmeTro.Commodity.ChemicalInformation
+{
+    public interface IChemicalDictionaryModelRepository
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Com.ZenmeTro.Commodity.ChemicalPrice
+{
+    public interface IInquiryRepository
+    {
+    }
+}

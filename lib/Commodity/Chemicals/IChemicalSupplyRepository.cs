@@ -1,0 +1,6 @@
+namespace Com.ZenmeTro.Commodity.Chemicals
+{
+    public interface IChemicalSupplyRepository
+    {
+    }
+}

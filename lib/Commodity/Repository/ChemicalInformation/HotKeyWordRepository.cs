@@ -1,0 +1,8 @@
+using Com.ZenmeTro.Commodity.ChemicalInformation;
+
+namespace Com.ZenmeTro.Commodity.Repository.ChemicalInformation
+{
+    public class HotKeyWordRepository : IHotKeyWordRepository
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Com.ZenmeTro.Commodity.Chemicals;
+
+namespace Com.ZenmeTro.Commodity.Repository.Chemicals
+{
+    public class ChemicalDrugsManualRepository : IChemicalDrugsManualRepository
+    {
+    }
+}

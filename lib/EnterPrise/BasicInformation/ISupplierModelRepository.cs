@@ -1,0 +1,6 @@
+namespace Com.ZenmeTro.EnterPrise.BasicInformation
+{
+    public interface ISupplierModelRepository
+    {
+    }
+}

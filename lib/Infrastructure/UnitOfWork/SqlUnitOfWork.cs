@@ -1,0 +1,6 @@
+namespace Com.ZenmeTro.Infrastructure.UnitOfWork
+{
+    public class SqlUnitOfWork : IUnitOfWork
+    {
+    }
+}

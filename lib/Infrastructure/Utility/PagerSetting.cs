@@ -1,0 +1,22 @@
+namespace Com.ZenmeTro.Infrastructure.Utility
+{
+    /// <summary>
+    /// 分页设置
+    /// </summary>
+    public class PagerSetting
+    {
+        public PagerSetting(int page) : this(page, 20)
+        {
+        }
+
+        public PagerSetting(int page, int pageSize)
+        {
+            this.Page = page;
+            this.PageSize = pageSize;
+        }
+
+        public int Page { get; set; }
+
+        public int PageSize { get; set; }
+    }
+}

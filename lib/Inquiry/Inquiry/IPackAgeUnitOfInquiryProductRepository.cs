@@ -1,0 +1,6 @@
+namespace Com.ZenmeTro.Inquiry.Inquiry
+{
+    public interface IPackAgeUnitOfInquiryProductRepository
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Com.ZenmeTro.Inquiry.Inquiry;
+
+namespace Com.ZenmeTro.Inquiry.Repository
+{
+    public class TaskOfInquiryContractRepository : ITaskOfInquiryContractRepository
+    {
+    }
+}

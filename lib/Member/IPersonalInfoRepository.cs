@@ -1,0 +1,6 @@
+namespace Com.ZenmeTro.Member
+{
+    public interface IPersonalInfoRepository
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Com.ZenmeTro.Member.Member
+{
+    public interface IAccountRepository
+    {
+    }
+}

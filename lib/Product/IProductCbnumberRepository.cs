@@ -1,0 +1,6 @@
+namespace Com.ZenmeTro.Product
+{
+    public interface IProductCbnumberRepository
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Com.ZenmeTro.Product;
+
+namespace Com.ZenmeTro.Product.Repository
+{
+    public class ProductCbnumberRepository : IProductCbnumberRepository
+    {
+    }
+}

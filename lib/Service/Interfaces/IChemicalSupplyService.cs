@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using System.Data;
+using Com.ZenmeTro.Infrastructure.Utility;
+using Com.ZenmeTro.Service.Messages;
+using Com.ZenmeTro.Service.ViewModels;
+
+namespace Com.ZenmeTro.Service.Interfaces
+{
+    public interface IChemicalSupplyService
+    {
+        IList<ChemicalSupplyViewModel> GetChemicalsForSupply(string language, PagerSetting pager);
+    }
+}

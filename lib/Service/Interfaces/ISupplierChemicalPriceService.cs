@@ -1,0 +1,6 @@
+namespace Com.ZenmeTro.Service.Interfaces
+{
+    public interface ISupplierChemicalPriceService
+    {
+    }
+}

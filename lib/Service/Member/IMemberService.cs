@@ -1,0 +1,9 @@
+using Com.ZenmeTro.Service.ViewModels;
+
+namespace Com.ZenmeTro.Service.Member
+{
+    public interface IMemberService
+    {
+        MemberViewModel GetMemberInfo(string userName);
+    }
+}

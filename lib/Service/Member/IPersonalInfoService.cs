@@ -1,0 +1,6 @@
+namespace Com.ZenmeTro.Service.Member
+{
+    public interface IPersonalInfoService
+    {
+    }
+}

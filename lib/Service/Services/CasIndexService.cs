@@ -1,0 +1,15 @@
+using Com.ZenmeTro.Commodity.ChemicalInformation;
+using Com.ZenmeTro.Service.Interfaces;
+
+namespace Com.ZenmeTro.Service.Services
+{
+    public class CasIndexService : ICasIndexService
+    {
+        private readonly ICasIndexRepository _casIndexRepository;
+
+        public CasIndexService(ICasIndexRepository casIndexRepository)
+        {
+            this._casIndexRepository = casIndexRepository;
+        }
+    }
+}

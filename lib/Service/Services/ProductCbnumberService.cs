@@ -1,0 +1,15 @@
+using Com.ZenmeTro.Product;
+using Com.ZenmeTro.Service.Interfaces;
+
+namespace Com.ZenmeTro.Service.Services
+{
+    public class ProductCbnumberService : IProductCbnumberService
+    {
+        private readonly IProductCbnumberRepository _productCbnumberRepository;
+
+        public ProductCbnumberService(IProductCbnumberRepository productCbnumberRepository)
+        {
+            this._productCbnumberRepository = productCbnumberRepository;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Com.ZenmeTro.Transaction.FI
+{
+    public interface IPaymentInstructRepository
+    {
+    }
+}

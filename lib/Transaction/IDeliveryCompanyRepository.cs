@@ -1,0 +1,6 @@
+namespace Com.ZenmeTro.Transaction
+{
+    public interface IDeliveryCompanyRepository
+    {
+    }
+}

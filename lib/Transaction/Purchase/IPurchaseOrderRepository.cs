@@ -1,0 +1,6 @@
+namespace Com.ZenmeTro.Transaction.Purchase
+{
+    public interface IPurchaseOrderRepository
+    {
+    }
+}

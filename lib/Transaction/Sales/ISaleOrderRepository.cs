@@ -1,0 +1,6 @@
+namespace Com.ZenmeTro.Transaction.Sales
+{
+    public interface ISaleOrderRepository
+    {
+    }
+}

@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="Com.ZenmeTro.M.WebStore.MvcApplication" Language="C#" %>

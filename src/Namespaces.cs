@@ -1,0 +1,4 @@
+// Namespaces that the first commit's using lines name, though none of the types it calls lives there.
+namespace Com.ZenmeTro.M.WebStore.App_Helper { }
+namespace Com.ZenmeTro.Service.IOC { }
+namespace Com.ZenmeTro.M.WebStore.Areas.Activity.Controllers { }

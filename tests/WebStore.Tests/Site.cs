@@ -1,0 +1,68 @@
+using System.Net;
+using MySqlConnector;
+
+namespace WebStore.Tests
+{
+    /// <summary>
+    /// The site that script/start started, called as a browser would, and its MariaDB.
+    /// </summary>
+    public class Site
+    {
+        public const string Root = "http://127.0.0.1:8080";
+
+        public readonly CookieContainer Cookies = new CookieContainer();
+        public readonly HttpClient Http;
+
+        public Site()
+        {
+            Http = new HttpClient(new HttpClientHandler { CookieContainer = Cookies, AllowAutoRedirect = false })
+            {
+                BaseAddress = new Uri(Root),
+                Timeout = TimeSpan.FromMinutes(3)
+            };
+        }
+
+        public async Task<(HttpStatusCode Status, string Body)> Get(string url)
+        {
+            var response = await Http.GetAsync(url);
+            return (response.StatusCode, await response.Content.ReadAsStringAsync());
+        }
+
+        public async Task<(HttpStatusCode Status, string Body)> Post(string url, params (string, string)[] fields)
+        {
+            var form = new FormUrlEncodedContent(fields.Select(f => new KeyValuePair<string, string>(f.Item1, f.Item2)));
+            var response = await Http.PostAsync(url, form);
+            return (response.StatusCode, await response.Content.ReadAsStringAsync());
+        }
+
+        private static string Socket =>
+            Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../.run/mysql.sock"));
+
+        /// <summary>Runs SQL on one of the site's databases (rows a test needs, or a check of its effect).</summary>
+        public static MySqlConnection Db(string database)
+        {
+            var connection = new MySqlConnection($"Server={Socket};Protocol=Unix;User ID=root;Database={database};AllowUserVariables=true;CharacterSet=utf8mb4");
+            connection.Open();
+            return connection;
+        }
+
+        /// <summary>Loads tests/data/NAME.sql into the database it names.</summary>
+        public static void Load(string database, string name)
+        {
+            using var connection = Db(database);
+            using var command = new MySqlCommand(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", name + ".sql")), connection);
+            command.ExecuteNonQuery();
+        }
+
+        public static object Scalar(string database, string sql, params (string, object)[] args)
+        {
+            using var connection = Db(database);
+            using var command = new MySqlCommand(sql, connection);
+            foreach (var (name, value) in args)
+            {
+                command.Parameters.AddWithValue(name, value);
+            }
+            return command.ExecuteScalar();
+        }
+    }
+}
