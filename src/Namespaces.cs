@@ -2,3 +2,4 @@
 namespace Com.ZenmeTro.M.WebStore.App_Helper { }
 namespace Com.ZenmeTro.Service.IOC { }
 namespace Com.ZenmeTro.M.WebStore.Areas.Activity.Controllers { }
+namespace Com.ZenmeTro.MDatabase.Model { }

@@ -20,12 +20,13 @@ namespace WebStore.Tests
                 BaseAddress = new Uri(Root),
                 Timeout = TimeSpan.FromMinutes(3)
             };
+            Http.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0 (Linux; Android 12) Mobile Safari/537.36");
         }
 
         public async Task<(HttpStatusCode Status, string Body)> Get(string url)
         {
             var response = await Http.GetAsync(url);
-            return (response.StatusCode, await response.Content.ReadAsStringAsync());
+            return (response.StatusCode, WebUtility.HtmlDecode(await response.Content.ReadAsStringAsync()));
         }
 
         public async Task<(HttpStatusCode Status, string Body)> Post(string url, params (string, string)[] fields)
@@ -52,6 +53,15 @@ namespace WebStore.Tests
             using var connection = Db(database);
             using var command = new MySqlCommand(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", name + ".sql")), connection);
             command.ExecuteNonQuery();
+        }
+
+        /// <summary>The value in one column of the first row.</summary>
+        public static string Query(string database, string sql, int column)
+        {
+            using var connection = Db(database);
+            using var reader = new MySqlCommand(sql, connection).ExecuteReader();
+            reader.Read();
+            return reader.GetString(column);
         }
 
         public static object Scalar(string database, string sql, params (string, object)[] args)

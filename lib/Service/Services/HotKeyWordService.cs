@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.Data;
-using System;
+using System.Linq;
 using Com.ZenmeTro.Commodity.ChemicalInformation;
-using Com.ZenmeTro.Infrastructure.Utility;
 using Com.ZenmeTro.Service.Interfaces;
-using Com.ZenmeTro.Service.Messages;
 using Com.ZenmeTro.Service.ViewModels;
 
 namespace Com.ZenmeTro.Service.Services
@@ -20,7 +18,8 @@ namespace Com.ZenmeTro.Service.Services
 
         public IList<HotKeyWordViewModel> GetHotKeyWordViewModels(string language)
         {
-            throw new NotImplementedException();
+            return this._hotKeyWordRepository.GetHotKeyWords(language).Rows.Cast<DataRow>()
+                .Select(r => new HotKeyWordViewModel { KeyWord = r["KeyWord"].ToString() }).ToList();
         }
     }
 }

@@ -1,0 +1,77 @@
+-- telvalio: members, purchase helper and shared lookup data (connection string SqlServerTelvaLio)
+
+CREATE TABLE Province (
+  provId INT PRIMARY KEY,
+  province NVARCHAR(50) NOT NULL,
+  province_EN VARCHAR(100) NOT NULL
+);
+
+CREATE TABLE City (
+  CityId INT PRIMARY KEY,
+  provparentId INT NOT NULL,
+  city NVARCHAR(50) NOT NULL,
+  city_EN VARCHAR(100) NOT NULL,
+  KEY (provparentId)
+);
+
+CREATE TABLE County (
+  countyId INT PRIMARY KEY,
+  cityId INT NOT NULL,
+  county NVARCHAR(50) NOT NULL,
+  county_EN VARCHAR(100) NOT NULL,
+  AreaCode VARCHAR(10) NOT NULL DEFAULT '',
+  KEY (cityId)
+);
+
+CREATE TABLE TelvaLioSeries (
+  SeriesNumber VARCHAR(50) PRIMARY KEY,
+  SeriesName NVARCHAR(200) NOT NULL,
+  Description NVARCHAR(2000) NULL
+);
+
+-- the products of a series; IsMain marks the series' main products
+CREATE TABLE TelvaLioSeriesProduct (
+  SeriesProductID INT AUTO_INCREMENT PRIMARY KEY,
+  SeriesNumber VARCHAR(50) NOT NULL,
+  CBNumber VARCHAR(50) NOT NULL,
+  ProductName NVARCHAR(200) NOT NULL,
+  ProductEnName VARCHAR(300) NULL,
+  CAS VARCHAR(50) NULL,
+  MolecularFormula VARCHAR(100) NULL,
+  IsMain BIT NOT NULL DEFAULT 0,
+  KEY (SeriesNumber)
+);
+
+CREATE TABLE TelvaLioSeriesProductPrice (
+  SeriesProductPriceID INT AUTO_INCREMENT PRIMARY KEY,
+  SeriesProductID INT NOT NULL,
+  Purity VARCHAR(50) NULL,
+  Package VARCHAR(50) NOT NULL,
+  Price DECIMAL(18,2) NOT NULL,
+  KEY (SeriesProductID)
+);
+
+DELIMITER //
+-- provinces, cities and counties, named in the language asked for
+CREATE PROCEDURE Lp_GetCountryProvinceCity_New(IN language VARCHAR(10), IN level INT)
+BEGIN
+  DECLARE en BOOLEAN DEFAULT LOWER(language) = 'en-us';
+  SELECT p.provId, IF(en, p.province_EN, p.province) AS province FROM Province p ORDER BY p.provId;
+  SELECT c.CityId, c.provparentId, IF(en, c.city_EN, c.city) AS city FROM City c WHERE level > 1 ORDER BY c.CityId;
+  SELECT t.countyId, t.cityId, IF(en, t.county_EN, t.county) AS county, t.AreaCode FROM County t WHERE level > 2 ORDER BY t.countyId;
+END //
+
+-- a series topic page: the series, its other products, their prices, its main products
+CREATE PROCEDURE SP_GetTelvaLioSeriesInfoByCbnumber_CN(IN SeriesNumber VARCHAR(50))
+BEGIN
+  SELECT s.SeriesNumber, s.SeriesName, s.Description FROM TelvaLioSeries s WHERE s.SeriesNumber = SeriesNumber;
+  SELECT p.SeriesProductID, p.CBNumber, p.ProductName, p.ProductEnName, p.CAS, p.MolecularFormula
+    FROM TelvaLioSeriesProduct p WHERE p.SeriesNumber = SeriesNumber AND p.IsMain = 0 ORDER BY p.SeriesProductID;
+  SELECT r.SeriesProductID, p.CBNumber, r.Purity, r.Package, r.Price
+    FROM TelvaLioSeriesProductPrice r JOIN TelvaLioSeriesProduct p ON p.SeriesProductID = r.SeriesProductID
+    WHERE p.SeriesNumber = SeriesNumber ORDER BY r.SeriesProductID, r.Price;
+  SELECT s.SeriesName, p.CBNumber, p.ProductName, p.ProductEnName, p.CAS, p.MolecularFormula
+    FROM TelvaLioSeriesProduct p JOIN TelvaLioSeries s ON s.SeriesNumber = p.SeriesNumber
+    WHERE p.SeriesNumber = SeriesNumber AND p.IsMain = 1 ORDER BY p.SeriesProductID;
+END //
+DELIMITER ;

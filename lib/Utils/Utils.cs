@@ -1,0 +1,24 @@
+using System.Data;
+using System;
+
+namespace Com.ZenmeTro.Utils
+{
+    public static class Utils
+    {
+        /// <summary>
+        /// 转为字符串，null/DBNull为空字符串
+        /// </summary>
+        public static string GetString(object value)
+        {
+            return value == null || value == DBNull.Value ? string.Empty : value.ToString();
+        }
+
+        /// <summary>
+        /// 取行中某列的字符串值，列不存在时为空字符串
+        /// </summary>
+        public static string GetString(DataRow row, string column)
+        {
+            return row.Table.Columns.Contains(column) ? GetString(row[column]) : string.Empty;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+DELETE FROM Province WHERE provId IN (9301, 9302);
+DELETE FROM City WHERE CityId IN (930101, 930102);
+DELETE FROM County WHERE countyId IN (93010101);
+INSERT INTO Province VALUES (9301, '浙江T3', 'ZhejiangT3'), (9302, '江苏T3', 'JiangsuT3');
+INSERT INTO City VALUES (930101, 9301, '杭州T3', 'HangzhouT3'), (930102, 9301, '宁波T3', 'NingboT3');
+INSERT INTO County VALUES (93010101, 930101, '西湖区T3', 'XihuT3', '0571');
