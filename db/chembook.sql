@@ -27,3 +27,186 @@ BEGIN
   ORDER BY c.Sort, c.MCID;
 END //
 DELIMITER ;
+
+-- chemicals (CB numbers) and the chemicals related to each, by SymbolType (e.g. CP = price page)
+CREATE TABLE ChemBookProduct (
+  CBNumber VARCHAR(50) PRIMARY KEY,
+  ProdName NVARCHAR(300) NULL,
+  ProdEName NVARCHAR(300) NULL,
+  CAS VARCHAR(50) NULL,
+  MF VARCHAR(100) NULL,
+  IUPACName NVARCHAR(500) NULL,
+  StructureURL VARCHAR(300) NULL,
+  KEY (CAS)
+);
+
+CREATE TABLE ChemBookProductRelate (
+  CBNumber VARCHAR(50) NOT NULL,
+  RelateCBNumber VARCHAR(50) NOT NULL,
+  SymbolType VARCHAR(10) NOT NULL,
+  Sort INT NOT NULL DEFAULT 0,
+  KEY (CBNumber)
+);
+
+-- chemical properties by Type (b = nature, A = standard symbols) and product introductions by language
+CREATE TABLE ChemBookProductProperty (
+  CBNumber VARCHAR(50) NOT NULL,
+  Type VARCHAR(10) NOT NULL,
+  PropertyName NVARCHAR(100) NOT NULL,
+  PropertyValue NVARCHAR(1000) NULL,
+  Sort INT NOT NULL DEFAULT 0,
+  KEY (CBNumber, Type)
+);
+
+CREATE TABLE ChemBookProductIntro (
+  CBNumber VARCHAR(50) NOT NULL,
+  Language VARCHAR(10) NOT NULL,
+  Intro NVARCHAR(4000) NULL,
+  PRIMARY KEY (CBNumber, Language)
+);
+
+-- GHS pictograms and H/P statements
+CREATE TABLE ChemBookProductGHS (
+  CBNumber VARCHAR(50) NOT NULL,
+  Symbol VARCHAR(50) NOT NULL,
+  SignalWord VARCHAR(50) NULL,
+  KEY (CBNumber)
+);
+
+CREATE TABLE ChemBookProductGHSPHCode (
+  CBNumber VARCHAR(50) NOT NULL,
+  CodeType VARCHAR(10) NOT NULL,
+  Code VARCHAR(50) NOT NULL,
+  Statement NVARCHAR(500) NULL,
+  KEY (CBNumber, CodeType)
+);
+
+-- promoted (main) products and their search keywords' orders
+CREATE TABLE MainProduct (
+  CBNumber VARCHAR(50) PRIMARY KEY,
+  IsMainProduct INT NOT NULL DEFAULT 0,
+  ProductEnName NVARCHAR(300) NULL,
+  ProdENameOrder VARCHAR(50) NULL,
+  CAS VARCHAR(50) NULL,
+  CasOrder VARCHAR(50) NULL,
+  CBNumberOrder VARCHAR(50) NULL
+);
+
+-- hazardous-product block: product count and government ban flag per chemical; visitor IP types (A = mainland)
+CREATE TABLE GovermentforbidProduct (
+  CBNumber VARCHAR(50) PRIMARY KEY,
+  ProductNum VARCHAR(20) NOT NULL DEFAULT '0',
+  IsForbid VARCHAR(10) NOT NULL DEFAULT '0'
+);
+
+CREATE TABLE IPType (
+  IP VARCHAR(50) PRIMARY KEY,
+  IPType VARCHAR(10) NOT NULL
+);
+
+-- supplier prices: PriceType R = reagent price, F = supplier product price; SupplierUrl is where PriceReagent redirects
+CREATE TABLE SupplierChemicalPrice (
+  ID INT AUTO_INCREMENT PRIMARY KEY,
+  CBNumber VARCHAR(50) NOT NULL,
+  CAS VARCHAR(50) NULL,
+  ProdName NVARCHAR(300) NULL,
+  SupplierName NVARCHAR(200) NOT NULL,
+  SupplierUrl VARCHAR(500) NULL,
+  Purity VARCHAR(50) NULL,
+  Package VARCHAR(50) NULL,
+  Price DECIMAL(18,2) NULL,
+  PriceType CHAR(1) NOT NULL DEFAULT 'R',
+  KeyWords NVARCHAR(300) NULL,
+  UpdateTime DATETIME NULL,
+  KEY (CBNumber),
+  KEY (CAS)
+);
+
+-- quotes, selling leads, dictionary entries and news of chemicals (zh-cn)
+CREATE TABLE ChemicalQuote (
+  ID INT AUTO_INCREMENT PRIMARY KEY,
+  CBNumber VARCHAR(50) NOT NULL,
+  ProdName NVARCHAR(300) NULL,
+  Purity VARCHAR(50) NULL,
+  Price DECIMAL(18,2) NULL,
+  Unit NVARCHAR(20) NULL,
+  SupplierName NVARCHAR(200) NULL,
+  Content NVARCHAR(4000) NULL,
+  InputTime DATETIME NOT NULL,
+  KEY (CBNumber)
+);
+
+CREATE TABLE ChemicalSupply (
+  ID INT AUTO_INCREMENT PRIMARY KEY,
+  CBNumber VARCHAR(50) NOT NULL,
+  ProdName NVARCHAR(300) NULL,
+  Cas NVARCHAR(300) NULL,
+  SupplierId INT NOT NULL DEFAULT 0,
+  SupplierName NVARCHAR(200) NULL,
+  Purity VARCHAR(50) NULL,
+  Package VARCHAR(50) NULL,
+  Price NVARCHAR(50) NULL,
+  Content NVARCHAR(4000) NULL,
+  InputTime DATETIME NOT NULL,
+  KEY (CBNumber),
+  KEY (SupplierId)
+);
+
+CREATE TABLE ChemicalDictionary (
+  ID INT AUTO_INCREMENT PRIMARY KEY,
+  Name NVARCHAR(300) NOT NULL,
+  EnglishName NVARCHAR(300) NULL,
+  CAS VARCHAR(50) NULL,
+  Category NVARCHAR(100) NULL,
+  Content NVARCHAR(4000) NULL,
+  KEY (Category)
+);
+
+CREATE TABLE ChemicalNews (
+  ID INT AUTO_INCREMENT PRIMARY KEY,
+  CBNumber VARCHAR(50) NOT NULL,
+  Title NVARCHAR(300) NOT NULL,
+  Source NVARCHAR(100) NULL,
+  Content NVARCHAR(8000) NULL,
+  InputTime DATETIME NOT NULL,
+  KEY (CBNumber)
+);
+
+-- English articles (WebUrl = Article/{slug}.htm) and their categories (categoryname_format = list slug)
+CREATE TABLE NewsCategory (
+  CategoryID INT PRIMARY KEY,
+  CategoryName NVARCHAR(100) NOT NULL,
+  categoryname_format VARCHAR(100) NOT NULL,
+  Description NVARCHAR(2000) NULL
+);
+
+CREATE TABLE News_EN (
+  ID INT AUTO_INCREMENT PRIMARY KEY,
+  CategoryID INT NOT NULL,
+  Title NVARCHAR(300) NOT NULL,
+  MainTxt NVARCHAR(8000) NULL,
+  KeyWords NVARCHAR(300) NULL,
+  Descripton NVARCHAR(2000) NULL,
+  CBNumber VARCHAR(50) NULL,
+  WebUrl VARCHAR(300) NOT NULL,
+  InputTime DATETIME NOT NULL,
+  KEY (CategoryID),
+  KEY (WebUrl)
+);
+
+-- page-view and 404 log written by MLog.AddLog
+CREATE TABLE LogInfo (
+  LogID INT AUTO_INCREMENT PRIMARY KEY,
+  Module NVARCHAR(50) NULL,
+  LogType VARCHAR(10) NULL,
+  TwoModule NVARCHAR(50) NULL,
+  PageUrl NVARCHAR(500) NULL,
+  CBNumber VARCHAR(50) NULL,
+  IP VARCHAR(50) NULL,
+  UserName NVARCHAR(100) NULL,
+  LoginUserName NVARCHAR(100) NULL,
+  KeyValue1 NVARCHAR(500) NULL,
+  KeyValue2 NVARCHAR(500) NULL,
+  Remark NVARCHAR(500) NULL,
+  InputTime DATETIME NOT NULL
+);

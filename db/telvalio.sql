@@ -75,3 +75,31 @@ BEGIN
     WHERE p.SeriesNumber = SeriesNumber AND p.IsMain = 1 ORDER BY p.SeriesProductID;
 END //
 DELIMITER ;
+
+-- suppliers' offers of a chemical (with images) and their list prices
+CREATE TABLE TelvaLioProductOfSuppliers (
+  ID INT AUTO_INCREMENT PRIMARY KEY,
+  CBNumber VARCHAR(50) NOT NULL,
+  ProdEName NVARCHAR(300) NULL,
+  ProductImgURL VARCHAR(300) NULL,
+  CAS VARCHAR(50) NULL,
+  MinOrder VARCHAR(50) NULL,
+  Purity VARCHAR(50) NULL,
+  SupplyAbility VARCHAR(100) NULL,
+  UpdateTime DATETIME NULL,
+  KEY (CBNumber)
+);
+
+CREATE TABLE TelvaLioProductOfSuppliersPrice (
+  ID INT AUTO_INCREMENT PRIMARY KEY,
+  TelvaLioProductOfSuppliersID INT NOT NULL,
+  SupplierListPrice DECIMAL(18,2) NOT NULL,
+  Unit VARCHAR(20) NULL,
+  KEY (TelvaLioProductOfSuppliersID)
+);
+
+-- company authentication id of a member (0 = not authenticated)
+CREATE TABLE CompanyAuthentication (
+  UserName NVARCHAR(100) PRIMARY KEY,
+  CompanyAuthenticationID VARCHAR(20) NOT NULL DEFAULT '0'
+);

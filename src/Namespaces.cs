@@ -3,3 +3,5 @@ namespace Com.ZenmeTro.M.WebStore.App_Helper { }
 namespace Com.ZenmeTro.Service.IOC { }
 namespace Com.ZenmeTro.M.WebStore.Areas.Activity.Controllers { }
 namespace Com.ZenmeTro.MDatabase.Model { }
+namespace Com.ZenmeTro.MDatabase.DataSetTableAdapters { }
+namespace Com.ZenmeTro.M.WebStore.LuceneService { }

@@ -1,6 +1,10 @@
+using System.Data;
+
 namespace Com.ZenmeTro.Commodity.ChemicalPrice
 {
     public interface IChemicalQuoteRepository
     {
+        DataTable GetChemicalQuotes(string cbnumber);
+        DataTable GetChemicalQuote(int id);
     }
 }

@@ -1,6 +1,9 @@
+using System.Data;
+
 namespace Com.ZenmeTro.EnterPrise.BasicInformation
 {
     public interface ISupplierModelRepository
     {
+        string GetSupplierUrlForPriceReagent(string id);
     }
 }

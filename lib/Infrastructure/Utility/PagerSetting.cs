@@ -18,5 +18,9 @@ namespace Com.ZenmeTro.Infrastructure.Utility
         public int Page { get; set; }
 
         public int PageSize { get; set; }
+
+        public int Pages { get; set; }
+
+        public int Total { get; set; }
     }
 }

@@ -9,5 +9,8 @@ namespace Com.ZenmeTro.Service.Interfaces
     public interface IChemicalSupplyService
     {
         IList<ChemicalSupplyViewModel> GetChemicalsForSupply(string language, PagerSetting pager);
+        ChemicalSupplyViewModel GetChemicalsForSupply(string language, ChemicalSupplyIdRequestService request);
+        IList<ChemicalSupplyViewModel> GetRelatedChemicalsForSupply(string language, ChemicalSupplyIdRequestService request);
+        IList<ChemicalSupplyViewModel> GetChemicalsSupplysForSupplier(ChemicalSupplierRequestToService request, string language);
     }
 }

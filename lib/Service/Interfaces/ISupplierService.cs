@@ -2,5 +2,6 @@ namespace Com.ZenmeTro.Service.Interfaces
 {
     public interface ISupplierService
     {
+        string GetSupplierUrlForPriceReagent(string id);
     }
 }

@@ -27,5 +27,13 @@ namespace Com.ZenmeTro.Service.Services
         {
             throw new NotImplementedException();
         }
+
+        /// <summary>
+        /// 化学品所在的分类节点（中文F，其余E）
+        /// </summary>
+        public DataTable GetChemicalCatalog(ChemicalIdRequestToService request, string language)
+        {
+            return this._chemialCatalogRepository.GetChemicalCatalogByCBNumber(request.Id, language == "zh-cn" ? "F" : "E");
+        }
     }
 }

@@ -11,5 +11,10 @@ namespace Com.ZenmeTro.Service.Services
         {
             this._supplierModelRepository = supplierModelRepository;
         }
+
+        public string GetSupplierUrlForPriceReagent(string id)
+        {
+            return this._supplierModelRepository.GetSupplierUrlForPriceReagent(id);
+        }
     }
 }

@@ -1,0 +1,7 @@
+namespace Com.ZenmeTro.Service.Messages
+{
+    public class ChemicalSupplierRequestToService
+    {
+        public int SupplierId { get; set; }
+    }
+}
