@@ -1,3 +1,10 @@
+DELETE FROM ChemBookProduct WHERE CBNumber IN ('CB7901', 'CB7902');
+DELETE FROM ChemBookProductRelate WHERE CBNumber = 'CB7901';
+DELETE FROM MainProduct WHERE CBNumber = 'CB7901';
+INSERT INTO ChemBookProduct (CBNumber, ProdName, ProdEName, CAS, MF, IUPACName, StructureURL) VALUES
+  ('CB7901', '乙酸乙酯T7', 'T7Ethyl acetate', '79-01-1', 'C4H8O2', 'T7ethyl ethanoate', 'CAS/GIF/79-01-1.gif'),
+  ('CB7902', '乙酸T7', 'T7Acetic acid', '79-02-2', 'C2H4O2', 'T7ethanoic acid', '');
+INSERT INTO ChemBookProductRelate (CBNumber, RelateCBNumber, SymbolType) VALUES ('CB7901', 'CB7902', 'CP'), ('CB7901', 'CB7902', 'E');
 DELETE FROM SupplierChemicalPrice WHERE ID BETWEEN 79000 AND 79999;
 DELETE FROM ChemBookProductProperty WHERE CBNumber LIKE 'CB79%';
 DELETE FROM ChemBookProductIntro WHERE CBNumber LIKE 'CB79%';
@@ -19,3 +26,4 @@ INSERT INTO ChemBookProductGHS (CBNumber, Symbol, SignalWord) VALUES ('CB7901', 
 INSERT INTO ChemBookProductGHSPHCode (CBNumber, CodeType, Code, Statement) VALUES
   ('CB7901', 'HCode', 'H225', 'T7 Highly flammable liquid and vapour'),
   ('CB7901', 'PCode', 'P210', 'T7 Keep away from heat');
+INSERT INTO MainProduct (CBNumber, IsMainProduct, ProductEnName, ProdENameOrder, CAS, CasOrder, CBNumberOrder) VALUES ('CB7901', 1, 'T7Ethyl acetate', '7', '79-01-1', '8', '9');
