@@ -1,6 +1,11 @@
+using System.Data;
+
 namespace Com.ZenmeTro.Commodity.ChemicalInformation
 {
     public interface IChemialCatalogRepository
     {
+        DataTable GetChildren(int parentId, string type);
+        DataTable GetNode(int id);
+        DataSet GetChemicals(int parentId, string language, int skip, int take);
     }
 }

@@ -1,6 +1,9 @@
+using System.Data;
+
 namespace Com.ZenmeTro.Commodity.ChemicalInformation
 {
     public interface IChemicalSpectrumModelRepository
     {
+        DataTable GetSpectrums(string cas, string spectrumType, string cbNumber, string language);
     }
 }

@@ -18,5 +18,26 @@ namespace Com.ZenmeTro.Infrastructure.Utility
         public int Page { get; set; }
 
         public int PageSize { get; set; }
+
+        /// <summary>
+        /// 总记录数, 由查询填入
+        /// </summary>
+        public int RecordCount { get; set; }
+
+        /// <summary>
+        /// 总页数
+        /// </summary>
+        public int Pages
+        {
+            get { return PageSize > 0 ? (RecordCount + PageSize - 1) / PageSize : 0; }
+        }
+
+        /// <summary>
+        /// 本页之前的记录数 (页码从1开始)
+        /// </summary>
+        public int Skip
+        {
+            get { return (System.Math.Max(Page, 1) - 1) * PageSize; }
+        }
     }
 }

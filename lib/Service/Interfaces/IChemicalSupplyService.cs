@@ -9,5 +9,7 @@ namespace Com.ZenmeTro.Service.Interfaces
     public interface IChemicalSupplyService
     {
         IList<ChemicalSupplyViewModel> GetChemicalsForSupply(string language, PagerSetting pager);
+        IList<ChemicalSupplyViewModel> GetChemicalsForSupply(ChemicalSupplierRequestToService request, string language);
+        IList<ChemicalSupplyViewModel> GetChemicalsForSupply(ChemicalCatalogIdRequestToService request, string language);
     }
 }

@@ -1,6 +1,14 @@
+using System.Collections.Generic;
+using Com.ZenmeTro.Infrastructure.Utility;
+using Com.ZenmeTro.Service.Messages;
+using Com.ZenmeTro.Service.ViewModels;
+
 namespace Com.ZenmeTro.Service.Interfaces
 {
     public interface IMsdsService
     {
+        IList<ChemicalForMsdsViewModel> GetChemicalsForMsds(string language, PagerSetting pager);
+        MsdsViewModel GetMsds(ChemicalIdRequestToService request, string language);
+        IList<GHSPHCodeViewModel> GetGHSPHCode(ChemicalIdRequestToService request, string language, string ip, string kind);
     }
 }

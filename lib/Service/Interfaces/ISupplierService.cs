@@ -1,6 +1,12 @@
+using System.Collections.Generic;
+using Com.ZenmeTro.Service.Messages;
+using Com.ZenmeTro.Service.ViewModels;
+
 namespace Com.ZenmeTro.Service.Interfaces
 {
     public interface ISupplierService
     {
+        IList<SupplierViewModel> GetSuppliers(ChemicalIdAndProviceIdRequestToService request, string language);
+        SupplierViewModel GetSupplier(SupplierIdRequestToService request, string language);
     }
 }

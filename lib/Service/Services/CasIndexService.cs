@@ -1,5 +1,9 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
 using Com.ZenmeTro.Commodity.ChemicalInformation;
 using Com.ZenmeTro.Service.Interfaces;
+using Com.ZenmeTro.Service.ViewModels;
 
 namespace Com.ZenmeTro.Service.Services
 {
@@ -10,6 +14,27 @@ namespace Com.ZenmeTro.Service.Services
         public CasIndexService(ICasIndexRepository casIndexRepository)
         {
             this._casIndexRepository = casIndexRepository;
+        }
+
+        public IList<CasIndexViewModel> GetCasIndexs()
+        {
+            return GetIndexs("C");
+        }
+
+        public IList<CasIndexViewModel> GetSupplierIndexsOld()
+        {
+            return GetIndexs("S");
+        }
+
+        public IList<CasIndexViewModel> GetSupplierIndexs()
+        {
+            return GetIndexs("S");
+        }
+
+        private IList<CasIndexViewModel> GetIndexs(string type)
+        {
+            return this._casIndexRepository.GetIndexs(type).Rows.Cast<DataRow>()
+                .Select(r => new CasIndexViewModel { Id = (int)r["IndexID"], Name = r["IndexName"].ToString() }).ToList();
         }
     }
 }

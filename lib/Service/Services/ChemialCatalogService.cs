@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using System;
+using System.Linq;
 using Com.ZenmeTro.Commodity.ChemicalInformation;
 using Com.ZenmeTro.Infrastructure.Utility;
 using Com.ZenmeTro.Service.Interfaces;
@@ -20,12 +21,108 @@ namespace Com.ZenmeTro.Service.Services
 
         public IList<ChemialCatalogViewModel> GetChemicalCatalogRootEN()
         {
-            throw new NotImplementedException();
+            return GetChildren(0, "E");
         }
 
+        /// <summary>
+        /// 中文目录节点及其子节点 (id 0 为根)
+        /// </summary>
         public ChemialCatalogViewModel GetChemicalCatalog(ChemicalCatalogIdRequestToService request, string language)
         {
-            throw new NotImplementedException();
+            ChemialCatalogViewModel node = request.Id == 0 ? new ChemialCatalogViewModel() : GetNode(request.Id);
+            if (node == null) return null;
+            node.Children = GetChildren(request.Id, "F");
+            return node;
+        }
+
+        public IList<ChemialCatalogViewModel> GetChemicalCatalogRootAndChildEN()
+        {
+            return GetRootAndChild("E");
+        }
+
+        public IList<ChemialCatalogViewModel> GetChemicalCatalogRootJP()
+        {
+            return GetChildren(0, "J");
+        }
+
+        public IList<ChemialCatalogViewModel> GetChemicalCatalogRootAndChildJP()
+        {
+            return GetRootAndChild("J");
+        }
+
+        public ChemialCatalogViewModel GetChemicalCatalogNodeEN(int id)
+        {
+            return GetNode(id);
+        }
+
+        public ChemialCatalogViewModel GetChemicalCatalogNodeJP(int id)
+        {
+            return GetNode(id);
+        }
+
+        public IList<ChemialCatalogViewModel> GetChemicalCatalogPathFromENCatalog(int id)
+        {
+            return GetPath(id);
+        }
+
+        public IList<ChemialCatalogViewModel> GetChemicalCatalogPathFromJPCatalog(int id)
+        {
+            return GetPath(id);
+        }
+
+        public IList<ChemicalViewModel> GetChemicalsFromENCatalog(int id, PagerSetting pager)
+        {
+            return GetChemicals(id, "en-us", pager);
+        }
+
+        public IList<ChemicalViewModel> GetChemicalsFromJPCatalog(int id, PagerSetting pager)
+        {
+            return GetChemicals(id, "ja-jp", pager);
+        }
+
+        private IList<ChemialCatalogViewModel> GetChildren(int parentId, string type)
+        {
+            return this._chemialCatalogRepository.GetChildren(parentId, type).Rows.Cast<DataRow>()
+                .Select(r => new ChemialCatalogViewModel { Id = Convert.ToInt32(r["MCID"]), ParentId = parentId, Name = r["MCName"].ToString(), CBNumber = r["Compare_TEXT"].ToString() }).ToList();
+        }
+
+        private IList<ChemialCatalogViewModel> GetRootAndChild(string type)
+        {
+            IList<ChemialCatalogViewModel> roots = GetChildren(0, type);
+            foreach (ChemialCatalogViewModel root in roots)
+            {
+                root.Children = GetChildren(root.Id, type);
+            }
+            return roots;
+        }
+
+        private ChemialCatalogViewModel GetNode(int id)
+        {
+            DataTable dt = this._chemialCatalogRepository.GetNode(id);
+            if (dt.Rows.Count == 0) return null;
+            DataRow r = dt.Rows[0];
+            return new ChemialCatalogViewModel { Id = id, ParentId = Convert.ToInt32(r["ParentMCID"]), Name = r["MCName"].ToString(), CBNumber = r["Compare_TEXT"].ToString() };
+        }
+
+        /// <summary>
+        /// 从根到该节点的路径
+        /// </summary>
+        private IList<ChemialCatalogViewModel> GetPath(int id)
+        {
+            List<ChemialCatalogViewModel> path = new List<ChemialCatalogViewModel>();
+            for (ChemialCatalogViewModel node = GetNode(id); node != null; node = node.ParentId == 0 ? null : GetNode(node.ParentId))
+            {
+                path.Insert(0, node);
+            }
+            return path;
+        }
+
+        private IList<ChemicalViewModel> GetChemicals(int id, string language, PagerSetting pager)
+        {
+            DataSet ds = this._chemialCatalogRepository.GetChemicals(id, language, pager.Skip, pager.PageSize);
+            pager.RecordCount = Convert.ToInt32(ds.Tables[1].Rows[0][0]);
+            return ds.Tables[0].Rows.Cast<DataRow>()
+                .Select(r => new ChemicalViewModel { Id = r["CBNumber"].ToString(), Name = r["Name"].ToString(), Cas = r["CAS"].ToString(), MF = r["MF"].ToString() }).ToList();
         }
     }
 }

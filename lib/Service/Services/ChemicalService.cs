@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using System;
+using System.Linq;
 using Com.ZenmeTro.Commodity.Chemicals;
 using Com.ZenmeTro.Infrastructure.Utility;
 using Com.ZenmeTro.Service.Interfaces;
@@ -20,7 +21,15 @@ namespace Com.ZenmeTro.Service.Services
 
         public IList<ChemicalForNewViewModel> GetNewChemicals(string language, PagerSetting pager)
         {
-            throw new NotImplementedException();
+            DataSet ds = this._chemicalRepository.GetNewChemicals(language, pager.Skip, pager.PageSize);
+            pager.RecordCount = Convert.ToInt32(ds.Tables[1].Rows[0][0]);
+            return ds.Tables[0].Rows.Cast<DataRow>().Select(r => new ChemicalForNewViewModel
+            {
+                Id = r["CBNumber"].ToString(),
+                Name = r["Name"].ToString(),
+                Cas = r["CAS"].ToString(),
+                InputTime = r["InputTime"] is DateTime ? ((DateTime)r["InputTime"]).ToString("yyyy-MM-dd") : ""
+            }).ToList();
         }
 
         public DataTable GetInquiryList()
@@ -31,6 +40,85 @@ namespace Com.ZenmeTro.Service.Services
         public DataSet ImageProduct_Globa(int page, int pageSize)
         {
             throw new NotImplementedException();
+        }
+
+        public IList<ChemicalViewModel> GetGeneralChemicals(string language, PagerSetting pager)
+        {
+            return ToChemicals(this._chemicalRepository.GetGeneralChemicals(language, pager.Skip, pager.PageSize), pager);
+        }
+
+        public IList<ChemicalViewModel> GetChemicals(CasIndexRequestToService request, string language, PagerSetting pager)
+        {
+            return ToChemicals(this._chemicalRepository.GetChemicalsByCasIndex(request.Id, language, pager.Skip, pager.PageSize), pager);
+        }
+
+        public IList<ChemicalViewModel> GetChemicals(SupplierIdRequestToService request, string language, PagerSetting pager)
+        {
+            return ToChemicals(this._chemicalRepository.GetChemicalsBySupplier(request.Id, language, pager.Skip, pager.PageSize), pager);
+        }
+
+        public IList<ChemicalForRelateViewModel> GetChemicals(ChemicalIdRequestToService request, string language)
+        {
+            throw new NotImplementedException();
+        }
+
+        public ChemicalViewModel GetChemical(ChemicalIdRequestToService request, string language)
+        {
+            DataTable dt = this._chemicalRepository.GetChemical(request.Id, language);
+            return dt.Rows.Count > 0 ? ToChemical(dt.Rows[0]) : null;
+        }
+
+        public IList<ChemicalForCasViewModel> GetChemical(CasRequestToService request, string language)
+        {
+            throw new NotImplementedException();
+        }
+
+        public string GetStructImage(ChemicalIdRequestToService request)
+        {
+            throw new NotImplementedException();
+        }
+
+        public string GetCasDBUrl(ChemicalIdRequestToService request, string language)
+        {
+            throw new NotImplementedException();
+        }
+
+        public string GetReWriteUrl(string id)
+        {
+            return this._chemicalRepository.GetReWriteUrl(id);
+        }
+
+        public IList<SupplierViewModel> GetProductSuppliers(CasIndexRequestToService request, string language, PagerSetting pager)
+        {
+            DataSet ds = this._chemicalRepository.GetProductSuppliers(request.Id, pager.Skip, pager.PageSize);
+            pager.RecordCount = Convert.ToInt32(ds.Tables[1].Rows[0][0]);
+            return ds.Tables[0].Rows.Cast<DataRow>().Select(r => SupplierService.ToSupplier(r, language)).ToList();
+        }
+
+        public SupplierViewModel GetProductSupplierDetail(int supplierId, string language)
+        {
+            DataTable dt = this._chemicalRepository.GetSupplier(supplierId);
+            return dt.Rows.Count > 0 ? SupplierService.ToSupplier(dt.Rows[0], language) : null;
+        }
+
+        /// <summary>
+        /// 分页结果(行, 总数) → 视图模型, 总数写回分页设置
+        /// </summary>
+        private static IList<ChemicalViewModel> ToChemicals(DataSet ds, PagerSetting pager)
+        {
+            pager.RecordCount = Convert.ToInt32(ds.Tables[1].Rows[0][0]);
+            return ds.Tables[0].Rows.Cast<DataRow>().Select(ToChemical).ToList();
+        }
+
+        private static ChemicalViewModel ToChemical(DataRow row)
+        {
+            return new ChemicalViewModel
+            {
+                Id = row["CBNumber"].ToString(),
+                Name = row["Name"].ToString(),
+                Cas = row["CAS"].ToString(),
+                MF = row.Table.Columns.Contains("MF") ? row["MF"].ToString() : ""
+            };
         }
     }
 }

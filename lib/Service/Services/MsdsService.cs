@@ -1,5 +1,12 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
 using Com.ZenmeTro.Commodity.ChemicalInformation;
+using Com.ZenmeTro.Infrastructure.Utility;
 using Com.ZenmeTro.Service.Interfaces;
+using Com.ZenmeTro.Service.Messages;
+using Com.ZenmeTro.Service.ViewModels;
 
 namespace Com.ZenmeTro.Service.Services
 {
@@ -10,6 +17,35 @@ namespace Com.ZenmeTro.Service.Services
         public MsdsService(IMsdsRepository msdsRepository)
         {
             this._msdsRepository = msdsRepository;
+        }
+
+        public IList<ChemicalForMsdsViewModel> GetChemicalsForMsds(string language, PagerSetting pager)
+        {
+            DataSet ds = this._msdsRepository.GetChemicalsForMsds(MsdsLanguage(language), pager.Skip, pager.PageSize);
+            pager.RecordCount = Convert.ToInt32(ds.Tables[1].Rows[0][0]);
+            return ds.Tables[0].Rows.Cast<DataRow>()
+                .Select(r => new ChemicalForMsdsViewModel { Id = r["CBNumber"].ToString(), Name = r["Name"].ToString(), Cas = r["CAS"].ToString() }).ToList();
+        }
+
+        public MsdsViewModel GetMsds(ChemicalIdRequestToService request, string language)
+        {
+            DataTable dt = this._msdsRepository.GetMsds(request.Id, MsdsLanguage(language));
+            if (dt.Rows.Count == 0) return null;
+            DataRow r = dt.Rows[0];
+            return new MsdsViewModel { Id = r["CBNumber"].ToString(), Name = r["Name"].ToString(), Cas = r["CAS"].ToString(), Title = r["Title"].ToString(), Content = r["Content"].ToString() };
+        }
+
+        public IList<GHSPHCodeViewModel> GetGHSPHCode(ChemicalIdRequestToService request, string language, string ip, string kind)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// MSDS只有中文(CN)和英文(EN)两种
+        /// </summary>
+        private static string MsdsLanguage(string language)
+        {
+            return language == "zh-cn" ? "CN" : "EN";
         }
     }
 }

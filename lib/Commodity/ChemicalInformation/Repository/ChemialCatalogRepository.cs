@@ -1,8 +1,42 @@
+using System.Data;
+using System.Data.Common;
 using Com.ZenmeTro.Commodity.ChemicalInformation;
+using Com.ZenmeTro.Infrastructure.Configurations;
+using Com.ZenmeTro.Infrastructure.Repository;
+using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace Com.ZenmeTro.Commodity.ChemicalInformation.Repository
 {
     public class ChemialCatalogRepository : IChemialCatalogRepository
     {
+        /// <summary>
+        /// 子目录, type: F 中文, E 英文, J 日文
+        /// </summary>
+        public DataTable GetChildren(int parentId, string type)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetStoredProcCommand("LP_MT_ChemBookProductMainClassUnicode_ByParentMCID"))
+            {
+                db.AddInParameter(cmd, "@ParentMCID", DbType.Int32, parentId);
+                db.AddInParameter(cmd, "@Type", DbType.String, type);
+                return db.ExecuteDataSet(cmd).Tables[0];
+            }
+        }
+
+        public DataTable GetNode(int id)
+        {
+            return SqlQuery.Query("SELECT MCID, ParentMCID, MCName, Type, Compare_TEXT FROM chembook.dbo.ChemBookProductMainClassUnicode WHERE MCID=@MCID", "@MCID", id).Tables[0];
+        }
+
+        /// <summary>
+        /// 目录下叶子节点(Compare_TEXT 为CB号)对应的产品, 分页: 行, 总数
+        /// </summary>
+        public DataSet GetChemicals(int parentId, string language, int skip, int take)
+        {
+            const string from = " FROM chembook.dbo.ChemBookProductMainClassUnicode c JOIN chembook.dbo.ChemBookProduct p ON p.CBNumber=c.Compare_TEXT WHERE c.ParentMCID=@ParentMCID";
+            return SqlQuery.Query("SELECT p.CBNumber, CASE @Language WHEN 'zh-cn' THEN p.ProdCName WHEN 'ja-jp' THEN COALESCE(p.ProdJPName, p.ProdEName) ELSE p.ProdEName END AS Name, p.CAS, p.MF"
+                + from + " ORDER BY c.Sort, c.MCID OFFSET @Skip ROWS FETCH NEXT @Take ROWS ONLY; SELECT COUNT(*)" + from,
+                "@ParentMCID", parentId, "@Language", language, "@Skip", skip, "@Take", take);
+        }
     }
 }

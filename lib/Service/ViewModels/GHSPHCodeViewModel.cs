@@ -1,0 +1,6 @@
+namespace Com.ZenmeTro.Service.ViewModels
+{
+    public class GHSPHCodeViewModel
+    {
+    }
+}
