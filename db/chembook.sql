@@ -73,7 +73,7 @@ CREATE TABLE SupplierProductElement (ProductID INT NOT NULL, ElementName NVARCHA
 CREATE TABLE CasIndex (
   IndexID INT PRIMARY KEY,
   IndexName NVARCHAR(20) NOT NULL,
-  Prefix NVARCHAR(10) NOT NULL,
+  Prefix NVARCHAR(50) NOT NULL,
   Type CHAR(1) NOT NULL
 );
 
