@@ -28,15 +28,18 @@ BEGIN
 END //
 DELIMITER ;
 
--- chemicals (CB numbers) and the chemicals related to each, by SymbolType (e.g. CP = price page)
+-- chemicals by CB number (names per language; IsGeneral marks the general-chemicals list) and the chemicals related to each, by SymbolType (e.g. CP = price page)
 CREATE TABLE ChemBookProduct (
   CBNumber VARCHAR(50) PRIMARY KEY,
-  ProdName NVARCHAR(300) NULL,
-  ProdEName NVARCHAR(300) NULL,
+  ProdCName NVARCHAR(500) NULL,
+  ProdEName NVARCHAR(500) NULL,
+  ProdJPName NVARCHAR(500) NULL,
   CAS VARCHAR(50) NULL,
-  MF VARCHAR(100) NULL,
+  MF NVARCHAR(200) NULL,
   IUPACName NVARCHAR(500) NULL,
   StructureURL VARCHAR(300) NULL,
+  InputTime DATETIME NULL,
+  IsGeneral INT NOT NULL DEFAULT 0,
   KEY (CAS)
 );
 
@@ -163,12 +166,13 @@ CREATE TABLE ChemicalDictionary (
 );
 
 CREATE TABLE ChemicalNews (
-  ID INT AUTO_INCREMENT PRIMARY KEY,
-  CBNumber VARCHAR(50) NOT NULL,
+  NEWID INT AUTO_INCREMENT PRIMARY KEY,
+  CBNumber VARCHAR(50) NULL,
   Title NVARCHAR(300) NOT NULL,
   Source NVARCHAR(100) NULL,
   Content NVARCHAR(8000) NULL,
-  InputTime DATETIME NOT NULL,
+  WebUrl NVARCHAR(300) NULL,
+  InputTime DATETIME NULL,
   KEY (CBNumber)
 );
 
@@ -209,4 +213,75 @@ CREATE TABLE LogInfo (
   KeyValue2 NVARCHAR(500) NULL,
   Remark NVARCHAR(500) NULL,
   InputTime DATETIME NOT NULL
+);
+
+-- suppliers (CBSID)
+CREATE TABLE ChemBookSupplier (
+  CBSID INT PRIMARY KEY,
+  SupplierCName NVARCHAR(200) NULL,
+  SupplierEName NVARCHAR(200) NULL,
+  SCNationality NVARCHAR(50) NULL,
+  SNationality NVARCHAR(50) NULL,
+  ProviceID INT NOT NULL DEFAULT 0,
+  Tel NVARCHAR(100) NULL,
+  Email NVARCHAR(100) NULL,
+  URL NVARCHAR(200) NULL,
+  UrlMark NVARCHAR(100) NULL,
+  BusinessModel NVARCHAR(200) NULL
+);
+
+-- one product of one supplier, with its images, packages and elements
+CREATE TABLE SupplierProduct (
+  ProductID INT PRIMARY KEY,
+  CBSID INT NOT NULL,
+  CBNumber VARCHAR(20) NOT NULL,
+  ProdEName NVARCHAR(500) NULL,
+  CAS VARCHAR(50) NULL,
+  Purity NVARCHAR(50) NULL,
+  KEY (CBSID), KEY (CBNumber)
+);
+CREATE TABLE SupplierProductImage (ProductID INT NOT NULL, ImageUrl NVARCHAR(300) NOT NULL, KEY (ProductID));
+CREATE TABLE SupplierProductPackage (ProductID INT NOT NULL, Package NVARCHAR(50) NOT NULL, Price DECIMAL(18,2) NULL, KEY (ProductID));
+CREATE TABLE SupplierProductElement (ProductID INT NOT NULL, ElementName NVARCHAR(100) NOT NULL, ElementValue NVARCHAR(500) NULL, KEY (ProductID));
+
+-- index letters of the CAS list (Type C: CAS numbers starting with Prefix) and the supplier list (Type S: English names)
+CREATE TABLE CasIndex (
+  IndexID INT PRIMARY KEY,
+  IndexName NVARCHAR(20) NOT NULL,
+  Prefix NVARCHAR(50) NOT NULL,
+  Type CHAR(1) NOT NULL
+);
+
+-- MSDS documents; Language CN or EN
+CREATE TABLE ChemBookMSDS (
+  CBNumber VARCHAR(20) NOT NULL,
+  Language VARCHAR(10) NOT NULL,
+  Title NVARCHAR(300) NULL,
+  Content TEXT NULL,
+  PRIMARY KEY (CBNumber, Language)
+);
+
+-- spectra, addressed as {CAS}_{SpectrumType}
+CREATE TABLE ChemBookSpectrum (
+  CAS VARCHAR(50) NOT NULL,
+  SpectrumType VARCHAR(20) NOT NULL,
+  CBNumber VARCHAR(20) NOT NULL,
+  ImageUrl NVARCHAR(300) NULL,
+  PRIMARY KEY (CAS, SpectrumType)
+);
+
+-- drug manual entries by name key; Is2005 = the 2005 drug manual
+CREATE TABLE ChemBookDrugsManual (
+  NameKey NVARCHAR(100) NOT NULL,
+  Is2005 INT NOT NULL DEFAULT 0,
+  CBNumber VARCHAR(20) NULL,
+  ProdName NVARCHAR(300) NULL,
+  Content TEXT NULL,
+  PRIMARY KEY (NameKey, Is2005)
+);
+
+-- legacy addresses ReWrite/{ID}.htm and where they now live
+CREATE TABLE ReWriteUrl (
+  ID NVARCHAR(200) PRIMARY KEY,
+  Url NVARCHAR(500) NOT NULL
 );

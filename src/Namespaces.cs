@@ -5,3 +5,5 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Activity.Controllers { }
 namespace Com.ZenmeTro.MDatabase.Model { }
 namespace Com.ZenmeTro.MDatabase.DataSetTableAdapters { }
 namespace Com.ZenmeTro.M.WebStore.LuceneService { }
+namespace Com.ZenmeTro.M.WebStore.Extend { }
+namespace Com.ZenmeTro.M.Model { }

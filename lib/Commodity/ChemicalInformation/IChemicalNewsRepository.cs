@@ -19,5 +19,6 @@ namespace Com.ZenmeTro.Commodity.ChemicalInformation
         DataSet GetProductNameAndStructureByCBNumber(string cbnumber);
         DataSet ProductIsMainProduct(string cbnumber);
         DataSet GetTelvaLioProductCASDetail(string cbnumber);
+        DataTable GetCatalogNews(int catalogId);
     }
 }

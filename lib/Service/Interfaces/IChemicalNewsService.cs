@@ -23,5 +23,6 @@ namespace Com.ZenmeTro.Service.Interfaces
         DataSet GetProductNameAndStructureByCBNumber(string cbnumber);
         DataSet ProductIsMainProduct(string cbnumber);
         DataSet GetTelvaLioProductCASDetail(string cbnumber, string type);
+        IList<ChemicalNewsViewModel> GetChemicalNews(ChemicalCatalogIdRequestToService request, string language);
     }
 }

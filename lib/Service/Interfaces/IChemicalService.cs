@@ -17,5 +17,13 @@ namespace Com.ZenmeTro.Service.Interfaces
         string[] GetGovermentforbidProductNum(string cbnumber);
         string GetIPType(string ip);
         string GetCompanyAuthenticationID(string userName);
+        IList<ChemicalViewModel> GetGeneralChemicals(string language, PagerSetting pager);
+        IList<ChemicalViewModel> GetChemicals(CasIndexRequestToService request, string language, PagerSetting pager);
+        IList<ChemicalViewModel> GetChemicals(SupplierIdRequestToService request, string language, PagerSetting pager);
+        IList<ChemicalForCasViewModel> GetChemical(CasRequestToService request, string language);
+        string GetStructImage(ChemicalIdRequestToService request);
+        string GetReWriteUrl(string id);
+        IList<SupplierViewModel> GetProductSuppliers(CasIndexRequestToService request, string language, PagerSetting pager);
+        SupplierViewModel GetProductSupplierDetail(int supplierId, string language);
     }
 }

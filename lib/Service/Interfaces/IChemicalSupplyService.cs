@@ -12,5 +12,7 @@ namespace Com.ZenmeTro.Service.Interfaces
         ChemicalSupplyViewModel GetChemicalsForSupply(string language, ChemicalSupplyIdRequestService request);
         IList<ChemicalSupplyViewModel> GetRelatedChemicalsForSupply(string language, ChemicalSupplyIdRequestService request);
         IList<ChemicalSupplyViewModel> GetChemicalsSupplysForSupplier(ChemicalSupplierRequestToService request, string language);
+        IList<ChemicalSupplyViewModel> GetChemicalsForSupply(ChemicalSupplierRequestToService request, string language);
+        IList<ChemicalSupplyViewModel> GetChemicalsForSupply(ChemicalCatalogIdRequestToService request, string language);
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
+using Com.ZenmeTro.Infrastructure.Utility;
 using Com.ZenmeTro.Service.Messages;
 using Com.ZenmeTro.Service.ViewModels;
 
@@ -9,5 +10,7 @@ namespace Com.ZenmeTro.Service.Interfaces
     {
         IList<GHSViewModel> GetGHS(ChemicalIdRequestToService request, string language, string ip);
         IList<GHSPHCodeViewModel> GetGHSPHCode(ChemicalIdRequestToService request, string language, string ip, string type);
+        IList<ChemicalForMsdsViewModel> GetChemicalsForMsds(string language, PagerSetting pager);
+        MsdsViewModel GetMsds(ChemicalIdRequestToService request, string language);
     }
 }

@@ -3,6 +3,7 @@ using Com.ZenmeTro.Service.ViewModels;
 using Com.ZenmeTro.Service.Messages;
 using System.Data;
 using System.Collections.Generic;
+using System.Linq;
 using Com.ZenmeTro.Commodity.ChemicalInformation;
 using Com.ZenmeTro.Service.Interfaces;
 
@@ -124,7 +125,7 @@ namespace Com.ZenmeTro.Service.Services
             {
                 list.Add(new ChemicalNewsViewModel
                 {
-                    Id = System.Convert.ToInt32(row["ID"]),
+                    Id = System.Convert.ToInt32(row["NEWID"]),
                     ChemicalId = Utils.Utils.GetString(row, "CBNumber"),
                     Title = Utils.Utils.GetString(row, "Title"),
                     Source = Utils.Utils.GetString(row, "Source"),
@@ -133,6 +134,12 @@ namespace Com.ZenmeTro.Service.Services
                 });
             }
             return list;
+        }
+
+        public IList<ChemicalNewsViewModel> GetChemicalNews(ChemicalCatalogIdRequestToService request, string language)
+        {
+            return this._chemicalNewsRepository.GetCatalogNews(request.Id).Rows.Cast<DataRow>()
+                .Select(r => new ChemicalNewsViewModel { Id = System.Convert.ToInt32(r["NEWID"]), Title = r["Title"].ToString(), WebUrl = r["WebUrl"].ToString() }).ToList();
         }
     }
 }

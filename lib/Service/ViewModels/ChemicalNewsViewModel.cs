@@ -8,5 +8,6 @@ namespace Com.ZenmeTro.Service.ViewModels
         public string Source { get; set; }
         public string Content { get; set; }
         public string InputTime { get; set; }
+        public string WebUrl { get; set; }
     }
 }

@@ -6,6 +6,6 @@ namespace Com.ZenmeTro.Service.ViewModels
         public string Name { get; set; }
         public string EnglishName { get; set; }
         public string Cas { get; set; }
-        public string MolecularFormula { get; set; }
+        public string MF { get; set; }
     }
 }

@@ -3,6 +3,7 @@ using System.Data.Common;
 using Com.ZenmeTro.Infrastructure.Configurations;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Com.ZenmeTro.Commodity.ChemicalInformation;
+using Com.ZenmeTro.Infrastructure.Repository;
 
 namespace Com.ZenmeTro.Commodity.Repository.ChemicalInformation
 {
@@ -11,7 +12,7 @@ namespace Com.ZenmeTro.Commodity.Repository.ChemicalInformation
         public DataTable GetChemicalNews(string cbnumber)
         {
             Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
-            using (DbCommand cmd = db.GetSqlStringCommand("SELECT c.ID, c.CBNumber, c.Title, c.Source, c.Content, c.InputTime FROM chembook.dbo.ChemicalNews c WHERE c.CBNumber = @CBNumber ORDER BY c.InputTime DESC, c.ID DESC"))
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT c.NEWID, c.CBNumber, c.Title, c.Source, c.Content, c.InputTime FROM chembook.dbo.ChemicalNews c WHERE c.CBNumber = @CBNumber ORDER BY c.InputTime DESC, c.NEWID DESC"))
             {
                 db.AddInParameter(cmd, "@CBNumber", DbType.String, cbnumber);
                 return db.ExecuteDataSet(cmd).Tables[0];
@@ -21,7 +22,7 @@ namespace Com.ZenmeTro.Commodity.Repository.ChemicalInformation
         public DataTable GetChemicalNewsById(int id)
         {
             Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
-            using (DbCommand cmd = db.GetSqlStringCommand("SELECT c.ID, c.CBNumber, c.Title, c.Source, c.Content, c.InputTime FROM chembook.dbo.ChemicalNews c WHERE c.ID = @ID"))
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT c.NEWID, c.CBNumber, c.Title, c.Source, c.Content, c.InputTime FROM chembook.dbo.ChemicalNews c WHERE c.NEWID = @ID"))
             {
                 db.AddInParameter(cmd, "@ID", DbType.Int32, id);
                 return db.ExecuteDataSet(cmd).Tables[0];
@@ -162,6 +163,16 @@ namespace Com.ZenmeTro.Commodity.Repository.ChemicalInformation
                 db.AddInParameter(cmd, "@CBNumber", DbType.String, cbnumber);
                 return db.ExecuteDataSet(cmd);
             }
+        }
+
+        /// <summary>
+        /// 目录下各产品的资讯
+        /// </summary>
+        public DataTable GetCatalogNews(int catalogId)
+        {
+            return SqlQuery.Query("SELECT n.NEWID, n.Title, n.WebUrl FROM chembook.dbo.ChemicalNews n"
+                + " JOIN chembook.dbo.ChemBookProductMainClassUnicode c ON c.Compare_TEXT=n.CBNumber WHERE c.ParentMCID=@ParentMCID ORDER BY n.InputTime DESC",
+                "@ParentMCID", catalogId).Tables[0];
         }
     }
 }
