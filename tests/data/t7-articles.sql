@@ -2,7 +2,7 @@ DELETE FROM News_EN WHERE ID BETWEEN 79000 AND 79999;
 DELETE FROM NewsCategory WHERE CategoryID BETWEEN 79000 AND 79999;
 DELETE FROM MainProduct WHERE CBNumber = 'CB7911';
 DELETE FROM ChemBookProduct WHERE CBNumber = 'CB7911';
-INSERT INTO ChemBookProduct (CBNumber, ProdName, ProdEName, CAS, StructureURL) VALUES ('CB7911', '乙酸乙酯T7A', 'T7Ethyl acetate A', '79-11-1', 'CAS/GIF/79-11-1.gif');
+INSERT INTO ChemBookProduct (CBNumber, ProdCName, ProdEName, CAS, StructureURL) VALUES ('CB7911', '乙酸乙酯T7A', 'T7Ethyl acetate A', '79-11-1', 'CAS/GIF/79-11-1.gif');
 DELETE FROM telvalio.TelvaLioProductOfSuppliersPrice WHERE TelvaLioProductOfSuppliersID BETWEEN 79000 AND 79999;
 DELETE FROM telvalio.TelvaLioProductOfSuppliers WHERE ID BETWEEN 79000 AND 79999;
 INSERT INTO NewsCategory (CategoryID, CategoryName, categoryname_format, Description) VALUES

@@ -6,5 +6,7 @@ namespace Com.ZenmeTro.Commodity.ChemicalInformation
     {
         DataTable GetGHS(string cbnumber);
         DataTable GetGHSPHCode(string cbnumber, string codeType);
+        DataSet GetChemicalsForMsds(string msdsLanguage, int skip, int take);
+        DataTable GetMsds(string cbNumber, string msdsLanguage);
     }
 }

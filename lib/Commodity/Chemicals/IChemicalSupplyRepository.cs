@@ -8,5 +8,7 @@ namespace Com.ZenmeTro.Commodity.Chemicals
         DataTable GetChemicalSupply(int id);
         DataTable GetRelatedChemicalsForSupply(int id);
         DataTable GetChemicalsSupplysForSupplier(int supplierId);
+        DataTable GetSupplierProducts(string cbNumber, int supplierId);
+        DataTable GetCatalogSupplierProducts(int catalogId);
     }
 }

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
+using System;
+using System.Linq;
 using Com.ZenmeTro.Commodity.Chemicals;
 using Com.ZenmeTro.Infrastructure.Utility;
 using Com.ZenmeTro.Service.Interfaces;
@@ -24,7 +26,6 @@ namespace Com.ZenmeTro.Service.Services
         {
             DataSet ds = this._chemicalSupplyRepository.GetChemicalsForSupply(pager.Page, pager.PageSize);
             pager.Total = System.Convert.ToInt32(ds.Tables[1].Rows[0]["Total"]);
-            pager.Pages = (pager.Total + pager.PageSize - 1) / pager.PageSize;
             return ToViewModels(ds.Tables[0]);
         }
 
@@ -65,6 +66,28 @@ namespace Com.ZenmeTro.Service.Services
                 });
             }
             return list;
+        }
+
+        public IList<ChemicalSupplyViewModel> GetChemicalsForSupply(ChemicalSupplierRequestToService request, string language)
+        {
+            return ToSupplys(this._chemicalSupplyRepository.GetSupplierProducts(request.ChemicalId, request.SupplierId));
+        }
+
+        public IList<ChemicalSupplyViewModel> GetChemicalsForSupply(ChemicalCatalogIdRequestToService request, string language)
+        {
+            return ToSupplys(this._chemicalSupplyRepository.GetCatalogSupplierProducts(request.Id));
+        }
+
+        private static IList<ChemicalSupplyViewModel> ToSupplys(DataTable dt)
+        {
+            return dt.Rows.Cast<DataRow>().Select(r => new ChemicalSupplyViewModel
+            {
+                Id = r["ProductID"].ToString(),
+                CBNumber = r["CBNumber"].ToString(),
+                Cas = r["CAS"].ToString(),
+                ProductName = r["ProdEName"].ToString(),
+                Purity = r["Purity"].ToString()
+            }).ToList();
         }
     }
 }
