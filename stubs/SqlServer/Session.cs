@@ -56,7 +56,7 @@ sealed class Session(TcpClient tcp)
                         {
                             var r = new Rd(data); r.SkipAllHeaders();
                             string sql = Encoding.Unicode.GetString(data, r.P, data.Length - r.P);
-                            Exec(TSql.Rewrite(sql), null, false, null, true); break;
+                            Exec(Rewrite(sql), null, false, null, true); break;
                         }
                     case 0x03: Rpc(data); break;
                     case 0x06: attn = false; Done(0xFD, 0x20, 0, 0); o.Flush(true); break;
@@ -276,10 +276,22 @@ sealed class Session(TcpClient tcp)
                 var mps = new List<MySqlParameter>();
                 for (int i = 2; i < ps.Count; i++)
                     mps.Add(new MySqlParameter(ps[i].Name.Length == 0 ? "@p" + i : ps[i].Name.StartsWith('@') ? ps[i].Name : "@" + ps[i].Name, ps[i].Value));
-                Exec(TSql.Rewrite(stmt), mps, true, null, final);
+                Exec(Rewrite(stmt), mps, true, null, final);
             }
             else CallProc(name, ps, final);
         }
+    }
+
+    string Rewrite(string sql) => TSql.Rewrite(sql, (db, proc) => { try { return Formals(db ?? curDb, proc); } catch (MySqlException) { return []; } });
+
+    List<(string name, string mode)> Formals(string db, string proc)
+    {
+        var formal = new List<(string name, string mode)>();
+        using var q = new MySqlCommand("SELECT PARAMETER_NAME, PARAMETER_MODE FROM information_schema.PARAMETERS WHERE SPECIFIC_SCHEMA=@__db AND SPECIFIC_NAME=@__n AND ROUTINE_TYPE='PROCEDURE' AND ORDINAL_POSITION>0 ORDER BY ORDINAL_POSITION", my);
+        q.Parameters.AddWithValue("@__db", db); q.Parameters.AddWithValue("@__n", proc);
+        using var rd = q.ExecuteReader();
+        while (rd.Read()) formal.Add((rd.GetString(0), rd.IsDBNull(1) ? "IN" : rd.GetString(1)));
+        return formal;
     }
 
     void CallProc(string name, List<RpcParam> ps, bool final)
@@ -288,14 +300,8 @@ sealed class Session(TcpClient tcp)
         string proc = parts[^1], db = curDb;
         if (parts.Length >= 3 && parts[^3].Length > 0) db = parts[^3];
         else if (parts.Length == 2 && parts[0].Length > 0 && !parts[0].Equals("dbo", StringComparison.OrdinalIgnoreCase)) db = parts[0];
-        var formal = new List<(string name, string mode)>();
-        try
-        {
-            using var q = new MySqlCommand("SELECT PARAMETER_NAME, PARAMETER_MODE FROM information_schema.PARAMETERS WHERE SPECIFIC_SCHEMA=@__db AND SPECIFIC_NAME=@__n AND ROUTINE_TYPE='PROCEDURE' AND ORDINAL_POSITION>0 ORDER BY ORDINAL_POSITION", my);
-            q.Parameters.AddWithValue("@__db", db); q.Parameters.AddWithValue("@__n", proc);
-            using var rd = q.ExecuteReader();
-            while (rd.Read()) formal.Add((rd.GetString(0), rd.IsDBNull(1) ? "IN" : rd.GetString(1)));
-        }
+        List<(string name, string mode)> formal;
+        try { formal = Formals(db, proc); }
         catch (MySqlException e) { Error(e.Number, e.Message, 16, proc); Done(0xFE, (ushort)(2 | (final ? 0 : 1)), 0, 0); if (final) o.Flush(true); return; }
         var args = new List<string>(); var mps = new List<MySqlParameter>(); var outs = new List<(RpcParam, int, string)>(); var pre = new List<MySqlParameter>();
         for (int i = 0; i < formal.Count; i++)

@@ -2,6 +2,10 @@
 // [name] -> `name`, db.dbo.x / db..x -> db.x, dbo.x -> x, SELECT TOP n -> LIMIT n,
 // GETDATE() -> NOW(), ISNULL -> IFNULL, SCOPE_IDENTITY()/@@IDENTITY -> LAST_INSERT_ID(),
 // NEWID() -> UUID(), LEN( -> CHAR_LENGTH(.
+// A batch is split into statements (with ;) where DECLARE/EXEC/INSERT/UPDATE/DELETE/SELECT starts one at top level;
+// DECLARE @v type [= x] -> SET @v = x|NULL; EXEC [@v =] [db.]proc args -> CALL db.proc(...) in the order of
+// information_schema.PARAMETERS (named args matched without @, case-insensitively; missing IN args NULL).
+// Return value: the procedure's last parameter, if it is OUT or INOUT and the caller gave it no value, receives @v.
 using System.Text;
 
 static class TSql
@@ -51,7 +55,57 @@ static class TSql
         { "INSERT", "UPDATE", "DELETE", "DECLARE", "IF", "ELSE", "BEGIN", "END", "EXEC", "EXECUTE", "RETURN", "CREATE", "DROP", "ALTER", "USE", "SET", "WHILE", "CALL" };
     static readonly HashSet<string> SetOps = new(StringComparer.OrdinalIgnoreCase) { "UNION", "ALL", "EXCEPT", "INTERSECT", "DISTINCT", "INTO" };
 
-    public static string Rewrite(string sql)
+    static readonly HashSet<string> Starts = new(StringComparer.OrdinalIgnoreCase) { "DECLARE", "EXEC", "EXECUTE", "INSERT", "UPDATE", "DELETE", "SELECT" };
+
+    static int Scan(List<T> s, int i, string stops)
+    {
+        for (int d = 0; i < s.Count; i++)
+        {
+            if (s[i].Kind != K.P) continue;
+            if (d == 0 && stops.Contains(s[i].Text)) break;
+            if (s[i].Text == "(") d++; else if (s[i].Text == ")") d--;
+        }
+        return i;
+    }
+
+    static void Statement(List<T> s, Func<string?, string, List<(string name, string mode)>>? formals)
+    {
+        int f = Next(s, -1);
+        if (Is(s, f, "DECLARE"))
+        {
+            s[f] = new(K.Word, "SET");
+            for (int j = Next(s, f); j < s.Count; j = Next(s, j))
+            {
+                s.RemoveRange(j + 1, Scan(s, j + 1, "=,") - j - 1);
+                if (j + 1 == s.Count || s[j + 1].Text == ",") s.Insert(j + 1, new(K.P, " = NULL"));
+                j = Scan(s, j + 1, ",");
+            }
+        }
+        if (formals == null || !(Is(s, f, "EXEC") || Is(s, f, "EXECUTE"))) return;
+        int k = Next(s, f); string? ret = null;
+        if (k < s.Count && s[k].Text.StartsWith('@') && Is(s, Next(s, k), "=")) { ret = s[k].Text; k = Next(s, Next(s, k)); }
+        var parts = new List<string>(); int m = k;
+        for (; IsName(s, m) || Is(s, m, "."); m++) if (s[m].Text != ".") parts.Add(s[m].Text.Trim('`', '"'));
+        if (parts.Count == 0) return;
+        var named = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase); var pos = new List<string>();
+        for (int a = Next(s, m - 1); a < s.Count; a = Next(s, a))
+        {
+            int b = Scan(s, a, ","), e = Prev(s, b), v = a;
+            if (Is(s, e, "OUTPUT") || Is(s, e, "OUT")) e = Prev(s, e);
+            if (s[a].Text.StartsWith('@') && Is(s, Next(s, a), "=")) v = Next(s, Next(s, a));
+            string val = string.Concat(s.GetRange(v, e - v + 1).Select(x => x.Text));
+            if (v == a) pos.Add(val); else named[s[a].Text.TrimStart('@')] = val;
+            a = b;
+        }
+        var fs = formals(parts.Count > 1 ? parts[^2] : null, parts[^1]);
+        var args = fs.Count == 0 ? pos : fs.Select((p, i) => (i < pos.Count ? pos[i] : named.GetValueOrDefault(p.name.TrimStart('@')))
+            ?? (p.mode == "IN" ? "NULL" : i == fs.Count - 1 && ret != null ? ret : "@__o" + i)).ToList();
+        string name = string.Concat(s.GetRange(k, m - k).Select(x => x.Text));
+        s.RemoveRange(f, s.Count - f);
+        s.Add(new(K.Word, $"CALL {name}({string.Join(", ", args)})\n"));
+    }
+
+    public static string Rewrite(string sql, Func<string?, string, List<(string name, string mode)>>? formals = null)
     {
         var t = Lex(sql);
         // dbo qualifiers and db..x
@@ -82,6 +136,25 @@ static class TSql
             };
             if (rep != null) t[i] = new(K.Word, rep);
         }
+        // statements
+        var st = new List<List<T>> { new() };
+        string? first = null; bool vals = false;
+        for (int i = 0, d = 0; i < t.Count; i++)
+        {
+            var x = t[i]; int p = Prev(t, i);
+            if (x.Kind == K.P && x.Text == "(") d++;
+            else if (x.Kind == K.P && x.Text == ")") d--;
+            else if (d == 0 && x.Kind == K.P && x.Text == ";") { st.Add(new()); first = null; continue; }
+            else if (d == 0 && x.Kind == K.Word && Starts.Contains(x.Text) && first != null && (Starts.Contains(first) || first == "SET")
+                && !(p >= 0 && (Is(t, p, "ON") || Is(t, p, "FOR") || Is(t, p, "KEY")))
+                && !(Is(t, i, "SELECT") && (p >= 0 && SetOps.Contains(t[p].Text) || first == "INSERT" && !vals)))
+            { st.Add(new()); first = null; }
+            if (first == null && x.Kind == K.Word) { first = x.Text.ToUpperInvariant(); vals = false; }
+            if (d == 0 && (Is(t, i, "VALUES") || Is(t, i, "SELECT"))) vals = true;
+            st[^1].Add(x);
+        }
+        foreach (var s in st) Statement(s, formals);
+        t = st.SelectMany((s, i) => i == 0 ? s : s.Prepend(new(K.P, ";"))).ToList();
         // SELECT [DISTINCT|ALL] TOP n / TOP (n)
         for (int i = 0; i < t.Count; i++)
         {
@@ -106,8 +179,8 @@ static class TSql
             for (; e < t.Count; e++)
             {
                 var x = t[e];
-                if (x.Kind == K.P && x.Text == "(") depth++;
-                else if (x.Kind == K.P && x.Text == ")") { if (depth == 0) break; depth--; }
+                if (x.Kind == K.P && x.Text == "(" || Is(t, e, "CASE")) depth++;
+                else if (x.Kind == K.P && x.Text == ")" || Is(t, e, "END")) { if (depth == 0) break; depth--; }
                 else if (depth == 0 && x.Kind == K.P && x.Text == ";") break;
                 else if (depth == 0 && x.Kind == K.Word && StopWords.Contains(x.Text)) break;
                 else if (depth == 0 && Is(t, e, "SELECT")) { int p = Prev(t, e); if (p >= 0 && !SetOps.Contains(t[p].Text) && t[p].Text != "(") break; }
