@@ -75,3 +75,70 @@ BEGIN
     WHERE p.SeriesNumber = SeriesNumber AND p.IsMain = 1 ORDER BY p.SeriesProductID;
 END //
 DELIMITER ;
+
+-- purchase helper: delivery addresses, invoice titles, payee accounts, contact of a member
+CREATE TABLE PurchaseHelperGoodsRecipientAddress (
+  PurchaseHelperGoodsRecipientAddressID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  Owner NVARCHAR(100) NOT NULL,
+  Recipient NVARCHAR(50) NOT NULL,
+  Mobile VARCHAR(30) NOT NULL,
+  ProvinceID INT NOT NULL DEFAULT 0,
+  CityID INT NOT NULL DEFAULT 0,
+  CountyID INT NOT NULL DEFAULT 0,
+  Address NVARCHAR(200) NOT NULL,
+  ZipCode VARCHAR(10) NULL,
+  IsDefault BIT NOT NULL DEFAULT 0,
+  KEY (Owner)
+);
+
+CREATE TABLE PurchaseHelperBillingInfo (
+  PurchaseHelperBillingInfoID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  Owner NVARCHAR(100) NOT NULL,
+  BillingType INT NOT NULL DEFAULT 0,
+  CompanyName NVARCHAR(100) NOT NULL,
+  TaxNumber VARCHAR(30) NULL,
+  RegisteredAddress NVARCHAR(200) NULL,
+  RegisteredPhone VARCHAR(30) NULL,
+  BankName NVARCHAR(100) NULL,
+  BankAccount VARCHAR(50) NULL,
+  IsDefault BIT NOT NULL DEFAULT 0,
+  KEY (Owner)
+);
+
+CREATE TABLE PurchaseHelperCollectionsAccount (
+  PurchaseHelperCollectionsAccountID INT AUTO_INCREMENT PRIMARY KEY,
+  Owner NVARCHAR(100) NOT NULL,
+  BankName NVARCHAR(100) NOT NULL,
+  RegistrationName NVARCHAR(100) NOT NULL,
+  BankAccountNo VARCHAR(50) NOT NULL,
+  IsDefault BIT NOT NULL DEFAULT 0,
+  KEY (Owner)
+);
+
+CREATE TABLE PurchaseHelperContact (
+  Owner NVARCHAR(100) PRIMARY KEY,
+  CompanyName NVARCHAR(100) NULL,
+  Contact NVARCHAR(50) NULL,
+  Mobile VARCHAR(30) NULL,
+  QQ VARCHAR(20) NULL,
+  Email VARCHAR(100) NULL
+);
+
+-- verification codes sent to a member's mobile / email (type: what the code is for)
+CREATE TABLE MobileValidateCode_User (
+  id BIGINT AUTO_INCREMENT PRIMARY KEY,
+  mobile VARCHAR(30) NOT NULL,
+  code VARCHAR(10) NOT NULL,
+  inputTime DATETIME NOT NULL,
+  type INT NOT NULL DEFAULT 0,
+  KEY (mobile, type)
+);
+
+CREATE TABLE EmailValidateCode_User (
+  id BIGINT AUTO_INCREMENT PRIMARY KEY,
+  email VARCHAR(100) NOT NULL,
+  code VARCHAR(10) NOT NULL,
+  inputTime DATETIME NOT NULL,
+  type INT NOT NULL DEFAULT 0,
+  KEY (email, type)
+);

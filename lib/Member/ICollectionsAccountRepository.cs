@@ -1,6 +1,11 @@
+using System.Data;
+
 namespace Com.ZenmeTro.Member
 {
     public interface ICollectionsAccountRepository
     {
+        DataTable GetAccounts(string owner);
+        int ChangeDefault(int id);
+        int Add(string owner, string bankName, string registrationName, string bankAccountNo);
     }
 }

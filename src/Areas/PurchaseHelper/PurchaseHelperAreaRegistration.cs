@@ -17,7 +17,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper
             context.MapRoute(
                 "PurchaseHelper_default",
                 "PurchaseHelper/{controller}/{action}/{id}",
-                new { action = "Index", id = UrlParameter.Optional , culture = "zh-cn"}
+                new { action = "Index", id = UrlParameter.Optional , language = "zh-cn"}
             );
         }
     }
