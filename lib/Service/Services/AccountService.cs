@@ -11,5 +11,15 @@ namespace Com.ZenmeTro.Service.Services
         {
             this._accountRepository = accountRepository;
         }
+
+        public bool RepeaterUserName(string userName)
+        {
+            return this._accountRepository.RepeaterUserName(userName) > 0;
+        }
+
+        public string HavePhoneUser(string mobile)
+        {
+            return this._accountRepository.HavePhoneUser(mobile);
+        }
     }
 }

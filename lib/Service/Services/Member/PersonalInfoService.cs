@@ -3,6 +3,7 @@ using System.Data;
 using System.Linq;
 using Com.ZenmeTro.Member;
 using Com.ZenmeTro.Service.Member;
+using Com.ZenmeTro.Service.ViewModels;
 
 namespace Com.ZenmeTro.Service.Services.Member
 {
@@ -43,6 +44,48 @@ namespace Com.ZenmeTro.Service.Services.Member
         public void AddEmailValidateCodeUser(string email, string code, DateTime inputTime, int type)
         {
             this._personalInfoRepository.AddEmailValidateCodeUser(email, code, inputTime, type);
+        }
+
+        public PersonalInfoViewModel GetPersonalInfo(string userName)
+        {
+            return this._personalInfoRepository.GetPersonalInfo(userName).Rows.Cast<DataRow>().Select(row => new PersonalInfoViewModel
+            {
+                UserName = row["user_name"].ToString(),
+                Email = row["Email"].ToString(),
+                Mobile = row["Mobile"].ToString(),
+                EmailVerificationStatus = Convert.ToBoolean(row["EmailVerificationStatus"]),
+                IsPhoneVerification = Convert.ToBoolean(row["IsPhoneVerification"])
+            }).FirstOrDefault();
+        }
+
+        public bool IsPhoneUser(string mobile)
+        {
+            return this._personalInfoRepository.IsPhoneUser(mobile) > 0;
+        }
+
+        public int PhoneUserRelate(string mobile, string userName)
+        {
+            return this._personalInfoRepository.PhoneUserRelate(mobile, userName);
+        }
+
+        public int PhoneUserUnBind(string userName)
+        {
+            return this._personalInfoRepository.PhoneUserUnBind(userName);
+        }
+
+        public bool EmailUserRelate(string email, string userName)
+        {
+            return this._personalInfoRepository.EmailUserRelate(email, userName) > 0;
+        }
+
+        public bool EmailUserUnBind(string userName)
+        {
+            return this._personalInfoRepository.EmailUserUnBind(userName) > 0;
+        }
+
+        public int EditPersonalEmail(string newEmail, string userName)
+        {
+            return this._personalInfoRepository.EditPersonalEmail(newEmail, userName);
         }
 
         private static ValidateCodeUser ToValidateCode(DataTable dt)
