@@ -6,7 +6,7 @@ namespace Com.ZenmeTro.Service.ViewModels
     public class PurchaseHelperContactViewModel
     {
         public string CompanyName { get; set; }
-        public string Contact { get; set; }
+        public string ContactName { get; set; }
         public string Mobile { get; set; }
         public string QQ { get; set; }
         public string Email { get; set; }

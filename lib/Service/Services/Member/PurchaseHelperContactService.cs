@@ -23,7 +23,7 @@ namespace Com.ZenmeTro.Service.Services.Member
             return new PurchaseHelperContactViewModel
             {
                 CompanyName = contact.CompanyName,
-                Contact = contact.Contact,
+                ContactName = contact.Contact,
                 Mobile = contact.Mobile,
                 QQ = contact.QQ,
                 Email = contact.Email,
@@ -33,7 +33,7 @@ namespace Com.ZenmeTro.Service.Services.Member
 
         public void Save(PurchaseHelperContactViewModel contact)
         {
-            PurchaseHelperContact entity = new PurchaseHelperContact(contact.CompanyName, contact.Contact, contact.Mobile, contact.Owner)
+            PurchaseHelperContact entity = new PurchaseHelperContact(contact.CompanyName, contact.ContactName, contact.Mobile, contact.Owner)
             {
                 QQ = contact.QQ,
                 Email = contact.Email

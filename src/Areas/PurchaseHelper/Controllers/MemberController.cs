@@ -604,7 +604,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             {
                 return new CommonJsonResult(-1, "please input valid mobile phone number");
             }
-            string sReturnUrl = HttpUtility.UrlEncode(Request.QueryString["ReturnUrl"]);
+            string sReturnUrl = HttpUtility.UrlDecode(Request.QueryString["ReturnUrl"]);
             if (!_personalInfoService.IsPhoneUser(mobile) && (string.IsNullOrEmpty(sReturnUrl) || (!string.IsNullOrEmpty(sReturnUrl) && !sReturnUrl.ToLower().Contains("/purchasehelper/purchase/addinquiryen"))))
             {
                 return new CommonJsonResult(-1, "Please log in with a password and bind your phone number to enable the SMS login function");
