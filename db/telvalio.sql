@@ -142,3 +142,75 @@ CREATE TABLE EmailValidateCode_User (
   type INT NOT NULL DEFAULT 0,
   KEY (email, type)
 );
+
+-- members (accounts): login name, MD5 password (HashPasswordForStoringInConfigFile), verified mobile/email, lock, bound WeChat OpenID, profile
+CREATE TABLE TelvaLioUser (
+  UserID INT AUTO_INCREMENT PRIMARY KEY,
+  user_name NVARCHAR(100) NOT NULL UNIQUE,
+  password VARCHAR(32) NOT NULL,
+  Mobile VARCHAR(30) NULL,
+  Email NVARCHAR(100) NULL,
+  IsPhoneVerification BIT NOT NULL DEFAULT 0,
+  EmailVerificationStatus BIT NOT NULL DEFAULT 0,
+  IsLock BIT NOT NULL DEFAULT 0,
+  OpenID VARCHAR(64) NULL,
+  RegisterTime DATETIME NULL,
+  RealName NVARCHAR(50) NULL,
+  CompanyName_CN NVARCHAR(100) NULL,
+  CompanyName_EN NVARCHAR(100) NULL,
+  Tel VARCHAR(30) NULL,
+  Address NVARCHAR(200) NULL,
+  NationalityID INT NOT NULL DEFAULT 0,
+  ProvinceID INT NOT NULL DEFAULT 0,
+  CityID INT NOT NULL DEFAULT 0,
+  BusinessModelID INT NOT NULL DEFAULT 0,
+  CompanyTypeID INT NOT NULL DEFAULT 0,
+  AreaOfInterestID INT NOT NULL DEFAULT 0,
+  KEY (Mobile),
+  KEY (OpenID)
+);
+
+-- login attempts (Status 0 ok, 1 failed; Channel wechat / M)
+CREATE TABLE LoginRecord (
+  LoginRecordID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  UserName NVARCHAR(100) NOT NULL,
+  Status INT NOT NULL,
+  IP VARCHAR(50) NULL,
+  Channel VARCHAR(20) NULL,
+  LoginTime DATETIME NOT NULL,
+  KEY (UserName, LoginTime)
+);
+
+-- audit log (Com.ZenmeTro.Utils.MLog)
+CREATE TABLE LogInfo (
+  LogInfoID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  Module NVARCHAR(50) NULL,
+  TwoModule NVARCHAR(50) NULL,
+  ThreeModule NVARCHAR(50) NULL,
+  FourModule NVARCHAR(50) NULL,
+  InputTime VARCHAR(20) NULL,
+  LoginUserName NVARCHAR(100) NULL,
+  IP VARCHAR(50) NULL,
+  KeyValue1 NVARCHAR(200) NULL,
+  KeyValue2 NVARCHAR(200) NULL,
+  KeyValue3 NVARCHAR(500) NULL,
+  PageUrl NVARCHAR(500) NULL
+);
+
+-- WeChat notice opt-in/out per OpenID and message type (no row = subscribed)
+CREATE TABLE WeiXinSubscribeMsg (
+  OpenID VARCHAR(64) NOT NULL,
+  MsgType INT NOT NULL,
+  Subscribe INT NOT NULL,
+  UpdateTime DATETIME NULL,
+  PRIMARY KEY (OpenID, MsgType)
+);
+
+-- free membership applications
+CREATE TABLE FreeMemberApply (
+  FreeMemberApplyID INT AUTO_INCREMENT PRIMARY KEY,
+  UserName NVARCHAR(100) NOT NULL,
+  ApplyType INT NOT NULL,
+  ApplyTime DATETIME NOT NULL,
+  KEY (UserName)
+);

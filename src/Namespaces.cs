@@ -3,3 +3,6 @@ namespace Com.ZenmeTro.M.WebStore.App_Helper { }
 namespace Com.ZenmeTro.Service.IOC { }
 namespace Com.ZenmeTro.M.WebStore.Areas.Activity.Controllers { }
 namespace Com.ZenmeTro.MDatabase.Model { }
+namespace Com.ZenmeTro.M.WebStore.Helpers { }
+namespace Com.ZenmeTro.Service.ServiceBase { }
+namespace Com.ZenmeTro.Service.ViewModels.Shopping { }

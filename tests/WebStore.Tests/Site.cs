@@ -74,5 +74,15 @@ namespace WebStore.Tests
             }
             return command.ExecuteScalar();
         }
+
+        /// <summary>Logs in through the real login form (POST /Account/Sign); the site's cookies stay in this client.</summary>
+        public async Task Login(string userName, string password)
+        {
+            var (status, body) = await Post("/Account/Sign", ("UserName", userName), ("PassWord", password));
+            if (status != HttpStatusCode.OK || !body.Contains("\"Code\":0"))
+            {
+                throw new InvalidOperationException("login of " + userName + " failed: " + body);
+            }
+        }
     }
 }

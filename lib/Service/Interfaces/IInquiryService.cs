@@ -1,6 +1,39 @@
+using System.Collections.Generic;
+using System.Data;
+using Com.ZenmeTro.Service.ViewModels;
+
 namespace Com.ZenmeTro.Service.Interfaces
 {
     public interface IInquiryService
     {
+        DataTable GetTotalTaskFromPurchaseUser(string userName);
+
+        DataTable GetTotalTaskFromSupplierUser(string userName);
+
+        DataSet GetQuoteByMark(string userName);
+
+        DataSet GetInquiryByMark(string userName);
+
+        DataSet GetBusinessModel();
+
+        DataSet GetCompanytype();
+
+        DataSet GetAllNationality();
+
+        DataSet GetAreaOfInterest();
+
+        PersonalInfoModel GetPersonalInfo(string userName);
+
+        string detectionPasswordMsg(string pwd, string pwdpolicy);
+
+        int CheckUserPasswordOriginal(string md5Password, string userName);
+
+        int SavePassWord(string password, string md5Password, string userName);
+
+        DataTable GetProvInfo(int countryId);
+
+        DataTable GetAllCity(int provinceId);
+
+        int SavePersonalInfo(PersonalInfoModel info, string userName);
     }
 }

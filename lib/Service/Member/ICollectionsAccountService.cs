@@ -5,7 +5,7 @@ namespace Com.ZenmeTro.Service.Member
 {
     public interface ICollectionsAccountService
     {
-        IEnumerable<CollectionsAccountViewModel> GetAccounts(string userName);
+        IList<CollectionsAccountViewModel> GetAccounts(string userName);
         void ChangeDefault(int id);
         void SaveCollectionsAccount(CollectionsAccountViewModel info);
     }

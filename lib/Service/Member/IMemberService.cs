@@ -5,5 +5,7 @@ namespace Com.ZenmeTro.Service.Member
     public interface IMemberService
     {
         MemberViewModel GetMemberInfo(string userName);
+
+        MemberViewModel GetMemberInfoByOpenId(string openId);
     }
 }

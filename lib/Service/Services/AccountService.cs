@@ -1,5 +1,9 @@
+using System;
+using System.Data;
 using Com.ZenmeTro.Member.Member;
 using Com.ZenmeTro.Service.Interfaces;
+using Com.ZenmeTro.Service.Messages;
+using Com.ZenmeTro.Service.ViewModels;
 
 namespace Com.ZenmeTro.Service.Services
 {
@@ -20,6 +24,159 @@ namespace Com.ZenmeTro.Service.Services
         public string HavePhoneUser(string mobile)
         {
             return this._accountRepository.HavePhoneUser(mobile);
+        }
+
+        /// <summary>
+        /// 生成随机码
+        /// </summary>
+        public string GenerateCheckCode(int length)
+        {
+            const string chars = "ABCDEFGHJKMNPQRSTUVWXYZabcdefghjkmnpqrstuvwxyz23456789";
+            var bytes = new byte[length];
+            using (var rng = System.Security.Cryptography.RandomNumberGenerator.Create())
+            {
+                rng.GetBytes(bytes);
+            }
+            var code = new System.Text.StringBuilder();
+            foreach (var b in bytes)
+            {
+                code.Append(chars[b % chars.Length]);
+            }
+            return code.ToString();
+        }
+
+        /// <summary>
+        /// 手机号登录: 已认证手机号的用户直接登录, 否则以手机号注册新用户
+        /// </summary>
+        public SignResponseFromService SignPhone(string mobile, string md5Password, string password)
+        {
+            var users = this._accountRepository.GetUsersByPhone(mobile);
+            if (users.Rows.Count > 0)
+            {
+                if (Convert.ToBoolean(users.Rows[0]["IsLock"]))
+                {
+                    return new SignResponseFromService { Success = false, Message = "账户已锁定,请联系客服" };
+                }
+                return new SignResponseFromService { Success = true, Account = new MemberViewModel { UserName = users.Rows[0]["user_name"].ToString() } };
+            }
+            if (this._accountRepository.GetUser(mobile).Rows.Count > 0)
+            {
+                return new SignResponseFromService { Success = false, Message = "该手机号已注册,请使用用户名登录" };
+            }
+            this._accountRepository.AddUser(mobile, md5Password, mobile, "", true);
+            return new SignResponseFromService { Success = true, Account = new MemberViewModel { UserName = mobile } };
+        }
+
+        public SignResponseFromService SignPhoneEN(string mobile, string userName)
+        {
+            foreach (DataRow row in this._accountRepository.GetUsersByPhone(mobile).Rows)
+            {
+                if (string.Equals(row["user_name"].ToString(), userName, StringComparison.OrdinalIgnoreCase))
+                {
+                    return new SignResponseFromService { Success = true, Account = new MemberViewModel { UserName = row["user_name"].ToString() } };
+                }
+            }
+            return new SignResponseFromService { Success = false, Message = "The account does not exist" };
+        }
+
+        public string GetUserNameByPhone(string mobile)
+        {
+            var users = this._accountRepository.GetUsersByPhone(mobile);
+            return users.Rows.Count > 0 ? users.Rows[0]["user_name"].ToString() : "";
+        }
+
+        public string BindWeiXinUser(string openId, string userName)
+        {
+            if (this._accountRepository.GetUser(userName).Rows.Count == 0)
+                return "绑定微信失败,用户不存在";
+            this._accountRepository.BindWeiXinUser(openId, userName);
+            return "";
+        }
+
+        public string BindWeiXinUserEn(string openId, string userName)
+        {
+            if (this._accountRepository.GetUser(userName).Rows.Count == 0)
+                return "Binding WeChat failed, the user does not exist";
+            this._accountRepository.BindWeiXinUser(openId, userName);
+            return "";
+        }
+
+        /// <summary>
+        /// 登录检查: -1 十分钟内连续失败5次, -2 账户已锁定, 0 可登录
+        /// </summary>
+        public int CheckLoginData(string userName)
+        {
+            var user = this._accountRepository.GetUser(userName);
+            if (user.Rows.Count > 0 && Convert.ToBoolean(user.Rows[0]["IsLock"]))
+                return -2;
+            if (this._accountRepository.GetLoginFailCount(userName, DateTime.Now.AddMinutes(-10)) >= 5)
+                return -1;
+            return 0;
+        }
+
+        public SignResponseFromService Sign(SignRequestToService request, string ip)
+        {
+            return CheckSign(request, "用户名或密码错误");
+        }
+
+        public SignResponseFromService SignEn(SignRequestToService request, string ip)
+        {
+            return CheckSign(request, "Incorrect user name or password");
+        }
+
+        private SignResponseFromService CheckSign(SignRequestToService request, string failMessage)
+        {
+            var user = this._accountRepository.GetUser(request.UserName);
+            if (user.Rows.Count == 0 || !string.Equals(user.Rows[0]["password"].ToString(), request.MD5Password, StringComparison.OrdinalIgnoreCase))
+            {
+                return new SignResponseFromService { Success = false, Message = failMessage };
+            }
+            return new SignResponseFromService { Success = true, Account = new MemberViewModel { UserName = user.Rows[0]["user_name"].ToString() } };
+        }
+
+        public int SaveLoginRecord(string userName, int status, string ip, string channel)
+        {
+            return this._accountRepository.SaveLoginRecord(userName, status, ip, channel);
+        }
+
+        /// <summary>
+        /// 注册: >0 成功, -1 手机号已被其它用户认证, -2 用户名已存在
+        /// </summary>
+        public int Register(string userName, string md5Password, string password, string mobile, string email)
+        {
+            if (this._accountRepository.GetUser(userName).Rows.Count > 0)
+                return -2;
+            if (this._accountRepository.GetUsersByPhone(mobile).Rows.Count > 0)
+                return -1;
+            return this._accountRepository.AddUser(userName, md5Password, mobile, email, false);
+        }
+
+        /// <summary>
+        /// 是否接收微信通知 (未设置时为接收)
+        /// </summary>
+        public bool GetSubscribeMsg(string openId, int msgType)
+        {
+            if (string.IsNullOrEmpty(openId))
+                return false;
+            var dt = this._accountRepository.GetSubscribeMsg(openId, msgType);
+            return dt.Rows.Count == 0 || Convert.ToInt32(dt.Rows[0]["Subscribe"]) == 1;
+        }
+
+        public bool GetIsApplyFreeMember(string userName)
+        {
+            return this._accountRepository.GetFreeMemberApplyCount(userName) > 0;
+        }
+
+        public int ApplyFreeMember(string userName, int type)
+        {
+            if (this._accountRepository.GetFreeMemberApplyCount(userName) > 0)
+                return 0;
+            return this._accountRepository.AddFreeMemberApply(userName, type);
+        }
+
+        public int SubscribeMsg(string openId, int msgType, int subscribe)
+        {
+            return this._accountRepository.SaveSubscribeMsg(openId, msgType, subscribe);
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Com.ZenmeTro.Service.Services.Member
             this._collectionsAccountRepository = collectionsAccountRepository;
         }
 
-        public IEnumerable<CollectionsAccountViewModel> GetAccounts(string userName)
+        public IList<CollectionsAccountViewModel> GetAccounts(string userName)
         {
             return this._collectionsAccountRepository.GetAccounts(userName).Rows.Cast<DataRow>()
                 .Select(row => new CollectionsAccountViewModel(row["BankName"].ToString(), row["RegistrationName"].ToString(), row["BankAccountNo"].ToString(), row["Owner"].ToString())

@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using Com.ZenmeTro.Member.Member;
 using Com.ZenmeTro.Service.Member;
 using Com.ZenmeTro.Service.ViewModels;
@@ -16,7 +17,21 @@ namespace Com.ZenmeTro.Service.Services.Member
 
         public MemberViewModel GetMemberInfo(string userName)
         {
-            throw new NotImplementedException();
+            return ToMember(this._memberRepository.GetMemberInfo(userName));
+        }
+
+        public MemberViewModel GetMemberInfoByOpenId(string openId)
+        {
+            if (string.IsNullOrEmpty(openId))
+                return null;
+            return ToMember(this._memberRepository.GetMemberInfoByOpenId(openId));
+        }
+
+        private static MemberViewModel ToMember(DataTable dt)
+        {
+            if (dt.Rows.Count == 0)
+                return null;
+            return new MemberViewModel { UserName = dt.Rows[0]["UserName"].ToString() };
         }
     }
 }

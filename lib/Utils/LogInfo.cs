@@ -1,0 +1,20 @@
+namespace Com.ZenmeTro.Utils
+{
+    /// <summary>
+    /// 审计日志项
+    /// </summary>
+    public class LogInfo
+    {
+        public string Module { get; set; }
+        public string TwoModule { get; set; }
+        public string ThreeModule { get; set; }
+        public string FourModule { get; set; }
+        public string InputTime { get; set; }
+        public string LoginUserName { get; set; }
+        public string IP { get; set; }
+        public string KeyValue1 { get; set; }
+        public string KeyValue2 { get; set; }
+        public string KeyValue3 { get; set; }
+        public string PageUrl { get; set; }
+    }
+}
