@@ -27,3 +27,29 @@ BEGIN
   ORDER BY c.Sort, c.MCID;
 END //
 DELIMITER ;
+
+-- WeChat followers (Tools.SaveWeiXinUserStore / GetWeiXinUserModel)
+CREATE TABLE WeiXinUserStore (
+  CBOpenID VARCHAR(64) PRIMARY KEY,
+  Subscribe INT NOT NULL DEFAULT 0,
+  NickName NVARCHAR(100) NULL,
+  Sex INT NOT NULL DEFAULT 0,
+  SubscribeDate DATETIME NULL,
+  HeadImgUrl NVARCHAR(500) NULL,
+  Province NVARCHAR(50) NULL,
+  City NVARCHAR(50) NULL,
+  Country NVARCHAR(50) NULL,
+  Remark NVARCHAR(200) NULL,
+  UnionID VARCHAR(64) NULL
+);
+
+DELIMITER //
+CREATE PROCEDURE LP_Save_WeiXinUserStore(IN subscribe INT, IN openid VARCHAR(64), IN nickname VARCHAR(100), IN sex INT, IN subscribeDate DATETIME,
+  IN headimgurl VARCHAR(500), IN province VARCHAR(50), IN city VARCHAR(50), IN country VARCHAR(50), IN remark VARCHAR(200), IN unionid VARCHAR(64))
+BEGIN
+  INSERT INTO WeiXinUserStore (CBOpenID, Subscribe, NickName, Sex, SubscribeDate, HeadImgUrl, Province, City, Country, Remark, UnionID)
+  VALUES (openid, subscribe, nickname, sex, subscribeDate, headimgurl, province, city, country, remark, unionid)
+  ON DUPLICATE KEY UPDATE Subscribe = VALUES(Subscribe), NickName = VALUES(NickName), Sex = VALUES(Sex), SubscribeDate = VALUES(SubscribeDate),
+    HeadImgUrl = VALUES(HeadImgUrl), Province = VALUES(Province), City = VALUES(City), Country = VALUES(Country), Remark = VALUES(Remark), UnionID = VALUES(UnionID);
+END //
+DELIMITER ;

@@ -214,3 +214,48 @@ CREATE TABLE FreeMemberApply (
   ApplyTime DATETIME NOT NULL,
   KEY (UserName)
 );
+
+-- purchase helper inquiries (member centre task counts read User_Name / Supplier_User_Name / InquiryStatus: 0 waiting for quote, 1 quoted)
+CREATE TABLE PurchaseHelperInquireList (
+  PurchaseHelperInquireListID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  User_Name NVARCHAR(100) NOT NULL,
+  Supplier_User_Name NVARCHAR(100) NULL,
+  ProductName NVARCHAR(500) NULL,
+  CAS VARCHAR(50) NULL,
+  RoleListId VARCHAR(50) NULL,
+  InquiryStatus INT NOT NULL DEFAULT 0,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (User_Name),
+  KEY (Supplier_User_Name)
+);
+
+-- profile lookup lists
+CREATE TABLE BusinessModel (
+  BusinessModelID INT PRIMARY KEY,
+  BusinessModel NVARCHAR(50) NOT NULL,
+  BusinessModel_EN VARCHAR(100) NOT NULL
+);
+INSERT INTO BusinessModel VALUES (1, '生产商', 'Manufacturer'), (2, '贸易商', 'Trader'), (3, '科研单位', 'Research institute'), (4, '其他', 'Other');
+
+CREATE TABLE CompanyType (
+  CompanyTypeID INT PRIMARY KEY,
+  CompanyType NVARCHAR(50) NOT NULL,
+  CompanyType_EN VARCHAR(100) NOT NULL
+);
+INSERT INTO CompanyType VALUES (1, '国有企业', 'State-owned'), (2, '民营企业', 'Private'), (3, '外资企业', 'Foreign-owned'), (4, '个人', 'Individual');
+
+-- HasProvince: the country whose provinces are in Province
+CREATE TABLE Nationality (
+  NationalityID INT PRIMARY KEY,
+  Nationality NVARCHAR(50) NOT NULL,
+  Nationality_EN VARCHAR(100) NOT NULL,
+  HasProvince BIT NOT NULL DEFAULT 0
+);
+INSERT INTO Nationality VALUES (1, '中国', 'China', 1), (2, '美国', 'United States', 0), (3, '德国', 'Germany', 0), (4, '日本', 'Japan', 0), (5, '韩国', 'Korea', 0), (6, '印度', 'India', 0);
+
+CREATE TABLE AreaOfInterest (
+  AreaOfInterestID INT PRIMARY KEY,
+  AreaOfInterest NVARCHAR(50) NOT NULL,
+  AreaOfInterest_EN VARCHAR(100) NOT NULL
+);
+INSERT INTO AreaOfInterest VALUES (1, '医药中间体', 'Pharmaceutical intermediates'), (2, '化学试剂', 'Chemical reagents'), (3, '农药', 'Pesticides'), (4, '染料颜料', 'Dyes and pigments'), (5, '精细化工', 'Fine chemicals');

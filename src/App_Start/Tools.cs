@@ -495,7 +495,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start
         /// <returns></returns>
         public static bool NetMailSend(string mailTo, string toUserName, string mailSubject, string mailBody, string strFileName)
         {
-            string smtpName = "smtp.zenmetro.example";
+            string smtpName = ConfigurationManager.AppSettings["SmtpHost"];
             string mailFrom = "noreply@zenmetro.example";
             string mailFromPwd = "YOUR_SMTP_PASSWORD";
             string fromUserName = "ZenmeTro";
@@ -519,9 +519,9 @@ namespace Com.ZenmeTro.M.WebStore.App_Start
         private static bool NetMailSend(string smtpName, string mailFrom, string mailFromPwd, string fromUserName, string mailTo, string toUserName, string mailSubject, string mailBody, string strFileName)
         {
             Boolean msg = false;
-            System.Net.Mail.SmtpClient client = new System.Net.Mail.SmtpClient(smtpName);
+            System.Net.Mail.SmtpClient client = new System.Net.Mail.SmtpClient(smtpName, int.Parse(ConfigurationManager.AppSettings["SmtpPort"]));
             client.Timeout = 99999;
-            client.UseDefaultCredentials = true;
+            // Mono's SmtpClient throws on UseDefaultCredentials=true; the credentials below are set explicitly
             client.Credentials = new System.Net.NetworkCredential(mailFrom, mailFromPwd);
             client.DeliveryMethod = SmtpDeliveryMethod.Network;
 

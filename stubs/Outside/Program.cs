@@ -31,10 +31,12 @@ public static partial class Endpoints
         MapWeChat(app);
         MapPay(app);
         MapPurity(app);
+        MapWeChatOAuth(app);
     }
 
     static partial void MapSms(WebApplication app);
     static partial void MapWeChat(WebApplication app);
     static partial void MapPay(WebApplication app);
     static partial void MapPurity(WebApplication app);
+    static partial void MapWeChatOAuth(WebApplication app);
 }

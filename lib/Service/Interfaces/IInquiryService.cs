@@ -6,9 +6,9 @@ namespace Com.ZenmeTro.Service.Interfaces
 {
     public interface IInquiryService
     {
-        DataTable GetTotalTaskFromPurchaseUser(string userName);
+        int GetTotalTaskFromPurchaseUser(string userName);
 
-        DataTable GetTotalTaskFromSupplierUser(string userName);
+        int GetTotalTaskFromSupplierUser(string userName);
 
         DataSet GetQuoteByMark(string userName);
 
