@@ -21,3 +21,8 @@ INSERT INTO PurchaseHelperCollectionsAccount (PurchaseHelperCollectionsAccountID
   (159002, 'T15buyer', '建设银行T15', '张三T15', '6227150002', 0);
 INSERT INTO PurchaseHelperContact (Owner, CompanyName, Contact, Mobile, QQ, Email) VALUES
   ('T15buyer', '杭州化工T15', '王五T15', '13915000003', '1515', 't15contact@example.com');
+INSERT INTO TelvaLioUser (user_name, password, Mobile, Email, IsPhoneVerification, EmailVerificationStatus, IsLock, RegisterTime)
+VALUES ('T15buyer', '2569DA5163A08B0CA66F02575D3404B1', '13915000009', 't15buyer@example.com', 0, 0, 0, NOW()),
+       ('T15other', '2569DA5163A08B0CA66F02575D3404B1', '13915000008', 't15other@example.com', 1, 1, 0, NOW())
+ON DUPLICATE KEY UPDATE password = VALUES(password), Mobile = VALUES(Mobile), Email = VALUES(Email), IsPhoneVerification = VALUES(IsPhoneVerification),
+  EmailVerificationStatus = VALUES(EmailVerificationStatus), IsLock = VALUES(IsLock);
