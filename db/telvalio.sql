@@ -103,3 +103,171 @@ CREATE TABLE CompanyAuthentication (
   UserName NVARCHAR(100) PRIMARY KEY,
   CompanyAuthenticationID VARCHAR(20) NOT NULL DEFAULT '0'
 );
+
+-- purchase helper: delivery addresses, invoice titles, payee accounts, contact of a member
+CREATE TABLE PurchaseHelperGoodsRecipientAddress (
+  PurchaseHelperGoodsRecipientAddressID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  Owner NVARCHAR(100) NOT NULL,
+  Recipient NVARCHAR(50) NOT NULL,
+  Mobile VARCHAR(30) NOT NULL,
+  ProvinceID INT NOT NULL DEFAULT 0,
+  CityID INT NOT NULL DEFAULT 0,
+  CountyID INT NOT NULL DEFAULT 0,
+  Address NVARCHAR(200) NOT NULL,
+  ZipCode VARCHAR(10) NULL,
+  IsDefault BIT NOT NULL DEFAULT 0,
+  KEY (Owner)
+);
+
+CREATE TABLE PurchaseHelperBillingInfo (
+  PurchaseHelperBillingInfoID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  Owner NVARCHAR(100) NOT NULL,
+  BillingType INT NOT NULL DEFAULT 0,
+  CompanyName NVARCHAR(100) NOT NULL,
+  TaxNumber VARCHAR(30) NULL,
+  RegisteredAddress NVARCHAR(200) NULL,
+  RegisteredPhone VARCHAR(30) NULL,
+  BankName NVARCHAR(100) NULL,
+  BankAccount VARCHAR(50) NULL,
+  IsDefault BIT NOT NULL DEFAULT 0,
+  KEY (Owner)
+);
+
+CREATE TABLE PurchaseHelperCollectionsAccount (
+  PurchaseHelperCollectionsAccountID INT AUTO_INCREMENT PRIMARY KEY,
+  Owner NVARCHAR(100) NOT NULL,
+  BankName NVARCHAR(100) NOT NULL,
+  RegistrationName NVARCHAR(100) NOT NULL,
+  BankAccountNo VARCHAR(50) NOT NULL,
+  IsDefault BIT NOT NULL DEFAULT 0,
+  KEY (Owner)
+);
+
+CREATE TABLE PurchaseHelperContact (
+  Owner NVARCHAR(100) PRIMARY KEY,
+  CompanyName NVARCHAR(100) NULL,
+  Contact NVARCHAR(50) NULL,
+  Mobile VARCHAR(30) NULL,
+  QQ VARCHAR(20) NULL,
+  Email VARCHAR(100) NULL
+);
+
+-- verification codes sent to a member's mobile / email (type: what the code is for)
+CREATE TABLE MobileValidateCode_User (
+  id BIGINT AUTO_INCREMENT PRIMARY KEY,
+  mobile VARCHAR(30) NOT NULL,
+  code VARCHAR(10) NOT NULL,
+  inputTime DATETIME NOT NULL,
+  type INT NOT NULL DEFAULT 0,
+  KEY (mobile, type)
+);
+
+CREATE TABLE EmailValidateCode_User (
+  id BIGINT AUTO_INCREMENT PRIMARY KEY,
+  email VARCHAR(100) NOT NULL,
+  code VARCHAR(10) NOT NULL,
+  inputTime DATETIME NOT NULL,
+  type INT NOT NULL DEFAULT 0,
+  KEY (email, type)
+);
+
+-- members (accounts): login name, MD5 password (HashPasswordForStoringInConfigFile), verified mobile/email, lock, bound WeChat OpenID, profile
+CREATE TABLE TelvaLioUser (
+  UserID INT AUTO_INCREMENT PRIMARY KEY,
+  user_name NVARCHAR(100) NOT NULL UNIQUE,
+  password VARCHAR(32) NOT NULL,
+  Mobile VARCHAR(30) NULL,
+  Email NVARCHAR(100) NULL,
+  IsPhoneVerification BIT NOT NULL DEFAULT 0,
+  EmailVerificationStatus BIT NOT NULL DEFAULT 0,
+  IsLock BIT NOT NULL DEFAULT 0,
+  OpenID VARCHAR(64) NULL,
+  RegisterTime DATETIME NULL,
+  RealName NVARCHAR(50) NULL,
+  CompanyName_CN NVARCHAR(100) NULL,
+  CompanyName_EN NVARCHAR(100) NULL,
+  Tel VARCHAR(30) NULL,
+  Address NVARCHAR(200) NULL,
+  NationalityID INT NOT NULL DEFAULT 0,
+  ProvinceID INT NOT NULL DEFAULT 0,
+  CityID INT NOT NULL DEFAULT 0,
+  BusinessModelID INT NOT NULL DEFAULT 0,
+  CompanyTypeID INT NOT NULL DEFAULT 0,
+  AreaOfInterestID INT NOT NULL DEFAULT 0,
+  KEY (Mobile),
+  KEY (OpenID)
+);
+
+-- login attempts (Status 0 ok, 1 failed; Channel wechat / M)
+CREATE TABLE LoginRecord (
+  LoginRecordID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  UserName NVARCHAR(100) NOT NULL,
+  Status INT NOT NULL,
+  IP VARCHAR(50) NULL,
+  Channel VARCHAR(20) NULL,
+  LoginTime DATETIME NOT NULL,
+  KEY (UserName, LoginTime)
+);
+
+-- WeChat notice opt-in/out per OpenID and message type (no row = subscribed)
+CREATE TABLE WeiXinSubscribeMsg (
+  OpenID VARCHAR(64) NOT NULL,
+  MsgType INT NOT NULL,
+  Subscribe INT NOT NULL,
+  UpdateTime DATETIME NULL,
+  PRIMARY KEY (OpenID, MsgType)
+);
+
+-- free membership applications
+CREATE TABLE FreeMemberApply (
+  FreeMemberApplyID INT AUTO_INCREMENT PRIMARY KEY,
+  UserName NVARCHAR(100) NOT NULL,
+  ApplyType INT NOT NULL,
+  ApplyTime DATETIME NOT NULL,
+  KEY (UserName)
+);
+
+-- purchase helper inquiries (member centre task counts read User_Name / Supplier_User_Name / InquiryStatus: 0 waiting for quote, 1 quoted)
+CREATE TABLE PurchaseHelperInquireList (
+  PurchaseHelperInquireListID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  User_Name NVARCHAR(100) NOT NULL,
+  Supplier_User_Name NVARCHAR(100) NULL,
+  ProductName NVARCHAR(500) NULL,
+  CAS VARCHAR(50) NULL,
+  RoleListId VARCHAR(50) NULL,
+  InquiryStatus INT NOT NULL DEFAULT 0,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (User_Name),
+  KEY (Supplier_User_Name)
+);
+
+-- profile lookup lists
+CREATE TABLE BusinessModel (
+  BusinessModelID INT PRIMARY KEY,
+  BusinessModel NVARCHAR(50) NOT NULL,
+  BusinessModel_EN VARCHAR(100) NOT NULL
+);
+INSERT INTO BusinessModel VALUES (1, '生产商', 'Manufacturer'), (2, '贸易商', 'Trader'), (3, '科研单位', 'Research institute'), (4, '其他', 'Other');
+
+CREATE TABLE CompanyType (
+  CompanyTypeID INT PRIMARY KEY,
+  CompanyType NVARCHAR(50) NOT NULL,
+  CompanyType_EN VARCHAR(100) NOT NULL
+);
+INSERT INTO CompanyType VALUES (1, '国有企业', 'State-owned'), (2, '民营企业', 'Private'), (3, '外资企业', 'Foreign-owned'), (4, '个人', 'Individual');
+
+-- HasProvince: the country whose provinces are in Province
+CREATE TABLE Nationality (
+  NationalityID INT PRIMARY KEY,
+  Nationality NVARCHAR(50) NOT NULL,
+  Nationality_EN VARCHAR(100) NOT NULL,
+  HasProvince BIT NOT NULL DEFAULT 0
+);
+INSERT INTO Nationality VALUES (1, '中国', 'China', 1), (2, '美国', 'United States', 0), (3, '德国', 'Germany', 0), (4, '日本', 'Japan', 0), (5, '韩国', 'Korea', 0), (6, '印度', 'India', 0);
+
+CREATE TABLE AreaOfInterest (
+  AreaOfInterestID INT PRIMARY KEY,
+  AreaOfInterest NVARCHAR(50) NOT NULL,
+  AreaOfInterest_EN VARCHAR(100) NOT NULL
+);
+INSERT INTO AreaOfInterest VALUES (1, '医药中间体', 'Pharmaceutical intermediates'), (2, '化学试剂', 'Chemical reagents'), (3, '农药', 'Pesticides'), (4, '染料颜料', 'Dyes and pigments'), (5, '精细化工', 'Fine chemicals');

@@ -7,3 +7,6 @@ namespace Com.ZenmeTro.MDatabase.DataSetTableAdapters { }
 namespace Com.ZenmeTro.M.WebStore.LuceneService { }
 namespace Com.ZenmeTro.M.WebStore.Extend { }
 namespace Com.ZenmeTro.M.Model { }
+namespace Com.ZenmeTro.M.WebStore.Helpers { }
+namespace Com.ZenmeTro.Service.ServiceBase { }
+namespace Com.ZenmeTro.Service.ViewModels.Shopping { }
