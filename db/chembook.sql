@@ -27,3 +27,189 @@ BEGIN
   ORDER BY c.Sort, c.MCID;
 END //
 DELIMITER ;
+
+-- chemicals, one row per CB number, with the name in each language (issue 5)
+CREATE TABLE ChemBookProduct (
+  CBNumber VARCHAR(50) PRIMARY KEY,
+  ProdCName NVARCHAR(500) NOT NULL DEFAULT '',
+  ProdEName NVARCHAR(500) NOT NULL DEFAULT '',
+  ProdJPName NVARCHAR(500) NULL,
+  ProdDEName NVARCHAR(500) NULL,
+  ProdKRName NVARCHAR(500) NULL,
+  CAS VARCHAR(50) NULL,
+  MF NVARCHAR(200) NULL,
+  MW NVARCHAR(50) NULL,
+  ISGovermentforbidProduct VARCHAR(1) NOT NULL DEFAULT '0',
+  dangerProductNum INT NOT NULL DEFAULT 0,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (CAS)
+);
+
+-- summary text of a chemical per language (CN, EN, ...)
+CREATE TABLE ChemBookProductIntro (
+  CBNumber VARCHAR(50) NOT NULL,
+  Language VARCHAR(10) NOT NULL,
+  Intro NVARCHAR(4000) NOT NULL,
+  PRIMARY KEY (CBNumber, Language)
+);
+
+CREATE TABLE ChemBookProductSynonym (
+  SynonymID INT AUTO_INCREMENT PRIMARY KEY,
+  CBNumber VARCHAR(50) NOT NULL,
+  Language VARCHAR(10) NOT NULL,
+  Synonym NVARCHAR(500) NOT NULL,
+  KEY (CBNumber)
+);
+
+-- related chemicals by SymbolType (C/E/J/D/K/Kr/F related, S raw materials, X downstream products)
+CREATE TABLE ChemBookProductRelate (
+  RelateID INT AUTO_INCREMENT PRIMARY KEY,
+  CBNumber VARCHAR(50) NOT NULL,
+  RelateCBNumber VARCHAR(50) NOT NULL,
+  SymbolType VARCHAR(10) NOT NULL,
+  KEY (CBNumber, SymbolType)
+);
+
+CREATE TABLE ChemBookSupplier (
+  CBSID INT PRIMARY KEY,
+  SupplierCName NVARCHAR(200) NOT NULL DEFAULT '',
+  SupplierEName NVARCHAR(200) NOT NULL DEFAULT '',
+  SCNationality NVARCHAR(50) NULL,
+  SNationality NVARCHAR(50) NULL,
+  ProviceId INT NOT NULL DEFAULT 1000,
+  Tel VARCHAR(100) NULL,
+  Fax VARCHAR(100) NULL,
+  Email VARCHAR(200) NULL,
+  URL VARCHAR(300) NULL,
+  URLCN VARCHAR(300) NULL,
+  URLJP VARCHAR(300) NULL,
+  URLDE VARCHAR(300) NULL,
+  HWOrderValue INT NOT NULL DEFAULT 0,
+  ECEI VARCHAR(10) NULL
+);
+
+-- the chemicals a supplier offers
+CREATE TABLE ChemBookSupplierProduct (
+  CBSID INT NOT NULL,
+  CBNumber VARCHAR(50) NOT NULL,
+  PRIMARY KEY (CBSID, CBNumber)
+);
+
+-- selling leads (supply offers) of suppliers
+CREATE TABLE ChemicalSupply (
+  Id INT AUTO_INCREMENT PRIMARY KEY,
+  CBNumber VARCHAR(50) NOT NULL,
+  CBSID INT NOT NULL,
+  ProductName NVARCHAR(500) NOT NULL,
+  Cas VARCHAR(50) NULL,
+  Language VARCHAR(10) NOT NULL DEFAULT 'zh-cn',
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (CBNumber)
+);
+
+-- supplier products shown with an image, and their packages and prices
+CREATE TABLE SupplierProduct (
+  ProductId INT AUTO_INCREMENT PRIMARY KEY,
+  CBSID INT NOT NULL,
+  CBNumber VARCHAR(50) NOT NULL,
+  ProdEName NVARCHAR(500) NOT NULL,
+  CAS VARCHAR(50) NULL,
+  Purity NVARCHAR(50) NULL,
+  ImgUrl VARCHAR(300) NULL,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+CREATE TABLE SupplierProductPackage (
+  PackageId INT AUTO_INCREMENT PRIMARY KEY,
+  ProductId INT NOT NULL,
+  Package NVARCHAR(50) NOT NULL,
+  Price DECIMAL(18,2) NOT NULL,
+  Currency VARCHAR(10) NOT NULL DEFAULT 'USD',
+  KEY (ProductId)
+);
+
+-- IP ranges and their type (A = mainland China) for the dangerous-goods notice
+CREATE TABLE IPType (
+  StartIP BIGINT NOT NULL,
+  EndIP BIGINT NOT NULL,
+  Type VARCHAR(10) NOT NULL
+);
+
+-- a member company's dangerous-goods authentication
+CREATE TABLE CompanyAuthentication (
+  UserName NVARCHAR(100) PRIMARY KEY,
+  CompanyAuthenticationID INT NOT NULL DEFAULT 0
+);
+
+-- visits per client address and day (IPLimitAttribute)
+CREATE TABLE Visitor (
+  IP VARCHAR(50) NOT NULL,
+  VisitDate DATE NOT NULL,
+  VisitCount INT NOT NULL DEFAULT 0,
+  PRIMARY KEY (IP, VisitDate)
+);
+
+-- supplier pages (issue 9): a supplier's profile text (SNationality 'China' = domestic supplier,
+-- its ProviceId a telvalio Province; otherwise ProviceId numbers its country)
+ALTER TABLE ChemBookSupplier ADD Summary NVARCHAR(4000) NULL;
+
+-- a supplier's news (Type N) and promotions (Type A)
+CREATE TABLE SupplierCms (
+  Id INT AUTO_INCREMENT PRIMARY KEY,
+  SupplierId INT NOT NULL,
+  Type VARCHAR(1) NOT NULL,
+  Title NVARCHAR(300) NOT NULL,
+  Content NVARCHAR(4000) NULL,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (SupplierId, Type)
+);
+
+-- a supplier's company check (booth page)
+CREATE TABLE EnterprisePhysicalExamination (
+  CBSID INT PRIMARY KEY,
+  RegisteredCapital NVARCHAR(100) NULL,
+  LicenseState NVARCHAR(100) NULL,
+  Score INT NOT NULL DEFAULT 0,
+  CheckTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+-- a web user's inquiry of one chemical, and what was sent to each chosen supplier
+CREATE TABLE WebUserEnquiry (
+  WUEQID INT AUTO_INCREMENT PRIMARY KEY,
+  UserName NVARCHAR(100) NOT NULL,
+  CBNumber VARCHAR(50) NOT NULL,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+CREATE TABLE WebUserEnquiryContent (
+  Id INT AUTO_INCREMENT PRIMARY KEY,
+  WUEQID INT NOT NULL,
+  CBSID INT NOT NULL,
+  CBNumber VARCHAR(50) NOT NULL,
+  UserName NVARCHAR(100) NOT NULL,
+  CompanyName NVARCHAR(200) NOT NULL,
+  ContactName NVARCHAR(100) NOT NULL,
+  Tel VARCHAR(100) NULL,
+  Fax VARCHAR(100) NULL,
+  Email VARCHAR(200) NULL,
+  EQNote NVARCHAR(2000) NULL,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (WUEQID)
+);
+
+-- page visit log (Com.ZenmeTro.Utils.MLog)
+CREATE TABLE LogInfo (
+  Id INT AUTO_INCREMENT PRIMARY KEY,
+  Module NVARCHAR(50) NULL,
+  LogType VARCHAR(10) NULL,
+  TwoModule NVARCHAR(50) NULL,
+  PageUrl NVARCHAR(300) NULL,
+  CBNumber VARCHAR(50) NULL,
+  IP VARCHAR(50) NULL,
+  UserName NVARCHAR(100) NULL,
+  LoginUserName NVARCHAR(100) NULL,
+  KeyValue1 NVARCHAR(300) NULL,
+  KeyValue2 NVARCHAR(300) NULL,
+  Remark NVARCHAR(300) NULL,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);

@@ -3,3 +3,9 @@ namespace Com.ZenmeTro.M.WebStore.App_Helper { }
 namespace Com.ZenmeTro.Service.IOC { }
 namespace Com.ZenmeTro.M.WebStore.Areas.Activity.Controllers { }
 namespace Com.ZenmeTro.MDatabase.Model { }
+namespace Com.ZenmeTro.Model.Enums { }
+namespace Com.ZenmeTro.Message.Enums { }
+namespace Com.ZenmeTro.M.Model { }
+namespace Com.ZenmeTro.Framework.Validation { }
+namespace Com.ZenmeTro.Supplier.Management { }
+namespace Com.ZenmeTro.Utils.StringHelper { }

@@ -13,12 +13,8 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
     /// Actions without a SupportGobalization attribute accept any language route value.
     /// </summary>
     [NoOverWriteAttibute, HandleError]
-    public class SupplierController : BaseController
+    public partial class SupplierController : BaseController
     {
-        private readonly ISupplierService _supplierService;
-        private readonly IChemicalService _chemicalService;
-        private readonly IInquiryService _inquiryService;
-
         /// <summary>
         /// 厂商详情
         /// </summary>

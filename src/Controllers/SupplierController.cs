@@ -3,7 +3,6 @@ using Com.ZenmeTro.Service.Interfaces;
 using System.Web.Mvc;
 using Com.ZenmeTro.Model.Enums;
 using Com.ZenmeTro.Message.Enums;
-using Com.ZenmeTro.M.WebStore.Utils;
 using Com.ZenmeTro.M.Model;
 using Com.ZenmeTro.Framework.Validation;
 using Com.ZenmeTro.Utils;

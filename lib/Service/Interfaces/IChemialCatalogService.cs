@@ -10,5 +10,6 @@ namespace Com.ZenmeTro.Service.Interfaces
     {
         IList<ChemialCatalogViewModel> GetChemicalCatalogRootEN();
         ChemialCatalogViewModel GetChemicalCatalog(ChemicalCatalogIdRequestToService request, string language);
+        IList<ChemialCatalogViewModel> GetChemicalCatalogCN(ChemicalIdRequestToService request, string language);
     }
 }

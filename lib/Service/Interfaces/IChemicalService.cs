@@ -11,5 +11,21 @@ namespace Com.ZenmeTro.Service.Interfaces
         IList<ChemicalForNewViewModel> GetNewChemicals(string language, PagerSetting pager);
         DataTable GetInquiryList();
         DataSet ImageProduct_Globa(int page, int pageSize);
+        ChemicalViewModel GetChemical(ChemicalIdRequestToService request, string language);
+        DataSet GetImageProduct(string cbnumber);
+        string GetProductDescription(string cbnumber);
+        SynonymViewModel GetSynonym(ChemicalIdRequestToService request, string language);
+        string GetIPType(string ip);
+        string GetCompanyAuthenticationID(string userName);
+        IList<ChemicalViewModel> GetChemicals(SupplierIdRequestToService request, string language, PagerSetting pagerSetting);
+        IList<AreaProductViewModel> GetAreaFreeProductCount(ChemicalIdRequestToService request);
+        ProductInfoAndDescriptonViewModel GetGetProductInfoAndDescripton(ChemicalIdRequestToService request, string language);
+        IList<FreeProductViewModel> GetFreeProduct(ChemicalIdRequestToService request, int pageIndex, int pageSize, string areaId);
+        IList<ChemicalViewModel> GetRelatedProduct(ChemicalIdRequestToService request);
+        IList<FreeProductViewModel> GetSupplierLatestrelease(ChemicalIdRequestToService request);
+        string[] GetGovermentforbidProductNum(string cbnumber);
+        CompanyInformationViewModel GetCompanyInformation(ChemicalIdRequestToService request);
+        EnterprisePhysicalExaminationViewModel GetEnterprisePhysicalExaminationModel(ChemicalIdRequestToService request);
+        object GetFreeProductBySupplyNumber(string supplyNumber, int pageIndex, int pageSize);
     }
 }

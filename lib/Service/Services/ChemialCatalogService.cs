@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using System;
+using System.Linq;
 using Com.ZenmeTro.Commodity.ChemicalInformation;
 using Com.ZenmeTro.Infrastructure.Utility;
 using Com.ZenmeTro.Service.Interfaces;
@@ -26,6 +27,15 @@ namespace Com.ZenmeTro.Service.Services
         public ChemialCatalogViewModel GetChemicalCatalog(ChemicalCatalogIdRequestToService request, string language)
         {
             throw new NotImplementedException();
+        }
+
+        public IList<ChemialCatalogViewModel> GetChemicalCatalogCN(ChemicalIdRequestToService request, string language)
+        {
+            return this._chemialCatalogRepository.GetChemicalCatalogCN(request.Id).Rows.Cast<DataRow>().Select(r => new ChemialCatalogViewModel
+            {
+                Id = Convert.ToInt32(r["MCID"]),
+                Name = r["MCName"].ToString()
+            }).ToList();
         }
     }
 }

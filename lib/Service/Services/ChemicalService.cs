@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Data;
 using System;
+using System.Linq;
+using System.Net;
 using Com.ZenmeTro.Commodity.Chemicals;
 using Com.ZenmeTro.Infrastructure.Utility;
 using Com.ZenmeTro.Service.Interfaces;
@@ -31,6 +33,205 @@ namespace Com.ZenmeTro.Service.Services
         public DataSet ImageProduct_Globa(int page, int pageSize)
         {
             throw new NotImplementedException();
+        }
+
+        private static string LanguageCode(string language)
+        {
+            switch ((language ?? "").ToLower())
+            {
+                case "zh-cn": return "CN";
+                case "ja-jp": return "JP";
+                case "de-de": return "DE";
+                case "ko-kr": return "KR";
+                default: return "EN";
+            }
+        }
+
+        private static ChemicalViewModel ToChemical(DataRow r, string language)
+        {
+            string code = LanguageCode(language);
+            string name = code == "CN" ? r["ProdCName"].ToString() : code == "JP" ? r["ProdJPName"].ToString() : "";
+            return new ChemicalViewModel
+            {
+                Id = r["CBNumber"].ToString(),
+                Name = name == "" ? r["ProdEName"].ToString() : name,
+                EnglishName = r["ProdEName"].ToString(),
+                Cas = r["CAS"].ToString(),
+                MolecularFormula = r["MF"].ToString(),
+                dangerProductNum = r.Table.Columns.Contains("dangerProductNum") ? r["dangerProductNum"].ToString() : "0",
+                ISGovermentforbidProduct = r.Table.Columns.Contains("ISGovermentforbidProduct") ? r["ISGovermentforbidProduct"].ToString() : "0"
+            };
+        }
+
+        private static IList<FreeProductViewModel> ToFreeProducts(DataTable dt, int recordCount)
+        {
+            return dt.Rows.Cast<DataRow>().Select(r => new FreeProductViewModel
+            {
+                Id = Convert.ToInt32(r["Id"]),
+                CBNumber = r["CBNumber"].ToString(),
+                ProductName = r["ProductName"].ToString(),
+                Cas = r["Cas"].ToString(),
+                SupplyNumber = Convert.ToInt32(r["CBSID"]),
+                SupplierName = r["SupplierName"].ToString(),
+                Area = r["Area"].ToString(),
+                InputTime = Convert.ToDateTime(r["InputTime"]),
+                RecordCount = recordCount
+            }).ToList();
+        }
+
+        public ChemicalViewModel GetChemical(ChemicalIdRequestToService request, string language)
+        {
+            DataTable dt = this._chemicalRepository.GetChemical(request.Id);
+            return dt.Rows.Count == 0 ? null : ToChemical(dt.Rows[0], language);
+        }
+
+        public DataSet GetImageProduct(string cbnumber)
+        {
+            return this._chemicalRepository.GetImageProduct(cbnumber);
+        }
+
+        public string GetProductDescription(string cbnumber)
+        {
+            return Convert.ToString(this._chemicalRepository.GetProductDescription(cbnumber, "CN"));
+        }
+
+        public SynonymViewModel GetSynonym(ChemicalIdRequestToService request, string language)
+        {
+            DataTable dt = this._chemicalRepository.GetSynonyms(request.Id, LanguageCode(language));
+            return new SynonymViewModel { Synonyms = dt.Rows.Cast<DataRow>().Select(r => r["Synonym"].ToString()).ToList() };
+        }
+
+        /// <summary>
+        /// IP类型（A为国内），不在任何IP段内为空字符串
+        /// </summary>
+        public string GetIPType(string ip)
+        {
+            IPAddress address;
+            if (!IPAddress.TryParse(ip ?? "", out address) || address.GetAddressBytes().Length != 4)
+            {
+                return "";
+            }
+            byte[] b = address.GetAddressBytes();
+            long value = ((long)b[0] << 24) + (b[1] << 16) + (b[2] << 8) + b[3];
+            return Convert.ToString(this._chemicalRepository.GetIPType(value));
+        }
+
+        /// <summary>
+        /// 资质认证ID，没有记录为"0"
+        /// </summary>
+        public string GetCompanyAuthenticationID(string userName)
+        {
+            object id = this._chemicalRepository.GetCompanyAuthenticationID(userName);
+            return id == null ? "0" : id.ToString();
+        }
+
+        /// <summary>
+        /// 供应商产品目录：pagerSetting.Page 为起始记录数，每页100条
+        /// </summary>
+        public IList<ChemicalViewModel> GetChemicals(SupplierIdRequestToService request, string language, PagerSetting pagerSetting)
+        {
+            pagerSetting.PageSize = 100;
+            DataSet ds = this._chemicalRepository.GetChemicalsOfSupplier(request.Id, pagerSetting.Page, pagerSetting.PageSize);
+            pagerSetting.RecordCount = Convert.ToInt32(ds.Tables[1].Rows[0]["Total"]);
+            return ds.Tables[0].Rows.Cast<DataRow>().Select(r => ToChemical(r, language)).ToList();
+        }
+
+        public IList<AreaProductViewModel> GetAreaFreeProductCount(ChemicalIdRequestToService request)
+        {
+            return this._chemicalRepository.GetAreaFreeProductCount(request.Id).Rows.Cast<DataRow>().Select(r => new AreaProductViewModel
+            {
+                ProvId = r["ProvId"].ToString(),
+                PCName = r["PCName"].ToString(),
+                PEName = r["PEName"].ToString(),
+                PCount = Convert.ToInt32(r["PCount"])
+            }).ToList();
+        }
+
+        public ProductInfoAndDescriptonViewModel GetGetProductInfoAndDescripton(ChemicalIdRequestToService request, string language)
+        {
+            DataTable dt = this._chemicalRepository.GetChemical(request.Id);
+            if (dt.Rows.Count == 0)
+            {
+                return null;
+            }
+            DataRow r = dt.Rows[0];
+            return new ProductInfoAndDescriptonViewModel
+            {
+                CbNumber = r["CBNumber"].ToString(),
+                ChineseName = r["ProdCName"].ToString(),
+                EnglishName = r["ProdEName"].ToString(),
+                Cas = r["CAS"].ToString(),
+                Description = Convert.ToString(this._chemicalRepository.GetProductDescription(request.Id, "CN"))
+            };
+        }
+
+        /// <summary>
+        /// pageIndex 从1开始；没有产品时为null
+        /// </summary>
+        public IList<FreeProductViewModel> GetFreeProduct(ChemicalIdRequestToService request, int pageIndex, int pageSize, string areaId)
+        {
+            DataSet ds = this._chemicalRepository.GetFreeProduct(request.Id, (Math.Max(pageIndex, 1) - 1) * pageSize, pageSize, int.Parse(areaId));
+            return ds.Tables[0].Rows.Count == 0 ? null : ToFreeProducts(ds.Tables[0], Convert.ToInt32(ds.Tables[1].Rows[0]["Total"]));
+        }
+
+        public IList<ChemicalViewModel> GetRelatedProduct(ChemicalIdRequestToService request)
+        {
+            return this._chemicalRepository.GetRelatedProduct(request.Id).Rows.Cast<DataRow>().Select(r => ToChemical(r, "zh-cn")).ToList();
+        }
+
+        public IList<FreeProductViewModel> GetSupplierLatestrelease(ChemicalIdRequestToService request)
+        {
+            DataTable dt = this._chemicalRepository.GetSupplierLatestrelease(request.Id);
+            return ToFreeProducts(dt, dt.Rows.Count);
+        }
+
+        /// <summary>
+        /// [0] 危化品编号数，[1] 是否政府禁止产品("1"/"0")
+        /// </summary>
+        public string[] GetGovermentforbidProductNum(string cbnumber)
+        {
+            DataTable dt = this._chemicalRepository.GetChemical(cbnumber);
+            return dt.Rows.Count == 0 ? new[] { "0", "0" } : new[] { dt.Rows[0]["dangerProductNum"].ToString(), dt.Rows[0]["ISGovermentforbidProduct"].ToString() };
+        }
+
+        /// <summary>
+        /// 展台公司信息：request.Id 为供应商编号
+        /// </summary>
+        public CompanyInformationViewModel GetCompanyInformation(ChemicalIdRequestToService request)
+        {
+            DataRow r = this._chemicalRepository.GetCompanyInformation(int.Parse(request.Id)).Rows[0];
+            return new CompanyInformationViewModel
+            {
+                SupplyNumber = Convert.ToInt32(r["CBSID"]),
+                CompanyName = r["SupplierCName"].ToString(),
+                EnglishName = r["SupplierEName"].ToString(),
+                Tel = r["Tel"].ToString(),
+                Fax = r["Fax"].ToString(),
+                Email = r["Email"].ToString(),
+                Url = r["URL"].ToString(),
+                Summary = r["Summary"].ToString()
+            };
+        }
+
+        public EnterprisePhysicalExaminationViewModel GetEnterprisePhysicalExaminationModel(ChemicalIdRequestToService request)
+        {
+            DataTable dt = this._chemicalRepository.GetEnterprisePhysicalExamination(int.Parse(request.Id));
+            return dt.Rows.Cast<DataRow>().Select(r => new EnterprisePhysicalExaminationViewModel
+            {
+                RegisteredCapital = r["RegisteredCapital"].ToString(),
+                LicenseState = r["LicenseState"].ToString(),
+                Score = Convert.ToInt32(r["Score"]),
+                CheckTime = Convert.ToDateTime(r["CheckTime"])
+            }).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// 供应商的免费产品（pageindex 从1开始）
+        /// </summary>
+        public object GetFreeProductBySupplyNumber(string supplyNumber, int pageIndex, int pageSize)
+        {
+            DataSet ds = this._chemicalRepository.GetFreeProductBySupplyNumber(int.Parse(supplyNumber), (Math.Max(pageIndex, 1) - 1) * pageSize, pageSize);
+            return ToFreeProducts(ds.Tables[0], Convert.ToInt32(ds.Tables[1].Rows[0]["Total"]));
         }
     }
 }
