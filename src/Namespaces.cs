@@ -9,3 +9,6 @@ namespace Com.ZenmeTro.M.Model { }
 namespace Com.ZenmeTro.Framework.Validation { }
 namespace Com.ZenmeTro.Supplier.Management { }
 namespace Com.ZenmeTro.Utils.StringHelper { }
+namespace Com.ZenmeTro.M.WebStore.Helpers { }
+namespace Com.ZenmeTro.Service.ServiceBase { }
+namespace Com.ZenmeTro.Service.ViewModels.Shopping { }
