@@ -31,24 +31,30 @@ DELIMITER ;
 -- chemicals by CB number (names per language; IsGeneral marks the general-chemicals list) and the chemicals related to each, by SymbolType (e.g. CP = price page)
 CREATE TABLE ChemBookProduct (
   CBNumber VARCHAR(50) PRIMARY KEY,
-  ProdCName NVARCHAR(500) NULL,
-  ProdEName NVARCHAR(500) NULL,
+  ProdCName NVARCHAR(500) NOT NULL DEFAULT '',
+  ProdEName NVARCHAR(500) NOT NULL DEFAULT '',
   ProdJPName NVARCHAR(500) NULL,
+  ProdDEName NVARCHAR(500) NULL,
+  ProdKRName NVARCHAR(500) NULL,
   CAS VARCHAR(50) NULL,
   MF NVARCHAR(200) NULL,
+  MW NVARCHAR(50) NULL,
+  ISGovermentforbidProduct VARCHAR(1) NOT NULL DEFAULT '0',
+  dangerProductNum INT NOT NULL DEFAULT 0,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
   IUPACName NVARCHAR(500) NULL,
   StructureURL VARCHAR(300) NULL,
-  InputTime DATETIME NULL,
   IsGeneral INT NOT NULL DEFAULT 0,
   KEY (CAS)
 );
 
 CREATE TABLE ChemBookProductRelate (
+  RelateID INT AUTO_INCREMENT PRIMARY KEY,
   CBNumber VARCHAR(50) NOT NULL,
   RelateCBNumber VARCHAR(50) NOT NULL,
   SymbolType VARCHAR(10) NOT NULL,
   Sort INT NOT NULL DEFAULT 0,
-  KEY (CBNumber)
+  KEY (CBNumber, SymbolType)
 );
 
 -- chemical properties by Type (b = nature, A = standard symbols) and product introductions by language
@@ -95,16 +101,12 @@ CREATE TABLE MainProduct (
   CBNumberOrder VARCHAR(50) NULL
 );
 
--- hazardous-product block: product count and government ban flag per chemical; visitor IP types (A = mainland)
-CREATE TABLE GovermentforbidProduct (
-  CBNumber VARCHAR(50) PRIMARY KEY,
-  ProductNum VARCHAR(20) NOT NULL DEFAULT '0',
-  IsForbid VARCHAR(10) NOT NULL DEFAULT '0'
-);
-
+-- hazardous-product block: product count and government ban flag are ChemBookProduct columns (dangerProductNum, ISGovermentforbidProduct);
+-- IP ranges and their type (A = mainland China) for the dangerous-goods notice
 CREATE TABLE IPType (
-  IP VARCHAR(50) PRIMARY KEY,
-  IPType VARCHAR(10) NOT NULL
+  StartIP BIGINT NOT NULL,
+  EndIP BIGINT NOT NULL,
+  Type VARCHAR(10) NOT NULL
 );
 
 -- supplier prices: PriceType R = reagent price, F = supplier product price; SupplierUrl is where PriceReagent redirects
@@ -140,17 +142,20 @@ CREATE TABLE ChemicalQuote (
 );
 
 CREATE TABLE ChemicalSupply (
-  ID INT AUTO_INCREMENT PRIMARY KEY,
+  Id INT AUTO_INCREMENT PRIMARY KEY,
   CBNumber VARCHAR(50) NOT NULL,
+  CBSID INT NOT NULL,
+  ProductName NVARCHAR(500) NOT NULL,
+  Cas VARCHAR(50) NULL,
+  Language VARCHAR(10) NOT NULL DEFAULT 'zh-cn',
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
   ProdName NVARCHAR(300) NULL,
-  Cas NVARCHAR(300) NULL,
   SupplierId INT NOT NULL DEFAULT 0,
   SupplierName NVARCHAR(200) NULL,
   Purity VARCHAR(50) NULL,
   Package VARCHAR(50) NULL,
   Price NVARCHAR(50) NULL,
   Content NVARCHAR(4000) NULL,
-  InputTime DATETIME NOT NULL,
   KEY (CBNumber),
   KEY (SupplierId)
 );
@@ -221,30 +226,53 @@ CREATE TABLE LogInfo (
 -- suppliers (CBSID)
 CREATE TABLE ChemBookSupplier (
   CBSID INT PRIMARY KEY,
-  SupplierCName NVARCHAR(200) NULL,
-  SupplierEName NVARCHAR(200) NULL,
+  SupplierCName NVARCHAR(200) NOT NULL DEFAULT '',
+  SupplierEName NVARCHAR(200) NOT NULL DEFAULT '',
   SCNationality NVARCHAR(50) NULL,
   SNationality NVARCHAR(50) NULL,
-  ProviceID INT NOT NULL DEFAULT 0,
-  Tel NVARCHAR(100) NULL,
-  Email NVARCHAR(100) NULL,
-  URL NVARCHAR(200) NULL,
+  ProviceId INT NOT NULL DEFAULT 1000,
+  Tel VARCHAR(100) NULL,
+  Fax VARCHAR(100) NULL,
+  Email VARCHAR(200) NULL,
+  URL VARCHAR(300) NULL,
+  URLCN VARCHAR(300) NULL,
+  URLJP VARCHAR(300) NULL,
+  URLDE VARCHAR(300) NULL,
+  HWOrderValue INT NOT NULL DEFAULT 0,
+  ECEI VARCHAR(10) NULL,
   UrlMark NVARCHAR(100) NULL,
-  BusinessModel NVARCHAR(200) NULL
+  BusinessModel NVARCHAR(200) NULL,
+  Summary NVARCHAR(4000) NULL
+);
+
+-- the chemicals a supplier offers
+CREATE TABLE ChemBookSupplierProduct (
+  CBSID INT NOT NULL,
+  CBNumber VARCHAR(50) NOT NULL,
+  PRIMARY KEY (CBSID, CBNumber)
 );
 
 -- one product of one supplier, with its images, packages and elements
 CREATE TABLE SupplierProduct (
-  ProductID INT PRIMARY KEY,
+  ProductId INT AUTO_INCREMENT PRIMARY KEY,
   CBSID INT NOT NULL,
-  CBNumber VARCHAR(20) NOT NULL,
-  ProdEName NVARCHAR(500) NULL,
+  CBNumber VARCHAR(50) NOT NULL,
+  ProdEName NVARCHAR(500) NOT NULL,
   CAS VARCHAR(50) NULL,
   Purity NVARCHAR(50) NULL,
+  ImgUrl VARCHAR(300) NULL,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
   KEY (CBSID), KEY (CBNumber)
 );
 CREATE TABLE SupplierProductImage (ProductID INT NOT NULL, ImageUrl NVARCHAR(300) NOT NULL, KEY (ProductID));
-CREATE TABLE SupplierProductPackage (ProductID INT NOT NULL, Package NVARCHAR(50) NOT NULL, Price DECIMAL(18,2) NULL, KEY (ProductID));
+CREATE TABLE SupplierProductPackage (
+  PackageId INT AUTO_INCREMENT PRIMARY KEY,
+  ProductId INT NOT NULL,
+  Package NVARCHAR(50) NOT NULL,
+  Price DECIMAL(18,2) NOT NULL,
+  Currency VARCHAR(10) NOT NULL DEFAULT 'USD',
+  KEY (ProductId)
+);
 CREATE TABLE SupplierProductElement (ProductID INT NOT NULL, ElementName NVARCHAR(100) NOT NULL, ElementValue NVARCHAR(500) NULL, KEY (ProductID));
 
 -- index letters of the CAS list (Type C: CAS numbers starting with Prefix) and the supplier list (Type S: English names)
@@ -314,3 +342,73 @@ BEGIN
     HeadImgUrl = VALUES(HeadImgUrl), Province = VALUES(Province), City = VALUES(City), Country = VALUES(Country), Remark = VALUES(Remark), UnionID = VALUES(UnionID);
 END //
 DELIMITER ;
+
+-- synonyms of a chemical per language
+CREATE TABLE ChemBookProductSynonym (
+  SynonymID INT AUTO_INCREMENT PRIMARY KEY,
+  CBNumber VARCHAR(50) NOT NULL,
+  Language VARCHAR(10) NOT NULL,
+  Synonym NVARCHAR(500) NOT NULL,
+  KEY (CBNumber)
+);
+
+-- a member company's dangerous-goods authentication
+CREATE TABLE CompanyAuthentication (
+  UserName NVARCHAR(100) PRIMARY KEY,
+  CompanyAuthenticationID INT NOT NULL DEFAULT 0
+);
+
+-- visits per client address and day (IPLimitAttribute)
+CREATE TABLE Visitor (
+  IP VARCHAR(50) NOT NULL,
+  VisitDate DATE NOT NULL,
+  VisitCount INT NOT NULL DEFAULT 0,
+  PRIMARY KEY (IP, VisitDate)
+);
+
+-- supplier pages (issue 9): ChemBookSupplier.Summary is a supplier's profile text (SNationality 'China' = domestic supplier,
+-- its ProviceId a telvalio Province; otherwise ProviceId numbers its country)
+-- a supplier's news (Type N) and promotions (Type A)
+CREATE TABLE SupplierCms (
+  Id INT AUTO_INCREMENT PRIMARY KEY,
+  SupplierId INT NOT NULL,
+  Type VARCHAR(1) NOT NULL,
+  Title NVARCHAR(300) NOT NULL,
+  Content NVARCHAR(4000) NULL,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (SupplierId, Type)
+);
+
+-- a supplier's company check (booth page)
+CREATE TABLE EnterprisePhysicalExamination (
+  CBSID INT PRIMARY KEY,
+  RegisteredCapital NVARCHAR(100) NULL,
+  LicenseState NVARCHAR(100) NULL,
+  Score INT NOT NULL DEFAULT 0,
+  CheckTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+-- a web user's inquiry of one chemical, and what was sent to each chosen supplier
+CREATE TABLE WebUserEnquiry (
+  WUEQID INT AUTO_INCREMENT PRIMARY KEY,
+  UserName NVARCHAR(100) NOT NULL,
+  CBNumber VARCHAR(50) NOT NULL,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+CREATE TABLE WebUserEnquiryContent (
+  Id INT AUTO_INCREMENT PRIMARY KEY,
+  WUEQID INT NOT NULL,
+  CBSID INT NOT NULL,
+  CBNumber VARCHAR(50) NOT NULL,
+  UserName NVARCHAR(100) NOT NULL,
+  CompanyName NVARCHAR(200) NOT NULL,
+  ContactName NVARCHAR(100) NOT NULL,
+  Tel VARCHAR(100) NULL,
+  Fax VARCHAR(100) NULL,
+  Email VARCHAR(200) NULL,
+  EQNote NVARCHAR(2000) NULL,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (WUEQID)
+);
+

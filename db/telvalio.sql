@@ -98,12 +98,6 @@ CREATE TABLE TelvaLioProductOfSuppliersPrice (
   KEY (TelvaLioProductOfSuppliersID)
 );
 
--- company authentication id of a member (0 = not authenticated)
-CREATE TABLE CompanyAuthentication (
-  UserName NVARCHAR(100) PRIMARY KEY,
-  CompanyAuthenticationID VARCHAR(20) NOT NULL DEFAULT '0'
-);
-
 -- purchase helper: delivery addresses, invoice titles, payee accounts, contact of a member
 CREATE TABLE PurchaseHelperGoodsRecipientAddress (
   PurchaseHelperGoodsRecipientAddressID BIGINT AUTO_INCREMENT PRIMARY KEY,

@@ -8,5 +8,6 @@ namespace Com.ZenmeTro.Commodity.ChemicalInformation
         DataTable GetChildren(int parentId, string type);
         DataTable GetNode(int id);
         DataSet GetChemicals(int parentId, string language, int skip, int take);
+        DataTable GetChemicalCatalogCN(string cbnumber);
     }
 }

@@ -32,5 +32,9 @@ namespace Com.ZenmeTro.Commodity.ChemicalPrice
 
         int SavePersonalInfo(string userName, string realName, string companyNameCN, string companyNameEN, string email, string mobile, string tel, string address,
             int nationalityId, int provinceId, int cityId, int businessModelId, int companyTypeId, int areaOfInterestId);
+        object AddWebUserEnquiry(string userName, string cbnumber);
+        DataTable GetSuppliers(string[] cbsids);
+        void AddWebUserEnquiryContent(int wueqid, int cbsid, string cbnumber, string userName, string companyName, string contactName, string tel, string fax, string email, string eqNote);
+        DataTable GetChemical(string cbnumber);
     }
 }

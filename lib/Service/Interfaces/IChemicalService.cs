@@ -25,5 +25,16 @@ namespace Com.ZenmeTro.Service.Interfaces
         string GetReWriteUrl(string id);
         IList<SupplierViewModel> GetProductSuppliers(CasIndexRequestToService request, string language, PagerSetting pager);
         SupplierViewModel GetProductSupplierDetail(int supplierId, string language);
+        DataSet GetImageProduct(string cbnumber);
+        string GetProductDescription(string cbnumber);
+        SynonymViewModel GetSynonym(ChemicalIdRequestToService request, string language);
+        IList<AreaProductViewModel> GetAreaFreeProductCount(ChemicalIdRequestToService request);
+        ProductInfoAndDescriptonViewModel GetGetProductInfoAndDescripton(ChemicalIdRequestToService request, string language);
+        IList<FreeProductViewModel> GetFreeProduct(ChemicalIdRequestToService request, int pageIndex, int pageSize, string areaId);
+        IList<ChemicalViewModel> GetRelatedProduct(ChemicalIdRequestToService request);
+        IList<FreeProductViewModel> GetSupplierLatestrelease(ChemicalIdRequestToService request);
+        CompanyInformationViewModel GetCompanyInformation(ChemicalIdRequestToService request);
+        EnterprisePhysicalExaminationViewModel GetEnterprisePhysicalExaminationModel(ChemicalIdRequestToService request);
+        object GetFreeProductBySupplyNumber(string supplyNumber, int pageIndex, int pageSize);
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
+using Com.ZenmeTro.Service.Messages;
 using Com.ZenmeTro.Service.ViewModels;
 
 namespace Com.ZenmeTro.Service.Interfaces
@@ -35,5 +36,8 @@ namespace Com.ZenmeTro.Service.Interfaces
         DataTable GetAllCity(int provinceId);
 
         int SavePersonalInfo(PersonalInfoModel info, string userName);
+
+        IList<InquiryEnterViewModel> GetInquiryEnterPrises(InquiryEnterRequestToService request, string language);
+        IEnumerable<InquiryContentViewModel> GetInquiryContent(IList<InquiryContentRequestToService> requests, string language);
     }
 }
