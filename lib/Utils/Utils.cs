@@ -1,4 +1,5 @@
 using System.Data;
+using System.Web;
 using System;
 
 namespace Com.ZenmeTro.Utils
@@ -19,6 +20,14 @@ namespace Com.ZenmeTro.Utils
         public static string GetString(DataRow row, string column)
         {
             return row.Table.Columns.Contains(column) ? GetString(row[column]) : string.Empty;
+        }
+
+        /// <summary>
+        /// 取请求参数（表单或查询串），没有时为空字符串
+        /// </summary>
+        public static string GetRequest(HttpRequestBase request, string key)
+        {
+            return GetString(request[key]);
         }
     }
 }

@@ -10,7 +10,7 @@ using Lucene.Net.Search;
 using Lucene.Net.Store;
 using Lucene.Net.Analysis;
 using Lucene.Net.Analysis.Standard;
-using Lucene.Net.QueryParsers;
+using Lucene.Net.QueryParsers.Classic;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -64,7 +64,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             // view still renders with an empty result list and a pager that has no page count set.
             if (_chemicalService.VerifyIP(GetClientIP.WebClientIP))
             {
-                string directory = @"D:\your\index\Directory";
+                string directory = System.Configuration.ConfigurationManager.AppSettings["LuceneIndexDirectory"];
                 ProductSearch ps = new ProductSearch();
                 bool searchKeyWordsIsLucene = ps.GetSearchKeyWordsIsLucene(keyword);
                 // Only English, Japanese and German have their own index directories. These
@@ -72,17 +72,17 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                 // returned. Any other culture uses the default index.
                 if (Regex.IsMatch(language, @"^en-us$", RegexOptions.IgnoreCase))
                 {
-                    directory = @"D:\your\index\DirectoryEN";
+                    directory = System.Configuration.ConfigurationManager.AppSettings["LuceneIndexDirectoryEN"];
                     searchKeyWordsIsLucene = false;
                 }
                 else if (Regex.IsMatch(language, @"^ja-jp$", RegexOptions.IgnoreCase))
                 {
-                    directory = @"D:\your\index\DirectoryJP";
+                    directory = System.Configuration.ConfigurationManager.AppSettings["LuceneIndexDirectoryJP"];
                     searchKeyWordsIsLucene = false;
                 }
                 else if (Regex.IsMatch(language, @"^de-de$", RegexOptions.IgnoreCase))
                 {
-                    directory = @"D:\your\index\DirectoryDE";
+                    directory = System.Configuration.ConfigurationManager.AppSettings["LuceneIndexDirectoryDE"];
                     searchKeyWordsIsLucene = false;
                 }
 
@@ -92,8 +92,8 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                 {
                     return Redirect("/ProductList.aspx?kwd=" + Server.UrlEncode(keyword));
                 }
-                Lucene.Net.Store.Directory indexDir = FSDirectory.Open(directory);
-                IndexSearcher searcher = new IndexSearcher(indexDir);
+                Lucene.Net.Store.Directory indexDir = FSDirectory.Open(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, directory));
+                IndexSearcher searcher = new IndexSearcher(Lucene.Net.Index.DirectoryReader.Open(indexDir));
                 try
                 {
 
@@ -119,8 +119,8 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                     keyWord += HttpUtility.UrlDecode(keyword).Replace("。", ",");
 
 
-                    Analyzer analyzer = new StandardAnalyzer(Lucene.Net.Util.Version.LUCENE_30);
-                    QueryParser parser = new QueryParser(Lucene.Net.Util.Version.LUCENE_30, "MainText", analyzer);
+                    Analyzer analyzer = new StandardAnalyzer(Lucene.Net.Util.LuceneVersion.LUCENE_48);
+                    QueryParser parser = new QueryParser(Lucene.Net.Util.LuceneVersion.LUCENE_48, "MainText", analyzer);
                     // QueryParser treats the combined string as query syntax. Unbalanced quotes or
                     // brackets in the keyword make Parse throw, and the finally block still
                     // disposes the searcher and the directory.
@@ -130,7 +130,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                     // collects 30 hits and returns hits 21 to 30.
                     TopScoreDocCollector collector = TopScoreDocCollector.Create((((pageSetting.Page - 1) * pageSetting.PageSize) + pageSetting.PageSize), false);
                     searcher.Search(query, collector);
-                    TopDocs topDocs = collector.TopDocs((pageSetting.Page - 1) * pageSetting.PageSize, pageSetting.PageSize);
+                    TopDocs topDocs = collector.GetTopDocs((pageSetting.Page - 1) * pageSetting.PageSize, pageSetting.PageSize);
                     // TotalHits counts every match, not only the collected ones, so the pager gets
                     // the full total even though only one page of documents is read.
                     int totalCount = topDocs.TotalHits;
@@ -223,9 +223,9 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                 }
                 finally
                 {
-                    // The searcher is disposed before the directory because it reads from that
+                    // The searcher's reader is disposed before the directory because it reads from that
                     // directory.
-                    searcher.Dispose();
+                    searcher.IndexReader.Dispose();
                     indexDir.Dispose();
                 }
             }

@@ -11,5 +11,9 @@ namespace Com.ZenmeTro.Service.Interfaces
         IList<ChemicalForNewViewModel> GetNewChemicals(string language, PagerSetting pager);
         DataTable GetInquiryList();
         DataSet ImageProduct_Globa(int page, int pageSize);
+
+        bool VerifyIP(string ip);
+        IEnumerable<ChemicalPrecisionKeyWordViewModel> GetPrecisionChemicalForSearch(string keyWord);
+        TotalChemicalViewModel TotalChemicalResources(string cbnumber);
     }
 }

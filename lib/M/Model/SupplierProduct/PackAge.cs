@@ -1,0 +1,11 @@
+namespace Com.ZenmeTro.M.Model.SupplierProduct
+{
+    /// <summary>
+    /// 包装与价格
+    /// </summary>
+    public class PackAge
+    {
+        public decimal Price { get; set; }
+        public string Grade { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Com.ZenmeTro.Member
+{
+    /// <summary>
+    /// 不可用优惠券的品牌或商品包装
+    /// </summary>
+    public class NoUseCoupon
+    {
+        public int BrandId { get; set; }
+        public int BrandProductPackageId { get; set; }
+    }
+}

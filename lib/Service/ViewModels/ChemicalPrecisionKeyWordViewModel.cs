@@ -1,0 +1,7 @@
+namespace Com.ZenmeTro.Service.ViewModels
+{
+    public class ChemicalPrecisionKeyWordViewModel
+    {
+        public string ChemicalId { get; set; }
+    }
+}

@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using Com.ZenmeTro.M.Model.SupplierProduct;
+using Com.ZenmeTro.Product.Repository;
+
+namespace Com.ZenmeTro.Supplier.Management.SupplierProduct
+{
+    /// <summary>
+    /// 海外厂商（英文）产品搜索：与 ProductSearchEN 同一份数据，模型在 M.Model.SupplierProduct
+    /// </summary>
+    public class SupplierProduct
+    {
+        private readonly ProductSearchRepository _repository = new ProductSearchRepository();
+
+        public bool VerifyIP(string ip)
+        {
+            return _repository.VerifyIP(ip);
+        }
+
+        /// <summary>
+        /// SEO关键词对应的化学品：queryKeyWordType 1 CAS，2 CB号，0 英文名（空格可写作 '-'）
+        /// </summary>
+        public DataSet GetProductSearchSupplierURLDetail(string kwd, int type, int queryKeyWordType)
+        {
+            string where = queryKeyWordType == 1 ? "CAS=@K" : queryKeyWordType == 2 ? "CBNumber=@K" : "(ProdEName=@K OR REPLACE(ProdEName,' ','-')=@K)";
+            return _repository.Query("SELECT '0' AS IsLucene, CBNumber, ProdEName AS ProductEnName, ProdEName AS OriginalProdEName FROM chembook.dbo.ChemBookProduct WHERE " + where + " ORDER BY CBNumber",
+                "@K", kwd);
+        }
+
+        public ProductSearchResultView SearchFromLucenc(string kwd, string cbnumber, bool flag, int page, int pageSize)
+        {
+            return SencondSearchFromLucenc(kwd, cbnumber, new List<Condition>(), flag, false, page, pageSize);
+        }
+
+        /// <summary>
+        /// flag 为真时按给出的CB号，否则按英文索引的全文结果
+        /// </summary>
+        public ProductSearchResultView SencondSearchFromLucenc(string kwd, string cbnumber, List<Condition> conditions, bool flag, bool isregex, int page, int pageSize)
+        {
+            string[] cbnumbers = flag && !string.IsNullOrEmpty(cbnumber) ? new[] { cbnumber } : LuceneIndexSearch.SearchCbNumbers("LuceneIndexDirectoryEN", kwd, 100);
+            return Search(cbnumbers, conditions, page, pageSize);
+        }
+
+        public ProductSearchResultView SearchFromSql(string cbnumber, int page, int pageSize)
+        {
+            return SencondSearchFromSql(cbnumber, new List<Condition>(), page, pageSize);
+        }
+
+        public ProductSearchResultView SencondSearchFromSql(string cbnumber, List<Condition> conditions, int page, int pageSize)
+        {
+            return SencondSearchFromSqlByCBNumbers(new[] { cbnumber }, conditions, page, pageSize);
+        }
+
+        public string[] SearchCbNumberByKeyword(string keyWord)
+        {
+            return _repository.SearchCbNumberByKeyword(keyWord);
+        }
+
+        public ProductSearchResultView SearchFromSqlByCBNumbers(string[] cbnumbers, int page, int pageSize)
+        {
+            return SencondSearchFromSqlByCBNumbers(cbnumbers, new List<Condition>(), page, pageSize);
+        }
+
+        /// <summary>
+        /// 按CB号搜索；标准品取第一个CB号
+        /// </summary>
+        public ProductSearchResultView SencondSearchFromSqlByCBNumbers(string[] cbnumbers, List<Condition> conditions, int page, int pageSize)
+        {
+            ProductSearchResultView view = Search(cbnumbers, conditions, page, pageSize);
+            DataTable dt = _repository.GetStandardProduct(cbnumbers[0]);
+            if (dt.Rows.Count > 0)
+            {
+                view.StandardProduct = new StandardProduct
+                {
+                    CbNumber = dt.Rows[0]["CBNumber"].ToString(),
+                    ChineseName = dt.Rows[0]["ProdCName"].ToString(),
+                    EnglishName = dt.Rows[0]["ProdEName"].ToString(),
+                    Cas = dt.Rows[0]["CAS"].ToString()
+                };
+            }
+            return view;
+        }
+
+        private ProductSearchResultView Search(string[] cbnumbers, List<Condition> conditions, int page, int pageSize)
+        {
+            Dictionary<string, string[]> filters = new Dictionary<string, string[]>();
+            foreach (Condition c in conditions)
+            {
+                filters[c.Name] = c.Items.Select(i => i.Value).ToArray();
+            }
+            DataSet ds = _repository.SearchProducts(cbnumbers, filters, page, pageSize);
+            ProductSearchResultView view = new ProductSearchResultView();
+            view.TotalProduct = Convert.ToInt32(ds.Tables[1].Rows[0][0]);
+            foreach (DataRow row in ds.Tables[0].Rows)
+            {
+                view.Products.Add(new ProductView { Id = Convert.ToInt32(row["ProductId"]) });
+            }
+            string[] names = { "Country", "Purity", "Package" };
+            for (int k = 0; k < names.Length; k++)
+            {
+                string key = ProductSearchRepository.FilterKeys[k];
+                List<ConditionItem> items = ds.Tables[2].Rows.Cast<DataRow>().Where(r => r["K"].ToString() == key)
+                    .Select(r => new ConditionItem(r["V"].ToString(), r["V"].ToString()) { Count = Convert.ToInt32(r["N"]) }).ToList();
+                if (items.Count > 0) view.Conditions.Add(new Condition(names[k], key, items));
+            }
+            return view;
+        }
+
+        public List<ProductView> GetProductsAndSuppliersById(string ids)
+        {
+            DataSet ds = _repository.GetProductsAndSuppliersById(ids);
+            List<ProductView> list = new List<ProductView>();
+            foreach (DataRow r in ds.Tables[0].Rows)
+            {
+                int id = Convert.ToInt32(r["ProductId"]);
+                list.Add(new ProductView
+                {
+                    Id = id,
+                    ProductId = id,
+                    CBNumber = r["CBNumber"].ToString(),
+                    CBSID = r["CBSID"].ToString(),
+                    EnglishName = r["ProdEName"].ToString(),
+                    ChinsesName = r["ProdCName"].ToString(),
+                    Title = r["ProdEName"].ToString(),
+                    Cas = r["CAS"].ToString(),
+                    Content = r["Purity"].ToString(),
+                    ProductImg = r["ImgUrl"].ToString(),
+                    Remark = r["Remark"].ToString(),
+                    Update = Convert.ToDateTime(r["InputTime"]),
+                    IsGold = Convert.ToBoolean(r["IsGold"]),
+                    Country = r["SNationality"].ToString(),
+                    Supplier = new ProductSupplier
+                    {
+                        CBSID = r["CBSID"].ToString(),
+                        SupplierName = r["SupplierEName"].ToString(),
+                        IsGold = Convert.ToBoolean(r["IsGold"]),
+                        Tel = r["Tel"].ToString(),
+                        SNationality = r["SNationality"].ToString(),
+                        LogoImg = r["LogoImg"].ToString(),
+                        Type = r["SupplierType"].ToString()
+                    },
+                    PackAges = ds.Tables[1].Rows.Cast<DataRow>().Where(k => Convert.ToInt32(k["ProductId"]) == id)
+                        .Select(k => new PackAge { Grade = k["Package"].ToString(), Price = Convert.ToDecimal(k["Price"]) }).ToList()
+                });
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// 相关化学品
+        /// </summary>
+        public DataSet RelateProducts(string cbnumber)
+        {
+            return _repository.Query("SELECT p.CBNumber, p.ProdEName, p.CAS FROM chembook.dbo.ChemBookProductRelate r JOIN chembook.dbo.ChemBookProduct p ON p.CBNumber=r.RelateCBNumber WHERE r.CBNumber=@CBNumber ORDER BY r.RelateID",
+                "@CBNumber", cbnumber);
+        }
+
+        public DataSet GetProductPropertyByCBNumber(string cbnumber, string kind)
+        {
+            return _repository.GetProductPropertyByCBNumber(cbnumber, kind);
+        }
+
+        /// <summary>
+        /// 英文目录中该化学品的上级分类：PClassID, ClassTitle
+        /// </summary>
+        public DataTable GetStandProductNavigate(string cbnumber)
+        {
+            return _repository.Query("SELECT p.MCID AS PClassID, p.MCName AS ClassTitle FROM chembook.dbo.ChemBookProductMainClassUnicode c JOIN chembook.dbo.ChemBookProductMainClassUnicode p ON p.MCID=c.ParentMCID WHERE c.Compare_TEXT=@CBNumber AND c.Type='E'",
+                "@CBNumber", cbnumber).Tables[0];
+        }
+    }
+}
