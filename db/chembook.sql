@@ -174,24 +174,3 @@ CREATE TABLE NoUseCoupon (
   BrandProductPackageId INT NOT NULL DEFAULT 0,
   UserName NVARCHAR(100) NULL
 );
-
--- site logs written by MLog.AddLog (visits, searched keywords and their result counts)
-CREATE TABLE LogInfo (
-  LogID BIGINT AUTO_INCREMENT PRIMARY KEY,
-  Module NVARCHAR(50) NULL,
-  LogType NVARCHAR(10) NULL,
-  TwoModule NVARCHAR(50) NULL,
-  ThreeModule NVARCHAR(50) NULL,
-  PageUrl NVARCHAR(300) NULL,
-  CBNumber VARCHAR(50) NULL,
-  IP VARCHAR(50) NULL,
-  LoginUserName NVARCHAR(100) NULL,
-  UserName NVARCHAR(100) NULL,
-  SearchValue NVARCHAR(300) NULL,
-  SearchCount NVARCHAR(20) NULL,
-  KeyValue1 NVARCHAR(300) NULL,
-  KeyValue2 NVARCHAR(300) NULL,
-  KeyValue3 NVARCHAR(1000) NULL,
-  Remark NVARCHAR(300) NULL,
-  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
-);

@@ -6,31 +6,32 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 namespace Com.ZenmeTro.Utils
 {
     /// <summary>
-    /// 写站点日志（chembook.dbo.LogInfo）
+    /// 审计日志: 写入 telvalio.dbo.LogInfo（站点访问、搜索关键词日志同表）
     /// </summary>
     public static class MLog
     {
-        public static void AddLog(LogInfo log, string remark = "")
+        public static void AddLog(LogInfo info, string collection = "")
         {
             Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
-            using (DbCommand cmd = db.GetSqlStringCommand("INSERT INTO chembook.dbo.LogInfo (Module, LogType, TwoModule, ThreeModule, PageUrl, CBNumber, IP, LoginUserName, UserName, SearchValue, SearchCount, KeyValue1, KeyValue2, KeyValue3, Remark) " +
-                "VALUES (@Module, @LogType, @TwoModule, @ThreeModule, @PageUrl, @CBNumber, @IP, @LoginUserName, @UserName, @SearchValue, @SearchCount, @KeyValue1, @KeyValue2, @KeyValue3, @Remark)"))
+            using (DbCommand cmd = db.GetSqlStringCommand(@"INSERT INTO telvalio.dbo.LogInfo(Module, TwoModule, ThreeModule, FourModule, InputTime, LoginUserName, IP, KeyValue1, KeyValue2, KeyValue3, PageUrl, LogType, CBNumber, UserName, SearchValue, SearchCount)
+VALUES(@Module, @TwoModule, @ThreeModule, @FourModule, @InputTime, @LoginUserName, @IP, @KeyValue1, @KeyValue2, @KeyValue3, @PageUrl, @LogType, @CBNumber, @UserName, @SearchValue, @SearchCount)"))
             {
-                db.AddInParameter(cmd, "@Module", DbType.String, log.Module);
-                db.AddInParameter(cmd, "@LogType", DbType.String, log.LogType);
-                db.AddInParameter(cmd, "@TwoModule", DbType.String, log.TwoModule);
-                db.AddInParameter(cmd, "@ThreeModule", DbType.String, log.ThreeModule);
-                db.AddInParameter(cmd, "@PageUrl", DbType.String, log.PageUrl);
-                db.AddInParameter(cmd, "@CBNumber", DbType.String, log.CBNumber);
-                db.AddInParameter(cmd, "@IP", DbType.String, log.IP);
-                db.AddInParameter(cmd, "@LoginUserName", DbType.String, log.LoginUserName);
-                db.AddInParameter(cmd, "@UserName", DbType.String, log.UserName);
-                db.AddInParameter(cmd, "@SearchValue", DbType.String, log.SearchValue);
-                db.AddInParameter(cmd, "@SearchCount", DbType.String, log.SearchCount);
-                db.AddInParameter(cmd, "@KeyValue1", DbType.String, log.KeyValue1);
-                db.AddInParameter(cmd, "@KeyValue2", DbType.String, log.KeyValue2);
-                db.AddInParameter(cmd, "@KeyValue3", DbType.String, log.KeyValue3);
-                db.AddInParameter(cmd, "@Remark", DbType.String, remark);
+                db.AddInParameter(cmd, "@Module", DbType.String, info.Module);
+                db.AddInParameter(cmd, "@TwoModule", DbType.String, info.TwoModule);
+                db.AddInParameter(cmd, "@ThreeModule", DbType.String, info.ThreeModule);
+                db.AddInParameter(cmd, "@FourModule", DbType.String, info.FourModule);
+                db.AddInParameter(cmd, "@InputTime", DbType.String, info.InputTime);
+                db.AddInParameter(cmd, "@LoginUserName", DbType.String, info.LoginUserName);
+                db.AddInParameter(cmd, "@IP", DbType.String, info.IP);
+                db.AddInParameter(cmd, "@KeyValue1", DbType.String, info.KeyValue1);
+                db.AddInParameter(cmd, "@KeyValue2", DbType.String, info.KeyValue2);
+                db.AddInParameter(cmd, "@KeyValue3", DbType.String, info.KeyValue3);
+                db.AddInParameter(cmd, "@PageUrl", DbType.String, info.PageUrl);
+                db.AddInParameter(cmd, "@LogType", DbType.String, info.LogType);
+                db.AddInParameter(cmd, "@CBNumber", DbType.String, info.CBNumber);
+                db.AddInParameter(cmd, "@UserName", DbType.String, info.UserName);
+                db.AddInParameter(cmd, "@SearchValue", DbType.String, info.SearchValue);
+                db.AddInParameter(cmd, "@SearchCount", DbType.String, info.SearchCount);
                 db.ExecuteNonQuery(cmd);
             }
         }
