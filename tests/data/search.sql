@@ -35,3 +35,5 @@ INSERT INTO NoUseCoupon (NoUseCouponID, BrandId, BrandProductPackageId) VALUES (
 INSERT INTO LuceneKeyWord (KeyWord) VALUES ('T8试剂');
 INSERT INTO ChemBookProductMainClassUnicode (MCID, ParentMCID, MCName, Type, Compare_TEXT) VALUES
   (89001, 0, 'T8Organic acids', 'E', NULL), (89002, 89001, 'T8Benzoic acid', 'E', 'CB89001');
+DELETE FROM MarketingCoupon WHERE MarketingCouponID = 89001;
+INSERT INTO MarketingCoupon (MarketingCouponID, UserName, CouponName, Amount, EndTime) VALUES (89001, 'T4buyer', 'T8满100减10', 10.00, '2099-01-01');
