@@ -174,3 +174,6 @@ CREATE TABLE NoUseCoupon (
   BrandProductPackageId INT NOT NULL DEFAULT 0,
   UserName NVARCHAR(100) NULL
 );
+
+-- the 3A storefront supplier (cid 30623) that MerchantController serves
+INSERT INTO ChemBookSupplier (CBSID, SupplierCName, SupplierEName, SNationality, ProviceId) VALUES (30623, '3A直销', '3A Direct', 'China', 1000);

@@ -6,3 +6,4 @@ namespace Com.ZenmeTro.MDatabase.Model { }
 namespace Com.ZenmeTro.M.WebStore.Helpers { }
 namespace Com.ZenmeTro.Service.ServiceBase { }
 namespace Com.ZenmeTro.Service.ViewModels.Shopping { }
+namespace Com.ZenmeTro.AopAdo { }

@@ -25,7 +25,7 @@ namespace WebStore.Tests
             Assert.Contains("CB89001", body);
             Assert.Contains("T8苯甲酸", body);
             Assert.Contains("MFCD89001", body);
-            Assert.Contains("GN 1 | GW 1 | MSDS 1 | global 2 | reagent 3", body);
+            Assert.Contains("GN 1 | GW 1 | MSDS 1 | global 2 | reagent 5", body);
             Assert.Equal(1L, Convert.ToInt64(Site.Scalar("telvalio", "SELECT COUNT(*) FROM LogInfo WHERE PageUrl='MSearchCN' AND SearchValue='T8Benzoic' AND SearchCount='1'")));
 
             _site.Http.DefaultRequestHeaders.Add("X-Requested-With", "XMLHttpRequest");
@@ -107,7 +107,7 @@ namespace WebStore.Tests
             var root = JsonDocument.Parse(json).RootElement;
             var prices = root.GetProperty("productView").GetProperty("Products").EnumerateArray()
                 .Select(p => p.GetProperty("PackAges")[0].GetProperty("Price").GetDecimal()).ToArray();
-            Assert.Equal(new[] { 30.00m, 88.00m, 1500.00m }, prices);
+            Assert.Equal(new[] { 12.00m, 30.00m, 50.00m, 88.00m, 1500.00m }, prices);
             Assert.True(root.GetProperty("CouponList").GetBoolean());
             Assert.True(root.GetProperty("CouponData").GetProperty("4689001").GetBoolean());
             Assert.False(root.GetProperty("CouponData").GetProperty("4689002").GetBoolean());
@@ -153,6 +153,36 @@ namespace WebStore.Tests
             Assert.Contains("T8Global Chem", root.GetProperty("html").GetString());
             Assert.DoesNotContain("T8East Reagent", root.GetProperty("html").GetString());
             Assert.Equal("1", root.GetProperty("page").GetString());
+        }
+    
+
+        [Fact]
+        public async Task Merchant_storefront_lists_its_in_stock_products()
+        {
+            var (_, guide) = await _site.Get("/Merchant/DirectSalesProductGuide.aspx?cbsid=30623&BrandId=46");
+            Assert.Contains("<h1>3A直销产品导购</h1>", guide);
+            var (_, list) = await _site.Get("/Merchant/DirectSalesProductList.aspx?cid=30623&bid=46&cbn=CB89001");
+            Assert.Contains("1g ￥12.00", list);
+            Assert.DoesNotContain("5g ￥50.00", list);
+            await _site.Login("T4buyer", "Test1234abc");
+            var (_, json) = await _site.Post("/Merchant/DirectSalesProductList.aspx?cid=30623&bid=46", ("cbn", "CB89001"));
+            var root = JsonDocument.Parse(json).RootElement;
+            Assert.Equal(1, root.GetProperty("ProductData").GetProperty("TotalProduct").GetInt32());
+            Assert.True(root.GetProperty("HaveCoupon").GetBoolean());
+            var (_, about) = await _site.Get("/Ajax/Merchant/About3A?cid=30623&bid=46");
+            Assert.Contains("(30623 / 46)", about);
+            Assert.Contains("T4buyer", about);
+        }
+
+        [Fact]
+        public async Task Merchant_storefront_redirects_other_shops_and_unclear_searches()
+        {
+            var other = await _site.Http.GetAsync("/Merchant/DirectSalesProductList.aspx?cid=1&bid=46&cbn=CB89001");
+            Assert.Equal("/DirectSalesProductGuide.aspx", other.Headers.Location!.OriginalString);
+            var several = await _site.Http.GetAsync("/Merchant/DirectSalesProductList.aspx?cid=30623&bid=46&kwd=T8Twin");
+            Assert.Equal("/Ajax/Search/DirectSalesProductGuide?cbsid=30623&brandid=46", several.Headers.Location!.OriginalString);
+            var guide = await _site.Http.GetAsync("/Merchant/DirectSalesProductGuide.aspx?cbsid=1&BrandId=46");
+            Assert.Equal("/DirectSalesProductGuide.aspx", guide.Headers.Location!.OriginalString);
         }
     }
 }

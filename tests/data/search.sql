@@ -30,7 +30,9 @@ INSERT INTO ChemBookMSDS (CBNumber, Language, Title) VALUES ('CB89001', 'CN', 'T
 INSERT INTO BrandProductPackage (BrandProductPackageID, BrandId, BrandName, CBSID, CBNumber, ProductName, Purity, Package, Price, Stock, OrderValue, InputTime) VALUES
   (89001, 46, 'T8Brand', 89001, 'CB89001', 'T8苯甲酸试剂', '99%', '500g', 88.00, 10, 5, '2026-01-02'),
   (89002, 46, 'T8Brand', 89001, 'CB89001', 'T8苯甲酸试剂', '99%', '25kg', 1500.00, 0, 1, '2026-01-03'),
-  (89003, 89002, 'T8Other', 89002, 'CB89001', 'T8苯甲酸AR', '98%', '100g', 30.00, 5, 0, '2026-01-01');
+  (89003, 89002, 'T8Other', 89002, 'CB89001', 'T8苯甲酸AR', '98%', '100g', 30.00, 5, 0, '2026-01-01'),
+  (89004, 46, 'T8Brand', 30623, 'CB89001', 'T8苯甲酸3A', '99.5%', '1g', 12.00, 3, 0, '2026-01-04'),
+  (89005, 46, 'T8Brand', 30623, 'CB89001', 'T8苯甲酸3A', '99.5%', '5g', 50.00, 0, 0, '2026-01-05');
 INSERT INTO BrandProductPackageGradePrice (BrandProductPackageID, Grade, Price) VALUES (89001, 'T8金牌', 80.00), (89001, 'T8银牌', 85.00);
 INSERT INTO NoUseCoupon (NoUseCouponID, BrandId, BrandProductPackageId) VALUES (89001, 0, 89002);
 INSERT INTO LuceneKeyWord (KeyWord) VALUES ('T8试剂');
