@@ -45,6 +45,7 @@ CREATE TABLE ChemBookProduct (
   IUPACName NVARCHAR(500) NULL,
   StructureURL VARCHAR(300) NULL,
   IsGeneral INT NOT NULL DEFAULT 0,
+  MDLNumber VARCHAR(50) NULL,
   KEY (CAS)
 );
 
@@ -59,11 +60,15 @@ CREATE TABLE ChemBookProductRelate (
 
 -- chemical properties by Type (b = nature, A = standard symbols) and product introductions by language
 CREATE TABLE ChemBookProductProperty (
+  PropertyID INT AUTO_INCREMENT PRIMARY KEY,
   CBNumber VARCHAR(50) NOT NULL,
-  Type VARCHAR(10) NOT NULL,
-  PropertyName NVARCHAR(100) NOT NULL,
-  PropertyValue NVARCHAR(1000) NULL,
+  SymbolType NVARCHAR(50) NOT NULL,
+  PropertyCName NVARCHAR(200) NOT NULL,
+  PropertyValue NVARCHAR(4000) NULL,
   Sort INT NOT NULL DEFAULT 0,
+  Type VARCHAR(10) NULL,
+  PropertyName NVARCHAR(100) NULL,
+  KEY (CBNumber, SymbolType),
   KEY (CBNumber, Type)
 );
 
@@ -203,7 +208,7 @@ CREATE TABLE News_EN (
   KEY (WebUrl)
 );
 
--- page-view, 404 and audit log written by MLog.AddLog
+-- page-view, 404, search-keyword and audit log written by MLog.AddLog
 CREATE TABLE LogInfo (
   LogID INT AUTO_INCREMENT PRIMARY KEY,
   Module NVARCHAR(50) NULL,
@@ -220,7 +225,9 @@ CREATE TABLE LogInfo (
   InputTime DATETIME NOT NULL,
   ThreeModule NVARCHAR(50) NULL,
   FourModule NVARCHAR(50) NULL,
-  KeyValue3 NVARCHAR(500) NULL
+  KeyValue3 NVARCHAR(500) NULL,
+  SearchValue NVARCHAR(300) NULL,
+  SearchCount NVARCHAR(20) NULL
 );
 
 -- suppliers (CBSID)
@@ -242,7 +249,11 @@ CREATE TABLE ChemBookSupplier (
   ECEI VARCHAR(10) NULL,
   UrlMark NVARCHAR(100) NULL,
   BusinessModel NVARCHAR(200) NULL,
-  Summary NVARCHAR(4000) NULL
+  Summary NVARCHAR(4000) NULL,
+  Class DECIMAL(4,1) NULL,
+  IsGold BIT NOT NULL DEFAULT 0,
+  LogoImg VARCHAR(300) NULL,
+  SupplierType NVARCHAR(50) NULL
 );
 
 -- the chemicals a supplier offers
@@ -262,6 +273,8 @@ CREATE TABLE SupplierProduct (
   Purity NVARCHAR(50) NULL,
   ImgUrl VARCHAR(300) NULL,
   InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  ProdCName NVARCHAR(500) NULL,
+  Remark NVARCHAR(500) NULL,
   KEY (CBSID), KEY (CBNumber)
 );
 CREATE TABLE SupplierProductImage (ProductID INT NOT NULL, ImageUrl NVARCHAR(300) NOT NULL, KEY (ProductID));
@@ -285,11 +298,13 @@ CREATE TABLE CasIndex (
 
 -- MSDS documents; Language CN or EN
 CREATE TABLE ChemBookMSDS (
-  CBNumber VARCHAR(20) NOT NULL,
+  MSDSID INT AUTO_INCREMENT PRIMARY KEY,
+  CBNumber VARCHAR(50) NOT NULL,
   Language VARCHAR(10) NOT NULL,
-  Title NVARCHAR(300) NULL,
+  Title NVARCHAR(300) NOT NULL,
+  URL VARCHAR(300) NULL,
   Content TEXT NULL,
-  PRIMARY KEY (CBNumber, Language)
+  KEY (CBNumber)
 );
 
 -- spectra, addressed as {CAS}_{SpectrumType}
@@ -412,3 +427,59 @@ CREATE TABLE WebUserEnquiryContent (
   KEY (WUEQID)
 );
 
+-- issue 8 (search, product lists, direct sales, manufacturers)
+-- keywords searched by full text (Lucene) rather than looked up as one chemical
+CREATE TABLE LuceneKeyWord (
+  KeyWord NVARCHAR(100) PRIMARY KEY
+);
+
+-- client addresses refused by VerifyIP
+CREATE TABLE ForbiddenIP (
+  IP VARCHAR(50) PRIMARY KEY
+);
+
+-- direct-sales (reagent mall) packages of a brand; OrderValue ranks the offers
+CREATE TABLE BrandProductPackage (
+  BrandProductPackageID INT AUTO_INCREMENT PRIMARY KEY,
+  BrandId INT NOT NULL,
+  BrandName NVARCHAR(100) NOT NULL,
+  CBSID INT NOT NULL,
+  CBNumber VARCHAR(50) NOT NULL,
+  ProductName NVARCHAR(500) NOT NULL,
+  Purity NVARCHAR(50) NULL,
+  Package NVARCHAR(50) NOT NULL,
+  Price DECIMAL(18,2) NOT NULL,
+  Stock INT NOT NULL DEFAULT 0,
+  OrderValue INT NOT NULL DEFAULT 0,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (CBNumber)
+);
+
+-- member-grade prices of a direct-sales package
+CREATE TABLE BrandProductPackageGradePrice (
+  BrandProductPackageID INT NOT NULL,
+  Grade NVARCHAR(50) NOT NULL,
+  Price DECIMAL(18,2) NOT NULL,
+  PRIMARY KEY (BrandProductPackageID, Grade)
+);
+
+-- marketing coupons a member holds, and the brands/packages coupons may not be used for
+CREATE TABLE MarketingCoupon (
+  MarketingCouponID INT AUTO_INCREMENT PRIMARY KEY,
+  UserName NVARCHAR(100) NOT NULL,
+  CouponName NVARCHAR(100) NOT NULL,
+  Amount DECIMAL(18,2) NOT NULL,
+  EndTime DATETIME NOT NULL,
+  IsUsed BIT NOT NULL DEFAULT 0,
+  KEY (UserName)
+);
+
+CREATE TABLE NoUseCoupon (
+  NoUseCouponID INT AUTO_INCREMENT PRIMARY KEY,
+  BrandId INT NOT NULL DEFAULT 0,
+  BrandProductPackageId INT NOT NULL DEFAULT 0,
+  UserName NVARCHAR(100) NULL
+);
+
+-- the 3A storefront supplier (cid 30623) that MerchantController serves
+INSERT INTO ChemBookSupplier (CBSID, SupplierCName, SupplierEName, SNationality, ProviceId) VALUES (30623, '3A直销', '3A Direct', 'China', 1000);

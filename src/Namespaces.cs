@@ -15,3 +15,4 @@ namespace Com.ZenmeTro.Utils.StringHelper { }
 namespace Com.ZenmeTro.M.WebStore.Helpers { }
 namespace Com.ZenmeTro.Service.ServiceBase { }
 namespace Com.ZenmeTro.Service.ViewModels.Shopping { }
+namespace Com.ZenmeTro.AopAdo { }

@@ -19,5 +19,7 @@ namespace Com.ZenmeTro.Utils
         public string FourModule { get; set; }
         public string InputTime { get; set; }
         public string KeyValue3 { get; set; }
+        public string SearchValue { get; set; }
+        public string SearchCount { get; set; }
     }
 }

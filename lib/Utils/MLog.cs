@@ -13,7 +13,7 @@ namespace Com.ZenmeTro.Utils
         public static void AddLog(LogInfo log, string remark = "")
         {
             Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
-            using (DbCommand cmd = db.GetSqlStringCommand("INSERT INTO chembook.dbo.LogInfo (Module, LogType, TwoModule, ThreeModule, FourModule, PageUrl, CBNumber, IP, UserName, LoginUserName, KeyValue1, KeyValue2, KeyValue3, Remark, InputTime) VALUES (@Module, @LogType, @TwoModule, @ThreeModule, @FourModule, @PageUrl, @CBNumber, @IP, @UserName, @LoginUserName, @KeyValue1, @KeyValue2, @KeyValue3, @Remark, GETDATE())"))
+            using (DbCommand cmd = db.GetSqlStringCommand("INSERT INTO chembook.dbo.LogInfo (Module, LogType, TwoModule, ThreeModule, FourModule, PageUrl, CBNumber, IP, UserName, LoginUserName, KeyValue1, KeyValue2, KeyValue3, SearchValue, SearchCount, Remark, InputTime) VALUES (@Module, @LogType, @TwoModule, @ThreeModule, @FourModule, @PageUrl, @CBNumber, @IP, @UserName, @LoginUserName, @KeyValue1, @KeyValue2, @KeyValue3, @SearchValue, @SearchCount, @Remark, GETDATE())"))
             {
                 db.AddInParameter(cmd, "@Module", DbType.String, log.Module);
                 db.AddInParameter(cmd, "@LogType", DbType.String, log.LogType);
@@ -28,6 +28,8 @@ namespace Com.ZenmeTro.Utils
                 db.AddInParameter(cmd, "@KeyValue1", DbType.String, log.KeyValue1);
                 db.AddInParameter(cmd, "@KeyValue2", DbType.String, log.KeyValue2);
                 db.AddInParameter(cmd, "@KeyValue3", DbType.String, log.KeyValue3);
+                db.AddInParameter(cmd, "@SearchValue", DbType.String, log.SearchValue);
+                db.AddInParameter(cmd, "@SearchCount", DbType.String, log.SearchCount);
                 db.AddInParameter(cmd, "@Remark", DbType.String, remark);
                 db.ExecuteNonQuery(cmd);
             }

@@ -18,9 +18,9 @@ INSERT INTO SupplierChemicalPrice (ID, CBNumber, CAS, ProdName, SupplierName, Su
   (79005, 'CB7901', '79-01-1', '乙酸乙酯T7', 'T7Adamas', 'http://t7-adamas.example/p/79005', 'AR', '25L', 700.00, 'R', 'T7 drum', '2026-12-05 00:00:00'),
   (79006, 'CB7901', '79-01-1', '乙酸乙酯T7', 'T7Bide', 'http://t7-bide.example/p/79006', 'AR', '200L', 5000.00, 'R', 'T7 barrel', '2026-12-06 00:00:00'),
   (79007, 'CB7901', '79-01-1', '乙酸乙酯T7', 'T7Chemsky', 'http://t7-chemsky.example/p/79007', '99%', '1t', 8800.00, 'F', 'T7 bulk', '2026-12-07 00:00:00');
-INSERT INTO ChemBookProductProperty (CBNumber, Type, PropertyName, PropertyValue, Sort) VALUES
-  ('CB7901', 'b', 'T7Boiling point', '77 °C', 1),
-  ('CB7901', 'A', 'T7Hazard Codes', 'F,Xi', 1);
+INSERT INTO ChemBookProductProperty (CBNumber, SymbolType, PropertyCName, Type, PropertyName, PropertyValue, Sort) VALUES
+  ('CB7901', 'b', 'T7Boiling point', 'b', 'T7Boiling point', '77 °C', 1),
+  ('CB7901', 'A', 'T7Hazard Codes', 'A', 'T7Hazard Codes', 'F,Xi', 1);
 INSERT INTO ChemBookProductIntro (CBNumber, Language, Intro) VALUES ('CB7901', 'EN', 'T7 Ethyl acetate is a colourless liquid.');
 INSERT INTO ChemBookProductGHS (CBNumber, Symbol, SignalWord) VALUES ('CB7901', 'T7GHS02', 'Danger');
 INSERT INTO ChemBookProductGHSPHCode (CBNumber, CodeType, Code, Statement) VALUES

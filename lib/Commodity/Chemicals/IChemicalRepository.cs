@@ -25,5 +25,8 @@ namespace Com.ZenmeTro.Commodity.Chemicals
         DataTable GetCompanyInformation(int cbsid);
         DataTable GetEnterprisePhysicalExamination(int cbsid);
         DataSet GetFreeProductBySupplyNumber(int cbsid, int skip, int take);
+        bool VerifyIP(string ip);
+        DataTable GetPrecisionChemicalForSearch(string keyWord);
+        DataTable TotalChemicalResources(string cbnumber);
     }
 }

@@ -42,5 +42,13 @@ namespace Com.ZenmeTro.Infrastructure.Utility
         {
             get { return (System.Math.Max(Page, 1) - 1) * PageSize; }
         }
+
+        /// <summary>
+        /// 按总记录数设置总页数
+        /// </summary>
+        public void SetPages(int total)
+        {
+            this.Total = total;
+        }
     }
 }

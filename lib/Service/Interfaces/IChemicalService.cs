@@ -36,5 +36,9 @@ namespace Com.ZenmeTro.Service.Interfaces
         CompanyInformationViewModel GetCompanyInformation(ChemicalIdRequestToService request);
         EnterprisePhysicalExaminationViewModel GetEnterprisePhysicalExaminationModel(ChemicalIdRequestToService request);
         object GetFreeProductBySupplyNumber(string supplyNumber, int pageIndex, int pageSize);
+
+        bool VerifyIP(string ip);
+        IEnumerable<ChemicalPrecisionKeyWordViewModel> GetPrecisionChemicalForSearch(string keyWord);
+        TotalChemicalViewModel TotalChemicalResources(string cbnumber);
     }
 }
