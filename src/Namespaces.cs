@@ -7,3 +7,12 @@ namespace Com.ZenmeTro.MDatabase.DataSetTableAdapters { }
 namespace Com.ZenmeTro.M.WebStore.LuceneService { }
 namespace Com.ZenmeTro.M.WebStore.Extend { }
 namespace Com.ZenmeTro.M.Model { }
+namespace Com.ZenmeTro.Model.Enums { }
+namespace Com.ZenmeTro.Message.Enums { }
+namespace Com.ZenmeTro.Framework.Validation { }
+namespace Com.ZenmeTro.Supplier.Management { }
+namespace Com.ZenmeTro.Utils.StringHelper { }
+namespace Com.ZenmeTro.M.WebStore.Helpers { }
+namespace Com.ZenmeTro.Service.ServiceBase { }
+namespace Com.ZenmeTro.Service.ViewModels.Shopping { }
+namespace Com.ZenmeTro.AopAdo { }

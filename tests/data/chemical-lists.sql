@@ -1,6 +1,7 @@
 DELETE FROM ChemBookProduct WHERE CBNumber LIKE 'CB69%';
 DELETE FROM ChemBookSupplier WHERE CBSID BETWEEN 69000 AND 69999;
 DELETE FROM SupplierProduct WHERE ProductID BETWEEN 69000 AND 69999;
+DELETE FROM ChemBookSupplierProduct WHERE CBSID BETWEEN 69000 AND 69999;
 DELETE FROM SupplierProductImage WHERE ProductID BETWEEN 69000 AND 69999;
 DELETE FROM SupplierProductPackage WHERE ProductID BETWEEN 69000 AND 69999;
 DELETE FROM SupplierProductElement WHERE ProductID BETWEEN 69000 AND 69999;
@@ -27,6 +28,7 @@ INSERT INTO SupplierProduct (ProductID, CBSID, CBNumber, ProdEName, CAS, Purity)
 SELECT 69000 + seq, 69001, CONCAT('CB69', LPAD(seq, 3, '0')), CONCAT('T6 Ethanol ', seq, ' reagent'), CONCAT('69900-', LPAD(seq, 2, '0'), '-1'), '99%'
 FROM seq_1_to_21;
 INSERT INTO SupplierProduct (ProductID, CBSID, CBNumber, ProdEName, CAS, Purity) VALUES (69100, 69002, 'CB69001', 'T6 Ethanol 1 absolute', '69900-01-1', '99.9%');
+INSERT INTO ChemBookSupplierProduct (CBSID, CBNumber) SELECT DISTINCT CBSID, CBNumber FROM SupplierProduct WHERE ProductID BETWEEN 69000 AND 69999;
 INSERT INTO SupplierProductImage (ProductID, ImageUrl) VALUES (69001, '/img/t6-ethanol.png');
 INSERT INTO SupplierProductPackage (ProductID, Package, Price) VALUES (69001, 'T6 500ml', 69.50);
 INSERT INTO SupplierProductElement (ProductID, ElementName, ElementValue) VALUES (69001, 'T6 Water', '0.1%');

@@ -5,16 +5,28 @@ namespace Com.ZenmeTro.Commodity.Chemicals
     public interface IChemicalRepository
     {
         DataTable GetChemicals(string cbnumber, string symbolType);
-        DataTable GetGovermentforbidProductNum(string cbnumber);
-        string GetIPType(string ip);
-        string GetCompanyAuthenticationID(string userName);
         DataSet GetNewChemicals(string language, int skip, int take);
         DataSet GetGeneralChemicals(string language, int skip, int take);
         DataSet GetChemicalsByCasIndex(int indexId, string language, int skip, int take);
         DataSet GetChemicalsBySupplier(int supplierId, string language, int skip, int take);
-        DataTable GetChemical(string cbNumber, string language);
         DataSet GetProductSuppliers(int indexId, int skip, int take);
         DataTable GetSupplier(int supplierId);
         string GetReWriteUrl(string id);
+        DataTable GetChemical(string cbnumber);
+        DataSet GetImageProduct(string cbnumber);
+        object GetProductDescription(string cbnumber, string language);
+        DataTable GetSynonyms(string cbnumber, string language);
+        object GetIPType(long ip);
+        object GetCompanyAuthenticationID(string userName);
+        DataTable GetAreaFreeProductCount(string cbnumber);
+        DataSet GetFreeProduct(string cbnumber, int skip, int take, int areaId);
+        DataTable GetRelatedProduct(string cbnumber);
+        DataTable GetSupplierLatestrelease(string cbnumber);
+        DataTable GetCompanyInformation(int cbsid);
+        DataTable GetEnterprisePhysicalExamination(int cbsid);
+        DataSet GetFreeProductBySupplyNumber(int cbsid, int skip, int take);
+        bool VerifyIP(string ip);
+        DataTable GetPrecisionChemicalForSearch(string keyWord);
+        DataTable TotalChemicalResources(string cbnumber);
     }
 }

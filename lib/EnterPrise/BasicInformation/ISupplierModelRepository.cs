@@ -6,6 +6,10 @@ namespace Com.ZenmeTro.EnterPrise.BasicInformation
     {
         string GetSupplierUrlForPriceReagent(string id);
         DataTable GetSuppliers(string cbNumber, int proviceId);
-        DataTable GetSupplier(int supplierId);
+        DataTable GetDistributionAreaForSupplier(string cbnumber, string scope, bool chinese);
+        DataSet GetSuppliers(string cbnumber, string scope, int proviceId, int skip, int take, bool chinese);
+        DataTable GetSupplier(int id);
+        DataTable GetSupplierCms(int supplierId, string type);
+        DataTable GetSupplierCmsById(int id, string type);
     }
 }

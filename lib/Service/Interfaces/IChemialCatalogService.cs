@@ -20,5 +20,6 @@ namespace Com.ZenmeTro.Service.Interfaces
         IList<ChemialCatalogViewModel> GetChemicalCatalogPathFromJPCatalog(int id);
         IList<ChemicalViewModel> GetChemicalsFromENCatalog(int id, PagerSetting pager);
         IList<ChemicalViewModel> GetChemicalsFromJPCatalog(int id, PagerSetting pager);
+        IList<ChemialCatalogViewModel> GetChemicalCatalogCN(ChemicalIdRequestToService request, string language);
     }
 }

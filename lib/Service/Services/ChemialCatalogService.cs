@@ -132,5 +132,14 @@ namespace Com.ZenmeTro.Service.Services
         {
             return this._chemialCatalogRepository.GetChemicalCatalogByCBNumber(request.Id, language == "zh-cn" ? "F" : "E");
         }
+
+        public IList<ChemialCatalogViewModel> GetChemicalCatalogCN(ChemicalIdRequestToService request, string language)
+        {
+            return this._chemialCatalogRepository.GetChemicalCatalogCN(request.Id).Rows.Cast<DataRow>().Select(r => new ChemialCatalogViewModel
+            {
+                Id = Convert.ToInt32(r["MCID"]),
+                Name = r["MCName"].ToString()
+            }).ToList();
+        }
     }
 }

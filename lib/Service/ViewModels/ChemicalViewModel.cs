@@ -7,5 +7,7 @@ namespace Com.ZenmeTro.Service.ViewModels
         public string EnglishName { get; set; }
         public string Cas { get; set; }
         public string MF { get; set; }
+        public string dangerProductNum { get; set; }
+        public string ISGovermentforbidProduct { get; set; }
     }
 }

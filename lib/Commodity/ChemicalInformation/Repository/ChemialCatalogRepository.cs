@@ -49,5 +49,18 @@ namespace Com.ZenmeTro.Commodity.ChemicalInformation.Repository
                 + from + " ORDER BY c.Sort, c.MCID OFFSET @Skip ROWS FETCH NEXT @Take ROWS ONLY; SELECT COUNT(*)" + from,
                 "@ParentMCID", parentId, "@Language", language, "@Skip", skip, "@Take", take);
         }
+
+        /// <summary>
+        /// 中文目录(Type F)中收录该产品的分类
+        /// </summary>
+        public DataTable GetChemicalCatalogCN(string cbnumber)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT p.MCID, p.MCName FROM chembook.dbo.ChemBookProductMainClassUnicode c JOIN chembook.dbo.ChemBookProductMainClassUnicode p ON p.MCID = c.ParentMCID WHERE c.Compare_TEXT = @CBNumber AND c.Type = 'F' ORDER BY p.Sort, p.MCID"))
+            {
+                db.AddInParameter(cmd, "@CBNumber", DbType.String, cbnumber);
+                return db.ExecuteDataSet(cmd).Tables[0];
+            }
+        }
     }
 }
