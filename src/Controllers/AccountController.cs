@@ -69,7 +69,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             }
             if (!String.IsNullOrEmpty(UserName) && !String.IsNullOrWhiteSpace(_returnUrl))
             {
-                Response.Redirect(_returnUrl);
+                Response.Redirect(_returnUrl, false);
             }
             ViewBag.ReturnUrl = HttpUtility.UrlEncode(_returnUrl);
             if (System.Text.RegularExpressions.Regex.IsMatch(language, "^en-us$",
@@ -102,7 +102,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             }
             if (!String.IsNullOrEmpty(UserName) && !String.IsNullOrWhiteSpace(ReturnUrl))
             {
-                Response.Redirect(ReturnUrl);
+                Response.Redirect(ReturnUrl, false);
             }
             ViewBag.CBSID = cid;
             ViewBag.BrandID = _bidnum;

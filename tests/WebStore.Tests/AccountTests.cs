@@ -38,6 +38,8 @@ namespace WebStore.Tests
             Assert.Equal(HttpStatusCode.OK, status);
             Assert.Contains("newpassword", body);
             Assert.True(Convert.ToInt64(Site.Scalar("telvalio", "SELECT COUNT(*) FROM LoginRecord WHERE UserName='T4buyer' AND Status=0")) >= 1);
+            var response = await _site.Http.GetAsync("/UserManager/Login.aspx?ReturnUrl=%2FAccount%2Findex");
+            Assert.Equal("/Account/index", response.Headers.Location.OriginalString);
         }
 
         [Fact]
