@@ -181,21 +181,6 @@ CREATE TABLE LoginRecord (
   KEY (UserName, LoginTime)
 );
 
--- audit log (Com.ZenmeTro.Utils.MLog)
-CREATE TABLE LogInfo (
-  LogInfoID BIGINT AUTO_INCREMENT PRIMARY KEY,
-  Module NVARCHAR(50) NULL,
-  TwoModule NVARCHAR(50) NULL,
-  ThreeModule NVARCHAR(50) NULL,
-  FourModule NVARCHAR(50) NULL,
-  InputTime VARCHAR(20) NULL,
-  LoginUserName NVARCHAR(100) NULL,
-  IP VARCHAR(50) NULL,
-  KeyValue1 NVARCHAR(200) NULL,
-  KeyValue2 NVARCHAR(200) NULL,
-  KeyValue3 NVARCHAR(500) NULL,
-  PageUrl NVARCHAR(500) NULL
-);
 
 -- WeChat notice opt-in/out per OpenID and message type (no row = subscribed)
 CREATE TABLE WeiXinSubscribeMsg (
@@ -259,3 +244,31 @@ CREATE TABLE AreaOfInterest (
   AreaOfInterest_EN VARCHAR(100) NOT NULL
 );
 INSERT INTO AreaOfInterest VALUES (1, '医药中间体', 'Pharmaceutical intermediates'), (2, '化学试剂', 'Chemical reagents'), (3, '农药', 'Pesticides'), (4, '染料颜料', 'Dyes and pigments'), (5, '精细化工', 'Fine chemicals');
+
+-- suppliers' offers of a chemical (with images) and their list prices
+CREATE TABLE TelvaLioProductOfSuppliers (
+  ID INT AUTO_INCREMENT PRIMARY KEY,
+  CBNumber VARCHAR(50) NOT NULL,
+  ProdEName NVARCHAR(300) NULL,
+  ProductImgURL VARCHAR(300) NULL,
+  CAS VARCHAR(50) NULL,
+  MinOrder VARCHAR(50) NULL,
+  Purity VARCHAR(50) NULL,
+  SupplyAbility VARCHAR(100) NULL,
+  UpdateTime DATETIME NULL,
+  KEY (CBNumber)
+);
+
+CREATE TABLE TelvaLioProductOfSuppliersPrice (
+  ID INT AUTO_INCREMENT PRIMARY KEY,
+  TelvaLioProductOfSuppliersID INT NOT NULL,
+  SupplierListPrice DECIMAL(18,2) NOT NULL,
+  Unit VARCHAR(20) NULL,
+  KEY (TelvaLioProductOfSuppliersID)
+);
+
+-- company authentication id of a member (0 = not authenticated)
+CREATE TABLE CompanyAuthentication (
+  UserName NVARCHAR(100) PRIMARY KEY,
+  CompanyAuthenticationID VARCHAR(20) NOT NULL DEFAULT '0'
+);

@@ -6,3 +6,5 @@ namespace Com.ZenmeTro.MDatabase.Model { }
 namespace Com.ZenmeTro.M.WebStore.Helpers { }
 namespace Com.ZenmeTro.Service.ServiceBase { }
 namespace Com.ZenmeTro.Service.ViewModels.Shopping { }
+namespace Com.ZenmeTro.MDatabase.DataSetTableAdapters { }
+namespace Com.ZenmeTro.M.WebStore.LuceneService { }
