@@ -1,7 +1,7 @@
 // Stand-in for the SMS gateways the site sends verification codes through (ChuangRui and JiXingTong
 // channels of Tools.SendSMS): POST /sms/{gateway} with form fields mobile and content. Each message
 // is recorded in the log (so a test can read the code) and answered as the gateways do: "成功" when
-// sent, "手机号码超频" after 5 messages to one mobile within a minute, an error for a bad number.
+// sent, "手机号码超频" after 5 messages to one mobile within a minute (each gateway counts its own), an error for a bad number.
 using System.Collections.Concurrent;
 using System.Text.RegularExpressions;
 
@@ -19,7 +19,7 @@ public static partial class Endpoints
             {
                 return Results.Text("失败:手机号码或内容错误");
             }
-            var sent = _smsSent.GetOrAdd(mobile, _ => new List<DateTime>());
+            var sent = _smsSent.GetOrAdd(gateway + ":" + mobile, _ => new List<DateTime>());
             lock (sent)
             {
                 sent.RemoveAll(t => t < DateTime.Now.AddMinutes(-1));
