@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using System;
+using System.Linq;
 using Com.ZenmeTro.Commodity.ChemicalInformation;
 using Com.ZenmeTro.Infrastructure.Utility;
 using Com.ZenmeTro.Service.Interfaces;
@@ -20,12 +21,32 @@ namespace Com.ZenmeTro.Service.Services
 
         public IList<ChemialCatalogViewModel> GetChemicalCatalogRootEN()
         {
-            throw new NotImplementedException();
+            return GetChildren(0, "E");
         }
 
+        /// <summary>
+        /// 目录节点及其子节点（zh-cn 取中文目录 F，其余取英文目录 E）
+        /// </summary>
         public ChemialCatalogViewModel GetChemicalCatalog(ChemicalCatalogIdRequestToService request, string language)
         {
-            throw new NotImplementedException();
+            string type = language == "zh-cn" ? "F" : "E";
+            return new ChemialCatalogViewModel { Id = request.Id, Type = type, Children = GetChildren(request.Id, type) };
+        }
+
+        private IList<ChemialCatalogViewModel> GetChildren(int parentId, string type)
+        {
+            return this._chemialCatalogRepository.GetChemicalCatalogs(parentId, type).Rows.Cast<DataRow>().Select(ToCatalog).ToList();
+        }
+
+        private static ChemialCatalogViewModel ToCatalog(DataRow r)
+        {
+            return new ChemialCatalogViewModel
+            {
+                Id = Convert.ToInt32(r["MCID"]),
+                Name = r["MCName"].ToString(),
+                Type = r["Type"].ToString(),
+                CBNumber = r["Compare_TEXT"].ToString()
+            };
         }
     }
 }
