@@ -53,11 +53,12 @@ CREATE TABLE ChemBookProductIntro (
   PRIMARY KEY (CBNumber, Language)
 );
 
-CREATE TABLE ChemBookProductSynonym (
-  SynonymID INT AUTO_INCREMENT PRIMARY KEY,
+-- synonyms of a chemical by SYMBOL_TYPE: CNP Chinese, ENP English, JP Japanese
+CREATE TABLE ChemBookProductSYMBOL (
+  SYMBOLID INT AUTO_INCREMENT PRIMARY KEY,
   CBNumber VARCHAR(50) NOT NULL,
-  Language VARCHAR(10) NOT NULL,
-  Synonym NVARCHAR(500) NOT NULL,
+  SYMBOL_TYPE VARCHAR(10) NOT NULL,
+  SYMBOL_TEXT NVARCHAR(500) NOT NULL,
   KEY (CBNumber)
 );
 
@@ -240,3 +241,126 @@ CREATE TABLE Visitor (
   VisitCount INT NOT NULL DEFAULT 0,
   PRIMARY KEY (IP, VisitDate)
 );
+
+-- page-view log written by Com.ZenmeTro.Utils.MLog.AddLog
+CREATE TABLE MLog (
+  LogID INT AUTO_INCREMENT PRIMARY KEY,
+  Module NVARCHAR(50) NULL,
+  LogType NVARCHAR(10) NULL,
+  TwoModule NVARCHAR(50) NULL,
+  PageUrl NVARCHAR(500) NULL,
+  CBNumber NVARCHAR(50) NULL,
+  IP VARCHAR(50) NULL,
+  LoginUserName NVARCHAR(100) NULL,
+  UserName NVARCHAR(100) NULL,
+  KeyValue1 NVARCHAR(200) NULL,
+  KeyValue2 NVARCHAR(500) NULL,
+  Remark NVARCHAR(500) NULL,
+  InputTime DATETIME NOT NULL
+);
+
+-- drug-manual entries linked from the property page
+CREATE TABLE ChemBookMedical (
+  MedicalID INT AUTO_INCREMENT PRIMARY KEY,
+  CBNumber VARCHAR(50) NOT NULL,
+  ProdName NVARCHAR(300) NOT NULL,
+  URL VARCHAR(300) NOT NULL,
+  KEY (CBNumber)
+);
+
+-- procedures of App_Start/Tools (old property pages)
+DELIMITER //
+CREATE PROCEDURE LP_GetProductPropertyByCBNumber_Link_Main(IN CBNumber VARCHAR(50))
+BEGIN
+  SELECT p.PropertyCName, p.PropertyValue FROM ChemBookProductProperty p WHERE p.CBNumber = CBNumber AND p.SymbolType = 'b' ORDER BY p.Sort, p.PropertyID;
+END //
+
+CREATE PROCEDURE LP_GetProductPropertyByCBNumber_Link_Main_2(IN CBNumber VARCHAR(50))
+BEGIN
+  SELECT p.PropertyCName, p.PropertyValue FROM ChemBookProductProperty p WHERE p.CBNumber = CBNumber AND p.SymbolType = 'b1' ORDER BY p.Sort, p.PropertyID;
+END //
+
+CREATE PROCEDURE LP_MT_GetMSDS_ChemBook(IN CBNumber VARCHAR(50))
+BEGIN
+  SELECT m.URL, m.Title FROM ChemBookMSDS m WHERE m.CBNumber = CBNumber AND m.Language = 'CN' ORDER BY m.MSDSID;
+END //
+
+CREATE PROCEDURE LP_MT_GetMSDS_ChemBookEN(IN CBNumber VARCHAR(50))
+BEGIN
+  SELECT m.URL, m.Title FROM ChemBookMSDS m WHERE m.CBNumber = CBNumber AND m.Language = 'EN' ORDER BY m.MSDSID;
+END //
+
+CREATE PROCEDURE LP_MT_GetMedical_ChemBook(IN CBNumber VARCHAR(50))
+BEGIN
+  SELECT m.URL, m.ProdName FROM ChemBookMedical m WHERE m.CBNumber = CBNumber ORDER BY m.MedicalID;
+END //
+
+-- upstream (TYPE S) or downstream (TYPE X) products
+CREATE PROCEDURE LP_GetProductRelateSXYProduct(IN CBNumber VARCHAR(50), IN TYPE VARCHAR(10), IN Language VARCHAR(10))
+BEGIN
+  SELECT r.RelateCBNumber, p.ProdCName, p.ProdEName, p.ProdJPName, p.ProdDEName, p.ProdKRName
+  FROM ChemBookProductRelate r JOIN ChemBookProduct p ON p.CBNumber = r.RelateCBNumber
+  WHERE r.CBNumber = CBNumber AND r.SymbolType = TYPE ORDER BY r.RelateID;
+END //
+
+CREATE PROCEDURE LP_GetProductSYMBOL(IN CBNumber VARCHAR(50), IN SYMBOL_TYPE VARCHAR(10))
+BEGIN
+  SELECT s.CBNumber, s.SYMBOL_TEXT FROM ChemBookProductSYMBOL s WHERE s.CBNumber = CBNumber AND s.SYMBOL_TYPE = SYMBOL_TYPE ORDER BY s.SYMBOLID;
+END //
+
+CREATE PROCEDURE LP_GetProductSYMBOLUnicode(IN CBNumber VARCHAR(50), IN SYMBOL_TYPE VARCHAR(10))
+BEGIN
+  CALL LP_GetProductSYMBOL(CBNumber, SYMBOL_TYPE);
+END //
+
+-- Type B: number of suppliers; A (Chinese) / AE (English): suppliers per nationality
+CREATE PROCEDURE LP_GetSupplierCountByCBNumber(IN CBNumber VARCHAR(50), IN Type VARCHAR(10))
+BEGIN
+  IF Type = 'B' THEN
+    SELECT COUNT(*) AS SSCount FROM ChemBookSupplierProduct sp WHERE sp.CBNumber = CBNumber;
+  ELSE
+    SELECT COUNT(*) AS SSCount, s.SCNationality, s.SNationality
+    FROM ChemBookSupplierProduct sp JOIN ChemBookSupplier s ON s.CBSID = sp.CBSID
+    WHERE sp.CBNumber = CBNumber GROUP BY s.SCNationality, s.SNationality ORDER BY COUNT(*) DESC;
+  END IF;
+END //
+
+CREATE PROCEDURE LP_GetProductSuppliersByCBNumber_NoTelFax_FobidenURL_Lang(IN CBNumber VARCHAR(50), IN SupplierNationality NVARCHAR(50), IN ShowLanguage VARCHAR(10), IN IP VARCHAR(50), IN LangStr VARCHAR(10))
+BEGIN
+  SELECT s.CBSID, s.SupplierCName, s.SCNationality, s.URLCN, s.Tel, s.Fax, s.Email, s.ECEI,
+    (SELECT COUNT(*) FROM ChemBookSupplierProduct c WHERE c.CBSID = s.CBSID) AS ProdCount
+  FROM ChemBookSupplierProduct sp JOIN ChemBookSupplier s ON s.CBSID = sp.CBSID
+  WHERE sp.CBNumber = CBNumber AND (SupplierNationality = '' OR s.SCNationality = SupplierNationality)
+  ORDER BY s.HWOrderValue DESC, s.CBSID;
+END //
+
+-- result 1: the number of suppliers; result 2: the suppliers
+CREATE PROCEDURE LP_GetProductSuppliersByCBNumber_NoTelFax_FobidenURL_HW_IP(IN CBNumber VARCHAR(50), IN SupplierNationality NVARCHAR(50), IN ShowLanguage VARCHAR(10), IN IP VARCHAR(50))
+BEGIN
+  SELECT COUNT(*) AS SSCount FROM ChemBookSupplierProduct sp JOIN ChemBookSupplier s ON s.CBSID = sp.CBSID
+  WHERE sp.CBNumber = CBNumber AND (SupplierNationality = '' OR s.SNationality = SupplierNationality);
+  SELECT s.CBSID, s.SupplierEName, s.SNationality, s.URL, s.URLJP, s.URLDE, s.HWOrderValue, s.Tel, s.Fax, s.Email, s.ECEI,
+    (SELECT COUNT(*) FROM ChemBookSupplierProduct c WHERE c.CBSID = s.CBSID) AS ProdCount
+  FROM ChemBookSupplierProduct sp JOIN ChemBookSupplier s ON s.CBSID = sp.CBSID
+  WHERE sp.CBNumber = CBNumber AND (SupplierNationality = '' OR s.SNationality = SupplierNationality)
+  ORDER BY s.HWOrderValue DESC, s.CBSID;
+END //
+
+CREATE PROCEDURE LP_MT_GetChemBookProductReagent_Price(IN CBNumber VARCHAR(50), IN ShowType VARCHAR(10))
+BEGIN
+  SELECT DATE_FORMAT(c.UpdateTime, '%Y-%m-%d') AS `价格更新日期`, c.OriginalID, c.ProdName, c.CAS, c.Package,
+    CONCAT(c.Price, ' ', IF(c.ShowType = 'CN', 'RMB', 'USD')) AS PriceTxt
+  FROM SupplierChemicalPrice c WHERE c.CBNumber = CBNumber AND c.ShowType = ShowType ORDER BY c.Price;
+END //
+
+CREATE PROCEDURE LP_Select_ChemBookProduct_Intro_CBNumber(IN CBNumber VARCHAR(50), IN Language VARCHAR(10))
+BEGIN
+  SELECT i.Intro FROM ChemBookProductIntro i WHERE i.CBNumber = CBNumber AND i.Language = Language;
+END //
+
+-- the supplier-product name of a chemical (empty when no supplier offers it)
+CREATE PROCEDURE CheckProductToSupplier(IN CBNumber VARCHAR(50))
+BEGIN
+  SELECT p.ProdEName AS ProductName FROM SupplierProduct p WHERE p.CBNumber = CBNumber ORDER BY p.ProductId LIMIT 1;
+END //
+DELIMITER ;

@@ -3,3 +3,17 @@ namespace Com.ZenmeTro.M.WebStore.App_Helper { }
 namespace Com.ZenmeTro.Service.IOC { }
 namespace Com.ZenmeTro.M.WebStore.Areas.Activity.Controllers { }
 namespace Com.ZenmeTro.MDatabase.Model { }
+namespace Com.ZenmeTro.M.Model { }
+namespace Com.ZenmeTro.M.WebStore.Extend { }
+namespace Com.ZenmeTro.M.WebStore.Helper { }
+namespace Com.ZenmeTro.M.WebStore.HtmlPages { }
+namespace Com.ZenmeTro.M.WebStore.HttpModule { }
+namespace Com.ZenmeTro.M.WebStore.Models { }
+namespace Com.ZenmeTro.Infrastructure.Messages { }
+namespace Com.ZenmeTro.Repository { }
+namespace Com.ZenmeTro.EnterPrise.Service.Services { }
+namespace Com.ZenmeTro.Inquiry.Services { }
+namespace Com.ZenmeTro.Inquiry.Service.Repository { }
+namespace Com.ZenmeTro.Inquiry.ViewModels { }
+namespace Com.ZenmeTro.Service.ViewModels.Shopping { }
+namespace MyCmn { }

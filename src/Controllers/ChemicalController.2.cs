@@ -17,7 +17,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
 {
     [HandleError]
     [NoOverWriteAttibute]
-    public class ChemicalController : BaseController
+    public partial class ChemicalController : BaseController
     {
         /// <summary>
         /// 化学品属性方法

@@ -16,7 +16,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
 {
     [Com.ZenmeTro.M.WebStore.WebBase.NoOverWriteAttibute]
     [HandleError]
-    public class ChemicalController : BaseController
+    public partial class ChemicalController : BaseController
     {
         [SupportGobalization(Culture = "^(?:zh-cn|en-us|ja-jp|de-de|ko-kr)$")]
         [OutputCache(CacheProfile = "20Seconds", VaryByParam = "language;id")]

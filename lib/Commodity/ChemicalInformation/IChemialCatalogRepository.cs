@@ -5,5 +5,9 @@ namespace Com.ZenmeTro.Commodity.ChemicalInformation
     public interface IChemialCatalogRepository
     {
         DataTable GetChemicalCatalogs(int parentId, string type);
-    }
+    
+
+        DataTable GetChemicalCatalogNode(int id);
+        DataTable GetChemicalCatalogsOfProduct(string cbnumber, string type);
+}
 }

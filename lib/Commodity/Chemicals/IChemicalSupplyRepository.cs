@@ -5,5 +5,8 @@ namespace Com.ZenmeTro.Commodity.Chemicals
     public interface IChemicalSupplyRepository
     {
         DataSet GetChemicalsForSupply(string language, int skip, int take);
-    }
+    
+
+        DataTable GetChemicalsForSupply(string cbnumber, string language);
+}
 }

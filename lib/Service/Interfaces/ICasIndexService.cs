@@ -2,5 +2,9 @@ namespace Com.ZenmeTro.Service.Interfaces
 {
     public interface ICasIndexService
     {
-    }
+    
+
+        System.Data.DataTable GetCasIndexs();
+        System.Data.DataTable GetSupplierIndexsOld();
+}
 }

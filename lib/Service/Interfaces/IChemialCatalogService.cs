@@ -10,5 +10,19 @@ namespace Com.ZenmeTro.Service.Interfaces
     {
         IList<ChemialCatalogViewModel> GetChemicalCatalogRootEN();
         ChemialCatalogViewModel GetChemicalCatalog(ChemicalCatalogIdRequestToService request, string language);
-    }
+    
+
+        IList<ChemialCatalogViewModel> GetChemicalCatalogPathFromENProduct(string cbnumber);
+        IList<ChemialCatalogViewModel> GetChemicalCatalogPathFromJPProduct(string cbnumber);
+        IList<ChemialCatalogViewModel> GetChemicalCatalog(ChemicalIdRequestToService request, string language);
+        IList<ChemialCatalogViewModel> GetChemicalCatalogRootAndChildEN();
+        IList<ChemialCatalogViewModel> GetChemicalCatalogRootJP();
+        IList<ChemialCatalogViewModel> GetChemicalCatalogRootAndChildJP();
+        ChemialCatalogViewModel GetChemicalCatalogNodeEN(int id);
+        ChemialCatalogViewModel GetChemicalCatalogNodeJP(int id);
+        IList<ChemialCatalogViewModel> GetChemicalCatalogPathFromENCatalog(int id);
+        IList<ChemialCatalogViewModel> GetChemicalCatalogPathFromJPCatalog(int id);
+        IList<ChemicalViewModel> GetChemicalsFromENCatalog(int id, PagerSetting pager);
+        IList<ChemicalViewModel> GetChemicalsFromJPCatalog(int id, PagerSetting pager);
+}
 }

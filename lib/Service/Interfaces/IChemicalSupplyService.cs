@@ -9,5 +9,9 @@ namespace Com.ZenmeTro.Service.Interfaces
     public interface IChemicalSupplyService
     {
         IList<ChemicalSupplyViewModel> GetChemicalsForSupply(string language, PagerSetting pager);
-    }
+    
+
+        IList<ChemicalSupplyViewModel> GetChemicalsForSupply(ChemicalIdRequestToService request, string language);
+        IList<ChemicalSupplyViewModel> GetChemicalsForSupply(ChemicalSupplierRequestToService request, string language);
+}
 }

@@ -11,5 +11,17 @@ namespace Com.ZenmeTro.Service.Services
         {
             this._casIndexRepository = casIndexRepository;
         }
-    }
+    
+
+
+        public System.Data.DataTable GetCasIndexs()
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public System.Data.DataTable GetSupplierIndexsOld()
+        {
+            throw new System.NotImplementedException();
+        }
+}
 }

@@ -48,5 +48,85 @@ namespace Com.ZenmeTro.Service.Services
                 CBNumber = r["Compare_TEXT"].ToString()
             };
         }
-    }
+    
+
+
+        /// <summary>
+        /// 从根到含该化学品的目录节点的路径
+        /// </summary>
+        private IList<ChemialCatalogViewModel> GetPathFromProduct(string cbnumber, string type)
+        {
+            List<ChemialCatalogViewModel> path = new List<ChemialCatalogViewModel>();
+            DataTable table = this._chemialCatalogRepository.GetChemicalCatalogsOfProduct(cbnumber, type);
+            while (table.Rows.Count > 0 && path.Count < 20)
+            {
+                path.Insert(0, ToCatalog(table.Rows[0]));
+                table = this._chemialCatalogRepository.GetChemicalCatalogNode(Convert.ToInt32(table.Rows[0]["ParentMCID"]));
+            }
+            return path;
+        }
+
+        public IList<ChemialCatalogViewModel> GetChemicalCatalogPathFromENProduct(string cbnumber)
+        {
+            return GetPathFromProduct(cbnumber, "E");
+        }
+
+        public IList<ChemialCatalogViewModel> GetChemicalCatalogPathFromJPProduct(string cbnumber)
+        {
+            return GetPathFromProduct(cbnumber, "E");
+        }
+
+        /// <summary>
+        /// 含该化学品的目录节点（zh-cn 中文目录，其余英文目录）
+        /// </summary>
+        public IList<ChemialCatalogViewModel> GetChemicalCatalog(ChemicalIdRequestToService request, string language)
+        {
+            return this._chemialCatalogRepository.GetChemicalCatalogsOfProduct(request.Id, language == "zh-cn" ? "F" : "E").Rows.Cast<DataRow>().Select(ToCatalog).ToList();
+        }
+
+        public IList<ChemialCatalogViewModel> GetChemicalCatalogRootAndChildEN()
+        {
+            throw new NotImplementedException();
+        }
+
+        public IList<ChemialCatalogViewModel> GetChemicalCatalogRootJP()
+        {
+            throw new NotImplementedException();
+        }
+
+        public IList<ChemialCatalogViewModel> GetChemicalCatalogRootAndChildJP()
+        {
+            throw new NotImplementedException();
+        }
+
+        public ChemialCatalogViewModel GetChemicalCatalogNodeEN(int id)
+        {
+            throw new NotImplementedException();
+        }
+
+        public ChemialCatalogViewModel GetChemicalCatalogNodeJP(int id)
+        {
+            throw new NotImplementedException();
+        }
+
+        public IList<ChemialCatalogViewModel> GetChemicalCatalogPathFromENCatalog(int id)
+        {
+            throw new NotImplementedException();
+        }
+
+        public IList<ChemialCatalogViewModel> GetChemicalCatalogPathFromJPCatalog(int id)
+        {
+            throw new NotImplementedException();
+        }
+
+        public IList<ChemicalViewModel> GetChemicalsFromENCatalog(int id, PagerSetting pager)
+        {
+            throw new NotImplementedException();
+        }
+
+        public IList<ChemicalViewModel> GetChemicalsFromJPCatalog(int id, PagerSetting pager)
+        {
+            throw new NotImplementedException();
+        }
+}
 }

@@ -39,5 +39,17 @@ namespace Com.ZenmeTro.Service.Services
                 InputTime = Convert.ToDateTime(r["InputTime"]).ToString("yyyy-MM-dd")
             };
         }
-    }
+    
+
+
+        public IList<ChemicalSupplyViewModel> GetChemicalsForSupply(ChemicalIdRequestToService request, string language)
+        {
+            return this._chemicalSupplyRepository.GetChemicalsForSupply(request.Id, language).Rows.Cast<DataRow>().Select(ToSupply).ToList();
+        }
+
+        public IList<ChemicalSupplyViewModel> GetChemicalsForSupply(ChemicalSupplierRequestToService request, string language)
+        {
+            throw new NotImplementedException();
+        }
+}
 }

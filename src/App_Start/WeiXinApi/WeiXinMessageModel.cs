@@ -612,7 +612,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
             // this early return.
             if (System.String.IsNullOrEmpty(this.code))
                 return;
-            var urlFormat = "https://api.weixin.qq.com/sns/oauth2/access_token?appid={0}&secret={1}&code={2}&grant_type=authorization_code";
+            var urlFormat = System.Configuration.ConfigurationManager.AppSettings["WeiXinApiHost"] + "/sns/oauth2/access_token?appid={0}&secret={1}&code={2}&grant_type=authorization_code";
             var url = System.String.Format(urlFormat, "YOUR_APP_ID", "YOUR_APP_SECRET", code);
             try
             {
@@ -669,7 +669,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
         /// <returns></returns>
         public static bool CheckAccessToken(string accessToken, string openId)
         {
-            var urlFormat = "https://api.weixin.qq.com/sns/auth?access_token={0}&openid={1}";
+            var urlFormat = System.Configuration.ConfigurationManager.AppSettings["WeiXinApiHost"] + "/sns/auth?access_token={0}&openid={1}";
             var url = System.String.Format(urlFormat, accessToken, openId);
             try
             {
@@ -706,7 +706,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
         /// <returns></returns>
         private bool RefreshAccessToken()
         {
-            var urlFormat = "https://api.weixin.qq.com/sns/oauth2/refresh_token?appid={0}&grant_type=refresh_token&refresh_token={1}";
+            var urlFormat = System.Configuration.ConfigurationManager.AppSettings["WeiXinApiHost"] + "/sns/oauth2/refresh_token?appid={0}&grant_type=refresh_token&refresh_token={1}";
             // Only the app id and refresh token are sent; a successful refresh replaces all three
             // credentials and the expiry time.
             var url = System.String.Format(urlFormat, "YOUR_APP_ID", this.refresh_token);
@@ -754,7 +754,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
             // requests.
             var token = this.AccessToken;
             var openId = this.openId;
-            var urlFormat = "https://api.weixin.qq.com/sns/userinfo?access_token={0}&openid={1}&lang=zh_CN";
+            var urlFormat = System.Configuration.ConfigurationManager.AppSettings["WeiXinApiHost"] + "/sns/userinfo?access_token={0}&openid={1}&lang=zh_CN";
             var url = System.String.Format(urlFormat, token, openId);
             try
             {
@@ -789,7 +789,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
             // does not need the snsapi_userinfo scope.
             var token = WxMpConfig.WXAccessToken;
             var openId = this.openId;
-            var urlFormat = "https://api.weixin.qq.com/cgi-bin/user/info?access_token={0}&openid={1}&lang=zh_CN";
+            var urlFormat = System.Configuration.ConfigurationManager.AppSettings["WeiXinApiHost"] + "/cgi-bin/user/info?access_token={0}&openid={1}&lang=zh_CN";
             var url = System.String.Format(urlFormat, token, openId);
             try
             {
@@ -821,7 +821,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
         /// </summary>
         public static string GetOAuthUrl(string url)
         {
-            var returnUrl = "https://open.weixin.qq.com/connect/oauth2/authorize?appid={0}&redirect_uri={1}&response_type=code&scope=snsapi_userinfo&state=STATE#wechat_redirect";
+            var returnUrl = System.Configuration.ConfigurationManager.AppSettings["WeiXinOpenHost"] + "/connect/oauth2/authorize?appid={0}&redirect_uri={1}&response_type=code&scope=snsapi_userinfo&state=STATE#wechat_redirect";
             // The redirect url is inserted as given and is not encoded here, so callers must pass
             // it already URL-encoded.
             return System.String.Format(returnUrl, "YOUR_APP_ID", url);
@@ -834,7 +834,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
         {
             // snsapi_base returns only the openid with no consent page, so the profile must then
             // come from GetWxUserInfo.
-            var returnUrl = "https://open.weixin.qq.com/connect/oauth2/authorize?appid={0}&redirect_uri={1}&response_type=code&scope=snsapi_base&state=STATE#wechat_redirect";
+            var returnUrl = System.Configuration.ConfigurationManager.AppSettings["WeiXinOpenHost"] + "/connect/oauth2/authorize?appid={0}&redirect_uri={1}&response_type=code&scope=snsapi_base&state=STATE#wechat_redirect";
             return System.String.Format(returnUrl, "YOUR_APP_ID", url);
         }
 

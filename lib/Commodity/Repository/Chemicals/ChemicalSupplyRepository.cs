@@ -26,5 +26,18 @@ namespace Com.ZenmeTro.Commodity.Repository.Chemicals
                 return db.ExecuteDataSet(cmd);
             }
         }
-    }
+    
+
+
+        /// <summary>
+        /// 某化学品的供应信息
+        /// </summary>
+        public DataTable GetChemicalsForSupply(string cbnumber, string language)
+        {
+            return Com.ZenmeTro.Infrastructure.Repository.DbQuery.Table(
+                "SELECT s.Id, s.CBNumber, s.ProductName, s.Cas, s.CBSID, CASE WHEN @Language='zh-cn' THEN p.SupplierCName ELSE p.SupplierEName END AS SupplierName, s.InputTime " +
+                "FROM chembook.dbo.ChemicalSupply s JOIN chembook.dbo.ChemBookSupplier p ON p.CBSID=s.CBSID WHERE s.CBNumber=@CBNumber AND s.Language=@Language ORDER BY s.InputTime DESC, s.Id DESC OFFSET 0 ROWS FETCH NEXT 20 ROWS ONLY",
+                "@CBNumber", cbnumber, "@Language", language);
+        }
+}
 }

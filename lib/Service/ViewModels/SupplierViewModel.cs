@@ -1,0 +1,19 @@
+namespace Com.ZenmeTro.Service.ViewModels
+{
+    public class SupplierViewModel
+    {
+        public string CBSID { get; set; }
+
+        public string Name { get; set; }
+
+        public string Nationality { get; set; }
+
+        public string Tel { get; set; }
+
+        public string Fax { get; set; }
+
+        public string Email { get; set; }
+
+        public string Url { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Com.ZenmeTro.Supplier.Management.SupplierManagement
+{
+    /// <summary>
+    /// 供应商管理
+    /// </summary>
+    public class SupplierManagement
+    {
+    }
+}

@@ -1,0 +1,50 @@
+DELETE FROM ChemBookProduct WHERE CBNumber LIKE 'CB59%';
+DELETE FROM ChemBookProductIntro WHERE CBNumber LIKE 'CB59%';
+DELETE FROM ChemBookProductSYMBOL WHERE CBNumber LIKE 'CB59%';
+DELETE FROM ChemBookProductProperty WHERE CBNumber LIKE 'CB59%';
+DELETE FROM ChemBookProductRelate WHERE CBNumber LIKE 'CB59%';
+DELETE FROM ChemBookSupplier WHERE CBSID BETWEEN 59000 AND 59999;
+DELETE FROM ChemBookSupplierProduct WHERE CBNumber LIKE 'CB59%';
+DELETE FROM ChemicalSupply WHERE Id BETWEEN 59000 AND 59999;
+DELETE FROM ChemicalNews WHERE CBNumber LIKE 'CB59%';
+DELETE FROM ChemBookMSDS WHERE CBNumber LIKE 'CB59%';
+DELETE FROM ChemBookMedical WHERE CBNumber LIKE 'CB59%';
+DELETE FROM SupplierChemicalPrice WHERE CBNumber LIKE 'CB59%';
+DELETE FROM SupplierProductPackage WHERE ProductId BETWEEN 59000 AND 59999;
+DELETE FROM SupplierProduct WHERE ProductId BETWEEN 59000 AND 59999;
+DELETE FROM ChemBookProductMainClassUnicode WHERE MCID BETWEEN 59000 AND 59999;
+DELETE FROM ChemBookProductGHS WHERE CBNumber LIKE 'CB59%';
+DELETE FROM ChemBookProductGHSCode WHERE CBNumber LIKE 'CB59%';
+DELETE FROM ChemBookProductNFPA WHERE CBNumber LIKE 'CB59%';
+DELETE FROM IPType WHERE Type = 'T5';
+INSERT INTO ChemBookProduct (CBNumber, ProdCName, ProdEName, ProdJPName, ProdKRName, CAS, MF, MW, ISGovermentforbidProduct, dangerProductNum, InputTime) VALUES
+  ('CB5911', 'T5乙醇', 'T5Ethanol', 'T5エタノール', 'T5에탄올', '5964-17-5', 'C2H6O', '46.07', '0', 2, '2099-01-01'),
+  ('CB5912', 'T5乙醛', 'T5Acetaldehyde', NULL, NULL, '5975-07-0', 'C2H4O', '44.05', '0', 0, '2000-01-01'),
+  ('CB5913', 'T5乙烯', 'T5Ethylene', NULL, NULL, '5974-85-1', 'C2H4', '28.05', '0', 0, '2000-01-01'),
+  ('CB5914', 'T5甲醇', 'T5Methanol', NULL, NULL, '5967-56-1', 'CH4O', '32.04', '0', 0, '2000-01-01');
+INSERT INTO ChemBookProductIntro (CBNumber, Language, Intro) VALUES ('CB5911', 'CN', 'T5乙醇是一种无色液体'), ('CB5911', 'EN', 'T5Ethanol is a colourless liquid');
+INSERT INTO ChemBookProductSYMBOL (CBNumber, SYMBOL_TYPE, SYMBOL_TEXT) VALUES ('CB5911', 'CNP', 'T5酒精'), ('CB5911', 'ENP', 'T5Alcohol'), ('CB5911', 'JP', 'T5アルコール');
+INSERT INTO ChemBookProductProperty (CBNumber, SymbolType, PropertyCName, PropertyValue, Sort) VALUES
+  ('CB5911', 'B', 'T5熔点', '-114 °C', 1), ('CB5911', 'b1', 'T5Melting point', '-114 °C', 1), ('CB5911', 'C', 'T5危险品标志', 'F', 1),
+  ('CB5911', 'D', 'T5用途', 'T5用作溶剂', 1), ('CB5911', 'E', 'T5Uses', 'T5Used as a solvent', 1), ('CB5911', 'KR', 'T5용도', 'T5용매', 1),
+  ('CB5911', '农药中毒急救措施', 'T5急救', 'T5立即就医', 1), ('CB5911', '农药领域应用', 'T5农药应用', 'T5无', 1);
+INSERT INTO ChemBookProductRelate (CBNumber, RelateCBNumber, SymbolType) VALUES
+  ('CB5911', 'CB5912', 'C'), ('CB5911', 'CB5912', 'E'), ('CB5911', 'CB5912', 'Kr'), ('CB5911', 'CB5913', 'S'), ('CB5911', 'CB5912', 'X'), ('CB5911', 'CB5912', 'F');
+INSERT INTO ChemBookSupplier (CBSID, SupplierCName, SupplierEName, SCNationality, SNationality, ProviceId, Tel, Email, URL, URLCN, HWOrderValue) VALUES
+  (59011, 'T5上海试剂', 'T5Shanghai Reagent', '中国', 'China', 1000, '021-5911', 't5@example.com', 'http://t5.example.com', 'http://t5.example.cn', 5),
+  (59012, 'T5北京化工', 'T5Beijing Chemical', '中国', 'China', 1008, '010-5912', 't5b@example.com', 'http://t5b.example.com', 'http://t5b.example.cn', 1);
+INSERT INTO ChemBookSupplierProduct (CBSID, CBNumber) VALUES (59011, 'CB5911'), (59012, 'CB5911');
+INSERT INTO ChemicalSupply (Id, CBNumber, CBSID, ProductName, Cas, Language) VALUES (59011, 'CB5911', 59011, 'T5无水乙醇供应', '5964-17-5', 'zh-cn');
+INSERT INTO ChemicalNews (NEWID, CBNumber, Title, WebUrl, XBCPID, InputTime) VALUES (59011, 'CB5911', 'T5乙醇价格上涨', 'news/5911.htm', 'xbcp5911.htm', '2099-03-04');
+INSERT INTO ChemBookMSDS (CBNumber, Language, Title, URL) VALUES ('CB5911', 'CN', 'T5乙醇MSDS', '/ProductMSDSDetailCB5911.htm'), ('CB5911', 'EN', 'T5Ethanol MSDS', '/ProductMSDSDetailCB5911_EN.htm');
+INSERT INTO ChemBookMedical (CBNumber, ProdName, URL) VALUES ('CB5911', 'T5乙醇药典', '/T5YC_MDSMS.htm');
+INSERT INTO SupplierChemicalPrice (CBNumber, CAS, CBSID, OriginalID, ProdName, Purity, Package, Price, ShowType, UpdateTime) VALUES
+  ('CB5911', '5964-17-5', 59011, 'T5-001', 'T5无水乙醇', '99.5%', '500ml', 35.50, 'CN', '2099-02-01'),
+  ('CB5911', '5964-17-5', 59011, 'T5-002', 'T5Ethanol absolute', '99.5%', '1L', 19.90, 'EN', '2099-02-01');
+INSERT INTO SupplierProduct (ProductId, CBSID, CBNumber, ProdEName, CAS) VALUES (59011, 59011, 'CB5911', 'T5Ethanol absolute (supplier)', '5964-17-5');
+INSERT INTO ChemBookProductMainClassUnicode (MCID, ParentMCID, MCName, Type, Compare_TEXT) VALUES
+  (59011, 0, 'T5Solvents', 'E', NULL), (59012, 59011, 'T5Alcohols', 'E', NULL), (59013, 59012, 'T5Ethanol', 'E', 'CB5911'), (59014, 59012, 'T5Methanol', 'E', 'CB5914'),
+  (59015, 0, 'T5醇类', 'F', NULL), (59016, 59015, 'T5乙醇', 'F', 'CB5911'), (59017, 59015, 'T5甲醇', 'F', 'CB5914');
+INSERT INTO ChemBookProductGHS (CBNumber, Symbol, SignalWord) VALUES ('CB5911', 'GHS02', 'Danger');
+INSERT INTO ChemBookProductGHSCode (CBNumber, CodeType, Code, Statement) VALUES ('CB5911', 'HCode', 'H225', 'T5Highly flammable liquid and vapour'), ('CB5911', 'PCode', 'P210', 'T5Keep away from heat');
+INSERT INTO ChemBookProductNFPA (CBNumber, Health, Flammability, Reactivity) VALUES ('CB5911', 2, 3, 0);
