@@ -238,11 +238,11 @@ namespace Com.ZenmeTro.Service.Services
         }
 
         /// <summary>
-        /// 韩文属性页的导航链接
+        /// 韩文属性页的导航网址（无韩文名时为空）
         /// </summary>
         public string GetNavigateKR(string id, string krName)
         {
-            return string.IsNullOrEmpty(krName) ? "" : "<a href=\"/ChemicalProductProperty_KR_" + id + ".htm\">" + System.Web.HttpUtility.HtmlEncode(krName) + "</a>";
+            return string.IsNullOrEmpty(krName) ? "" : "/ChemicalProductProperty_KR_" + id + ".htm";
         }
 
         /// <summary>
