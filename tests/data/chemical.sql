@@ -1,27 +1,26 @@
-DELETE FROM ChemBookProduct WHERE CBNumber LIKE 'CB59%';
-DELETE FROM ChemBookProductIntro WHERE CBNumber LIKE 'CB59%';
-DELETE FROM ChemBookProductSYMBOL WHERE CBNumber LIKE 'CB59%';
-DELETE FROM ChemBookProductProperty WHERE CBNumber LIKE 'CB59%';
-DELETE FROM ChemBookProductRelate WHERE CBNumber LIKE 'CB59%';
-DELETE FROM ChemBookSupplier WHERE CBSID BETWEEN 59000 AND 59999;
-DELETE FROM ChemBookSupplierProduct WHERE CBNumber LIKE 'CB59%';
-DELETE FROM ChemicalSupply WHERE Id BETWEEN 59000 AND 59999;
-DELETE FROM ChemicalNews WHERE CBNumber LIKE 'CB59%';
-DELETE FROM ChemBookMSDS WHERE CBNumber LIKE 'CB59%';
-DELETE FROM ChemBookMedical WHERE CBNumber LIKE 'CB59%';
-DELETE FROM SupplierChemicalPrice WHERE CBNumber LIKE 'CB59%';
-DELETE FROM SupplierProductPackage WHERE ProductId BETWEEN 59000 AND 59999;
-DELETE FROM SupplierProduct WHERE ProductId BETWEEN 59000 AND 59999;
-DELETE FROM ChemBookProductMainClassUnicode WHERE MCID BETWEEN 59000 AND 59999;
-DELETE FROM ChemBookProductGHS WHERE CBNumber LIKE 'CB59%';
-DELETE FROM ChemBookProductGHSCode WHERE CBNumber LIKE 'CB59%';
-DELETE FROM ChemBookProductNFPA WHERE CBNumber LIKE 'CB59%';
-DELETE FROM IPType WHERE Type = 'T5';
+DELETE FROM ChemBookProduct WHERE CBNumber LIKE 'CB591%';
+DELETE FROM ChemBookProductIntro WHERE CBNumber LIKE 'CB591%';
+DELETE FROM ChemBookProductSYMBOL WHERE CBNumber LIKE 'CB591%';
+DELETE FROM ChemBookProductProperty WHERE CBNumber LIKE 'CB591%';
+DELETE FROM ChemBookProductRelate WHERE CBNumber LIKE 'CB591%';
+DELETE FROM ChemBookSupplier WHERE CBSID BETWEEN 59010 AND 59019;
+DELETE FROM ChemBookSupplierProduct WHERE CBNumber LIKE 'CB591%';
+DELETE FROM ChemicalSupply WHERE Id BETWEEN 59010 AND 59019;
+DELETE FROM ChemicalNews WHERE CBNumber LIKE 'CB591%';
+DELETE FROM ChemBookMSDS WHERE CBNumber LIKE 'CB591%';
+DELETE FROM ChemBookMedical WHERE CBNumber LIKE 'CB591%';
+DELETE FROM SupplierChemicalPrice WHERE CBNumber LIKE 'CB591%';
+DELETE FROM SupplierProductPackage WHERE ProductId BETWEEN 59010 AND 59019;
+DELETE FROM SupplierProduct WHERE ProductId BETWEEN 59010 AND 59019;
+DELETE FROM ChemBookProductMainClassUnicode WHERE MCID BETWEEN 59010 AND 59019;
+DELETE FROM ChemBookProductGHS WHERE CBNumber LIKE 'CB591%';
+DELETE FROM ChemBookProductGHSCode WHERE CBNumber LIKE 'CB591%';
+DELETE FROM ChemBookProductNFPA WHERE CBNumber LIKE 'CB591%';
 INSERT INTO ChemBookProduct (CBNumber, ProdCName, ProdEName, ProdJPName, ProdKRName, CAS, MF, MW, ISGovermentforbidProduct, dangerProductNum, InputTime) VALUES
   ('CB5911', 'T5乙醇', 'T5Ethanol', 'T5エタノール', 'T5에탄올', '5964-17-5', 'C2H6O', '46.07', '0', 2, '2099-01-01'),
   ('CB5912', 'T5乙醛', 'T5Acetaldehyde', NULL, NULL, '5975-07-0', 'C2H4O', '44.05', '0', 0, '2000-01-01'),
-  ('CB5913', 'T5乙烯', 'T5Ethylene', NULL, NULL, '5974-85-1', 'C2H4', '28.05', '0', 0, '2000-01-01'),
-  ('CB5914', 'T5甲醇', 'T5Methanol', NULL, NULL, '5967-56-1', 'CH4O', '32.04', '0', 0, '2000-01-01');
+  ('CB5913', 'T5乙烯', 'T5Ethylene', NULL, NULL, '5974-85-1', 'C2H4', '28.05', '0', 3, '2000-01-01'),
+  ('CB5914', 'T5甲醇', 'T5Methanol', NULL, NULL, '5967-56-1', 'CH4O', '32.04', '1', 0, '2000-01-01');
 INSERT INTO ChemBookProductIntro (CBNumber, Language, Intro) VALUES ('CB5911', 'CN', 'T5乙醇是一种无色液体'), ('CB5911', 'EN', 'T5Ethanol is a colourless liquid');
 INSERT INTO ChemBookProductSYMBOL (CBNumber, SYMBOL_TYPE, SYMBOL_TEXT) VALUES ('CB5911', 'CNP', 'T5酒精'), ('CB5911', 'ENP', 'T5Alcohol'), ('CB5911', 'JP', 'T5アルコール');
 INSERT INTO ChemBookProductProperty (CBNumber, SymbolType, PropertyCName, PropertyValue, Sort) VALUES
