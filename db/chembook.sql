@@ -46,7 +46,7 @@ CREATE TABLE ChemBookProduct (
 );
 
 -- summary text of a chemical per language (CN, EN, ...)
-CREATE TABLE ChemBookProductIntro (
+CREATE TABLE ChemBookProduct_Intro (
   CBNumber VARCHAR(50) NOT NULL,
   Language VARCHAR(10) NOT NULL,
   Intro NVARCHAR(4000) NOT NULL,
@@ -355,7 +355,7 @@ END //
 
 CREATE PROCEDURE LP_Select_ChemBookProduct_Intro_CBNumber(IN CBNumber VARCHAR(50), IN Language VARCHAR(10))
 BEGIN
-  SELECT i.Intro FROM ChemBookProductIntro i WHERE i.CBNumber = CBNumber AND i.Language = Language;
+  SELECT i.Intro FROM ChemBookProduct_Intro i WHERE i.CBNumber = CBNumber AND i.Language = Language;
 END //
 
 -- the supplier-product name of a chemical (empty when no supplier offers it)
@@ -364,3 +364,30 @@ BEGIN
   SELECT p.ProdEName AS ProductName FROM SupplierProduct p WHERE p.CBNumber = CBNumber ORDER BY p.ProductId LIMIT 1;
 END //
 DELIMITER ;
+
+-- chemicals whose English description is hidden (ShowEnProdIntro 0)
+CREATE TABLE ShowEnProdIntro (
+  CBNumber VARCHAR(50) PRIMARY KEY,
+  ShowEnProdIntro INT NOT NULL DEFAULT 1
+);
+
+DELIMITER //
+CREATE PROCEDURE LP_Select_ShowEnProdIntro_ShowEnProdIntro(IN CBNumber VARCHAR(50))
+BEGIN
+  SELECT s.ShowEnProdIntro FROM ShowEnProdIntro s WHERE s.CBNumber = CBNumber;
+END //
+DELIMITER ;
+
+-- NFPA 704 ratings explained (English)
+INSERT INTO NFPADescription (Language, Category, Level, Description) VALUES
+  ('EN', 'Health', 0, 'Poses no health hazard'), ('EN', 'Health', 1, 'Exposure would cause irritation with only minor residual injury'),
+  ('EN', 'Health', 2, 'Intense or continued exposure could cause temporary incapacitation or possible residual injury'),
+  ('EN', 'Health', 3, 'Short exposure could cause serious temporary or moderate residual injury'), ('EN', 'Health', 4, 'Very short exposure could cause death or major residual injury'),
+  ('EN', 'Flammability', 0, 'Will not burn'), ('EN', 'Flammability', 1, 'Must be preheated before ignition can occur'),
+  ('EN', 'Flammability', 2, 'Must be moderately heated or exposed to relatively high ambient temperature before ignition can occur'),
+  ('EN', 'Flammability', 3, 'Liquids and solids that can be ignited under almost all ambient temperature conditions'),
+  ('EN', 'Flammability', 4, 'Will rapidly or completely vaporize at normal pressure and temperature and burn readily'),
+  ('EN', 'Reactivity', 0, 'Normally stable, even under fire exposure conditions'), ('EN', 'Reactivity', 1, 'Normally stable, but can become unstable at elevated temperatures and pressures'),
+  ('EN', 'Reactivity', 2, 'Undergoes violent chemical change at elevated temperatures and pressures'),
+  ('EN', 'Reactivity', 3, 'Capable of detonation or explosive decomposition but requires a strong initiating source'),
+  ('EN', 'Reactivity', 4, 'Readily capable of detonation or explosive decomposition at normal temperatures and pressures');

@@ -1,5 +1,5 @@
 DELETE FROM ChemBookProduct WHERE CBNumber LIKE 'CB591%';
-DELETE FROM ChemBookProductIntro WHERE CBNumber LIKE 'CB591%';
+DELETE FROM ChemBookProduct_Intro WHERE CBNumber LIKE 'CB591%';
 DELETE FROM ChemBookProductSYMBOL WHERE CBNumber LIKE 'CB591%';
 DELETE FROM ChemBookProductProperty WHERE CBNumber LIKE 'CB591%';
 DELETE FROM ChemBookProductRelate WHERE CBNumber LIKE 'CB591%';
@@ -21,7 +21,7 @@ INSERT INTO ChemBookProduct (CBNumber, ProdCName, ProdEName, ProdJPName, ProdKRN
   ('CB5912', 'T5乙醛', 'T5Acetaldehyde', NULL, NULL, '5975-07-0', 'C2H4O', '44.05', '0', 0, '2000-01-01'),
   ('CB5913', 'T5乙烯', 'T5Ethylene', NULL, NULL, '5974-85-1', 'C2H4', '28.05', '0', 3, '2000-01-01'),
   ('CB5914', 'T5甲醇', 'T5Methanol', NULL, NULL, '5967-56-1', 'CH4O', '32.04', '1', 0, '2000-01-01');
-INSERT INTO ChemBookProductIntro (CBNumber, Language, Intro) VALUES ('CB5911', 'CN', 'T5乙醇是一种无色液体'), ('CB5911', 'EN', 'T5Ethanol is a colourless liquid');
+INSERT INTO ChemBookProduct_Intro (CBNumber, Language, Intro) VALUES ('CB5911', 'CN', 'T5乙醇是一种无色液体'), ('CB5911', 'EN', 'T5Ethanol is a colourless liquid');
 INSERT INTO ChemBookProductSYMBOL (CBNumber, SYMBOL_TYPE, SYMBOL_TEXT) VALUES ('CB5911', 'CNP', 'T5酒精'), ('CB5911', 'ENP', 'T5Alcohol'), ('CB5911', 'JP', 'T5アルコール');
 INSERT INTO ChemBookProductProperty (CBNumber, SymbolType, PropertyCName, PropertyValue, Sort) VALUES
   ('CB5911', 'B', 'T5熔点', '-114 °C', 1), ('CB5911', 'b1', 'T5Melting point', '-114 °C', 1), ('CB5911', 'C', 'T5危险品标志', 'F', 1),

@@ -55,7 +55,7 @@ namespace Com.ZenmeTro.Commodity.Repository.Chemicals
 
         public DataTable GetIntro(string cbnumber, string language)
         {
-            return DbQuery.Table("SELECT Intro FROM chembook.dbo.ChemBookProductIntro WHERE CBNumber=@CBNumber AND Language=@Language", "@CBNumber", cbnumber, "@Language", language);
+            return DbQuery.Table("SELECT Intro FROM chembook.dbo.ChemBookProduct_Intro WHERE CBNumber=@CBNumber AND Language=@Language", "@CBNumber", cbnumber, "@Language", language);
         }
 
         public DataTable GetProperties(string cbnumber, string symbolType)
