@@ -3,16 +3,15 @@ DELETE FROM ChemBookProduct_Intro WHERE CBNumber LIKE 'CB591%';
 DELETE FROM ChemBookProductSYMBOL WHERE CBNumber LIKE 'CB591%';
 DELETE FROM ChemBookProductProperty WHERE CBNumber LIKE 'CB591%';
 DELETE FROM ChemBookProductRelate WHERE CBNumber LIKE 'CB591%';
-DELETE FROM ChemBookSupplier WHERE CBSID BETWEEN 59010 AND 59019;
+DELETE FROM ChemBookSupplier WHERE SupplierEName IN ('T5Shanghai Reagent', 'T5Beijing Chemical');
 DELETE FROM ChemBookSupplierProduct WHERE CBNumber LIKE 'CB591%';
-DELETE FROM ChemicalSupply WHERE Id BETWEEN 59010 AND 59019;
+DELETE FROM ChemicalSupply WHERE ProductName = 'T5无水乙醇供应';
 DELETE FROM ChemicalNews WHERE CBNumber LIKE 'CB591%';
 DELETE FROM ChemBookMSDS WHERE CBNumber LIKE 'CB591%';
 DELETE FROM ChemBookMedical WHERE CBNumber LIKE 'CB591%';
 DELETE FROM SupplierChemicalPrice WHERE CBNumber LIKE 'CB591%';
-DELETE FROM SupplierProductPackage WHERE ProductId BETWEEN 59010 AND 59019;
-DELETE FROM SupplierProduct WHERE ProductId BETWEEN 59010 AND 59019;
-DELETE FROM ChemBookProductMainClassUnicode WHERE MCID BETWEEN 59010 AND 59019;
+DELETE FROM SupplierProduct WHERE ProdEName = 'T5Ethanol absolute (supplier)';
+DELETE FROM ChemBookProductMainClassUnicode WHERE MCName IN ('T5Solvents', 'T5Alcohols', 'T5Ethanol', 'T5Methanol', 'T5醇类', 'T5乙醇', 'T5甲醇');
 DELETE FROM ChemBookProductGHS WHERE CBNumber LIKE 'CB591%';
 DELETE FROM ChemBookProductGHSCode WHERE CBNumber LIKE 'CB591%';
 DELETE FROM ChemBookProductNFPA WHERE CBNumber LIKE 'CB591%';
@@ -33,17 +32,20 @@ INSERT INTO ChemBookSupplier (CBSID, SupplierCName, SupplierEName, SCNationality
   (59011, 'T5上海试剂', 'T5Shanghai Reagent', '中国', 'China', 1000, '021-5911', 't5@example.com', 'http://t5.example.com', 'http://t5.example.cn', 5),
   (59012, 'T5北京化工', 'T5Beijing Chemical', '中国', 'China', 1008, '010-5912', 't5b@example.com', 'http://t5b.example.com', 'http://t5b.example.cn', 1);
 INSERT INTO ChemBookSupplierProduct (CBSID, CBNumber) VALUES (59011, 'CB5911'), (59012, 'CB5911');
-INSERT INTO ChemicalSupply (Id, CBNumber, CBSID, ProductName, Cas, Language) VALUES (59011, 'CB5911', 59011, 'T5无水乙醇供应', '5964-17-5', 'zh-cn');
-INSERT INTO ChemicalNews (NEWID, CBNumber, Title, WebUrl, XBCPID, InputTime) VALUES (59011, 'CB5911', 'T5乙醇价格上涨', 'news/5911.htm', 'xbcp5911.htm', '2099-03-04');
+INSERT INTO ChemicalSupply (CBNumber, CBSID, ProductName, Cas, Language) VALUES ('CB5911', 59011, 'T5无水乙醇供应', '5964-17-5', 'zh-cn');
+INSERT INTO ChemicalNews (CBNumber, Title, WebUrl, XBCPID, InputTime) VALUES ('CB5911', 'T5乙醇价格上涨', 'news/5911.htm', 'xbcp5911.htm', '2099-03-04');
 INSERT INTO ChemBookMSDS (CBNumber, Language, Title, URL) VALUES ('CB5911', 'CN', 'T5乙醇MSDS', '/ProductMSDSDetailCB5911.htm'), ('CB5911', 'EN', 'T5Ethanol MSDS', '/ProductMSDSDetailCB5911_EN.htm');
 INSERT INTO ChemBookMedical (CBNumber, ProdName, URL) VALUES ('CB5911', 'T5乙醇药典', '/T5YC_MDSMS.htm');
 INSERT INTO SupplierChemicalPrice (CBNumber, CAS, CBSID, OriginalID, ProdName, Purity, Package, Price, ShowType, UpdateTime) VALUES
   ('CB5911', '5964-17-5', 59011, 'T5-001', 'T5无水乙醇', '99.5%', '500ml', 35.50, 'CN', '2099-02-01'),
   ('CB5911', '5964-17-5', 59011, 'T5-002', 'T5Ethanol absolute', '99.5%', '1L', 19.90, 'EN', '2099-02-01');
-INSERT INTO SupplierProduct (ProductId, CBSID, CBNumber, ProdEName, CAS) VALUES (59011, 59011, 'CB5911', 'T5Ethanol absolute (supplier)', '5964-17-5');
-INSERT INTO ChemBookProductMainClassUnicode (MCID, ParentMCID, MCName, Type, Compare_TEXT) VALUES
-  (59011, 0, 'T5Solvents', 'E', NULL), (59012, 59011, 'T5Alcohols', 'E', NULL), (59013, 59012, 'T5Ethanol', 'E', 'CB5911'), (59014, 59012, 'T5Methanol', 'E', 'CB5914'),
-  (59015, 0, 'T5醇类', 'F', NULL), (59016, 59015, 'T5乙醇', 'F', 'CB5911'), (59017, 59015, 'T5甲醇', 'F', 'CB5914');
+INSERT INTO SupplierProduct (CBSID, CBNumber, ProdEName, CAS) VALUES (59011, 'CB5911', 'T5Ethanol absolute (supplier)', '5964-17-5');
+INSERT INTO ChemBookProductMainClassUnicode (ParentMCID, MCName, Type) VALUES (0, 'T5Solvents', 'E'), (0, 'T5醇类', 'F');
+INSERT INTO ChemBookProductMainClassUnicode (ParentMCID, MCName, Type) SELECT MCID, 'T5Alcohols', 'E' FROM ChemBookProductMainClassUnicode WHERE MCName = 'T5Solvents';
+INSERT INTO ChemBookProductMainClassUnicode (ParentMCID, MCName, Type, Compare_TEXT)
+  SELECT c.MCID, l.MCName, c.Type, l.CB FROM ChemBookProductMainClassUnicode c
+  JOIN (SELECT 'T5Alcohols' AS Parent, 'T5Ethanol' AS MCName, 'CB5911' AS CB UNION ALL SELECT 'T5Alcohols', 'T5Methanol', 'CB5914'
+        UNION ALL SELECT 'T5醇类', 'T5乙醇', 'CB5911' UNION ALL SELECT 'T5醇类', 'T5甲醇', 'CB5914') l ON l.Parent = c.MCName;
 INSERT INTO ChemBookProductGHS (CBNumber, Symbol, SignalWord) VALUES ('CB5911', 'GHS02', 'Danger');
 INSERT INTO ChemBookProductGHSCode (CBNumber, CodeType, Code, Statement) VALUES ('CB5911', 'HCode', 'H225', 'T5Highly flammable liquid and vapour'), ('CB5911', 'PCode', 'P210', 'T5Keep away from heat');
 INSERT INTO ChemBookProductNFPA (CBNumber, Health, Flammability, Reactivity) VALUES ('CB5911', 2, 3, 0);
