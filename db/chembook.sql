@@ -16,7 +16,7 @@ CREATE TABLE ChemBookProductMainClassUnicode (
   Compare_TEXT VARCHAR(50) NULL,
   Sort INT NOT NULL DEFAULT 0,
   KEY (ParentMCID, Type)
-);
+) AUTO_INCREMENT = 1000000;
 
 DELIMITER //
 CREATE PROCEDURE LP_MT_ChemBookProductMainClassUnicode_ByParentMCID(IN ParentMCID INT, IN Type VARCHAR(10))
@@ -72,7 +72,8 @@ CREATE TABLE ChemBookProductProperty (
   KEY (CBNumber, Type)
 );
 
-CREATE TABLE ChemBookProductIntro (
+-- summary text of a chemical per language (CN, EN, ...)
+CREATE TABLE ChemBookProduct_Intro (
   CBNumber VARCHAR(50) NOT NULL,
   Language VARCHAR(10) NOT NULL,
   Intro NVARCHAR(4000) NULL,
@@ -81,17 +82,19 @@ CREATE TABLE ChemBookProductIntro (
 
 -- GHS pictograms and H/P statements
 CREATE TABLE ChemBookProductGHS (
+  GHSID INT AUTO_INCREMENT PRIMARY KEY,
   CBNumber VARCHAR(50) NOT NULL,
-  Symbol VARCHAR(50) NOT NULL,
-  SignalWord VARCHAR(50) NULL,
+  Symbol VARCHAR(50) NULL,
+  SignalWord NVARCHAR(50) NULL,
   KEY (CBNumber)
 );
 
-CREATE TABLE ChemBookProductGHSPHCode (
+CREATE TABLE ChemBookProductGHSCode (
+  CodeID INT AUTO_INCREMENT PRIMARY KEY,
   CBNumber VARCHAR(50) NOT NULL,
   CodeType VARCHAR(10) NOT NULL,
   Code VARCHAR(50) NOT NULL,
-  Statement NVARCHAR(500) NULL,
+  Statement NVARCHAR(1000) NULL,
   KEY (CBNumber, CodeType)
 );
 
@@ -114,23 +117,27 @@ CREATE TABLE IPType (
   Type VARCHAR(10) NOT NULL
 );
 
--- supplier prices: PriceType R = reagent price, F = supplier product price; SupplierUrl is where PriceReagent redirects
+-- supplier prices: PriceType R = reagent price, F = supplier product price; SupplierUrl is where PriceReagent redirects;
+-- ShowType CN, EN or JP market of a supplier's (CBSID) reagent price
 CREATE TABLE SupplierChemicalPrice (
   ID INT AUTO_INCREMENT PRIMARY KEY,
   CBNumber VARCHAR(50) NOT NULL,
   CAS VARCHAR(50) NULL,
-  ProdName NVARCHAR(300) NULL,
-  SupplierName NVARCHAR(200) NOT NULL,
+  ProdName NVARCHAR(500) NULL,
+  SupplierName NVARCHAR(200) NULL,
   SupplierUrl VARCHAR(500) NULL,
-  Purity VARCHAR(50) NULL,
-  Package VARCHAR(50) NULL,
+  Purity NVARCHAR(50) NULL,
+  Package NVARCHAR(50) NULL,
   Price DECIMAL(18,2) NULL,
   PriceType CHAR(1) NOT NULL DEFAULT 'R',
   KeyWords NVARCHAR(300) NULL,
-  UpdateTime DATETIME NULL,
+  UpdateTime DATETIME NULL DEFAULT CURRENT_TIMESTAMP,
+  CBSID INT NOT NULL DEFAULT 0,
+  OriginalID VARCHAR(50) NULL,
+  ShowType VARCHAR(10) NOT NULL DEFAULT 'CN',
   KEY (CBNumber),
   KEY (CAS)
-);
+) AUTO_INCREMENT = 1000000;
 
 -- quotes, selling leads, dictionary entries and news of chemicals (zh-cn)
 CREATE TABLE ChemicalQuote (
@@ -163,7 +170,7 @@ CREATE TABLE ChemicalSupply (
   Content NVARCHAR(4000) NULL,
   KEY (CBNumber),
   KEY (SupplierId)
-);
+) AUTO_INCREMENT = 1000000;
 
 CREATE TABLE ChemicalDictionary (
   ID INT AUTO_INCREMENT PRIMARY KEY,
@@ -182,9 +189,10 @@ CREATE TABLE ChemicalNews (
   Source NVARCHAR(100) NULL,
   Content NVARCHAR(8000) NULL,
   WebUrl NVARCHAR(300) NULL,
-  InputTime DATETIME NULL,
+  InputTime DATETIME NULL DEFAULT CURRENT_TIMESTAMP,
+  XBCPID VARCHAR(100) NULL,
   KEY (CBNumber)
-);
+) AUTO_INCREMENT = 1000000;
 
 -- English articles (WebUrl = Article/{slug}.htm) and their categories (categoryname_format = list slug)
 CREATE TABLE NewsCategory (
@@ -276,7 +284,7 @@ CREATE TABLE SupplierProduct (
   ProdCName NVARCHAR(500) NULL,
   Remark NVARCHAR(500) NULL,
   KEY (CBSID), KEY (CBNumber)
-);
+) AUTO_INCREMENT = 1000000;
 CREATE TABLE SupplierProductImage (ProductID INT NOT NULL, ImageUrl NVARCHAR(300) NOT NULL, KEY (ProductID));
 CREATE TABLE SupplierProductPackage (
   PackageId INT AUTO_INCREMENT PRIMARY KEY,
@@ -358,12 +366,12 @@ BEGIN
 END //
 DELIMITER ;
 
--- synonyms of a chemical per language
-CREATE TABLE ChemBookProductSynonym (
-  SynonymID INT AUTO_INCREMENT PRIMARY KEY,
+-- synonyms of a chemical by SYMBOL_TYPE: CNP Chinese, ENP English, JP Japanese
+CREATE TABLE ChemBookProductSYMBOL (
+  SYMBOLID INT AUTO_INCREMENT PRIMARY KEY,
   CBNumber VARCHAR(50) NOT NULL,
-  Language VARCHAR(10) NOT NULL,
-  Synonym NVARCHAR(500) NOT NULL,
+  SYMBOL_TYPE VARCHAR(10) NOT NULL,
+  SYMBOL_TEXT NVARCHAR(500) NOT NULL,
   KEY (CBNumber)
 );
 
@@ -483,3 +491,164 @@ CREATE TABLE NoUseCoupon (
 
 -- the 3A storefront supplier (cid 30623) that MerchantController serves
 INSERT INTO ChemBookSupplier (CBSID, SupplierCName, SupplierEName, SNationality, ProviceId) VALUES (30623, '3A直销', '3A Direct', 'China', 1000);
+
+-- issue 5 (home and chemical property pages)
+-- buying inquiries shown on the English home page
+CREATE TABLE ProductInquiry (
+  InquiryID INT AUTO_INCREMENT PRIMARY KEY,
+  CBNumber VARCHAR(50) NULL,
+  ProductName NVARCHAR(500) NOT NULL,
+  CAS VARCHAR(50) NULL,
+  Quantity NVARCHAR(50) NULL,
+  Country NVARCHAR(50) NULL,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+CREATE TABLE ChemBookProductNFPA (
+  CBNumber VARCHAR(50) PRIMARY KEY,
+  Health INT NOT NULL,
+  Flammability INT NOT NULL,
+  Reactivity INT NOT NULL,
+  Special VARCHAR(10) NULL
+);
+
+CREATE TABLE NFPADescription (
+  Language VARCHAR(10) NOT NULL,
+  Category VARCHAR(20) NOT NULL,
+  Level INT NOT NULL,
+  Description NVARCHAR(500) NOT NULL,
+  PRIMARY KEY (Language, Category, Level)
+);
+
+-- drug-manual entries linked from the property page
+CREATE TABLE ChemBookMedical (
+  MedicalID INT AUTO_INCREMENT PRIMARY KEY,
+  CBNumber VARCHAR(50) NOT NULL,
+  ProdName NVARCHAR(300) NOT NULL,
+  URL VARCHAR(300) NOT NULL,
+  KEY (CBNumber)
+);
+
+-- procedures of App_Start/Tools (old property pages)
+DELIMITER //
+CREATE PROCEDURE LP_GetProductPropertyByCBNumber_Link_Main(IN CBNumber VARCHAR(50))
+BEGIN
+  SELECT p.PropertyCName, p.PropertyValue FROM ChemBookProductProperty p WHERE p.CBNumber = CBNumber AND p.SymbolType = 'b' ORDER BY p.Sort, p.PropertyID;
+END //
+
+CREATE PROCEDURE LP_GetProductPropertyByCBNumber_Link_Main_2(IN CBNumber VARCHAR(50))
+BEGIN
+  SELECT p.PropertyCName, p.PropertyValue FROM ChemBookProductProperty p WHERE p.CBNumber = CBNumber AND p.SymbolType = 'b1' ORDER BY p.Sort, p.PropertyID;
+END //
+
+CREATE PROCEDURE LP_MT_GetMSDS_ChemBook(IN CBNumber VARCHAR(50))
+BEGIN
+  SELECT m.URL, m.Title FROM ChemBookMSDS m WHERE m.CBNumber = CBNumber AND m.Language = 'CN' ORDER BY m.MSDSID;
+END //
+
+CREATE PROCEDURE LP_MT_GetMSDS_ChemBookEN(IN CBNumber VARCHAR(50))
+BEGIN
+  SELECT m.URL, m.Title FROM ChemBookMSDS m WHERE m.CBNumber = CBNumber AND m.Language = 'EN' ORDER BY m.MSDSID;
+END //
+
+CREATE PROCEDURE LP_MT_GetMedical_ChemBook(IN CBNumber VARCHAR(50))
+BEGIN
+  SELECT m.URL, m.ProdName FROM ChemBookMedical m WHERE m.CBNumber = CBNumber ORDER BY m.MedicalID;
+END //
+
+-- upstream (TYPE S) or downstream (TYPE X) products
+CREATE PROCEDURE LP_GetProductRelateSXYProduct(IN CBNumber VARCHAR(50), IN TYPE VARCHAR(10), IN Language VARCHAR(10))
+BEGIN
+  SELECT r.RelateCBNumber, p.ProdCName, p.ProdEName, p.ProdJPName, p.ProdDEName, p.ProdKRName
+  FROM ChemBookProductRelate r JOIN ChemBookProduct p ON p.CBNumber = r.RelateCBNumber
+  WHERE r.CBNumber = CBNumber AND r.SymbolType = TYPE ORDER BY r.RelateID;
+END //
+
+CREATE PROCEDURE LP_GetProductSYMBOL(IN CBNumber VARCHAR(50), IN SYMBOL_TYPE VARCHAR(10))
+BEGIN
+  SELECT s.CBNumber, s.SYMBOL_TEXT FROM ChemBookProductSYMBOL s WHERE s.CBNumber = CBNumber AND s.SYMBOL_TYPE = SYMBOL_TYPE ORDER BY s.SYMBOLID;
+END //
+
+CREATE PROCEDURE LP_GetProductSYMBOLUnicode(IN CBNumber VARCHAR(50), IN SYMBOL_TYPE VARCHAR(10))
+BEGIN
+  CALL LP_GetProductSYMBOL(CBNumber, SYMBOL_TYPE);
+END //
+
+-- Type B: number of suppliers; A (Chinese) / AE (English): suppliers per nationality
+CREATE PROCEDURE LP_GetSupplierCountByCBNumber(IN CBNumber VARCHAR(50), IN Type VARCHAR(10))
+BEGIN
+  IF Type = 'B' THEN
+    SELECT COUNT(*) AS SSCount FROM ChemBookSupplierProduct sp WHERE sp.CBNumber = CBNumber;
+  ELSE
+    SELECT COUNT(*) AS SSCount, s.SCNationality, s.SNationality
+    FROM ChemBookSupplierProduct sp JOIN ChemBookSupplier s ON s.CBSID = sp.CBSID
+    WHERE sp.CBNumber = CBNumber GROUP BY s.SCNationality, s.SNationality ORDER BY COUNT(*) DESC;
+  END IF;
+END //
+
+CREATE PROCEDURE LP_GetProductSuppliersByCBNumber_NoTelFax_FobidenURL_Lang(IN CBNumber VARCHAR(50), IN SupplierNationality NVARCHAR(50), IN ShowLanguage VARCHAR(10), IN IP VARCHAR(50), IN LangStr VARCHAR(10))
+BEGIN
+  SELECT s.CBSID, s.SupplierCName, s.SCNationality, s.URLCN, s.Tel, s.Fax, s.Email, s.ECEI,
+    (SELECT COUNT(*) FROM ChemBookSupplierProduct c WHERE c.CBSID = s.CBSID) AS ProdCount
+  FROM ChemBookSupplierProduct sp JOIN ChemBookSupplier s ON s.CBSID = sp.CBSID
+  WHERE sp.CBNumber = CBNumber AND (SupplierNationality = '' OR s.SCNationality = SupplierNationality)
+  ORDER BY s.HWOrderValue DESC, s.CBSID;
+END //
+
+-- result 1: the number of suppliers; result 2: the suppliers
+CREATE PROCEDURE LP_GetProductSuppliersByCBNumber_NoTelFax_FobidenURL_HW_IP(IN CBNumber VARCHAR(50), IN SupplierNationality NVARCHAR(50), IN ShowLanguage VARCHAR(10), IN IP VARCHAR(50))
+BEGIN
+  SELECT COUNT(*) AS SSCount FROM ChemBookSupplierProduct sp JOIN ChemBookSupplier s ON s.CBSID = sp.CBSID
+  WHERE sp.CBNumber = CBNumber AND (SupplierNationality = '' OR s.SNationality = SupplierNationality);
+  SELECT s.CBSID, s.SupplierEName, s.SNationality, s.URL, s.URLJP, s.URLDE, s.HWOrderValue, s.Tel, s.Fax, s.Email, s.ECEI,
+    (SELECT COUNT(*) FROM ChemBookSupplierProduct c WHERE c.CBSID = s.CBSID) AS ProdCount
+  FROM ChemBookSupplierProduct sp JOIN ChemBookSupplier s ON s.CBSID = sp.CBSID
+  WHERE sp.CBNumber = CBNumber AND (SupplierNationality = '' OR s.SNationality = SupplierNationality)
+  ORDER BY s.HWOrderValue DESC, s.CBSID;
+END //
+
+CREATE PROCEDURE LP_MT_GetChemBookProductReagent_Price(IN CBNumber VARCHAR(50), IN ShowType VARCHAR(10))
+BEGIN
+  SELECT DATE_FORMAT(c.UpdateTime, '%Y-%m-%d') AS `价格更新日期`, c.OriginalID, c.ProdName, c.CAS, c.Package,
+    CONCAT(c.Price, ' ', IF(c.ShowType = 'CN', 'RMB', 'USD')) AS PriceTxt
+  FROM SupplierChemicalPrice c WHERE c.CBNumber = CBNumber AND c.ShowType = ShowType ORDER BY c.Price;
+END //
+
+CREATE PROCEDURE LP_Select_ChemBookProduct_Intro_CBNumber(IN CBNumber VARCHAR(50), IN Language VARCHAR(10))
+BEGIN
+  SELECT i.Intro FROM ChemBookProduct_Intro i WHERE i.CBNumber = CBNumber AND i.Language = Language;
+END //
+
+-- the supplier-product name of a chemical (empty when no supplier offers it)
+CREATE PROCEDURE CheckProductToSupplier(IN CBNumber VARCHAR(50))
+BEGIN
+  SELECT p.ProdEName AS ProductName FROM SupplierProduct p WHERE p.CBNumber = CBNumber ORDER BY p.ProductId LIMIT 1;
+END //
+DELIMITER ;
+
+-- chemicals whose English description is hidden (ShowEnProdIntro 0)
+CREATE TABLE ShowEnProdIntro (
+  CBNumber VARCHAR(50) PRIMARY KEY,
+  ShowEnProdIntro INT NOT NULL DEFAULT 1
+);
+
+DELIMITER //
+CREATE PROCEDURE LP_Select_ShowEnProdIntro_ShowEnProdIntro(IN CBNumber VARCHAR(50))
+BEGIN
+  SELECT s.ShowEnProdIntro FROM ShowEnProdIntro s WHERE s.CBNumber = CBNumber;
+END //
+DELIMITER ;
+
+-- NFPA 704 ratings explained (English)
+INSERT INTO NFPADescription (Language, Category, Level, Description) VALUES
+  ('EN', 'Health', 0, 'Poses no health hazard'), ('EN', 'Health', 1, 'Exposure would cause irritation with only minor residual injury'),
+  ('EN', 'Health', 2, 'Intense or continued exposure could cause temporary incapacitation or possible residual injury'),
+  ('EN', 'Health', 3, 'Short exposure could cause serious temporary or moderate residual injury'), ('EN', 'Health', 4, 'Very short exposure could cause death or major residual injury'),
+  ('EN', 'Flammability', 0, 'Will not burn'), ('EN', 'Flammability', 1, 'Must be preheated before ignition can occur'),
+  ('EN', 'Flammability', 2, 'Must be moderately heated or exposed to relatively high ambient temperature before ignition can occur'),
+  ('EN', 'Flammability', 3, 'Liquids and solids that can be ignited under almost all ambient temperature conditions'),
+  ('EN', 'Flammability', 4, 'Will rapidly or completely vaporize at normal pressure and temperature and burn readily'),
+  ('EN', 'Reactivity', 0, 'Normally stable, even under fire exposure conditions'), ('EN', 'Reactivity', 1, 'Normally stable, but can become unstable at elevated temperatures and pressures'),
+  ('EN', 'Reactivity', 2, 'Undergoes violent chemical change at elevated temperatures and pressures'),
+  ('EN', 'Reactivity', 3, 'Capable of detonation or explosive decomposition but requires a strong initiating source'),
+  ('EN', 'Reactivity', 4, 'Readily capable of detonation or explosive decomposition at normal temperatures and pressures');

@@ -16,3 +16,14 @@ namespace Com.ZenmeTro.M.WebStore.Helpers { }
 namespace Com.ZenmeTro.Service.ServiceBase { }
 namespace Com.ZenmeTro.Service.ViewModels.Shopping { }
 namespace Com.ZenmeTro.AopAdo { }
+namespace Com.ZenmeTro.M.WebStore.Helper { }
+namespace Com.ZenmeTro.M.WebStore.HtmlPages { }
+namespace Com.ZenmeTro.M.WebStore.HttpModule { }
+namespace Com.ZenmeTro.M.WebStore.Models { }
+namespace Com.ZenmeTro.Infrastructure.Messages { }
+namespace Com.ZenmeTro.Repository { }
+namespace Com.ZenmeTro.EnterPrise.Service.Services { }
+namespace Com.ZenmeTro.Inquiry.Services { }
+namespace Com.ZenmeTro.Inquiry.Service.Repository { }
+namespace Com.ZenmeTro.Inquiry.ViewModels { }
+namespace MyCmn { }

@@ -2,8 +2,8 @@
 REPLACE INTO ChemBookProduct (CBNumber, ProdCName, ProdEName, ProdJPName, CAS, MF) VALUES
   ('CB9901', '丙酮T9', 'AcetoneT9', 'アセトンT9', '67-64-1', 'C3H6O'),
   ('CB9902', '乙醇T9', 'EthanolT9', NULL, '64-17-5', 'C2H6O');
-REPLACE INTO ChemBookProductIntro VALUES ('CB9901', 'CN', 'T9丙酮是常用溶剂');
-REPLACE INTO ChemBookProductSynonym (SynonymID, CBNumber, Language, Synonym) VALUES (9901, 'CB9901', 'CN', '二甲基酮T9'), (9902, 'CB9901', 'EN', 'DimethylketoneT9');
+REPLACE INTO ChemBookProduct_Intro VALUES ('CB9901', 'CN', 'T9丙酮是常用溶剂');
+REPLACE INTO ChemBookProductSYMBOL (SYMBOLID, CBNumber, SYMBOL_TYPE, SYMBOL_TEXT) VALUES (9901, 'CB9901', 'CNP', '二甲基酮T9'), (9902, 'CB9901', 'ENP', 'DimethylketoneT9');
 REPLACE INTO ChemBookProductRelate (RelateID, CBNumber, RelateCBNumber, SymbolType) VALUES (9901, 'CB9901', 'CB9902', 'C');
 REPLACE INTO telvalio.Province VALUES (9901, '浙江T9', 'Zhejiangnine'), (9902, '江苏T9', 'Jiangsunine');
 REPLACE INTO ChemBookSupplier (CBSID, SupplierCName, SupplierEName, SCNationality, SNationality, ProviceId, Tel, Email, HWOrderValue, Summary) VALUES

@@ -7,9 +7,9 @@ INSERT INTO ChemBookProduct (CBNumber, ProdCName, ProdEName, CAS, MF, IUPACName,
 INSERT INTO ChemBookProductRelate (CBNumber, RelateCBNumber, SymbolType) VALUES ('CB7901', 'CB7902', 'CP'), ('CB7901', 'CB7902', 'E');
 DELETE FROM SupplierChemicalPrice WHERE ID BETWEEN 79000 AND 79999;
 DELETE FROM ChemBookProductProperty WHERE CBNumber LIKE 'CB79%';
-DELETE FROM ChemBookProductIntro WHERE CBNumber LIKE 'CB79%';
+DELETE FROM ChemBookProduct_Intro WHERE CBNumber LIKE 'CB79%';
 DELETE FROM ChemBookProductGHS WHERE CBNumber LIKE 'CB79%';
-DELETE FROM ChemBookProductGHSPHCode WHERE CBNumber LIKE 'CB79%';
+DELETE FROM ChemBookProductGHSCode WHERE CBNumber LIKE 'CB79%';
 INSERT INTO SupplierChemicalPrice (ID, CBNumber, CAS, ProdName, SupplierName, SupplierUrl, Purity, Package, Price, PriceType, KeyWords, UpdateTime) VALUES
   (79001, 'CB7901', '79-01-1', '乙酸乙酯T7', 'T7Aladdin', 'http://t7-aladdin.example/p/79001', 'AR', '500ml', 35.00, 'R', 'T7 ethyl acetate, AR', '2026-12-01 00:00:00'),
   (79002, 'CB7901', '79-01-1', '乙酸乙酯T7', 'T7Macklin', 'http://t7-macklin.example/p/79002', 'GR', '500ml', 48.00, 'R', 'T7 ethyl acetate GR', '2026-12-02 00:00:00'),
@@ -21,9 +21,9 @@ INSERT INTO SupplierChemicalPrice (ID, CBNumber, CAS, ProdName, SupplierName, Su
 INSERT INTO ChemBookProductProperty (CBNumber, SymbolType, PropertyCName, Type, PropertyName, PropertyValue, Sort) VALUES
   ('CB7901', 'b', 'T7Boiling point', 'b', 'T7Boiling point', '77 °C', 1),
   ('CB7901', 'A', 'T7Hazard Codes', 'A', 'T7Hazard Codes', 'F,Xi', 1);
-INSERT INTO ChemBookProductIntro (CBNumber, Language, Intro) VALUES ('CB7901', 'EN', 'T7 Ethyl acetate is a colourless liquid.');
+INSERT INTO ChemBookProduct_Intro (CBNumber, Language, Intro) VALUES ('CB7901', 'EN', 'T7 Ethyl acetate is a colourless liquid.');
 INSERT INTO ChemBookProductGHS (CBNumber, Symbol, SignalWord) VALUES ('CB7901', 'T7GHS02', 'Danger');
-INSERT INTO ChemBookProductGHSPHCode (CBNumber, CodeType, Code, Statement) VALUES
+INSERT INTO ChemBookProductGHSCode (CBNumber, CodeType, Code, Statement) VALUES
   ('CB7901', 'HCode', 'H225', 'T7 Highly flammable liquid and vapour'),
   ('CB7901', 'PCode', 'P210', 'T7 Keep away from heat');
 INSERT INTO MainProduct (CBNumber, IsMainProduct, ProductEnName, ProdENameOrder, CAS, CasOrder, CBNumberOrder) VALUES ('CB7901', 1, 'T7Ethyl acetate', '7', '79-01-1', '8', '9');

@@ -20,5 +20,6 @@ namespace Com.ZenmeTro.Commodity.ChemicalInformation
         DataSet ProductIsMainProduct(string cbnumber);
         DataSet GetTelvaLioProductCASDetail(string cbnumber);
         DataTable GetCatalogNews(int catalogId);
+        DataTable GetXBCPID(string newId);
     }
 }

@@ -8,5 +8,6 @@ namespace Com.ZenmeTro.Commodity.ChemicalInformation
         DataTable GetGHSPHCode(string cbnumber, string codeType);
         DataSet GetChemicalsForMsds(string msdsLanguage, int skip, int take);
         DataTable GetMsds(string cbNumber, string msdsLanguage);
+        DataTable GetMsdsTitles(string cbnumber, string language);
     }
 }

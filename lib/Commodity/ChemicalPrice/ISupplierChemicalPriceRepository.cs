@@ -4,7 +4,7 @@ namespace Com.ZenmeTro.Commodity.ChemicalPrice
 {
     public interface ISupplierChemicalPriceRepository
     {
-        DataTable GetSupplierChemicalPrices(string cas, string priceType);
+        DataTable GetSupplierChemicalPrices(string cas, string priceType, string language);
         DataTable GetProductPrices(string cbnumber, string priceType);
         DataTable GetProductReagentPrice(string cbnumber, string priceType, int start, int pageSize);
         string GetProductCBNumberByName(string name);

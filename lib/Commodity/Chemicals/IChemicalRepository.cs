@@ -4,7 +4,6 @@ namespace Com.ZenmeTro.Commodity.Chemicals
 {
     public interface IChemicalRepository
     {
-        DataTable GetChemicals(string cbnumber, string symbolType);
         DataSet GetNewChemicals(string language, int skip, int take);
         DataSet GetGeneralChemicals(string language, int skip, int take);
         DataSet GetChemicalsByCasIndex(int indexId, string language, int skip, int take);
@@ -28,5 +27,15 @@ namespace Com.ZenmeTro.Commodity.Chemicals
         bool VerifyIP(string ip);
         DataTable GetPrecisionChemicalForSearch(string keyWord);
         DataTable TotalChemicalResources(string cbnumber);
+        DataTable GetInquiryList();
+        DataSet ImageProduct_Globa(int skip, int take);
+        DataTable GetChemicalsByCas(string cas);
+        DataTable GetIntro(string cbnumber, string language);
+        DataTable GetProperties(string cbnumber, string symbolType);
+        DataTable GetRelates(string cbnumber, string symbolType);
+        DataTable GetRelatedChemicalCatalog(string cbnumber);
+        DataTable GetProductPrice(string cbnumber, string market);
+        DataSet GetNFPA(string cbnumber);
+        DataSet GetNFPADescription(string language);
     }
 }

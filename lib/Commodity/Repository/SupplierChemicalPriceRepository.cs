@@ -8,11 +8,15 @@ namespace Com.ZenmeTro.Commodity.Repository
 {
     public class SupplierChemicalPriceRepository : ISupplierChemicalPriceRepository
     {
-        public DataTable GetSupplierChemicalPrices(string cas, string priceType)
+        /// <summary>
+        /// 某CAS号的价格（国内市场 ShowType CN）；供应商名为价格行自带的名称，否则取 CBSID 供应商的中文（zh-cn）或英文名
+        /// </summary>
+        public DataTable GetSupplierChemicalPrices(string cas, string priceType, string language)
         {
             Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
-            using (DbCommand cmd = db.GetSqlStringCommand("SELECT s.ID, s.CBNumber, s.CAS, s.ProdName, s.SupplierName, s.Purity, s.Package, s.Price, s.KeyWords, s.UpdateTime FROM chembook.dbo.SupplierChemicalPrice s WHERE s.CAS = @CAS AND s.PriceType = @PriceType ORDER BY s.Price, s.ID"))
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT s.ID, s.CBNumber, s.CAS, s.ProdName, COALESCE(s.SupplierName, CASE WHEN @Language = 'zh-cn' THEN c.SupplierCName ELSE c.SupplierEName END) AS SupplierName, s.Purity, s.Package, s.Price, s.KeyWords, s.UpdateTime FROM chembook.dbo.SupplierChemicalPrice s LEFT JOIN chembook.dbo.ChemBookSupplier c ON c.CBSID = s.CBSID WHERE s.CAS = @CAS AND s.PriceType = @PriceType AND s.ShowType = 'CN' ORDER BY s.Price, s.ID"))
             {
+                db.AddInParameter(cmd, "@Language", DbType.String, language);
                 db.AddInParameter(cmd, "@CAS", DbType.String, cas);
                 db.AddInParameter(cmd, "@PriceType", DbType.String, priceType);
                 return db.ExecuteDataSet(cmd).Tables[0];
@@ -108,7 +112,7 @@ namespace Com.ZenmeTro.Commodity.Repository
         public string GetProductDescriptionInfo(string cbnumber, string language)
         {
             Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
-            using (DbCommand cmd = db.GetSqlStringCommand("SELECT i.Intro FROM chembook.dbo.ChemBookProductIntro i WHERE i.CBNumber = @CBNumber AND i.Language = @Language"))
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT i.Intro FROM chembook.dbo.ChemBookProduct_Intro i WHERE i.CBNumber = @CBNumber AND i.Language = @Language"))
             {
                 db.AddInParameter(cmd, "@CBNumber", DbType.String, cbnumber);
                 db.AddInParameter(cmd, "@Language", DbType.String, language);

@@ -19,14 +19,6 @@ namespace Com.ZenmeTro.EnterPrise.Repository
             }
         }
 
-        /// <summary>
-        /// 供应某产品的供应商(限省份)
-        /// </summary>
-        public DataTable GetSuppliers(string cbNumber, int proviceId)
-        {
-            return SqlQuery.Query("SELECT s.* FROM chembook.dbo.ChemBookSupplier s WHERE s.ProviceID=@ProviceID AND s.CBSID IN (SELECT p.CBSID FROM chembook.dbo.SupplierProduct p WHERE p.CBNumber=@CBNumber) ORDER BY s.CBSID",
-                "@ProviceID", proviceId, "@CBNumber", cbNumber).Tables[0];
-        }
 
         /// <summary>
         /// 供应商范围条件：GN 国内(SNationality='China')，GW 国外，ALL 全部
@@ -100,6 +92,12 @@ namespace Com.ZenmeTro.EnterPrise.Repository
                 db.AddInParameter(cmd, "@Type", DbType.String, type);
                 return db.ExecuteDataSet(cmd).Tables[0];
             }
+        }
+
+        public System.Data.DataTable GetSuppliersOfProduct(string cbnumber, int proviceId)
+        {
+            return SqlQuery.Query("SELECT s.CBSID, s.SupplierCName, s.SupplierEName, s.SCNationality, s.SNationality, s.Tel, s.Fax, s.Email, s.URL, s.URLCN FROM chembook.dbo.ChemBookSupplierProduct p " +
+                "JOIN chembook.dbo.ChemBookSupplier s ON s.CBSID=p.CBSID WHERE p.CBNumber=@CBNumber AND s.ProviceId=@ProviceId ORDER BY s.HWOrderValue DESC, s.CBSID", "@CBNumber", cbnumber, "@ProviceId", proviceId).Tables[0];
         }
     }
 }

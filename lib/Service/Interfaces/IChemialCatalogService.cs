@@ -10,7 +10,7 @@ namespace Com.ZenmeTro.Service.Interfaces
     {
         IList<ChemialCatalogViewModel> GetChemicalCatalogRootEN();
         ChemialCatalogViewModel GetChemicalCatalog(ChemicalCatalogIdRequestToService request, string language);
-        DataTable GetChemicalCatalog(ChemicalIdRequestToService request, string language);
+        IList<ChemialCatalogViewModel> GetChemicalCatalog(ChemicalIdRequestToService request, string language);
         IList<ChemialCatalogViewModel> GetChemicalCatalogRootAndChildEN();
         IList<ChemialCatalogViewModel> GetChemicalCatalogRootJP();
         IList<ChemialCatalogViewModel> GetChemicalCatalogRootAndChildJP();
@@ -21,5 +21,7 @@ namespace Com.ZenmeTro.Service.Interfaces
         IList<ChemicalViewModel> GetChemicalsFromENCatalog(int id, PagerSetting pager);
         IList<ChemicalViewModel> GetChemicalsFromJPCatalog(int id, PagerSetting pager);
         IList<ChemialCatalogViewModel> GetChemicalCatalogCN(ChemicalIdRequestToService request, string language);
+        IList<ChemialCatalogViewModel> GetChemicalCatalogPathFromENProduct(string cbnumber);
+        IList<ChemialCatalogViewModel> GetChemicalCatalogPathFromJPProduct(string cbnumber);
     }
 }

@@ -24,5 +24,7 @@ namespace Com.ZenmeTro.Service.Interfaces
         DataSet ProductIsMainProduct(string cbnumber);
         DataSet GetTelvaLioProductCASDetail(string cbnumber, string type);
         IList<ChemicalNewsViewModel> GetChemicalNews(ChemicalCatalogIdRequestToService request, string language);
+        DataTable InitNewAContent(string cbnumber);
+        string GetXBCPID(string newId);
     }
 }

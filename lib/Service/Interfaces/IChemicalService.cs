@@ -20,7 +20,7 @@ namespace Com.ZenmeTro.Service.Interfaces
         IList<ChemicalViewModel> GetGeneralChemicals(string language, PagerSetting pager);
         IList<ChemicalViewModel> GetChemicals(CasIndexRequestToService request, string language, PagerSetting pager);
         IList<ChemicalViewModel> GetChemicals(SupplierIdRequestToService request, string language, PagerSetting pager);
-        IList<ChemicalForCasViewModel> GetChemical(CasRequestToService request, string language);
+        IList<ChemicalViewModel> GetChemical(CasRequestToService request, string language);
         string GetStructImage(ChemicalIdRequestToService request);
         string GetReWriteUrl(string id);
         IList<SupplierViewModel> GetProductSuppliers(CasIndexRequestToService request, string language, PagerSetting pager);
@@ -40,5 +40,18 @@ namespace Com.ZenmeTro.Service.Interfaces
         bool VerifyIP(string ip);
         IEnumerable<ChemicalPrecisionKeyWordViewModel> GetPrecisionChemicalForSearch(string keyWord);
         TotalChemicalViewModel TotalChemicalResources(string cbnumber);
+        string GetChemicalSummary(ChemicalIdRequestToService request, string language);
+        IList<ChemicalPropertyViewModel> GetChemicalPropertyForNature(ChemicalIdRequestToService request, string language);
+        IList<ChemicalPropertyViewModel> GetChemicalPropertyForUse(ChemicalIdRequestToService request, string language);
+        IList<ChemicalPropertyViewModel> GetChemicalPropertyForOther(ChemicalIdRequestToService request, string language);
+        IList<RawMaterialsViewModel> GetChemicalsForRawMaterials(ChemicalIdRequestToService request, string language);
+        IList<ChemicalForRelateViewModel> RelatedChemicalCatalog(ChemicalIdRequestToService request, string language);
+        ChemicalViewModel GetChemicalOld(ChemicalIdRequestToService request, string language);
+        IList<ChemicalPropertyViewModel> GetChemicalPropertyForNatureOld(ChemicalIdRequestToService request, string language);
+        IList<ChemicalProductPriceViewModel> GetChemicalProductPrice(ChemicalIdRequestToService request, string market);
+        string GetProdNameFromCBNumber(string cbnumber);
+        DataSet GetNFPA(string cbnumber, string ip, string language);
+        DataSet GetNFPADescription(string language);
+        string GetNavigateKR(string id, string krName);
     }
 }

@@ -14,5 +14,6 @@ namespace Com.ZenmeTro.Service.Interfaces
         IList<ChemicalSupplyViewModel> GetChemicalsSupplysForSupplier(ChemicalSupplierRequestToService request, string language);
         IList<ChemicalSupplyViewModel> GetChemicalsForSupply(ChemicalSupplierRequestToService request, string language);
         IList<ChemicalSupplyViewModel> GetChemicalsForSupply(ChemicalCatalogIdRequestToService request, string language);
+        IList<ChemicalSupplyViewModel> GetChemicalsForSupply(ChemicalIdRequestToService request, string language);
     }
 }

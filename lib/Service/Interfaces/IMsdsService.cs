@@ -12,5 +12,7 @@ namespace Com.ZenmeTro.Service.Interfaces
         IList<GHSPHCodeViewModel> GetGHSPHCode(ChemicalIdRequestToService request, string language, string ip, string type);
         IList<ChemicalForMsdsViewModel> GetChemicalsForMsds(string language, PagerSetting pager);
         MsdsViewModel GetMsds(ChemicalIdRequestToService request, string language);
+        IList<MsdsTitleViewModel> GetMsdsTitles(ChemicalIdRequestToService request, string language);
+        IList<MsdsTitleViewModel> GetMsdsTitlesUS(ChemicalIdRequestToService request, string language);
     }
 }

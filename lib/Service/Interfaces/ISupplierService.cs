@@ -17,5 +17,6 @@ namespace Com.ZenmeTro.Service.Interfaces
         IList<SupplierCmsViewModel> GetRelatedNewsFromSupplier(SupplierIdRequestToService request, string language);
         IList<SupplierCmsViewModel> GetActivitiesForSuppliers(SupplierIdRequestToService request, string language);
         SupplierCmsViewModel GetActivitiesForSupplier(int id, string language);
+        IList<SupplierViewModel> GetSuppliersFrom(ChemicalIdAndProviceIdRequestToService request, string language);
     }
 }

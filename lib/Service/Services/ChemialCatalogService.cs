@@ -25,13 +25,14 @@ namespace Com.ZenmeTro.Service.Services
         }
 
         /// <summary>
-        /// 中文目录节点及其子节点 (id 0 为根)
+        /// 目录节点及其子节点 (id 0 为根；zh-cn 取中文目录 F，其余取英文目录 E)
         /// </summary>
         public ChemialCatalogViewModel GetChemicalCatalog(ChemicalCatalogIdRequestToService request, string language)
         {
-            ChemialCatalogViewModel node = request.Id == 0 ? new ChemialCatalogViewModel() : GetNode(request.Id);
+            string type = language == "zh-cn" ? "F" : "E";
+            ChemialCatalogViewModel node = request.Id == 0 ? new ChemialCatalogViewModel { Type = type } : GetNode(request.Id);
             if (node == null) return null;
-            node.Children = GetChildren(request.Id, "F");
+            node.Children = GetChildren(request.Id, type);
             return node;
         }
 
@@ -128,9 +129,9 @@ namespace Com.ZenmeTro.Service.Services
         /// <summary>
         /// 化学品所在的分类节点（中文F，其余E）
         /// </summary>
-        public DataTable GetChemicalCatalog(ChemicalIdRequestToService request, string language)
+        public IList<ChemialCatalogViewModel> GetChemicalCatalog(ChemicalIdRequestToService request, string language)
         {
-            return this._chemialCatalogRepository.GetChemicalCatalogByCBNumber(request.Id, language == "zh-cn" ? "F" : "E");
+            return this._chemialCatalogRepository.GetChemicalCatalogsOfProduct(request.Id, language == "zh-cn" ? "F" : "E").Rows.Cast<DataRow>().Select(ToCatalog).ToList();
         }
 
         public IList<ChemialCatalogViewModel> GetChemicalCatalogCN(ChemicalIdRequestToService request, string language)
@@ -140,6 +141,42 @@ namespace Com.ZenmeTro.Service.Services
                 Id = Convert.ToInt32(r["MCID"]),
                 Name = r["MCName"].ToString()
             }).ToList();
+        }
+
+        private static ChemialCatalogViewModel ToCatalog(DataRow r)
+        {
+            return new ChemialCatalogViewModel
+            {
+                Id = Convert.ToInt32(r["MCID"]),
+                Name = r["MCName"].ToString(),
+                Type = r["Type"].ToString(),
+                CBNumber = r["Compare_TEXT"].ToString()
+            };
+        }
+
+        /// <summary>
+        /// 从根到含该化学品的目录节点的路径
+        /// </summary>
+        private IList<ChemialCatalogViewModel> GetPathFromProduct(string cbnumber, string type)
+        {
+            List<ChemialCatalogViewModel> path = new List<ChemialCatalogViewModel>();
+            DataTable table = this._chemialCatalogRepository.GetChemicalCatalogsOfProduct(cbnumber, type);
+            while (table.Rows.Count > 0 && path.Count < 20)
+            {
+                path.Insert(0, ToCatalog(table.Rows[0]));
+                table = this._chemialCatalogRepository.GetChemicalCatalogNode(Convert.ToInt32(table.Rows[0]["ParentMCID"]));
+            }
+            return path;
+        }
+
+        public IList<ChemialCatalogViewModel> GetChemicalCatalogPathFromENProduct(string cbnumber)
+        {
+            return GetPathFromProduct(cbnumber, "E");
+        }
+
+        public IList<ChemialCatalogViewModel> GetChemicalCatalogPathFromJPProduct(string cbnumber)
+        {
+            return GetPathFromProduct(cbnumber, "E");
         }
     }
 }

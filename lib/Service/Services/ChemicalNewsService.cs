@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Com.ZenmeTro.Commodity.ChemicalInformation;
 using Com.ZenmeTro.Service.Interfaces;
+using System;
 
 namespace Com.ZenmeTro.Service.Services
 {
@@ -130,6 +131,7 @@ namespace Com.ZenmeTro.Service.Services
                     Title = Utils.Utils.GetString(row, "Title"),
                     Source = Utils.Utils.GetString(row, "Source"),
                     Content = Utils.Utils.GetString(row, "Content"),
+                    WebUrl = Utils.Utils.GetString(row, "WebUrl"),
                     InputTime = Utils.Utils.GetString(row, "InputTime")
                 });
             }
@@ -140,6 +142,31 @@ namespace Com.ZenmeTro.Service.Services
         {
             return this._chemicalNewsRepository.GetCatalogNews(request.Id).Rows.Cast<DataRow>()
                 .Select(r => new ChemicalNewsViewModel { Id = System.Convert.ToInt32(r["NEWID"]), Title = r["Title"].ToString(), WebUrl = r["WebUrl"].ToString() }).ToList();
+        }
+
+        /// <summary>
+        /// 相关资讯，日期拆成年月日列
+        /// </summary>
+        public DataTable InitNewAContent(string cbnumber)
+        {
+            DataTable table = this._chemicalNewsRepository.GetChemicalNews(cbnumber);
+            table.Columns.Add("inputTimeYear");
+            table.Columns.Add("inputTimeMonth");
+            table.Columns.Add("inputTimeDay");
+            foreach (DataRow row in table.Rows)
+            {
+                DateTime time = Convert.ToDateTime(row["InputTime"]);
+                row["inputTimeYear"] = time.Year.ToString();
+                row["inputTimeMonth"] = time.ToString("MMM", System.Globalization.CultureInfo.InvariantCulture);
+                row["inputTimeDay"] = time.Day.ToString();
+            }
+            return table;
+        }
+
+        public string GetXBCPID(string newId)
+        {
+            DataTable table = this._chemicalNewsRepository.GetXBCPID(newId);
+            return table.Rows.Count == 0 ? "" : table.Rows[0]["XBCPID"].ToString();
         }
     }
 }

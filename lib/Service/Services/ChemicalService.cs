@@ -27,6 +27,7 @@ namespace Com.ZenmeTro.Service.Services
             return ds.Tables[0].Rows.Cast<DataRow>().Select(r => new ChemicalForNewViewModel
             {
                 Id = r["CBNumber"].ToString(),
+                CBNumber = r["CBNumber"].ToString(),
                 Name = r["Name"].ToString(),
                 Cas = r["CAS"].ToString(),
                 InputTime = r["InputTime"] is DateTime ? ((DateTime)r["InputTime"]).ToString("yyyy-MM-dd") : ""
@@ -35,12 +36,12 @@ namespace Com.ZenmeTro.Service.Services
 
         public DataTable GetInquiryList()
         {
-            throw new NotImplementedException();
+            return this._chemicalRepository.GetInquiryList();
         }
 
         public DataSet ImageProduct_Globa(int page, int pageSize)
         {
-            throw new NotImplementedException();
+            return this._chemicalRepository.ImageProduct_Globa(new PagerSetting(page, pageSize).Skip, pageSize);
         }
 
         public IList<ChemicalViewModel> GetGeneralChemicals(string language, PagerSetting pager)
@@ -60,18 +61,7 @@ namespace Com.ZenmeTro.Service.Services
 
         public IList<ChemicalForRelateViewModel> GetChemicals(ChemicalIdRequestToService request, string language)
         {
-            IList<ChemicalForRelateViewModel> list = new List<ChemicalForRelateViewModel>();
-            foreach (DataRow row in this._chemicalRepository.GetChemicals(request.Id, request.SymbolType).Rows)
-            {
-                list.Add(new ChemicalForRelateViewModel
-                {
-                    Id = Utils.Utils.GetString(row, "CBNumber"),
-                    Name = Utils.Utils.GetString(row, "ProdName"),
-                    EnglishName = Utils.Utils.GetString(row, "ProdEName"),
-                    Cas = Utils.Utils.GetString(row, "CAS")
-                });
-            }
-            return list;
+            return ToRelates(this._chemicalRepository.GetRelates(request.Id, request.SymbolType), language);
         }
 
         /// <summary>
@@ -87,14 +77,17 @@ namespace Com.ZenmeTro.Service.Services
             return (string.Equals(language, "en-us", System.StringComparison.OrdinalIgnoreCase) ? "/CASEN_" : "/CAS_") + chemical.Cas + ".htm";
         }
 
-        public IList<ChemicalForCasViewModel> GetChemical(CasRequestToService request, string language)
+        public IList<ChemicalViewModel> GetChemical(CasRequestToService request, string language)
         {
-            throw new NotImplementedException();
+            return this._chemicalRepository.GetChemicalsByCas(request.Cas).Rows.Cast<DataRow>().Select(r => ToChemical(r, language)).ToList();
         }
 
+        /// <summary>
+        /// 结构式图片地址
+        /// </summary>
         public string GetStructImage(ChemicalIdRequestToService request)
         {
-            throw new NotImplementedException();
+            return "/CAS/GIF/" + request.Id + ".gif";
         }
 
         public string GetReWriteUrl(string id)
@@ -150,18 +143,28 @@ namespace Com.ZenmeTro.Service.Services
 
         private static ChemicalViewModel ToChemical(DataRow r, string language)
         {
-            string code = LanguageCode(language);
-            string name = code == "CN" ? r["ProdCName"].ToString() : code == "JP" ? r["ProdJPName"].ToString() : "";
             return new ChemicalViewModel
             {
                 Id = r["CBNumber"].ToString(),
-                Name = name == "" ? r["ProdEName"].ToString() : name,
+                CBNumber = r["CBNumber"].ToString(),
+                Name = NameOf(r, language),
                 EnglishName = r["ProdEName"].ToString(),
+                CName = r["ProdCName"].ToString(),
+                EName = r["ProdEName"].ToString(),
+                JPName = r["ProdJPName"].ToString(),
+                DEName = Column(r, "ProdDEName", ""),
+                KRName = Column(r, "ProdKRName", ""),
                 Cas = r["CAS"].ToString(),
                 MF = r["MF"].ToString(),
-                dangerProductNum = r.Table.Columns.Contains("dangerProductNum") ? r["dangerProductNum"].ToString() : "0",
-                ISGovermentforbidProduct = r.Table.Columns.Contains("ISGovermentforbidProduct") ? r["ISGovermentforbidProduct"].ToString() : "0"
+                MW = Column(r, "MW", ""),
+                ISGovermentforbidProduct = Column(r, "ISGovermentforbidProduct", "0"),
+                dangerProductNum = Column(r, "dangerProductNum", "0")
             };
+        }
+
+        private static string Column(DataRow r, string column, string missing)
+        {
+            return r.Table.Columns.Contains(column) ? r[column].ToString() : missing;
         }
 
         private static IList<FreeProductViewModel> ToFreeProducts(DataTable dt, int recordCount)
@@ -198,8 +201,9 @@ namespace Com.ZenmeTro.Service.Services
 
         public SynonymViewModel GetSynonym(ChemicalIdRequestToService request, string language)
         {
-            DataTable dt = this._chemicalRepository.GetSynonyms(request.Id, LanguageCode(language));
-            return new SynonymViewModel { Synonyms = dt.Rows.Cast<DataRow>().Select(r => r["Synonym"].ToString()).ToList() };
+            string type = language == "zh-cn" ? "CNP" : language == "ja-jp" ? "JP" : "ENP";
+            DataTable dt = this._chemicalRepository.GetSynonyms(request.Id, type);
+            return new SynonymViewModel { Synonyms = dt.Rows.Cast<DataRow>().Select(r => r["SYMBOL_TEXT"].ToString()).ToList() };
         }
 
         /// <summary>
@@ -352,6 +356,131 @@ namespace Com.ZenmeTro.Service.Services
             };
             model.globalCount = model.GNSPCount + model.GWSPCount;
             return model;
+        }
+
+        /// <summary>
+        /// 按语言取化学品名称列（无该语言名称时取英文名）
+        /// </summary>
+        private static string NameOf(DataRow r, string language)
+        {
+            string column = "ProdEName";
+            switch ((language ?? "").ToLower())
+            {
+                case "zh-cn": column = "ProdCName"; break;
+                case "ja-jp": column = "ProdJPName"; break;
+                case "de-de": column = "ProdDEName"; break;
+                case "ko-kr": column = "ProdKRName"; break;
+            }
+            string name = r[column].ToString();
+            return name.Length > 0 ? name : r["ProdEName"].ToString();
+        }
+
+        private static IList<ChemicalForRelateViewModel> ToRelates(DataTable table, string language)
+        {
+            return table.Rows.Cast<DataRow>().Select(r => new ChemicalForRelateViewModel { Id = r["CBNumber"].ToString(), CBNumber = r["CBNumber"].ToString(), Name = NameOf(r, language), EnglishName = r["ProdEName"].ToString(), Cas = r["CAS"].ToString() }).ToList();
+        }
+
+        private IList<ChemicalPropertyViewModel> GetProperties(string cbnumber, string symbolType)
+        {
+            return this._chemicalRepository.GetProperties(cbnumber, symbolType).Rows.Cast<DataRow>()
+                .Select(r => new ChemicalPropertyViewModel { Name = r["PropertyCName"].ToString(), Value = r["PropertyValue"].ToString() }).ToList();
+        }
+
+        /// <summary>
+        /// 语言对应的用途代码
+        /// </summary>
+        private static string UseType(string language)
+        {
+            switch ((language ?? "").ToLower())
+            {
+                case "en-us": return "E";
+                case "ja-jp": return "JP";
+                case "de-de": return "DE";
+                case "ko-kr": return "KR";
+                default: return "D";
+            }
+        }
+
+        public string GetChemicalSummary(ChemicalIdRequestToService request, string language)
+        {
+            DataTable table = this._chemicalRepository.GetIntro(request.Id, language == "zh-cn" ? "CN" : "EN");
+            return table.Rows.Count == 0 ? "" : table.Rows[0]["Intro"].ToString();
+        }
+
+        public IList<ChemicalPropertyViewModel> GetChemicalPropertyForNature(ChemicalIdRequestToService request, string language)
+        {
+            return GetProperties(request.Id, request.SymbolType);
+        }
+
+        public IList<ChemicalPropertyViewModel> GetChemicalPropertyForUse(ChemicalIdRequestToService request, string language)
+        {
+            return GetProperties(request.Id, UseType(language));
+        }
+
+        public IList<ChemicalPropertyViewModel> GetChemicalPropertyForOther(ChemicalIdRequestToService request, string language)
+        {
+            return GetProperties(request.Id, request.SymbolType);
+        }
+
+        /// <summary>
+        /// 上游原料（关联类型 S）
+        /// </summary>
+        public IList<RawMaterialsViewModel> GetChemicalsForRawMaterials(ChemicalIdRequestToService request, string language)
+        {
+            return ToRelates(this._chemicalRepository.GetRelates(request.Id, "S"), language)
+                .Select(c => new RawMaterialsViewModel { ChemicalId = c.CBNumber, RelateType = c.Name }).ToList();
+        }
+
+        public IList<ChemicalForRelateViewModel> RelatedChemicalCatalog(ChemicalIdRequestToService request, string language)
+        {
+            return ToRelates(this._chemicalRepository.GetRelatedChemicalCatalog(request.Id), language);
+        }
+
+        public ChemicalViewModel GetChemicalOld(ChemicalIdRequestToService request, string language)
+        {
+            return GetChemical(request, language);
+        }
+
+        public IList<ChemicalPropertyViewModel> GetChemicalPropertyForNatureOld(ChemicalIdRequestToService request, string language)
+        {
+            return GetProperties(request.Id, request.SymbolType);
+        }
+
+        public IList<ChemicalProductPriceViewModel> GetChemicalProductPrice(ChemicalIdRequestToService request, string market)
+        {
+            return this._chemicalRepository.GetProductPrice(request.Id, market).Rows.Cast<DataRow>().Select(r => new ChemicalProductPriceViewModel
+            {
+                ProdName = r["ProdName"].ToString(),
+                Purity = r["Purity"].ToString(),
+                Package = r["Package"].ToString(),
+                Price = r["Price"].ToString(),
+                SupplierName = r["SupplierEName"].ToString(),
+                UpdateTime = Convert.ToDateTime(r["UpdateTime"]).ToString("yyyy-MM-dd")
+            }).ToList();
+        }
+
+        public string GetProdNameFromCBNumber(string cbnumber)
+        {
+            DataTable table = this._chemicalRepository.GetChemical(cbnumber);
+            return table.Rows.Count == 0 ? "" : table.Rows[0]["ProdEName"].ToString();
+        }
+
+        public DataSet GetNFPA(string cbnumber, string ip, string language)
+        {
+            return this._chemicalRepository.GetNFPA(cbnumber);
+        }
+
+        public DataSet GetNFPADescription(string language)
+        {
+            return this._chemicalRepository.GetNFPADescription(language);
+        }
+
+        /// <summary>
+        /// 韩文属性页的导航网址（无韩文名时为空）
+        /// </summary>
+        public string GetNavigateKR(string id, string krName)
+        {
+            return string.IsNullOrEmpty(krName) ? "" : "/ChemicalProductProperty_KR_" + id + ".htm";
         }
     }
 }

@@ -24,8 +24,8 @@ namespace Com.ZenmeTro.Service.Services
         /// </summary>
         public IList<ChemicalSupplyViewModel> GetChemicalsForSupply(string language, PagerSetting pager)
         {
-            DataSet ds = this._chemicalSupplyRepository.GetChemicalsForSupply(pager.Page, pager.PageSize);
-            pager.Total = System.Convert.ToInt32(ds.Tables[1].Rows[0]["Total"]);
+            DataSet ds = this._chemicalSupplyRepository.GetChemicalsForSupply(language, pager.Page, pager.PageSize);
+            pager.Total = System.Convert.ToInt32(ds.Tables[1].Rows[0][0]);
             return ToViewModels(ds.Tables[0]);
         }
 
@@ -57,6 +57,7 @@ namespace Com.ZenmeTro.Service.Services
                     ProductName = Utils.Utils.GetString(row, "ProdName"),
                     Cas = Utils.Utils.GetString(row, "Cas"),
                     SupplierId = Utils.Utils.GetString(row, "SupplierId"),
+                    CBSID = row.Table.Columns.Contains("CBSID") ? System.Convert.ToInt32(row["CBSID"]) : 0,
                     SupplierName = Utils.Utils.GetString(row, "SupplierName"),
                     Purity = Utils.Utils.GetString(row, "Purity"),
                     Package = Utils.Utils.GetString(row, "Package"),
@@ -88,6 +89,25 @@ namespace Com.ZenmeTro.Service.Services
                 ProductName = r["ProdEName"].ToString(),
                 Purity = r["Purity"].ToString()
             }).ToList();
+        }
+
+        private static ChemicalSupplyViewModel ToSupply(DataRow r)
+        {
+            return new ChemicalSupplyViewModel
+            {
+                Id = r["Id"].ToString(),
+                CBNumber = r["CBNumber"].ToString(),
+                ProductName = r["ProductName"].ToString(),
+                Cas = r["Cas"].ToString(),
+                CBSID = Convert.ToInt32(r["CBSID"]),
+                SupplierName = r["SupplierName"].ToString(),
+                InputTime = Convert.ToDateTime(r["InputTime"]).ToString("yyyy-MM-dd")
+            };
+        }
+
+        public IList<ChemicalSupplyViewModel> GetChemicalsForSupply(ChemicalIdRequestToService request, string language)
+        {
+            return this._chemicalSupplyRepository.GetChemicalsForSupply(request.Id, language).Rows.Cast<DataRow>().Select(ToSupply).ToList();
         }
     }
 }

@@ -65,5 +65,19 @@ namespace Com.ZenmeTro.Service.Services
         {
             return language == "zh-cn" ? "CN" : "EN";
         }
+
+        /// <summary>
+        /// MSDS 标题（zh-cn 取中文 MSDS，其余取英文）
+        /// </summary>
+        public IList<MsdsTitleViewModel> GetMsdsTitles(ChemicalIdRequestToService request, string language)
+        {
+            return this._msdsRepository.GetMsdsTitles(request.Id, language == "zh-cn" ? "CN" : "EN").Rows.Cast<DataRow>()
+                .Select(r => new MsdsTitleViewModel { CBNumber = r["CBNumber"].ToString(), Title = r["Title"].ToString(), Url = r["URL"].ToString() }).ToList();
+        }
+
+        public IList<MsdsTitleViewModel> GetMsdsTitlesUS(ChemicalIdRequestToService request, string language)
+        {
+            return GetMsdsTitles(request, "en-us");
+        }
     }
 }

@@ -5,6 +5,8 @@ using System.Data;
 using System.Collections.Generic;
 using Com.ZenmeTro.Commodity.ChemicalPrice;
 using Com.ZenmeTro.Service.Interfaces;
+using System.Linq;
+using System;
 
 namespace Com.ZenmeTro.Service.Services
 {
@@ -22,7 +24,7 @@ namespace Com.ZenmeTro.Service.Services
         /// </summary>
         public IList<SupplierChemicalPriceViewModel> GetSupplierChemicalPrices(CasRequestToService request, string language)
         {
-            return ToViewModels(this._supplierChemicalPriceRepository.GetSupplierChemicalPrices(request.Cas, "R"));
+            return ToViewModels(this._supplierChemicalPriceRepository.GetSupplierChemicalPrices(request.Cas, "R", language));
         }
 
         /// <summary>
@@ -99,6 +101,8 @@ namespace Com.ZenmeTro.Service.Services
                     PriceId = Utils.Utils.GetString(row, "ID"),
                     Id = Utils.Utils.GetString(row, "CBNumber"),
                     ProductName = Utils.Utils.GetString(row, "ProdName"),
+                    CBNumber = Utils.Utils.GetString(row, "CBNumber"),
+                    ProdName = Utils.Utils.GetString(row, "ProdName"),
                     Cas = Utils.Utils.GetString(row, "CAS"),
                     SupplierName = Utils.Utils.GetString(row, "SupplierName"),
                     Purity = Utils.Utils.GetString(row, "Purity"),

@@ -26,8 +26,7 @@ namespace Com.ZenmeTro.Service.Services
 
         public IList<SupplierViewModel> GetSuppliers(ChemicalIdAndProviceIdRequestToService request, string language)
         {
-            return this._supplierModelRepository.GetSuppliers(request.ChemicalId, request.ProviceId).Rows.Cast<DataRow>()
-                .Select(r => ToSupplier(r, language)).ToList();
+            return GetSuppliersFrom(request, language);
         }
 
         /// <summary>
@@ -158,6 +157,25 @@ namespace Com.ZenmeTro.Service.Services
         public SupplierCmsViewModel GetActivitiesForSupplier(int id, string language)
         {
             return ToCms(this._supplierModelRepository.GetSupplierCmsById(id, "A")).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// 供应该化学品的供应商（zh-cn 取中文名称与网址）
+        /// </summary>
+        public IList<SupplierViewModel> GetSuppliersFrom(ChemicalIdAndProviceIdRequestToService request, string language)
+        {
+            bool zh = language == "zh-cn";
+            return this._supplierModelRepository.GetSuppliersOfProduct(request.ChemicalId, request.ProviceId).Rows.Cast<DataRow>().Select(r => new SupplierViewModel
+            {
+                Id = Convert.ToInt32(r["CBSID"]),
+                CBSID = r["CBSID"].ToString(),
+                Name = r[zh ? "SupplierCName" : "SupplierEName"].ToString(),
+                Nationality = r[zh ? "SCNationality" : "SNationality"].ToString(),
+                Tel = r["Tel"].ToString(),
+                Fax = r["Fax"].ToString(),
+                Email = r["Email"].ToString(),
+                Url = r[zh ? "URLCN" : "URL"].ToString()
+            }).ToList();
         }
     }
 }

@@ -21,5 +21,7 @@ namespace Com.ZenmeTro.Service.ViewModels
         public string CBNumber { get; set; }
 
         public IList<ChemialCatalogViewModel> Children { get; set; }
+
+        public string Type { get; set; }
     }
 }

@@ -9,5 +9,7 @@ namespace Com.ZenmeTro.Service.ViewModels
         public string Cas { get; set; }
 
         public string InputTime { get; set; }
+
+        public string CBNumber { get; set; }
     }
 }

@@ -6,5 +6,7 @@ namespace Com.ZenmeTro.Service.ViewModels
         public string Name { get; set; }
         public string EnglishName { get; set; }
         public string Cas { get; set; }
+
+        public string CBNumber { get; set; }
     }
 }

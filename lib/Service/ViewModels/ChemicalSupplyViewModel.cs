@@ -13,5 +13,7 @@ namespace Com.ZenmeTro.Service.ViewModels
         public string Price { get; set; }
         public string Content { get; set; }
         public string InputTime { get; set; }
+
+        public int CBSID { get; set; }
     }
 }

@@ -9,5 +9,19 @@ namespace Com.ZenmeTro.Service.ViewModels
         public string MF { get; set; }
         public string dangerProductNum { get; set; }
         public string ISGovermentforbidProduct { get; set; }
+
+        public string CBNumber { get; set; }
+
+        public string CName { get; set; }
+
+        public string EName { get; set; }
+
+        public string JPName { get; set; }
+
+        public string DEName { get; set; }
+
+        public string KRName { get; set; }
+
+        public string MW { get; set; }
     }
 }

@@ -13,5 +13,9 @@ namespace Com.ZenmeTro.Service.ViewModels
         public string UpdateTime { get; set; }
         public string KeyWordsToREWriteUrl { get; set; }
         public string RecordCount { get; set; }
+
+        public string CBNumber { get; set; }
+
+        public string ProdName { get; set; }
     }
 }

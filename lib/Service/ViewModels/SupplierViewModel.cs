@@ -10,5 +10,7 @@ namespace Com.ZenmeTro.Service.ViewModels
         public string Email { get; set; }
         public string Url { get; set; }
         public string Summary { get; set; }
+
+        public string CBSID { get; set; }
     }
 }

@@ -9,17 +9,6 @@ namespace Com.ZenmeTro.Commodity.ChemicalInformation.Repository
 {
     public class ChemialCatalogRepository : IChemialCatalogRepository
     {
-        public DataTable GetChemicalCatalogByCBNumber(string cbnumber, string type)
-        {
-            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
-            using (DbCommand cmd = db.GetSqlStringCommand("SELECT p.MCID, p.MCName FROM chembook.dbo.ChemBookProductMainClassUnicode c JOIN chembook.dbo.ChemBookProductMainClassUnicode p ON p.MCID = c.ParentMCID WHERE c.Compare_TEXT = @CBNumber AND c.Type = @Type ORDER BY p.Sort, p.MCID"))
-            {
-                db.AddInParameter(cmd, "@CBNumber", DbType.String, cbnumber);
-                db.AddInParameter(cmd, "@Type", DbType.String, type);
-                return db.ExecuteDataSet(cmd).Tables[0];
-            }
-        }
-
         /// <summary>
         /// 子目录, type: F 中文, E 英文, J 日文
         /// </summary>
@@ -61,6 +50,21 @@ namespace Com.ZenmeTro.Commodity.ChemicalInformation.Repository
                 db.AddInParameter(cmd, "@CBNumber", DbType.String, cbnumber);
                 return db.ExecuteDataSet(cmd).Tables[0];
             }
+        }
+
+
+        public DataTable GetChemicalCatalogNode(int id)
+        {
+            return SqlQuery.Query("SELECT MCID, ParentMCID, MCName, Type, Compare_TEXT FROM chembook.dbo.ChemBookProductMainClassUnicode WHERE MCID=@MCID", "@MCID", id).Tables[0];
+        }
+
+        /// <summary>
+        /// 含该化学品（叶子 Compare_TEXT）的目录节点
+        /// </summary>
+        public DataTable GetChemicalCatalogsOfProduct(string cbnumber, string type)
+        {
+            return SqlQuery.Query("SELECT c.MCID, c.ParentMCID, c.MCName, c.Type, c.Compare_TEXT FROM chembook.dbo.ChemBookProductMainClassUnicode l " +
+                "JOIN chembook.dbo.ChemBookProductMainClassUnicode c ON c.MCID=l.ParentMCID WHERE l.Compare_TEXT=@CBNumber AND l.Type=@Type ORDER BY c.Sort, c.MCID", "@CBNumber", cbnumber, "@Type", type).Tables[0];
         }
     }
 }

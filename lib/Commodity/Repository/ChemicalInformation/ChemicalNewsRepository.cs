@@ -12,7 +12,7 @@ namespace Com.ZenmeTro.Commodity.Repository.ChemicalInformation
         public DataTable GetChemicalNews(string cbnumber)
         {
             Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
-            using (DbCommand cmd = db.GetSqlStringCommand("SELECT c.NEWID, c.CBNumber, c.Title, c.Source, c.Content, c.InputTime FROM chembook.dbo.ChemicalNews c WHERE c.CBNumber = @CBNumber ORDER BY c.InputTime DESC, c.NEWID DESC"))
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT c.NEWID, c.CBNumber, c.Title, c.Source, c.Content, c.WebUrl, c.InputTime FROM chembook.dbo.ChemicalNews c WHERE c.CBNumber = @CBNumber ORDER BY c.InputTime DESC, c.NEWID DESC"))
             {
                 db.AddInParameter(cmd, "@CBNumber", DbType.String, cbnumber);
                 return db.ExecuteDataSet(cmd).Tables[0];
@@ -22,7 +22,7 @@ namespace Com.ZenmeTro.Commodity.Repository.ChemicalInformation
         public DataTable GetChemicalNewsById(int id)
         {
             Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
-            using (DbCommand cmd = db.GetSqlStringCommand("SELECT c.NEWID, c.CBNumber, c.Title, c.Source, c.Content, c.InputTime FROM chembook.dbo.ChemicalNews c WHERE c.NEWID = @ID"))
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT c.NEWID, c.CBNumber, c.Title, c.Source, c.Content, c.WebUrl, c.InputTime FROM chembook.dbo.ChemicalNews c WHERE c.NEWID = @ID"))
             {
                 db.AddInParameter(cmd, "@ID", DbType.Int32, id);
                 return db.ExecuteDataSet(cmd).Tables[0];
@@ -173,6 +173,11 @@ namespace Com.ZenmeTro.Commodity.Repository.ChemicalInformation
             return SqlQuery.Query("SELECT n.NEWID, n.Title, n.WebUrl FROM chembook.dbo.ChemicalNews n"
                 + " JOIN chembook.dbo.ChemBookProductMainClassUnicode c ON c.Compare_TEXT=n.CBNumber WHERE c.ParentMCID=@ParentMCID ORDER BY n.InputTime DESC",
                 "@ParentMCID", catalogId).Tables[0];
+        }
+
+        public DataTable GetXBCPID(string newId)
+        {
+            return SqlQuery.Query("SELECT XBCPID FROM chembook.dbo.ChemicalNews WHERE NEWID=@NEWID", "@NEWID", newId).Tables[0];
         }
     }
 }

@@ -22,7 +22,7 @@ namespace Com.ZenmeTro.Commodity.Repository.ChemicalInformation
         public DataTable GetGHSPHCode(string cbnumber, string codeType)
         {
             Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
-            using (DbCommand cmd = db.GetSqlStringCommand("SELECT g.Code, g.Statement FROM chembook.dbo.ChemBookProductGHSPHCode g WHERE g.CBNumber = @CBNumber AND g.CodeType = @CodeType ORDER BY g.Code"))
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT g.Code, g.Statement FROM chembook.dbo.ChemBookProductGHSCode g WHERE g.CBNumber = @CBNumber AND g.CodeType = @CodeType ORDER BY g.Code"))
             {
                 db.AddInParameter(cmd, "@CBNumber", DbType.String, cbnumber);
                 db.AddInParameter(cmd, "@CodeType", DbType.String, codeType);
@@ -46,6 +46,11 @@ namespace Com.ZenmeTro.Commodity.Repository.ChemicalInformation
             return SqlQuery.Query("SELECT p.CBNumber, CASE @Language WHEN 'CN' THEN p.ProdCName ELSE p.ProdEName END AS Name, p.CAS, m.Title, m.Content"
                 + " FROM chembook.dbo.ChemBookMSDS m JOIN chembook.dbo.ChemBookProduct p ON p.CBNumber=m.CBNumber WHERE m.CBNumber=@CBNumber AND m.Language=@Language",
                 "@CBNumber", cbNumber, "@Language", msdsLanguage).Tables[0];
+        }
+
+        public DataTable GetMsdsTitles(string cbnumber, string language)
+        {
+            return SqlQuery.Query("SELECT CBNumber, Title, URL FROM chembook.dbo.ChemBookMSDS WHERE CBNumber=@CBNumber AND Language=@Language ORDER BY MSDSID", "@CBNumber", cbnumber, "@Language", language).Tables[0];
         }
     }
 }

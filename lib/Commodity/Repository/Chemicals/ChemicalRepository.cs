@@ -9,16 +9,6 @@ namespace Com.ZenmeTro.Commodity.Repository.Chemicals
 {
     public class ChemicalRepository : IChemicalRepository
     {
-        public DataTable GetChemicals(string cbnumber, string symbolType)
-        {
-            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
-            using (DbCommand cmd = db.GetSqlStringCommand("SELECT p.CBNumber, p.ProdCName AS ProdName, p.ProdEName, p.CAS FROM chembook.dbo.ChemBookProductRelate r JOIN chembook.dbo.ChemBookProduct p ON p.CBNumber = r.RelateCBNumber WHERE r.CBNumber = @CBNumber AND r.SymbolType = @SymbolType ORDER BY r.Sort, p.CBNumber"))
-            {
-                db.AddInParameter(cmd, "@CBNumber", DbType.String, cbnumber);
-                db.AddInParameter(cmd, "@SymbolType", DbType.String, symbolType);
-                return db.ExecuteDataSet(cmd).Tables[0];
-            }
-        }
 
         /// <summary>
         /// 按语言取产品名: 中文 ProdCName, 日文 ProdJPName, 其他 ProdEName
@@ -109,7 +99,7 @@ namespace Com.ZenmeTro.Commodity.Repository.Chemicals
 
         public DataTable GetChemical(string cbnumber)
         {
-            return Query("SELECT CBNumber, ProdCName, ProdEName, ProdJPName, CAS, MF, dangerProductNum, ISGovermentforbidProduct FROM chembook.dbo.ChemBookProduct WHERE CBNumber = @CBNumber", "@CBNumber", DbType.String, cbnumber).Tables[0];
+            return SqlQuery.Query("SELECT p.*, (SELECT COUNT(*) FROM chembook.dbo.ChemBookSupplierProduct s WHERE s.CBNumber=p.CBNumber) AS SupplierCount FROM chembook.dbo.ChemBookProduct p WHERE p.CBNumber=@CBNumber", "@CBNumber", cbnumber).Tables[0];
         }
 
         /// <summary>
@@ -123,12 +113,12 @@ namespace Com.ZenmeTro.Commodity.Repository.Chemicals
 
         public object GetProductDescription(string cbnumber, string language)
         {
-            return Scalar("SELECT Intro FROM chembook.dbo.ChemBookProductIntro WHERE CBNumber = @CBNumber AND Language = @Language", "@CBNumber", DbType.String, cbnumber, "@Language", DbType.String, language);
+            return Scalar("SELECT Intro FROM chembook.dbo.ChemBookProduct_Intro WHERE CBNumber = @CBNumber AND Language = @Language", "@CBNumber", DbType.String, cbnumber, "@Language", DbType.String, language);
         }
 
         public DataTable GetSynonyms(string cbnumber, string language)
         {
-            return Query("SELECT Synonym FROM chembook.dbo.ChemBookProductSynonym WHERE CBNumber = @CBNumber AND Language = @Language ORDER BY SynonymID", "@CBNumber", DbType.String, cbnumber, "@Language", DbType.String, language).Tables[0];
+            return Query("SELECT SYMBOL_TEXT FROM chembook.dbo.ChemBookProductSYMBOL WHERE CBNumber = @CBNumber AND SYMBOL_TYPE = @Language ORDER BY SYMBOLID", "@CBNumber", DbType.String, cbnumber, "@Language", DbType.String, language).Tables[0];
         }
 
         public object GetIPType(long ip)
@@ -231,6 +221,72 @@ namespace Com.ZenmeTro.Commodity.Repository.Chemicals
                 db.AddInParameter(cmd, "@CB", DbType.String, cbnumber);
                 return db.ExecuteDataSet(cmd).Tables[0];
             }
+        }
+
+
+        public DataTable GetInquiryList()
+        {
+            return SqlQuery.Query("SELECT TOP 10 InquiryID, CBNumber, ProductName, CAS, Quantity, Country, InputTime FROM chembook.dbo.ProductInquiry ORDER BY InputTime DESC, InquiryID DESC").Tables[0];
+        }
+
+        /// <summary>
+        /// 带图片的供应商产品：T0 一页产品，T1 这些产品的包装价格，T2 总数
+        /// </summary>
+        public DataSet ImageProduct_Globa(int skip, int take)
+        {
+            return SqlQuery.Query("SELECT p.ProductId, p.CBSID, p.CBNumber, p.ProdEName, p.CAS, p.Purity, p.ImgUrl FROM chembook.dbo.SupplierProduct p WHERE p.ImgUrl IS NOT NULL " +
+                "ORDER BY p.ProductId DESC OFFSET @Skip ROWS FETCH NEXT @Take ROWS ONLY; " +
+                "SELECT k.ProductId, k.Package, k.Price, k.Currency FROM chembook.dbo.SupplierProductPackage k JOIN (SELECT p.ProductId FROM chembook.dbo.SupplierProduct p WHERE p.ImgUrl IS NOT NULL " +
+                "ORDER BY p.ProductId DESC OFFSET @Skip ROWS FETCH NEXT @Take ROWS ONLY) x ON x.ProductId=k.ProductId ORDER BY k.ProductId DESC, k.Price; " +
+                "SELECT COUNT(*) FROM chembook.dbo.SupplierProduct WHERE ImgUrl IS NOT NULL",
+                "@Skip", skip, "@Take", take);
+        }
+
+        private const string Names = "p.CBNumber, p.ProdCName, p.ProdEName, p.ProdJPName, p.ProdDEName, p.ProdKRName, p.CAS";
+
+        public DataTable GetChemicalsByCas(string cas)
+        {
+            return SqlQuery.Query("SELECT p.* FROM chembook.dbo.ChemBookProduct p WHERE p.CAS=@CAS ORDER BY p.CBNumber", "@CAS", cas).Tables[0];
+        }
+
+        public DataTable GetIntro(string cbnumber, string language)
+        {
+            return SqlQuery.Query("SELECT Intro FROM chembook.dbo.ChemBookProduct_Intro WHERE CBNumber=@CBNumber AND Language=@Language", "@CBNumber", cbnumber, "@Language", language).Tables[0];
+        }
+
+        public DataTable GetProperties(string cbnumber, string symbolType)
+        {
+            return SqlQuery.Query("SELECT PropertyCName, PropertyValue FROM chembook.dbo.ChemBookProductProperty WHERE CBNumber=@CBNumber AND SymbolType=@SymbolType ORDER BY Sort, PropertyID", "@CBNumber", cbnumber, "@SymbolType", symbolType).Tables[0];
+        }
+
+        public DataTable GetRelates(string cbnumber, string symbolType)
+        {
+            return SqlQuery.Query("SELECT " + Names + " FROM chembook.dbo.ChemBookProductRelate r JOIN chembook.dbo.ChemBookProduct p ON p.CBNumber=r.RelateCBNumber WHERE r.CBNumber=@CBNumber AND r.SymbolType=@SymbolType ORDER BY r.RelateID", "@CBNumber", cbnumber, "@SymbolType", symbolType).Tables[0];
+        }
+
+        /// <summary>
+        /// 与该化学品同一目录节点下的其他化学品
+        /// </summary>
+        public DataTable GetRelatedChemicalCatalog(string cbnumber)
+        {
+            return SqlQuery.Query("SELECT DISTINCT " + Names + " FROM chembook.dbo.ChemBookProductMainClassUnicode c JOIN chembook.dbo.ChemBookProductMainClassUnicode s ON s.ParentMCID=c.ParentMCID AND s.Type=c.Type " +
+                "JOIN chembook.dbo.ChemBookProduct p ON p.CBNumber=s.Compare_TEXT WHERE c.Compare_TEXT=@CBNumber AND p.CBNumber<>@CBNumber ORDER BY p.CBNumber", "@CBNumber", cbnumber).Tables[0];
+        }
+
+        public DataTable GetProductPrice(string cbnumber, string market)
+        {
+            return SqlQuery.Query("SELECT c.Id, c.CBNumber, c.CAS, c.ProdName, c.Purity, c.Package, c.Price, c.UpdateTime, s.SupplierEName, s.SupplierCName FROM chembook.dbo.SupplierChemicalPrice c " +
+                "JOIN chembook.dbo.ChemBookSupplier s ON s.CBSID=c.CBSID WHERE c.CBNumber=@CBNumber AND c.ShowType=@ShowType ORDER BY c.Price", "@CBNumber", cbnumber, "@ShowType", market).Tables[0];
+        }
+
+        public DataSet GetNFPA(string cbnumber)
+        {
+            return SqlQuery.Query("SELECT CBNumber, Health, Flammability, Reactivity, Special FROM chembook.dbo.ChemBookProductNFPA WHERE CBNumber=@CBNumber", "@CBNumber", cbnumber);
+        }
+
+        public DataSet GetNFPADescription(string language)
+        {
+            return SqlQuery.Query("SELECT Category, Level, Description FROM chembook.dbo.NFPADescription WHERE Language=@Language ORDER BY Category, Level", "@Language", language);
         }
     }
 }

@@ -9,16 +9,6 @@ namespace Com.ZenmeTro.Commodity.Repository.Chemicals
 {
     public class ChemicalSupplyRepository : IChemicalSupplyRepository
     {
-        public DataSet GetChemicalsForSupply(int start, int pageSize)
-        {
-            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
-            using (DbCommand cmd = db.GetSqlStringCommand("SELECT s.ID, s.CBNumber, s.ProdName, s.Cas, s.SupplierId, s.SupplierName, s.Purity, s.Package, s.Price, s.Content, s.InputTime FROM chembook.dbo.ChemicalSupply s ORDER BY s.InputTime DESC, s.ID DESC OFFSET @Start ROWS FETCH NEXT @PageSize ROWS ONLY; SELECT COUNT(*) AS Total FROM chembook.dbo.ChemicalSupply"))
-            {
-                db.AddInParameter(cmd, "@Start", DbType.Int32, start);
-                db.AddInParameter(cmd, "@PageSize", DbType.Int32, pageSize);
-                return db.ExecuteDataSet(cmd);
-            }
-        }
 
         public DataTable GetChemicalSupply(int id)
         {
@@ -67,6 +57,37 @@ namespace Com.ZenmeTro.Commodity.Repository.Chemicals
             return SqlQuery.Query("SELECT s.ProductID, s.CBNumber, s.CAS, s.ProdEName, s.Purity FROM chembook.dbo.SupplierProduct s"
                 + " JOIN chembook.dbo.ChemBookProductMainClassUnicode c ON c.Compare_TEXT=s.CBNumber WHERE c.ParentMCID=@ParentMCID ORDER BY s.ProductID",
                 "@ParentMCID", catalogId).Tables[0];
+        }
+
+        /// <summary>
+        /// 最新供应信息（skip 为起始行）：T0 一页记录，T1 总数
+        /// </summary>
+        public DataSet GetChemicalsForSupply(string language, int skip, int take)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand(
+                "SELECT s.Id, s.CBNumber, s.ProductName, COALESCE(s.ProdName, s.ProductName) AS ProdName, s.Cas, s.CBSID, s.CBSID AS SupplierId, " +
+                "COALESCE(s.SupplierName, CASE WHEN @Language='zh-cn' THEN p.SupplierCName ELSE p.SupplierEName END) AS SupplierName, s.Purity, s.Package, s.Price, s.Content, s.InputTime " +
+                "FROM chembook.dbo.ChemicalSupply s LEFT JOIN chembook.dbo.ChemBookSupplier p ON p.CBSID=s.CBSID WHERE s.Language=@Language " +
+                "ORDER BY s.InputTime DESC, s.Id DESC OFFSET @Skip ROWS FETCH NEXT @Take ROWS ONLY; " +
+                "SELECT COUNT(*) FROM chembook.dbo.ChemicalSupply WHERE Language=@Language"))
+            {
+                db.AddInParameter(cmd, "@Language", DbType.String, language);
+                db.AddInParameter(cmd, "@Skip", DbType.Int32, skip);
+                db.AddInParameter(cmd, "@Take", DbType.Int32, take);
+                return db.ExecuteDataSet(cmd);
+            }
+        }
+
+        /// <summary>
+        /// 某化学品的供应信息
+        /// </summary>
+        public DataTable GetChemicalsForSupply(string cbnumber, string language)
+        {
+            return SqlQuery.Query(
+                "SELECT s.Id, s.CBNumber, s.ProductName, s.Cas, s.CBSID, CASE WHEN @Language='zh-cn' THEN p.SupplierCName ELSE p.SupplierEName END AS SupplierName, s.InputTime " +
+                "FROM chembook.dbo.ChemicalSupply s JOIN chembook.dbo.ChemBookSupplier p ON p.CBSID=s.CBSID WHERE s.CBNumber=@CBNumber AND s.Language=@Language ORDER BY s.InputTime DESC, s.Id DESC OFFSET 0 ROWS FETCH NEXT 20 ROWS ONLY",
+                "@CBNumber", cbnumber, "@Language", language).Tables[0];
         }
     }
 }
