@@ -1,6 +1,15 @@
+using System.Collections.Generic;
+using System.Data;
+using Com.ZenmeTro.Infrastructure.Utility;
+using Com.ZenmeTro.Service.ViewModels;
+
 namespace Com.ZenmeTro.Service.Interfaces
 {
     public interface IPaymentInstructService
     {
+        DataSet GetBankStatement(string userName, int searchType, string dateBegin, string dateEnd, string moneyBegin, string moneyEnd, string towhere, PagerSetting pager);
+        DataSet GetSubstitutePayment(string userName, PagerSetting pager);
+        DataSet GetShareUserInfo(string userName);
+        IList<ExceptionInvoiceViewModel> GetExceptionInvoiceByUserName(string userName, string dateBegin, string dateEnd, PagerSetting pager);
     }
 }
