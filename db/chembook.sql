@@ -471,24 +471,6 @@ CREATE TABLE BrandProductPackageGradePrice (
   PRIMARY KEY (BrandProductPackageID, Grade)
 );
 
--- marketing coupons a member holds, and the brands/packages coupons may not be used for
-CREATE TABLE MarketingCoupon (
-  MarketingCouponID INT AUTO_INCREMENT PRIMARY KEY,
-  UserName NVARCHAR(100) NOT NULL,
-  CouponName NVARCHAR(100) NOT NULL,
-  Amount DECIMAL(18,2) NOT NULL,
-  EndTime DATETIME NOT NULL,
-  IsUsed BIT NOT NULL DEFAULT 0,
-  KEY (UserName)
-);
-
-CREATE TABLE NoUseCoupon (
-  NoUseCouponID INT AUTO_INCREMENT PRIMARY KEY,
-  BrandId INT NOT NULL DEFAULT 0,
-  BrandProductPackageId INT NOT NULL DEFAULT 0,
-  UserName NVARCHAR(100) NULL
-);
-
 -- the 3A storefront supplier (cid 30623) that MerchantController serves
 INSERT INTO ChemBookSupplier (CBSID, SupplierCName, SupplierEName, SNationality, ProviceId) VALUES (30623, '3A直销', '3A Direct', 'China', 1000);
 

@@ -4,8 +4,8 @@ namespace Com.ZenmeTro.Member
 {
     public interface IMarketingCouponRepository
     {
+        DataTable GetReceiveCoupons(string userName);
         DataTable GetMarketingCoupons(string userName);
-        DataTable GetNoUseCouponBrandId(string userName);
-        DataTable GetNoUseCouponBrandProductPackageId();
+        DataTable GetNoUseCoupons(string userName);
     }
 }

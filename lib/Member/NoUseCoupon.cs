@@ -5,7 +5,7 @@ namespace Com.ZenmeTro.Member
     /// </summary>
     public class NoUseCoupon
     {
-        public int BrandId { get; set; }
-        public int BrandProductPackageId { get; set; }
+        public long BrandId { get; set; }
+        public long BrandProductPackageId { get; set; }
     }
 }

@@ -8,7 +8,7 @@ DELETE FROM ChemBookProductProperty WHERE CBNumber LIKE 'CB8900_';
 DELETE FROM ChemBookMSDS WHERE CBNumber LIKE 'CB8900_';
 DELETE FROM BrandProductPackageGradePrice WHERE BrandProductPackageID BETWEEN 89001 AND 89009;
 DELETE FROM BrandProductPackage WHERE BrandProductPackageID BETWEEN 89001 AND 89009;
-DELETE FROM NoUseCoupon WHERE NoUseCouponID BETWEEN 89001 AND 89009;
+DELETE FROM telvalio.MarketingCouponNoUse WHERE MarketingCouponNoUseID BETWEEN 89001 AND 89009;
 DELETE FROM LuceneKeyWord WHERE KeyWord LIKE 'T8%';
 DELETE FROM ChemBookProductMainClassUnicode WHERE MCID BETWEEN 89001 AND 89009;
 INSERT INTO ChemBookProduct (CBNumber, ProdCName, ProdEName, ProdJPName, ProdDEName, CAS, MF, MW, MDLNumber, StructureUrl, ISGovermentforbidProduct) VALUES
@@ -34,9 +34,9 @@ INSERT INTO BrandProductPackage (BrandProductPackageID, BrandId, BrandName, CBSI
   (89004, 46, 'T8Brand', 30623, 'CB89001', 'T8苯甲酸3A', '99.5%', '1g', 12.00, 3, 0, '2026-01-04'),
   (89005, 46, 'T8Brand', 30623, 'CB89001', 'T8苯甲酸3A', '99.5%', '5g', 50.00, 0, 0, '2026-01-05');
 INSERT INTO BrandProductPackageGradePrice (BrandProductPackageID, Grade, Price) VALUES (89001, 'T8金牌', 80.00), (89001, 'T8银牌', 85.00);
-INSERT INTO NoUseCoupon (NoUseCouponID, BrandId, BrandProductPackageId) VALUES (89001, 0, 89002);
+INSERT INTO telvalio.MarketingCouponNoUse (MarketingCouponNoUseID, BrandId, BrandProductPackageId) VALUES (89001, 0, 89002);
 INSERT INTO LuceneKeyWord (KeyWord) VALUES ('T8试剂');
 INSERT INTO ChemBookProductMainClassUnicode (MCID, ParentMCID, MCName, Type, Compare_TEXT) VALUES
   (89001, 0, 'T8Organic acids', 'E', NULL), (89002, 89001, 'T8Benzoic acid', 'E', 'CB89001');
-DELETE FROM MarketingCoupon WHERE MarketingCouponID = 89001;
-INSERT INTO MarketingCoupon (MarketingCouponID, UserName, CouponName, Amount, EndTime) VALUES (89001, 'T4buyer', 'T8满100减10', 10.00, '2099-01-01');
+DELETE FROM telvalio.MarketingCoupon WHERE MarketingCouponID = 89001;
+INSERT INTO telvalio.MarketingCoupon (MarketingCouponID, Owner, CouponAmountMoney, BottomAmountMoney, BeginDate, EndDate) VALUES (89001, 'T8', 10.00, 100.00, '2020-01-01', '2099-01-01');

@@ -2,6 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using Microsoft.Practices.EnterpriseLibrary.Data;
+using Com.ZenmeTro.Infrastructure.Utility;
+using Com.ZenmeTro.Infrastructure.Configurations;
+using System.Data.Common;
 using Com.ZenmeTro.Product.Model;
 
 namespace Com.ZenmeTro.Product.Repository
@@ -166,6 +170,44 @@ namespace Com.ZenmeTro.Product.Repository
                 view.StandardProduct = new StandardProduct { CbNumber = s["CBNumber"].ToString(), ChineseName = s["ProdCName"].ToString(), EnglishName = s["ProdEName"].ToString(), Cas = s["CAS"].ToString() };
             }
             return view;
+        }
+
+        /// <summary>
+        /// 直销供应商及产品信息
+        /// </summary>
+        public DataTable GetSupplyInfo(string cbnumber, string usercode)
+        {
+            return DirectSalesQuery("SELECT TOP 1 SupplierName, ProductName, Cas, CBNumber FROM telvalio.dbo.DirectSalesProduct WHERE CBNumber=@CBNumber AND UserCode=@UserCode", cbnumber, usercode);
+        }
+
+        /// <summary>
+        /// 直销产品的包装规格与价格
+        /// </summary>
+        public DataTable GetProductSpec(string cbnumber, string usercode)
+        {
+            return DirectSalesQuery("SELECT d.DirectSalesProductID, d.Purity, d.Number, u.Name AS Unit, d.Price, d.Stock FROM telvalio.dbo.DirectSalesProduct d INNER JOIN telvalio.dbo.PackAgeUnitOfInquiryProduct u ON u.PackAgeUnitOfInquiryProductID=d.UnitId WHERE d. CBNumber=@CBNumber AND UserCode=@UserCode ORDER BY Price", cbnumber, usercode);
+        }
+
+        /// <summary>
+        /// usercode 为加密的直销商编码（与 DelegateInquiryDirectOrder 同一密钥）
+        /// </summary>
+        private static DataTable DirectSalesQuery(string sql, string cbnumber, string usercode)
+        {
+            try
+            {
+                usercode = new DesEncrypt().Decrypt(usercode, "DES_KEY_PLACEHOLDER");
+            }
+            catch (Exception)
+            {
+                usercode = "";
+            }
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand(sql))
+            {
+                db.AddInParameter(cmd, "@CBNumber", DbType.String, cbnumber);
+                db.AddInParameter(cmd, "@UserCode", DbType.String, usercode);
+                return db.ExecuteDataSet(cmd).Tables[0];
+            }
         }
     }
 }

@@ -9,5 +9,6 @@ namespace Com.ZenmeTro.Service.Member
         IList<MarketingCouponViewModel> GetMarketingCoupons(string userName);
         List<NoUseCoupon> GetNoUseCouponBrandId(string userName);
         List<NoUseCoupon> GetNoUseCouponBrandProductPackageId();
+        IList<MarketingCouponForCustomerViewModel> GetReceiveCoupons(string userName);
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using Com.ZenmeTro.Member;
 using Com.ZenmeTro.Service.Member;
 using Com.ZenmeTro.Service.ViewModels;
@@ -16,43 +17,47 @@ namespace Com.ZenmeTro.Service.Services.Member
             this._marketingCouponRepository = marketingCouponRepository;
         }
 
-        /// <summary>
-        /// 会员未使用、未过期的优惠券
-        /// </summary>
+        public IList<MarketingCouponForCustomerViewModel> GetReceiveCoupons(string userName)
+        {
+            return this._marketingCouponRepository.GetReceiveCoupons(userName).Rows.Cast<DataRow>()
+                .Select(o => Fill(new MarketingCouponForCustomerViewModel(), o)).ToList();
+        }
+
         public IList<MarketingCouponViewModel> GetMarketingCoupons(string userName)
         {
-            IList<MarketingCouponViewModel> list = new List<MarketingCouponViewModel>();
-            foreach (DataRow row in this._marketingCouponRepository.GetMarketingCoupons(userName ?? "").Rows)
-            {
-                list.Add(new MarketingCouponViewModel
+            return this._marketingCouponRepository.GetMarketingCoupons(userName).Rows.Cast<DataRow>()
+                .Select(o =>
                 {
-                    MarketingCouponID = Convert.ToInt32(row["MarketingCouponID"]),
-                    CouponName = row["CouponName"].ToString(),
-                    Amount = Convert.ToDecimal(row["Amount"]),
-                    EndTime = Convert.ToDateTime(row["EndTime"])
-                });
-            }
-            return list;
+                    var coupon = Fill(new MarketingCouponViewModel(), o);
+                    coupon.IsReceive = Convert.ToInt32(o["IsReceive"]) == 1;
+                    return coupon;
+                }).ToList();
         }
 
         public List<NoUseCoupon> GetNoUseCouponBrandId(string userName)
         {
-            return ToNoUseCoupons(this._marketingCouponRepository.GetNoUseCouponBrandId(userName ?? ""));
+            return this._marketingCouponRepository.GetNoUseCoupons(userName).Rows.Cast<DataRow>()
+                .Where(o => Convert.ToInt64(o["BrandId"]) > 0)
+                .Select(o => new NoUseCoupon { BrandId = Convert.ToInt64(o["BrandId"]) }).ToList();
         }
 
         public List<NoUseCoupon> GetNoUseCouponBrandProductPackageId()
         {
-            return ToNoUseCoupons(this._marketingCouponRepository.GetNoUseCouponBrandProductPackageId());
+            return this._marketingCouponRepository.GetNoUseCoupons(null).Rows.Cast<DataRow>()
+                .Where(o => Convert.ToInt64(o["BrandProductPackageId"]) > 0)
+                .Select(o => new NoUseCoupon { BrandProductPackageId = Convert.ToInt64(o["BrandProductPackageId"]) }).ToList();
         }
 
-        private static List<NoUseCoupon> ToNoUseCoupons(DataTable dt)
+        private static T Fill<T>(T coupon, DataRow row) where T : MarketingCouponViewModel
         {
-            List<NoUseCoupon> list = new List<NoUseCoupon>();
-            foreach (DataRow row in dt.Rows)
-            {
-                list.Add(new NoUseCoupon { BrandId = Convert.ToInt32(row["BrandId"]), BrandProductPackageId = Convert.ToInt32(row["BrandProductPackageId"]) });
-            }
-            return list;
+            coupon.Id = Convert.ToInt64(row["MarketingCouponID"]);
+            coupon.Owner = row["Owner"].ToString();
+            coupon.MarketingCouponTypeID = Convert.ToInt32(row["MarketingCouponTypeID"]);
+            coupon.CouponUsePlatformID = Convert.ToInt32(row["CouponUsePlatformID"]);
+            coupon.BusinessMode = Convert.ToInt32(row["BusinessMode"]);
+            coupon.CouponAmountMoney = Convert.ToDecimal(row["CouponAmountMoney"]);
+            coupon.BottomAmountMoney = Convert.ToDecimal(row["BottomAmountMoney"]);
+            return coupon;
         }
     }
 }
