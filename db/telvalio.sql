@@ -271,3 +271,58 @@ CREATE TABLE AreaOfInterest (
   AreaOfInterest_EN VARCHAR(100) NOT NULL
 );
 INSERT INTO AreaOfInterest VALUES (1, '医药中间体', 'Pharmaceutical intermediates'), (2, '化学试剂', 'Chemical reagents'), (3, '农药', 'Pesticides'), (4, '染料颜料', 'Dyes and pigments'), (5, '精细化工', 'Fine chemicals');
+
+-- suppliers' quotations on an inquiry and their lines
+CREATE TABLE PurchaseHelperQuotation (
+  PurchaseHelperQuotationID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  PurchaseHelperInquireListID BIGINT NOT NULL,
+  Owner NVARCHAR(100) NOT NULL,
+  SupplierNameOfQuatation NVARCHAR(200) NOT NULL,
+  DirectSupplierName NVARCHAR(200) NULL,
+  DelieryWayId INT NOT NULL DEFAULT 1,
+  DelieryWayName NVARCHAR(50) NULL,
+  QuotationDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (PurchaseHelperInquireListID)
+);
+
+-- coupons of the purchase helper, the ones a member received, and brands/packages no coupon applies to
+CREATE TABLE MarketingCoupon (
+  MarketingCouponID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  Owner NVARCHAR(100) NOT NULL,
+  MarketingCouponTypeID INT NOT NULL DEFAULT 0,
+  CouponUsePlatformID INT NOT NULL DEFAULT 4,
+  BusinessMode INT NOT NULL DEFAULT 1,
+  CouponAmountMoney DECIMAL(18,2) NOT NULL,
+  BottomAmountMoney DECIMAL(18,2) NOT NULL DEFAULT 0,
+  BeginDate DATETIME NOT NULL,
+  EndDate DATETIME NOT NULL
+);
+
+CREATE TABLE MarketingCouponForCustomer (
+  MarketingCouponForCustomerID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  MarketingCouponID BIGINT NOT NULL,
+  UserName NVARCHAR(100) NOT NULL,
+  IsUsed BIT NOT NULL DEFAULT 0,
+  ReceiveTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (UserName)
+);
+
+CREATE TABLE MarketingCouponNoUse (
+  MarketingCouponNoUseID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  UserName NVARCHAR(100) NULL,
+  BrandId BIGINT NOT NULL DEFAULT 0,
+  BrandProductPackageId BIGINT NOT NULL DEFAULT 0
+);
+
+-- coupon centre (issue 12): how many of a coupon can be taken in all (NULL = no limit)
+ALTER TABLE MarketingCoupon ADD Quantity INT NULL;
+
+-- large-stock authorization: the link /yhsq/{id}?code= sent to a member; a request records when and from where it came
+CREATE TABLE LargeStockSet (
+  LargeStockSetID INT AUTO_INCREMENT PRIMARY KEY,
+  UserName NVARCHAR(100) NOT NULL,
+  Code VARCHAR(50) NOT NULL,
+  IsRequestAuthorization BIT NOT NULL DEFAULT 0,
+  RequestIP VARCHAR(50) NULL,
+  RequestTime DATETIME NULL
+);

@@ -32,5 +32,7 @@ namespace Com.ZenmeTro.Commodity.ChemicalPrice
 
         int SavePersonalInfo(string userName, string realName, string companyNameCN, string companyNameEN, string email, string mobile, string tel, string address,
             int nationalityId, int provinceId, int cityId, int businessModelId, int companyTypeId, int areaOfInterestId);
+
+        DataSet GetInquiryContract(long inquiryId);
     }
 }

@@ -26,5 +26,9 @@ namespace Com.ZenmeTro.Member.Member
         int GetFreeMemberApplyCount(string userName);
 
         int AddFreeMemberApply(string userName, int type);
+
+        DataTable GetLargeStockSet(int id);
+
+        int RequestAuthorizationLargeStockSet(int id, string ip);
     }
 }

@@ -146,5 +146,26 @@ INSERT INTO telvalio.dbo.WeiXinSubscribeMsg(OpenID, MsgType, Subscribe, UpdateTi
                 return db.ExecuteNonQuery(cmd);
             }
         }
+
+        public DataTable GetLargeStockSet(int id)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT LargeStockSetID, UserName, Code, IsRequestAuthorization FROM telvalio.dbo.LargeStockSet WHERE LargeStockSetID=@Id"))
+            {
+                db.AddInParameter(cmd, "@Id", DbType.Int32, id);
+                return db.ExecuteDataSet(cmd).Tables[0];
+            }
+        }
+
+        public int RequestAuthorizationLargeStockSet(int id, string ip)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("UPDATE telvalio.dbo.LargeStockSet SET IsRequestAuthorization=1, RequestIP=@IP, RequestTime=GETDATE() WHERE LargeStockSetID=@Id AND IsRequestAuthorization=0"))
+            {
+                db.AddInParameter(cmd, "@Id", DbType.Int32, id);
+                db.AddInParameter(cmd, "@IP", DbType.String, ip);
+                return db.ExecuteNonQuery(cmd);
+            }
+        }
     }
 }

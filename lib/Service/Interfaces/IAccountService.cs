@@ -35,5 +35,7 @@ namespace Com.ZenmeTro.Service.Interfaces
         int ApplyFreeMember(string userName, int type);
 
         int SubscribeMsg(string openId, int msgType, int subscribe);
+
+        string RequestAuthorizationLargeStockSet(int id, string code, string ip);
     }
 }

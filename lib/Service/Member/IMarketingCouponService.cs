@@ -1,6 +1,15 @@
+using System.Collections.Generic;
+using Com.ZenmeTro.Service.ViewModels;
+
 namespace Com.ZenmeTro.Service.Member
 {
     public interface IMarketingCouponService
     {
+        IList<MarketingCouponForCustomerViewModel> GetReceiveCoupons(string userName);
+        IList<MarketingCouponViewModel> GetMarketingCoupons(string userName);
+        List<NoUseCoupon> GetNoUseCouponBrandId(string userName);
+        List<NoUseCoupon> GetNoUseCouponBrandProductPackageId();
+        IList<MarketingCouponViewModel> GetCanReceiveCoupons(string userName);
+        string ReceiveCoupon(int id, string userName);
     }
 }

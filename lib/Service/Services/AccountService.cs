@@ -178,5 +178,18 @@ namespace Com.ZenmeTro.Service.Services
         {
             return this._accountRepository.SaveSubscribeMsg(openId, msgType, subscribe);
         }
+
+        /// <summary>
+        /// 请求加入大库存授权: 链接(id, code)有效时记下请求的时间和 IP, 返回给页面的提示
+        /// </summary>
+        public string RequestAuthorizationLargeStockSet(int id, string code, string ip)
+        {
+            var dt = this._accountRepository.GetLargeStockSet(id);
+            if (dt.Rows.Count == 0 || string.IsNullOrEmpty(code) || dt.Rows[0]["Code"].ToString() != code)
+                return "授权链接无效";
+            if (Convert.ToBoolean(dt.Rows[0]["IsRequestAuthorization"]))
+                return "已申请过授权，请等待审核";
+            return this._accountRepository.RequestAuthorizationLargeStockSet(id, ip) > 0 ? "申请授权成功" : "申请授权失败";
+        }
     }
 }

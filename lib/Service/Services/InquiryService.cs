@@ -140,5 +140,47 @@ namespace Com.ZenmeTro.Service.Services
                 info.NationalityID, info.ProvinceID, info.CityID, info.BusinessModelID, info.CompanyTypeID, info.AreaOfInterestID);
             return i > 0 ? 100 : 10;
         }
+
+        /// <summary>
+        /// 询单及其报价（quotationId 为 0 时取全部报价）
+        /// </summary>
+        public InquiryContractViewModel GetInquiryContract(long inquiryId, long quotationId)
+        {
+            DataSet ds = this._inquiryRepository.GetInquiryContract(inquiryId);
+            if (ds.Tables[0].Rows.Count == 0)
+            {
+                return null;
+            }
+            DataRow row = ds.Tables[0].Rows[0];
+            var contract = new InquiryContractViewModel
+            {
+                Id = inquiryId,
+                ProductName = row["ProductName"].ToString(),
+                Cas = row["CAS"].ToString(),
+                Owner = row["User_Name"].ToString(),
+                PersonOfInquiry = row["User_Name"].ToString(),
+                InquiryDate = Convert.ToDateTime(row["InputTime"]),
+                Items = new List<ItemOfInquiryContractViewModel>(),
+                QuotationContract = new List<QuotationContractViewModel>()
+            };
+            foreach (DataRow q in ds.Tables[1].Rows)
+            {
+                long qid = Convert.ToInt64(q["PurchaseHelperQuotationID"]);
+                if (quotationId > 0 && qid != quotationId)
+                {
+                    continue;
+                }
+                contract.QuotationContract.Add(new QuotationContractViewModel
+                {
+                    Id = qid,
+                    Owner = q["Owner"].ToString(),
+                    SupplierNameOfQuatation = q["SupplierNameOfQuatation"].ToString(),
+                    DirectSupplierName = q["DirectSupplierName"].ToString(),
+                    DelieryWay = new DelieryWayOfInquiryViewModel(Convert.ToInt32(q["DelieryWayId"]), q["DelieryWayName"].ToString()),
+                    Items = new List<ItemsOfQuotationContractViewModel>()
+                });
+            }
+            return contract;
+        }
     }
 }

@@ -154,5 +154,26 @@ BusinessModelID=@BusinessModelID, CompanyTypeID=@CompanyTypeID, AreaOfInterestID
                 return db.ExecuteNonQuery(cmd);
             }
         }
+
+        /// <summary>
+        /// 询单合同: 表0 询单, 表1 报价
+        /// </summary>
+        public DataSet GetInquiryContract(long inquiryId)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            DataSet ds = new DataSet();
+            foreach (string sql in new[] { "SELECT i.PurchaseHelperInquireListID, i.User_Name, i.ProductName, i.CAS, i.InputTime FROM telvalio.dbo.PurchaseHelperInquireList i WHERE i.PurchaseHelperInquireListID=@Id",
+                "SELECT q.PurchaseHelperQuotationID, q.Owner, q.SupplierNameOfQuatation, q.DirectSupplierName, q.DelieryWayId, q.DelieryWayName FROM telvalio.dbo.PurchaseHelperQuotation q WHERE q.PurchaseHelperInquireListID=@Id ORDER BY q.PurchaseHelperQuotationID" })
+            {
+                using (DbCommand cmd = db.GetSqlStringCommand(sql))
+                {
+                    db.AddInParameter(cmd, "@Id", DbType.Int64, inquiryId);
+                    DataTable dt = db.ExecuteDataSet(cmd).Tables[0].Copy();
+                    dt.TableName = "Table" + ds.Tables.Count;
+                    ds.Tables.Add(dt);
+                }
+            }
+            return ds;
+        }
     }
 }
