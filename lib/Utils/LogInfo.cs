@@ -1,7 +1,7 @@
 namespace Com.ZenmeTro.Utils
 {
     /// <summary>
-    /// 页面访问日志 / 审计日志项
+    /// 页面访问日志
     /// </summary>
     public class LogInfo
     {
@@ -17,7 +17,7 @@ namespace Com.ZenmeTro.Utils
         public string KeyValue2 { get; set; }
         public string ThreeModule { get; set; }
         public string FourModule { get; set; }
-        public string InputTime { get; set; }
         public string KeyValue3 { get; set; }
+        public string InputTime { get; set; }
     }
 }
