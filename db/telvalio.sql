@@ -395,7 +395,8 @@ CREATE TABLE ChinaBuyInquiryDistributionRecords (
   InputTime DATETIME(3) NOT NULL DEFAULT CURRENT_TIMESTAMP(3)
 );
 
--- coupons of the purchase helper, the ones a member received, and brands/packages no coupon applies to
+-- coupons of the purchase helper (Quantity: how many can be taken in all, NULL = no limit), the ones a member received,
+-- and brands/packages no coupon applies to
 CREATE TABLE MarketingCoupon (
   MarketingCouponID BIGINT AUTO_INCREMENT PRIMARY KEY,
   Owner NVARCHAR(100) NOT NULL,
@@ -405,7 +406,8 @@ CREATE TABLE MarketingCoupon (
   CouponAmountMoney DECIMAL(18,2) NOT NULL,
   BottomAmountMoney DECIMAL(18,2) NOT NULL DEFAULT 0,
   BeginDate DATETIME NOT NULL,
-  EndDate DATETIME NOT NULL
+  EndDate DATETIME NOT NULL,
+  Quantity INT NULL
 );
 
 CREATE TABLE MarketingCouponForCustomer (
@@ -422,4 +424,14 @@ CREATE TABLE MarketingCouponNoUse (
   UserName NVARCHAR(100) NULL,
   BrandId BIGINT NOT NULL DEFAULT 0,
   BrandProductPackageId BIGINT NOT NULL DEFAULT 0
+);
+
+-- large-stock authorization: the link /yhsq/{id}?code= sent to a member; a request records when and from where it came
+CREATE TABLE LargeStockSet (
+  LargeStockSetID INT AUTO_INCREMENT PRIMARY KEY,
+  UserName NVARCHAR(100) NOT NULL,
+  Code VARCHAR(50) NOT NULL,
+  IsRequestAuthorization BIT NOT NULL DEFAULT 0,
+  RequestIP VARCHAR(50) NULL,
+  RequestTime DATETIME NULL
 );

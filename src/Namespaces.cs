@@ -62,3 +62,5 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Customer.Models { }
 namespace Com.ZenmeTro.M.WebStore.Areas.ProductCenter.Models { }
 namespace MyCmn { }
 namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Models.Purchase { }
+namespace Com.ZenmeTro.Utils.TokenValidate { }
+namespace Com.ZenmeTro.Service.Entities { }

@@ -7,5 +7,8 @@ namespace Com.ZenmeTro.Member
         DataTable GetReceiveCoupons(string userName);
         DataTable GetMarketingCoupons(string userName);
         DataTable GetNoUseCoupons(string userName);
+        DataTable GetCanReceiveCoupons(string userName);
+        DataTable GetCouponOfReceive(int id, string userName);
+        int AddReceiveCoupon(int id, string userName);
     }
 }

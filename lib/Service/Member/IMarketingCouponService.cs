@@ -10,5 +10,7 @@ namespace Com.ZenmeTro.Service.Member
         List<NoUseCoupon> GetNoUseCouponBrandId(string userName);
         List<NoUseCoupon> GetNoUseCouponBrandProductPackageId();
         IList<MarketingCouponForCustomerViewModel> GetReceiveCoupons(string userName);
+        IList<MarketingCouponViewModel> GetCanReceiveCoupons(string userName);
+        string ReceiveCoupon(int id, string userName);
     }
 }

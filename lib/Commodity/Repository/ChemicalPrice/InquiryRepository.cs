@@ -493,5 +493,6 @@ SELECT SCOPE_IDENTITY()"))
                 return db.ExecuteDataSet(cmd);
             }
         }
+
     }
 }

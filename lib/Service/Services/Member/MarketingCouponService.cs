@@ -59,5 +59,30 @@ namespace Com.ZenmeTro.Service.Services.Member
             coupon.BottomAmountMoney = Convert.ToDecimal(row["BottomAmountMoney"]);
             return coupon;
         }
+
+        /// <summary>
+        /// 用户还能领取的卡券
+        /// </summary>
+        public IList<MarketingCouponViewModel> GetCanReceiveCoupons(string userName)
+        {
+            return this._marketingCouponRepository.GetCanReceiveCoupons(userName).Rows.Cast<DataRow>()
+                .Select(o => Fill(new MarketingCouponViewModel(), o)).ToList();
+        }
+
+        /// <summary>
+        /// 领取卡券: 成功返回空串, 否则返回原因
+        /// </summary>
+        public string ReceiveCoupon(int id, string userName)
+        {
+            DataTable dt = this._marketingCouponRepository.GetCouponOfReceive(id, userName);
+            if (dt.Rows.Count == 0 || Convert.ToInt32(dt.Rows[0]["IsValid"]) == 0)
+                return "卡券不存在或已过期";
+            DataRow row = dt.Rows[0];
+            if (Convert.ToInt32(row["IsReceive"]) > 0)
+                return "您已领取过该卡券";
+            if (row["Quantity"] != DBNull.Value && Convert.ToInt32(row["ReceiveCount"]) >= Convert.ToInt32(row["Quantity"]))
+                return "卡券已领完";
+            return this._marketingCouponRepository.AddReceiveCoupon(id, userName) > 0 ? "" : "领取失败";
+        }
     }
 }
