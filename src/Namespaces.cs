@@ -5,3 +5,6 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Activity.Controllers { }
 namespace Com.ZenmeTro.MDatabase.Model { }
 namespace Com.ZenmeTro.MDatabase.DataSetTableAdapters { }
 namespace Com.ZenmeTro.M.WebStore.LuceneService { }
+namespace Com.ZenmeTro.M.WebStore.Helpers { }
+namespace Com.ZenmeTro.Service.ServiceBase { }
+namespace Com.ZenmeTro.Service.ViewModels.Shopping { }
