@@ -239,3 +239,27 @@ BEGIN
     HeadImgUrl = VALUES(HeadImgUrl), Province = VALUES(Province), City = VALUES(City), Country = VALUES(Country), Remark = VALUES(Remark), UnionID = VALUES(UnionID);
 END //
 DELIMITER ;
+
+-- WeChat permanent news material pulled from the official account (Tools.SaveWeiXinNewsForeverSourceMaterial);
+-- UpdateTime is WeChat's update_time (Unix seconds) as sent
+CREATE TABLE WeiXin_ForeverSourceMaterial (
+  ID INT AUTO_INCREMENT PRIMARY KEY,
+  MediaId VARCHAR(100) NOT NULL,
+  Type VARCHAR(20) NOT NULL,
+  UpdateTime VARCHAR(20) NULL,
+  KEY (MediaId)
+);
+
+CREATE TABLE WeiXin_ForeverSourceMaterialDetails (
+  ID INT AUTO_INCREMENT PRIMARY KEY,
+  MediaId VARCHAR(100) NOT NULL,
+  Title NVARCHAR(200) NULL,
+  ThumbMediaId VARCHAR(100) NULL,
+  ShowCoverpic INT NULL,
+  Author NVARCHAR(100) NULL,
+  Digest NVARCHAR(500) NULL,
+  Content LONGTEXT NULL,
+  Url NVARCHAR(500) NULL,
+  ContentSourceUrl NVARCHAR(500) NULL,
+  KEY (MediaId)
+);

@@ -271,3 +271,20 @@ CREATE TABLE AreaOfInterest (
   AreaOfInterest_EN VARCHAR(100) NOT NULL
 );
 INSERT INTO AreaOfInterest VALUES (1, '医药中间体', 'Pharmaceutical intermediates'), (2, '化学试剂', 'Chemical reagents'), (3, '农药', 'Pesticides'), (4, '染料颜料', 'Dyes and pigments'), (5, '精细化工', 'Fine chemicals');
+
+-- WeChat QR-code scenes (scene id/str of a parameter QR code): Type 1 bind, 2 purchaser registration
+-- (SceneReplyMsg = inquiry ids), 3 lottery, 4 validation code, 5 code + share; UserName = the account it binds
+CREATE TABLE WeiXinRQCodeScene (
+  SceneID VARCHAR(64) PRIMARY KEY,
+  Type INT NOT NULL,
+  UserName NVARCHAR(100) NULL,
+  SceneReplyMsg NVARCHAR(500) NULL
+);
+
+-- WeChat users who scanned a campaign (lottery) scene QR code
+CREATE TABLE WeiXinActivitySceneRQCode (
+  SceneID VARCHAR(64) NOT NULL,
+  OpenID VARCHAR(64) NOT NULL,
+  InputTime DATETIME NOT NULL,
+  PRIMARY KEY (SceneID, OpenID)
+);

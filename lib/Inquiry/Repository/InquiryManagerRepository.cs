@@ -1,6 +1,6 @@
 using Com.ZenmeTro.Inquiry.Inquiry;
 
-namespace Com.ZenmeTro.Inquiry.Repository
+namespace Com.ZenmeTro.Inquiry.Repository.Inquiry
 {
     public class InquiryManagerRepository : IInquiryManagerRepository
     {

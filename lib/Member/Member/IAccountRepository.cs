@@ -26,5 +26,7 @@ namespace Com.ZenmeTro.Member.Member
         int GetFreeMemberApplyCount(string userName);
 
         int AddFreeMemberApply(string userName, int type);
+
+        DataTable GetWeiXinRQCodeScene(string sceneId);
     }
 }

@@ -7,5 +7,7 @@ namespace Com.ZenmeTro.Member.Member
         DataTable GetMemberInfo(string userName);
 
         DataTable GetMemberInfoByOpenId(string openId);
+
+        DataTable GetWeiXinUserStore();
     }
 }

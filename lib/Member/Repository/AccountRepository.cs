@@ -146,5 +146,18 @@ INSERT INTO telvalio.dbo.WeiXinSubscribeMsg(OpenID, MsgType, Subscribe, UpdateTi
                 return db.ExecuteNonQuery(cmd);
             }
         }
+
+        /// <summary>
+        /// 公众号带参数二维码场景
+        /// </summary>
+        public DataTable GetWeiXinRQCodeScene(string sceneId)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT SceneID, Type, UserName, SceneReplyMsg FROM telvalio.dbo.WeiXinRQCodeScene WHERE SceneID=@SceneID"))
+            {
+                db.AddInParameter(cmd, "@SceneID", DbType.String, sceneId);
+                return db.ExecuteDataSet(cmd).Tables[0];
+            }
+        }
     }
 }

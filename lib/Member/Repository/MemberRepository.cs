@@ -27,5 +27,17 @@ namespace Com.ZenmeTro.Member.Repository
                 return db.ExecuteDataSet(cmd).Tables[0];
             }
         }
+
+        /// <summary>
+        /// 保存过的公众号用户
+        /// </summary>
+        public DataTable GetWeiXinUserStore()
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT CBOpenID FROM chembook.dbo.WeiXinUserStore ORDER BY CBOpenID"))
+            {
+                return db.ExecuteDataSet(cmd).Tables[0];
+            }
+        }
     }
 }

@@ -35,5 +35,9 @@ namespace Com.ZenmeTro.Service.Interfaces
         int ApplyFreeMember(string userName, int type);
 
         int SubscribeMsg(string openId, int msgType, int subscribe);
+
+        Com.ZenmeTro.Service.ViewModels.WeiXinRQCodeSceneViewModel GetWeiXinRQCodeSceneViewModel(string sceneId);
+
+        bool DealWeiXinSceneRQCode(string sceneId, string openId, ref string message);
     }
 }

@@ -2,5 +2,7 @@ namespace Com.ZenmeTro.Service.Interfaces
 {
     public interface IActivityService
     {
+
+        int DealWeiXinActivitySceneRQCode(string sceneId, string openId);
     }
 }

@@ -35,5 +35,7 @@ namespace Com.ZenmeTro.Service.Interfaces
         DataTable GetAllCity(int provinceId);
 
         int SavePersonalInfo(PersonalInfoModel info, string userName);
+
+        InquiryContractViewModel GetInquiryContract(long inquiryId);
     }
 }

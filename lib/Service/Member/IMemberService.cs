@@ -7,5 +7,7 @@ namespace Com.ZenmeTro.Service.Member
         MemberViewModel GetMemberInfo(string userName);
 
         MemberViewModel GetMemberInfoByOpenId(string openId);
+
+        System.Collections.Generic.IList<WeiXinUserStoreViewModel> GetWeiXinUserStore();
     }
 }

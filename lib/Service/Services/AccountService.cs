@@ -178,5 +178,36 @@ namespace Com.ZenmeTro.Service.Services
         {
             return this._accountRepository.SaveSubscribeMsg(openId, msgType, subscribe);
         }
+
+        /// <summary>
+        /// 二维码场景, 没有此场景时 Type 为 0
+        /// </summary>
+        public WeiXinRQCodeSceneViewModel GetWeiXinRQCodeSceneViewModel(string sceneId)
+        {
+            var model = new WeiXinRQCodeSceneViewModel { SceneID = sceneId };
+            var dt = this._accountRepository.GetWeiXinRQCodeScene(sceneId);
+            if (dt.Rows.Count > 0)
+            {
+                model.Type = Convert.ToInt32(dt.Rows[0]["Type"]);
+                model.UserName = dt.Rows[0]["UserName"].ToString();
+                model.SceneReplyMsg = dt.Rows[0]["SceneReplyMsg"].ToString();
+            }
+            return model;
+        }
+
+        /// <summary>
+        /// 扫描二维码: 把扫码的微信绑定到场景所属的用户, message 为回复给用户的消息
+        /// </summary>
+        public bool DealWeiXinSceneRQCode(string sceneId, string openId, ref string message)
+        {
+            var scene = GetWeiXinRQCodeSceneViewModel(sceneId);
+            if (string.IsNullOrEmpty(scene.UserName))
+                return false;
+            message = BindWeiXinUser(openId, scene.UserName);
+            if (message != "")
+                return false;
+            message = "微信已绑定账号" + scene.UserName + "，可在公众号个人中心查看询价和报价。";
+            return true;
+        }
     }
 }

@@ -11,5 +11,13 @@ namespace Com.ZenmeTro.Service.Services
         {
             this._activityServiceRepository = activityServiceRepository;
         }
+
+        /// <summary>
+        /// 抽奖场景二维码绑定关系
+        /// </summary>
+        public int DealWeiXinActivitySceneRQCode(string sceneId, string openId)
+        {
+            return this._activityServiceRepository.SaveActivitySceneRQCode(sceneId, openId);
+        }
     }
 }

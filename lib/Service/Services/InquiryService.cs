@@ -140,5 +140,12 @@ namespace Com.ZenmeTro.Service.Services
                 info.NationalityID, info.ProvinceID, info.CityID, info.BusinessModelID, info.CompanyTypeID, info.AreaOfInterestID);
             return i > 0 ? 100 : 10;
         }
+
+        public InquiryService(IInquiryRepository inquiryRepository, IInquiryManagerRepository inquiryManagerRepository, IPackAgeUnitOfInquiryProductRepository packAgeUnitOfInquiryProductRepository)
+            : this(inquiryRepository, packAgeUnitOfInquiryProductRepository)
+        {
+        }
+
+        public InquiryContractViewModel GetInquiryContract(long inquiryId) { throw new NotImplementedException(); }
     }
 }

@@ -46,5 +46,42 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
         {
             LogHelper.WriteLogForFolder("wechat", "trace", msg);
         }
+
+        private static string _jsApiTicket;
+
+        public static System.DateTime lastGetTicketAt;
+
+        /// <summary>
+        /// 公众号 jsapi_ticket (用全局 access_token 获取), 过期前重用
+        /// </summary>
+        public static string WXJsApiTicket
+        {
+            get
+            {
+                if (string.IsNullOrEmpty(_jsApiTicket) || lastGetTicketAt.AddSeconds(7000) < System.DateTime.Now)
+                {
+                    var url = System.Configuration.ConfigurationManager.AppSettings["WeiXinApiHost"] + "/cgi-bin/ticket/getticket?type=jsapi&access_token=" + WXAccessToken;
+                    try
+                    {
+                        var content = new System.Net.WebClient().DownloadString(url);
+                        var result = Newtonsoft.Json.JsonConvert.DeserializeObject<System.Collections.Generic.Dictionary<string, string>>(content);
+                        if (result != null && result.ContainsKey("ticket"))
+                        {
+                            _jsApiTicket = result["ticket"];
+                            lastGetTicketAt = System.DateTime.Now;
+                        }
+                        else
+                        {
+                            WriteTrace("GetWXJsApiTicketError:" + content);
+                        }
+                    }
+                    catch (System.Exception e)
+                    {
+                        WriteTrace("GetWXJsApiTicketException" + e.Message);
+                    }
+                }
+                return _jsApiTicket;
+            }
+        }
     }
 }

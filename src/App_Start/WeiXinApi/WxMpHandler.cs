@@ -422,7 +422,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
 
         public static void GetUserInfo(string openId)
         {
-            string url = string.Format("https://api.weixin.qq.com/cgi-bin/user/info?access_token={0}&openid={1}&lang=zh_CN",
+            string url = string.Format(System.Configuration.ConfigurationManager.AppSettings["WeiXinApiHost"] + "/cgi-bin/user/info?access_token={0}&openid={1}&lang=zh_CN",
                 WxMpConfig.WXAccessToken, openId);
             try
             {
@@ -448,7 +448,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
         public static void CreateMenu(WxMenuModel menu)
         {
             string access_token = WxMpConfig.WXAccessToken;
-            string url = string.Format("https://api.weixin.qq.com/cgi-bin/menu/create?access_token={0}", access_token);
+            string url = string.Format(System.Configuration.ConfigurationManager.AppSettings["WeiXinApiHost"] + "/cgi-bin/menu/create?access_token={0}", access_token);
             try
             {
                 byte[] data = System.Text.Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(menu));
@@ -489,7 +489,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
         public static string PullForeverSourceMaterial(int start)
         {
             string access_token = WxMpConfig.WXAccessToken;
-            string url = string.Format("https://api.weixin.qq.com/cgi-bin/material/batchget_material?access_token={0}", access_token);
+            string url = string.Format(System.Configuration.ConfigurationManager.AppSettings["WeiXinApiHost"] + "/cgi-bin/material/batchget_material?access_token={0}", access_token);
             try
             {
                 var data = new
@@ -534,7 +534,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
         public static void DeleteMenu()
         {
             string access_token = WxMpConfig.WXAccessToken;
-            string url = string.Format("https://api.weixin.qq.com/cgi-bin/menu/delete?access_token={0}", access_token);
+            string url = string.Format(System.Configuration.ConfigurationManager.AppSettings["WeiXinApiHost"] + "/cgi-bin/menu/delete?access_token={0}", access_token);
             try
             {
                 //从指定 URI 创建 WebRequest 实例(webrequest和HttpWebRequest有什么区别请自己查一下)  
@@ -566,7 +566,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
         public static string CreateQRCodeByScene(int id, int expire_seconds = 24 * 3600)
         {
             string access_token = WxMpConfig.WXAccessToken;
-            string url = string.Format("https://api.weixin.qq.com/cgi-bin/qrcode/create?access_token={0}", access_token);
+            string url = string.Format(System.Configuration.ConfigurationManager.AppSettings["WeiXinApiHost"] + "/cgi-bin/qrcode/create?access_token={0}", access_token);
             try
             {
                 var data = new
@@ -616,7 +616,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
         public static string CreateQRCodeByScene(string id)
         {
             string access_token = WxMpConfig.WXAccessToken;
-            string url = string.Format("https://api.weixin.qq.com/cgi-bin/qrcode/create?access_token={0}", access_token);
+            string url = string.Format(System.Configuration.ConfigurationManager.AppSettings["WeiXinApiHost"] + "/cgi-bin/qrcode/create?access_token={0}", access_token);
             try
             {
                 var data = new
@@ -664,7 +664,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
         public static bool GetTemporaryMaterialImgToLocal(string media_id, string localPath)
         {
             string access_token = WxMpConfig.WXAccessToken;
-            string url = string.Format("https://api.weixin.qq.com/cgi-bin/media/get?access_token={0}&media_id={1}", access_token, media_id);
+            string url = string.Format(System.Configuration.ConfigurationManager.AppSettings["WeiXinApiHost"] + "/cgi-bin/media/get?access_token={0}&media_id={1}", access_token, media_id);
             return ImgHelper.DownLoadImgToLocal(url, localPath);
         }
 

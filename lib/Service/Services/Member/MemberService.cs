@@ -33,5 +33,15 @@ namespace Com.ZenmeTro.Service.Services.Member
                 return null;
             return new MemberViewModel { UserName = dt.Rows[0]["UserName"].ToString() };
         }
+
+        public System.Collections.Generic.IList<WeiXinUserStoreViewModel> GetWeiXinUserStore()
+        {
+            var list = new System.Collections.Generic.List<WeiXinUserStoreViewModel>();
+            foreach (DataRow row in this._memberRepository.GetWeiXinUserStore().Rows)
+            {
+                list.Add(new WeiXinUserStoreViewModel { openid = row["CBOpenID"].ToString() });
+            }
+            return list;
+        }
     }
 }
