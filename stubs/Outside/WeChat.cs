@@ -16,6 +16,9 @@ public static partial class Endpoints
     private static readonly ConcurrentDictionary<string, (string Type, byte[] Data)> _wxMedia = new ConcurrentDictionary<string, (string, byte[])>();
     private static readonly ConcurrentDictionary<string, string> _wxQrTickets = new ConcurrentDictionary<string, string>();
     private static string _wxMenu;
+    // JSON answers are written chunked: Mono's HttpWebRequest keeps a connection whose fixed-length
+    // body was read but not closed, and the site reads WeChat's answers without closing them
+    private static readonly JsonSerializerOptions _wxJson = new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
     private static IResult WxError(int code, string msg) => Results.Json(new { errcode = code, errmsg = msg });
 
@@ -57,7 +60,7 @@ public static partial class Endpoints
         {
             if (!WxToken(access_token)) return WxError(40001, "invalid credential");
             if (string.IsNullOrEmpty(openid) || !_wxUsers.TryGetValue(openid, out var user)) return WxError(40003, "invalid openid");
-            return Results.Text(user.ToJsonString(new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }), "application/json; charset=utf-8");
+            return Results.Json(user, _wxJson);
         });
 
         app.MapPost("/cgi-bin/menu/create", async (HttpRequest request, string access_token) =>
@@ -75,7 +78,7 @@ public static partial class Endpoints
         {
             if (!WxToken(access_token)) return WxError(40001, "invalid credential");
             if (_wxMenu == null) return WxError(46003, "menu no exist");
-            return Results.Text("{\"menu\":" + _wxMenu + "}", "application/json; charset=utf-8");
+            return Results.Json(new JsonObject { ["menu"] = JsonNode.Parse(_wxMenu) }, _wxJson);
         });
 
         app.MapGet("/cgi-bin/menu/delete", (string access_token) =>
@@ -118,7 +121,7 @@ public static partial class Endpoints
                 items = new JsonArray(_wxNews.Skip(offset).Take(count).Select(n => (JsonNode)n.DeepClone()).ToArray());
             }
             var result = new JsonObject { ["total_count"] = total, ["item_count"] = items.Count, ["item"] = items };
-            return Results.Text(result.ToJsonString(new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }), "application/json; charset=utf-8");
+            return Results.Json(result, _wxJson);
         });
 
         app.MapPost("/cgi-bin/qrcode/create", async (HttpRequest request, string access_token) =>
