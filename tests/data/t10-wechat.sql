@@ -3,6 +3,7 @@ DELETE FROM telvalio.WeiXinRQCodeScene WHERE SceneID LIKE '109%';
 DELETE FROM telvalio.WeiXinActivitySceneRQCode WHERE SceneID LIKE '109%';
 DELETE FROM telvalio.WeiXinSubscribeMsg WHERE OpenID LIKE 'oT10%';
 DELETE FROM chembook.WeiXinUserStore WHERE CBOpenID LIKE 'oT10%';
+DELETE m FROM chembook.WeiXin_ForeverSourceMaterial m JOIN chembook.WeiXin_ForeverSourceMaterialDetails d ON d.MediaId = m.MediaId WHERE d.Title LIKE 'T10%';
 DELETE FROM chembook.WeiXin_ForeverSourceMaterialDetails WHERE Title LIKE 'T10%';
 UPDATE telvalio.TelvaLioUser SET OpenID = NULL WHERE OpenID LIKE 'oT10%';
 INSERT INTO telvalio.TelvaLioUser (user_name, password, Mobile, Email, IsPhoneVerification, IsLock, RegisterTime)
