@@ -76,34 +76,6 @@ BEGIN
 END //
 DELIMITER ;
 
--- suppliers' offers of a chemical (with images) and their list prices
-CREATE TABLE TelvaLioProductOfSuppliers (
-  ID INT AUTO_INCREMENT PRIMARY KEY,
-  CBNumber VARCHAR(50) NOT NULL,
-  ProdEName NVARCHAR(300) NULL,
-  ProductImgURL VARCHAR(300) NULL,
-  CAS VARCHAR(50) NULL,
-  MinOrder VARCHAR(50) NULL,
-  Purity VARCHAR(50) NULL,
-  SupplyAbility VARCHAR(100) NULL,
-  UpdateTime DATETIME NULL,
-  KEY (CBNumber)
-);
-
-CREATE TABLE TelvaLioProductOfSuppliersPrice (
-  ID INT AUTO_INCREMENT PRIMARY KEY,
-  TelvaLioProductOfSuppliersID INT NOT NULL,
-  SupplierListPrice DECIMAL(18,2) NOT NULL,
-  Unit VARCHAR(20) NULL,
-  KEY (TelvaLioProductOfSuppliersID)
-);
-
--- company authentication id of a member (0 = not authenticated)
-CREATE TABLE CompanyAuthentication (
-  UserName NVARCHAR(100) PRIMARY KEY,
-  CompanyAuthenticationID VARCHAR(20) NOT NULL DEFAULT '0'
-);
-
 -- purchase helper: delivery addresses, invoice titles, payee accounts, contact of a member
 CREATE TABLE PurchaseHelperGoodsRecipientAddress (
   PurchaseHelperGoodsRecipientAddressID BIGINT AUTO_INCREMENT PRIMARY KEY,
@@ -209,6 +181,7 @@ CREATE TABLE LoginRecord (
   KEY (UserName, LoginTime)
 );
 
+
 -- WeChat notice opt-in/out per OpenID and message type (no row = subscribed)
 CREATE TABLE WeiXinSubscribeMsg (
   OpenID VARCHAR(64) NOT NULL,
@@ -271,6 +244,34 @@ CREATE TABLE AreaOfInterest (
   AreaOfInterest_EN VARCHAR(100) NOT NULL
 );
 INSERT INTO AreaOfInterest VALUES (1, '医药中间体', 'Pharmaceutical intermediates'), (2, '化学试剂', 'Chemical reagents'), (3, '农药', 'Pesticides'), (4, '染料颜料', 'Dyes and pigments'), (5, '精细化工', 'Fine chemicals');
+
+-- suppliers' offers of a chemical (with images) and their list prices
+CREATE TABLE TelvaLioProductOfSuppliers (
+  ID INT AUTO_INCREMENT PRIMARY KEY,
+  CBNumber VARCHAR(50) NOT NULL,
+  ProdEName NVARCHAR(300) NULL,
+  ProductImgURL VARCHAR(300) NULL,
+  CAS VARCHAR(50) NULL,
+  MinOrder VARCHAR(50) NULL,
+  Purity VARCHAR(50) NULL,
+  SupplyAbility VARCHAR(100) NULL,
+  UpdateTime DATETIME NULL,
+  KEY (CBNumber)
+);
+
+CREATE TABLE TelvaLioProductOfSuppliersPrice (
+  ID INT AUTO_INCREMENT PRIMARY KEY,
+  TelvaLioProductOfSuppliersID INT NOT NULL,
+  SupplierListPrice DECIMAL(18,2) NOT NULL,
+  Unit VARCHAR(20) NULL,
+  KEY (TelvaLioProductOfSuppliersID)
+);
+
+-- company authentication id of a member (0 = not authenticated)
+CREATE TABLE CompanyAuthentication (
+  UserName NVARCHAR(100) PRIMARY KEY,
+  CompanyAuthenticationID VARCHAR(20) NOT NULL DEFAULT '0'
+);
 
 -- WeChat QR-code scenes (scene id/str of a parameter QR code): Type 1 bind, 2 purchaser registration
 -- (SceneReplyMsg = inquiry ids), 3 lottery, 4 validation code, 5 code + share; UserName = the account it binds

@@ -13,7 +13,7 @@ namespace Com.ZenmeTro.Utils
         public static void AddLog(LogInfo log, string remark = "")
         {
             Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
-            using (DbCommand cmd = db.GetSqlStringCommand("INSERT INTO chembook.dbo.LogInfo (Module, LogType, TwoModule, PageUrl, CBNumber, IP, UserName, LoginUserName, KeyValue1, KeyValue2, Remark, InputTime, ThreeModule, FourModule, KeyValue3) VALUES (@Module, @LogType, @TwoModule, @PageUrl, @CBNumber, @IP, @UserName, @LoginUserName, @KeyValue1, @KeyValue2, @Remark, GETDATE(), @ThreeModule, @FourModule, @KeyValue3)"))
+            using (DbCommand cmd = db.GetSqlStringCommand("INSERT INTO chembook.dbo.LogInfo (Module, LogType, TwoModule, PageUrl, CBNumber, IP, UserName, LoginUserName, KeyValue1, KeyValue2, Remark, ThreeModule, FourModule, KeyValue3, InputTime) VALUES (@Module, @LogType, @TwoModule, @PageUrl, @CBNumber, @IP, @UserName, @LoginUserName, @KeyValue1, @KeyValue2, @Remark, @ThreeModule, @FourModule, @KeyValue3, GETDATE())"))
             {
                 db.AddInParameter(cmd, "@Module", DbType.String, log.Module);
                 db.AddInParameter(cmd, "@LogType", DbType.String, log.LogType);
