@@ -634,3 +634,28 @@ INSERT INTO NFPADescription (Language, Category, Level, Description) VALUES
   ('EN', 'Reactivity', 2, 'Undergoes violent chemical change at elevated temperatures and pressures'),
   ('EN', 'Reactivity', 3, 'Capable of detonation or explosive decomposition but requires a strong initiating source'),
   ('EN', 'Reactivity', 4, 'Readily capable of detonation or explosive decomposition at normal temperatures and pressures');
+
+-- issue 10 (WeChat)
+-- WeChat permanent news material pulled from the official account (Tools.SaveWeiXinNewsForeverSourceMaterial);
+-- UpdateTime is WeChat's update_time (Unix seconds) as sent
+CREATE TABLE WeiXin_ForeverSourceMaterial (
+  ID INT AUTO_INCREMENT PRIMARY KEY,
+  MediaId VARCHAR(100) NOT NULL,
+  Type VARCHAR(20) NOT NULL,
+  UpdateTime VARCHAR(20) NULL,
+  KEY (MediaId)
+);
+
+CREATE TABLE WeiXin_ForeverSourceMaterialDetails (
+  ID INT AUTO_INCREMENT PRIMARY KEY,
+  MediaId VARCHAR(100) NOT NULL,
+  Title NVARCHAR(200) NULL,
+  ThumbMediaId VARCHAR(100) NULL,
+  ShowCoverpic INT NULL,
+  Author NVARCHAR(100) NULL,
+  Digest NVARCHAR(500) NULL,
+  Content LONGTEXT NULL,
+  Url NVARCHAR(500) NULL,
+  ContentSourceUrl NVARCHAR(500) NULL,
+  KEY (MediaId)
+);

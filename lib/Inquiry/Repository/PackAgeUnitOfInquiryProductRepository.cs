@@ -4,7 +4,7 @@ using Com.ZenmeTro.Infrastructure.Configurations;
 using Com.ZenmeTro.Inquiry.Inquiry;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
-namespace Com.ZenmeTro.Inquiry.Repository
+namespace Com.ZenmeTro.Inquiry.Repository.Inquiry
 {
     public class PackAgeUnitOfInquiryProductRepository : IPackAgeUnitOfInquiryProductRepository
     {

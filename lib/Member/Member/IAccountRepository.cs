@@ -30,5 +30,6 @@ namespace Com.ZenmeTro.Member.Member
         DataTable GetLargeStockSet(int id);
 
         int RequestAuthorizationLargeStockSet(int id, string ip);
+        DataTable GetWeiXinRQCodeScene(string sceneId);
     }
 }

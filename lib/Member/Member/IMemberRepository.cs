@@ -10,5 +10,6 @@ namespace Com.ZenmeTro.Member.Member
 
         DataTable GetContacts(string contact, string mobile, string qq, string email);
         void UpdateContact(string owner, string contact, string email);
+        DataTable GetWeiXinUserStore();
     }
 }

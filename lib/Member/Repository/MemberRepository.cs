@@ -60,5 +60,17 @@ INSERT INTO telvalio.dbo.PurchaseHelperContact (Owner, Contact, Email) SELECT @O
                 db.ExecuteNonQuery(cmd);
             }
         }
+
+        /// <summary>
+        /// 保存过的公众号用户
+        /// </summary>
+        public DataTable GetWeiXinUserStore()
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT CBOpenID FROM chembook.dbo.WeiXinUserStore ORDER BY CBOpenID"))
+            {
+                return db.ExecuteDataSet(cmd).Tables[0];
+            }
+        }
     }
 }

@@ -37,5 +37,7 @@ namespace Com.ZenmeTro.Service.Interfaces
         int SubscribeMsg(string openId, int msgType, int subscribe);
 
         string RequestAuthorizationLargeStockSet(int id, string code, string ip);
+        Com.ZenmeTro.Service.ViewModels.WeiXinRQCodeSceneViewModel GetWeiXinRQCodeSceneViewModel(string sceneId);
+        bool DealWeiXinSceneRQCode(string sceneId, string openId, ref string message);
     }
 }

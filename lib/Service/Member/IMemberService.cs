@@ -13,5 +13,6 @@ namespace Com.ZenmeTro.Service.Member
         IList<PurchaseHelperContactViewModel> GetTelvalioUserByEmail(string email);
         void UpdateTelvaLioContact(string userName, string contact);
         void UpdateTelvaLioEmail(string userName, string email);
+        System.Collections.Generic.IList<WeiXinUserStoreViewModel> GetWeiXinUserStore();
     }
 }

@@ -297,6 +297,7 @@ namespace Com.ZenmeTro.Service.Services
                 InquiryType = Convert.ToInt32(row["InquiryType"]),
                 InquiryDate = Convert.ToDateTime(row["InputTime"]),
                 ReceiveAddress = row["CityId"].ToString(),
+                Remark = row["Remark"].ToString(),
                 Items = ds.Tables[1].Rows.Cast<DataRow>().Select(o => new ItemOfInquiryContractViewModel
                 {
                     Number = Convert.ToSingle(o["Number"]),
@@ -304,6 +305,7 @@ namespace Com.ZenmeTro.Service.Services
                 }).ToList(),
                 QuotationContract = new List<QuotationContractViewModel>()
             };
+            contract.NumberOfInquiry = string.Join(",", contract.Items.Select(o => o.Number + o.Unit.Name));
             foreach (DataRow q in ds.Tables[2].Rows)
             {
                 long qid = Convert.ToInt64(q["PurchaseHelperQuotationID"]);
@@ -491,6 +493,11 @@ namespace Com.ZenmeTro.Service.Services
         public void AddSupplierSendEmail(SupplierSendEmailViewModel email)
         {
             throw new NotImplementedException();
+        }
+
+        public InquiryService(IInquiryRepository inquiryRepository, IInquiryManagerRepository inquiryManagerRepository, IPackAgeUnitOfInquiryProductRepository packAgeUnitOfInquiryProductRepository)
+            : this(inquiryRepository, packAgeUnitOfInquiryProductRepository)
+        {
         }
     }
 }

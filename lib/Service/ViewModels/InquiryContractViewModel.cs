@@ -20,5 +20,7 @@ namespace Com.ZenmeTro.Service.ViewModels
         public string PersonOfInquiry { get; set; }
         public List<ItemOfInquiryContractViewModel> Items { get; set; }
         public List<QuotationContractViewModel> QuotationContract { get; set; }
+        public string Remark { get; set; }
+        public string NumberOfInquiry { get; set; }
     }
 }

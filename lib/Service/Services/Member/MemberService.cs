@@ -78,5 +78,15 @@ namespace Com.ZenmeTro.Service.Services.Member
                 Email = o["Email"].ToString()
             }).ToList();
         }
+
+        public System.Collections.Generic.IList<WeiXinUserStoreViewModel> GetWeiXinUserStore()
+        {
+            var list = new System.Collections.Generic.List<WeiXinUserStoreViewModel>();
+            foreach (DataRow row in this._memberRepository.GetWeiXinUserStore().Rows)
+            {
+                list.Add(new WeiXinUserStoreViewModel { openid = row["CBOpenID"].ToString() });
+            }
+            return list;
+        }
     }
 }

@@ -1,3 +1,4 @@
+using WeiXinApi = Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi;
 using Com.ZenmeTro.Infrastructure.Utility;
 using Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Models.Purchase;
 using Com.ZenmeTro.M.WebStore.WebBase;
