@@ -1,13 +1,16 @@
 namespace Com.ZenmeTro.Utils
 {
     /// <summary>
-    /// 页面访问日志
+    /// 页面访问日志 / 审计日志项
     /// </summary>
     public class LogInfo
     {
         public string Module { get; set; }
         public string LogType { get; set; }
         public string TwoModule { get; set; }
+        public string ThreeModule { get; set; }
+        public string FourModule { get; set; }
+        public string InputTime { get; set; }
         public string PageUrl { get; set; }
         public string CBNumber { get; set; }
         public string IP { get; set; }
@@ -15,5 +18,6 @@ namespace Com.ZenmeTro.Utils
         public string LoginUserName { get; set; }
         public string KeyValue1 { get; set; }
         public string KeyValue2 { get; set; }
+        public string KeyValue3 { get; set; }
     }
 }
