@@ -1,6 +1,9 @@
+using System.Data;
+
 namespace Com.ZenmeTro.Transaction
 {
     public interface IDeliveryCompanyRepository
     {
+        DataTable GetDeliveryCompanys();
     }
 }

@@ -22,5 +22,14 @@ namespace Com.ZenmeTro.Infrastructure.Utility
         public int Pages { get; set; }
 
         public int Total { get; set; }
+
+        /// <summary>
+        /// 由总记录数算出总页数
+        /// </summary>
+        public void SetPages(int total)
+        {
+            this.Total = total;
+            this.Pages = this.PageSize > 0 ? (total + this.PageSize - 1) / this.PageSize : 0;
+        }
     }
 }

@@ -38,5 +38,13 @@ namespace Com.ZenmeTro.Infrastructure.Utility
                 return false;
             }
         }
+
+        /// <summary>
+        /// 以系统发件账户发送一封HTML邮件
+        /// </summary>
+        public static void SendEmail(string to, string subject, string body)
+        {
+            new Com.ZenmeTro.Infrastructure.Email.SMTPService().SendMail(new[] { to }, subject, body);
+        }
     }
 }

@@ -1,6 +1,11 @@
+using System.Data;
+
 namespace Com.ZenmeTro.Inquiry.Inquiry
 {
     public interface IDelieryWayRepository
     {
+        DataTable GetDelieryWays();
+        DataTable InquirysListByInquiryListIDEn(long inquiryListId, string ification);
+        DataTable InquirysListByInquiryListIDGlobal(long inquiryListId);
     }
 }

@@ -35,5 +35,6 @@ namespace Com.ZenmeTro.Service.Interfaces
         DataTable GetAllCity(int provinceId);
 
         int SavePersonalInfo(PersonalInfoModel info, string userName);
+        IList<PackAgeUnitOfInquiryProductViewModel> GetPackAgeUnits();
     }
 }

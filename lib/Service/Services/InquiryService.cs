@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -139,6 +140,13 @@ namespace Com.ZenmeTro.Service.Services
             var i = this._inquiryRepository.SavePersonalInfo(userName, info.RealName, info.CompanyName_CN, info.CompanyName_EN, info.Email, info.Mobile, info.Tel, info.Address,
                 info.NationalityID, info.ProvinceID, info.CityID, info.BusinessModelID, info.CompanyTypeID, info.AreaOfInterestID);
             return i > 0 ? 100 : 10;
+        }
+
+        public IList<PackAgeUnitOfInquiryProductViewModel> GetPackAgeUnits()
+        {
+            return this._packAgeUnitOfInquiryProductRepository.GetPackAgeUnits().Rows.Cast<DataRow>()
+                .Select(o => new PackAgeUnitOfInquiryProductViewModel(Convert.ToInt64(o["PackAgeUnitOfInquiryProductID"]), o["Name"].ToString()))
+                .ToList();
         }
     }
 }
