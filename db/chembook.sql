@@ -28,6 +28,32 @@ BEGIN
 END //
 DELIMITER ;
 
+-- WeChat followers (Tools.SaveWeiXinUserStore / GetWeiXinUserModel)
+CREATE TABLE WeiXinUserStore (
+  CBOpenID VARCHAR(64) PRIMARY KEY,
+  Subscribe INT NOT NULL DEFAULT 0,
+  NickName NVARCHAR(100) NULL,
+  Sex INT NOT NULL DEFAULT 0,
+  SubscribeDate DATETIME NULL,
+  HeadImgUrl NVARCHAR(500) NULL,
+  Province NVARCHAR(50) NULL,
+  City NVARCHAR(50) NULL,
+  Country NVARCHAR(50) NULL,
+  Remark NVARCHAR(200) NULL,
+  UnionID VARCHAR(64) NULL
+);
+
+DELIMITER //
+CREATE PROCEDURE LP_Save_WeiXinUserStore(IN subscribe INT, IN openid VARCHAR(64), IN nickname VARCHAR(100), IN sex INT, IN subscribeDate DATETIME,
+  IN headimgurl VARCHAR(500), IN province VARCHAR(50), IN city VARCHAR(50), IN country VARCHAR(50), IN remark VARCHAR(200), IN unionid VARCHAR(64))
+BEGIN
+  INSERT INTO WeiXinUserStore (CBOpenID, Subscribe, NickName, Sex, SubscribeDate, HeadImgUrl, Province, City, Country, Remark, UnionID)
+  VALUES (openid, subscribe, nickname, sex, subscribeDate, headimgurl, province, city, country, remark, unionid)
+  ON DUPLICATE KEY UPDATE Subscribe = VALUES(Subscribe), NickName = VALUES(NickName), Sex = VALUES(Sex), SubscribeDate = VALUES(SubscribeDate),
+    HeadImgUrl = VALUES(HeadImgUrl), Province = VALUES(Province), City = VALUES(City), Country = VALUES(Country), Remark = VALUES(Remark), UnionID = VALUES(UnionID);
+END //
+DELIMITER ;
+
 -- chemicals (CB numbers) and the chemicals related to each, by SymbolType (e.g. CP = price page)
 CREATE TABLE ChemBookProduct (
   CBNumber VARCHAR(50) PRIMARY KEY,
@@ -200,8 +226,6 @@ CREATE TABLE LogInfo (
   Module NVARCHAR(50) NULL,
   LogType VARCHAR(10) NULL,
   TwoModule NVARCHAR(50) NULL,
-  ThreeModule NVARCHAR(50) NULL,
-  FourModule NVARCHAR(50) NULL,
   PageUrl NVARCHAR(500) NULL,
   CBNumber VARCHAR(50) NULL,
   IP VARCHAR(50) NULL,
@@ -209,33 +233,9 @@ CREATE TABLE LogInfo (
   LoginUserName NVARCHAR(100) NULL,
   KeyValue1 NVARCHAR(500) NULL,
   KeyValue2 NVARCHAR(500) NULL,
-  KeyValue3 NVARCHAR(500) NULL,
   Remark NVARCHAR(500) NULL,
   InputTime DATETIME NOT NULL
 );
 
--- WeChat followers (Tools.SaveWeiXinUserStore / GetWeiXinUserModel)
-CREATE TABLE WeiXinUserStore (
-  CBOpenID VARCHAR(64) PRIMARY KEY,
-  Subscribe INT NOT NULL DEFAULT 0,
-  NickName NVARCHAR(100) NULL,
-  Sex INT NOT NULL DEFAULT 0,
-  SubscribeDate DATETIME NULL,
-  HeadImgUrl NVARCHAR(500) NULL,
-  Province NVARCHAR(50) NULL,
-  City NVARCHAR(50) NULL,
-  Country NVARCHAR(50) NULL,
-  Remark NVARCHAR(200) NULL,
-  UnionID VARCHAR(64) NULL
-);
-
-DELIMITER //
-CREATE PROCEDURE LP_Save_WeiXinUserStore(IN subscribe INT, IN openid VARCHAR(64), IN nickname VARCHAR(100), IN sex INT, IN subscribeDate DATETIME,
-  IN headimgurl VARCHAR(500), IN province VARCHAR(50), IN city VARCHAR(50), IN country VARCHAR(50), IN remark VARCHAR(200), IN unionid VARCHAR(64))
-BEGIN
-  INSERT INTO WeiXinUserStore (CBOpenID, Subscribe, NickName, Sex, SubscribeDate, HeadImgUrl, Province, City, Country, Remark, UnionID)
-  VALUES (openid, subscribe, nickname, sex, subscribeDate, headimgurl, province, city, country, remark, unionid)
-  ON DUPLICATE KEY UPDATE Subscribe = VALUES(Subscribe), NickName = VALUES(NickName), Sex = VALUES(Sex), SubscribeDate = VALUES(SubscribeDate),
-    HeadImgUrl = VALUES(HeadImgUrl), Province = VALUES(Province), City = VALUES(City), Country = VALUES(Country), Remark = VALUES(Remark), UnionID = VALUES(UnionID);
-END //
-DELIMITER ;
+-- audit entries of the account pages (MLog) also name the third/fourth module and a third value
+ALTER TABLE LogInfo ADD COLUMN ThreeModule NVARCHAR(50) NULL, ADD COLUMN FourModule NVARCHAR(50) NULL, ADD COLUMN KeyValue3 NVARCHAR(500) NULL;
