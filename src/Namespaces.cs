@@ -3,10 +3,10 @@ namespace Com.ZenmeTro.M.WebStore.App_Helper { }
 namespace Com.ZenmeTro.Service.IOC { }
 namespace Com.ZenmeTro.M.WebStore.Areas.Activity.Controllers { }
 namespace Com.ZenmeTro.MDatabase.Model { }
-namespace Com.ZenmeTro.MDatabase.DataSetTableAdapters { }
-namespace Com.ZenmeTro.M.WebStore.LuceneService { }
 namespace Com.ZenmeTro.M.WebStore.Helpers { }
 namespace Com.ZenmeTro.Service.ServiceBase { }
 namespace Com.ZenmeTro.Service.ViewModels.Shopping { }
+namespace Com.ZenmeTro.MDatabase.DataSetTableAdapters { }
+namespace Com.ZenmeTro.M.WebStore.LuceneService { }
 namespace Com.ZenmeTro.Model { }
 namespace Com.ZenmeTro.Infrastructure.ViewModels { }
