@@ -64,3 +64,5 @@ namespace MyCmn { }
 namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Models.Purchase { }
 namespace Com.ZenmeTro.Utils.TokenValidate { }
 namespace Com.ZenmeTro.Service.Entities { }
+namespace Com.ZenmeTro.Infrastructure.ViewModels { }
+namespace Com.ZenmeTro.Infrastructure.Repositories { }
