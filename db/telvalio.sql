@@ -271,3 +271,49 @@ CREATE TABLE AreaOfInterest (
   AreaOfInterest_EN VARCHAR(100) NOT NULL
 );
 INSERT INTO AreaOfInterest VALUES (1, '医药中间体', 'Pharmaceutical intermediates'), (2, '化学试剂', 'Chemical reagents'), (3, '农药', 'Pesticides'), (4, '染料颜料', 'Dyes and pigments'), (5, '精细化工', 'Fine chemicals');
+
+-- purchase helper orders: a total (customer) order groups the sale orders of one checkout; each sale
+-- order has its payment line (PayStatus 未付款/已付款, ReceivPrice = amount due)
+CREATE TABLE PurchaseHelperCustomerPurchaseOrdersTotal (
+  PurchaseHelperCustomerPurchaseOrdersTotalID BIGINT PRIMARY KEY,
+  User_Name NVARCHAR(100) NOT NULL,
+  TotalPrice DECIMAL(18,2) NOT NULL DEFAULT 0,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+CREATE TABLE PurchaseHelperSaleOrder (
+  SaleOrderId BIGINT PRIMARY KEY,
+  ParentSaleOrderId BIGINT NOT NULL,
+  SaleCompanyId NVARCHAR(50) NOT NULL,
+  InvoiceType INT NOT NULL,
+  User_Name NVARCHAR(100) NOT NULL,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (ParentSaleOrderId)
+);
+
+CREATE TABLE PurchaseHelperSaleOrderPayment (
+  SaleOrderPaymentId BIGINT AUTO_INCREMENT PRIMARY KEY,
+  SaleOrderId BIGINT NOT NULL,
+  PayStatus NVARCHAR(20) NOT NULL,
+  ReceivPrice DECIMAL(18,2) NOT NULL,
+  PayTime DATETIME NULL,
+  KEY (SaleOrderId)
+);
+
+-- online payment orders (OrderNumber: the paid sale order ids, |-separated; Status 1 wait, 2 paid, 3 cancelled)
+CREATE TABLE OnlinePaymentOrder (
+  OnlinePaymentOrderId VARCHAR(50) PRIMARY KEY,
+  OrderNumber NVARCHAR(500) NOT NULL,
+  IdType INT NOT NULL,
+  TotalAmount DECIMAL(18,2) NOT NULL,
+  PayAmount DECIMAL(18,2) NOT NULL,
+  ReceiptAmount DECIMAL(18,2) NOT NULL DEFAULT 0,
+  Status INT NOT NULL,
+  OnlinePayChannelId INT NOT NULL DEFAULT 0,
+  TradeNo NVARCHAR(100) NULL,
+  SellerId NVARCHAR(100) NULL,
+  Description NVARCHAR(200) NULL,
+  InputTime DATETIME NOT NULL,
+  UpdateTime DATETIME NULL,
+  KEY (OrderNumber(100))
+);

@@ -8,3 +8,4 @@ namespace Com.ZenmeTro.M.WebStore.LuceneService { }
 namespace Com.ZenmeTro.M.WebStore.Helpers { }
 namespace Com.ZenmeTro.Service.ServiceBase { }
 namespace Com.ZenmeTro.Service.ViewModels.Shopping { }
+namespace Com.ZenmeTro.Commodity.Repository.Linq { }

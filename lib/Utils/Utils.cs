@@ -20,5 +20,13 @@ namespace Com.ZenmeTro.Utils
         {
             return row.Table.Columns.Contains(column) ? GetString(row[column]) : string.Empty;
         }
+
+        /// <summary>
+        /// 对字符串做URL转义（同JavaScript escape的用途）
+        /// </summary>
+        public static string Escape(string value)
+        {
+            return Uri.EscapeDataString(value ?? string.Empty);
+        }
     }
 }

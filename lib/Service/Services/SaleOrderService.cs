@@ -1,4 +1,9 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
 using Com.ZenmeTro.Service.Interfaces;
+using Com.ZenmeTro.Service.ViewModels;
 using Com.ZenmeTro.Transaction.Sales;
 
 namespace Com.ZenmeTro.Service.Services
@@ -10,6 +15,34 @@ namespace Com.ZenmeTro.Service.Services
         public SaleOrderService(ISaleOrderRepository saleOrderRepository)
         {
             this._saleOrderRepository = saleOrderRepository;
+        }
+
+        public SaleOrderViewModel GetSaleOrder(long saleOrderId)
+        {
+            DataTable dt = this._saleOrderRepository.GetSaleOrder(saleOrderId);
+            if (dt.Rows.Count == 0)
+            {
+                return null;
+            }
+            DataRow row = dt.Rows[0];
+            return new SaleOrderViewModel
+            {
+                SaleOrderId = Convert.ToInt64(row["SaleOrderId"]),
+                ParentSaleOrderId = Convert.ToInt64(row["ParentSaleOrderId"]),
+                SaleCompanyId = Utils.Utils.GetString(row, "SaleCompanyId"),
+                InvoiceType = Convert.ToInt32(row["InvoiceType"]),
+                UserName = Utils.Utils.GetString(row, "User_Name")
+            };
+        }
+
+        public IList<SaleOrderPaymentViewModel> GetSaleOrderPayments(string saleOrderIds)
+        {
+            return this._saleOrderRepository.GetSaleOrderPayments(saleOrderIds).Rows.Cast<DataRow>().Select(row => new SaleOrderPaymentViewModel
+            {
+                SaleOrderId = Convert.ToInt64(row["SaleOrderId"]),
+                PayStatus = Utils.Utils.GetString(row, "PayStatus"),
+                ReceivPrice = Convert.ToDecimal(row["ReceivPrice"])
+            }).ToList();
         }
     }
 }

@@ -1,6 +1,14 @@
+using System.Data;
+
 namespace Com.ZenmeTro.Transaction.FI
 {
     public interface IPaymentInstructRepository
     {
+        DataTable GetSaleOrdersToPay(long id, int idType);
+        DataTable GetOnlinePaymentOrder(string onlinePaymentOrderId);
+        DataTable GetWaitPayOnlinePaymentOrder(string orderNumber, decimal totalAmount);
+        void AddOnlinePaymentOrder(string onlinePaymentOrderId, string orderNumber, int idType, decimal totalAmount, decimal payAmount, int channel, string description);
+        void UpdateOnlinePaymentOrder(string onlinePaymentOrderId, int status, int channel, string tradeNo, string sellerId, decimal receiptAmount);
+        void SetSaleOrdersPaid(string orderNumber);
     }
 }

@@ -1,8 +1,94 @@
+using System.Data;
+using System.Data.Common;
+using Com.ZenmeTro.Infrastructure.Configurations;
 using Com.ZenmeTro.Transaction.FI;
+using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace Com.ZenmeTro.Transaction.Repository
 {
     public class PaymentInstructRepository : IPaymentInstructRepository
     {
+        /// <summary>
+        /// 待支付的销售订单及其付款信息：idType=1 按总订单号，否则按销售订单号
+        /// </summary>
+        public DataTable GetSaleOrdersToPay(long id, int idType)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT s.SaleOrderId, s.SaleCompanyId, s.InvoiceType, p.PayStatus, p.ReceivPrice FROM telvalio.dbo.PurchaseHelperSaleOrder s " +
+                "LEFT JOIN telvalio.dbo.PurchaseHelperSaleOrderPayment p ON p.SaleOrderId=s.SaleOrderId " +
+                "WHERE (@IdType=1 AND s.ParentSaleOrderId=@Id) OR (@IdType<>1 AND s.SaleOrderId=@Id) ORDER BY s.SaleOrderId"))
+            {
+                db.AddInParameter(cmd, "@Id", DbType.Int64, id);
+                db.AddInParameter(cmd, "@IdType", DbType.Int32, idType);
+                return db.ExecuteDataSet(cmd).Tables[0];
+            }
+        }
+
+        public DataTable GetOnlinePaymentOrder(string onlinePaymentOrderId)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT * FROM telvalio.dbo.OnlinePaymentOrder WHERE OnlinePaymentOrderId=@OnlinePaymentOrderId"))
+            {
+                db.AddInParameter(cmd, "@OnlinePaymentOrderId", DbType.String, onlinePaymentOrderId);
+                return db.ExecuteDataSet(cmd).Tables[0];
+            }
+        }
+
+        public DataTable GetWaitPayOnlinePaymentOrder(string orderNumber, decimal totalAmount)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT TOP 1 * FROM telvalio.dbo.OnlinePaymentOrder WHERE OrderNumber=@OrderNumber AND TotalAmount=@TotalAmount AND Status=1 ORDER BY InputTime DESC"))
+            {
+                db.AddInParameter(cmd, "@OrderNumber", DbType.String, orderNumber);
+                db.AddInParameter(cmd, "@TotalAmount", DbType.Decimal, totalAmount);
+                return db.ExecuteDataSet(cmd).Tables[0];
+            }
+        }
+
+        public void AddOnlinePaymentOrder(string onlinePaymentOrderId, string orderNumber, int idType, decimal totalAmount, decimal payAmount, int channel, string description)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("INSERT INTO telvalio.dbo.OnlinePaymentOrder (OnlinePaymentOrderId, OrderNumber, IdType, TotalAmount, PayAmount, ReceiptAmount, Status, OnlinePayChannelId, Description, InputTime) " +
+                "VALUES (@OnlinePaymentOrderId, @OrderNumber, @IdType, @TotalAmount, @PayAmount, 0, 1, @OnlinePayChannelId, @Description, GETDATE())"))
+            {
+                db.AddInParameter(cmd, "@OnlinePaymentOrderId", DbType.String, onlinePaymentOrderId);
+                db.AddInParameter(cmd, "@OrderNumber", DbType.String, orderNumber);
+                db.AddInParameter(cmd, "@IdType", DbType.Int32, idType);
+                db.AddInParameter(cmd, "@TotalAmount", DbType.Decimal, totalAmount);
+                db.AddInParameter(cmd, "@PayAmount", DbType.Decimal, payAmount);
+                db.AddInParameter(cmd, "@OnlinePayChannelId", DbType.Int32, channel);
+                db.AddInParameter(cmd, "@Description", DbType.String, description);
+                db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        public void UpdateOnlinePaymentOrder(string onlinePaymentOrderId, int status, int channel, string tradeNo, string sellerId, decimal receiptAmount)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("UPDATE telvalio.dbo.OnlinePaymentOrder SET Status=@Status, OnlinePayChannelId=@OnlinePayChannelId, TradeNo=@TradeNo, SellerId=@SellerId, ReceiptAmount=@ReceiptAmount, UpdateTime=GETDATE() WHERE OnlinePaymentOrderId=@OnlinePaymentOrderId"))
+            {
+                db.AddInParameter(cmd, "@Status", DbType.Int32, status);
+                db.AddInParameter(cmd, "@OnlinePayChannelId", DbType.Int32, channel);
+                db.AddInParameter(cmd, "@TradeNo", DbType.String, tradeNo);
+                db.AddInParameter(cmd, "@SellerId", DbType.String, sellerId);
+                db.AddInParameter(cmd, "@ReceiptAmount", DbType.Decimal, receiptAmount);
+                db.AddInParameter(cmd, "@OnlinePaymentOrderId", DbType.String, onlinePaymentOrderId);
+                db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        /// <summary>
+        /// 支付订单所付的销售订单（|分隔）置为已付款
+        /// </summary>
+        public void SetSaleOrdersPaid(string orderNumber)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("UPDATE telvalio.dbo.PurchaseHelperSaleOrderPayment SET PayStatus=@PayStatus, PayTime=GETDATE() WHERE CONCAT('|', @OrderNumber, '|') LIKE CONCAT('%|', SaleOrderId, '|%')"))
+            {
+                db.AddInParameter(cmd, "@PayStatus", DbType.String, "已付款");
+                db.AddInParameter(cmd, "@OrderNumber", DbType.String, orderNumber);
+                db.ExecuteNonQuery(cmd);
+            }
+        }
     }
 }

@@ -671,7 +671,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                 if (sortedDic.Count > 0)
                 {
 
-                    bool RSACheckV1 = AlipaySignature.RSACheckV1(sortedDic, AlipayConfig.alipay_public_key, AlipayConfig.charset, AlipayConfig.sign_type, false);
+                    bool RSACheckV1 = AlipaySignature.RSACheckV1(sortedDic, AlipayConfig_LNKK.alipay_public_key, AlipayConfig_LNKK.charset, AlipayConfig_LNKK.sign_type, false);
 
                     if (RSACheckV1 == true)
                     {

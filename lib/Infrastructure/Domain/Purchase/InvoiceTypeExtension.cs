@@ -1,0 +1,10 @@
+namespace Com.ZenmeTro.Infrastructure.Domain.Purchase
+{
+    public static class InvoiceTypeExtension
+    {
+        public static InvoiceTypeEnum ConvertToInvoiceTypeEnum(this int invoiceType)
+        {
+            return (InvoiceTypeEnum)invoiceType;
+        }
+    }
+}

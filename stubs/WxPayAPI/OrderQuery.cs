@@ -1,0 +1,16 @@
+// Stands in for OrderQuery of the WeChat Pay SDK (WxPayAPI, NJKK merchant copy): /pay/orderquery.
+namespace WxPayAPI
+{
+    public class OrderQuery
+    {
+        public static WxPayData Run(string transaction_id, string out_trade_no)
+        {
+            WxPayData data = new WxPayData();
+            data.SetValue("transaction_id", transaction_id);
+            data.SetValue("out_trade_no", out_trade_no);
+            WxPayData result = new WxPayData();
+            WxPayApi.Post("/pay/orderquery", "NJKK", data, result);
+            return result;
+        }
+    }
+}
