@@ -316,4 +316,163 @@ CREATE TABLE OnlinePaymentOrder (
   InputTime DATETIME NOT NULL,
   UpdateTime DATETIME NULL,
   KEY (OrderNumber(100))
+-- purchase helper inquiries (委托询价) of buyers: the columns the inquiry jobs add; InquiryStatus 0 wait for quotes, 1 quoted, 2 cancelled;
+-- InquiryType 0 delegate, 1 direct sale
+ALTER TABLE PurchaseHelperInquireList
+  ADD CBNumber VARCHAR(50) NULL,
+  ADD Purity NVARCHAR(50) NULL,
+  ADD PurityId INT NOT NULL DEFAULT 0,
+  ADD Remark NVARCHAR(500) NULL,
+  ADD CityId INT NOT NULL DEFAULT 0,
+  ADD InvoiceTypeId INT NOT NULL DEFAULT 0,
+  ADD PublishContact BIT NOT NULL DEFAULT 0,
+  ADD NationalityID VARCHAR(10) NULL,
+  ADD UISource VARCHAR(100) NULL,
+  ADD UserCode VARCHAR(200) NULL,
+  ADD Qty INT NOT NULL DEFAULT 0,
+  ADD Price VARCHAR(50) NULL,
+  ADD SourceType INT NOT NULL DEFAULT 0,
+  ADD Deposit FLOAT NOT NULL DEFAULT 0,
+  ADD OriginalId VARCHAR(50) NULL,
+  ADD BrandId VARCHAR(50) NULL,
+  ADD BrandProductPackAgeId VARCHAR(50) NULL,
+  ADD InquiryType INT NOT NULL DEFAULT 0;
+
+-- the quantities asked for in an inquiry
+CREATE TABLE PurchaseHelperInquireListRequired (
+  RequiredID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  PurchaseHelperInquireListID BIGINT NOT NULL,
+  Number FLOAT NOT NULL,
+  UnitId INT NOT NULL,
+  KEY (PurchaseHelperInquireListID)
+);
+
+CREATE TABLE PackAgeUnitOfInquiryProduct (
+  PackAgeUnitOfInquiryProductID INT PRIMARY KEY,
+  Name VARCHAR(10) NOT NULL,
+  Sort INT NOT NULL DEFAULT 0
+);
+INSERT INTO PackAgeUnitOfInquiryProduct VALUES (1,'g',1),(2,'kg',2),(3,'mg',3),(4,'ml',4),(5,'L',5),(6,'t',6),(7,'MT',7),(8,'U',8);
+
+-- notes on an inquiry (who, when, what)
+CREATE TABLE PurchaseHelperInquireListTrack (
+  PurchaseHelperInquireListTrackID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  PurchaseHelperInquireListID BIGINT NOT NULL,
+  CreateDate DATETIME NOT NULL,
+  Operater NVARCHAR(100) NOT NULL,
+  Remark NVARCHAR(500) NULL,
+  PurchaseHelperInquireListTrackDictID INT NOT NULL DEFAULT 0,
+  KEY (PurchaseHelperInquireListID)
+);
+
+-- suppliers' quotations on an inquiry and their lines
+CREATE TABLE PurchaseHelperQuotation (
+  PurchaseHelperQuotationID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  PurchaseHelperInquireListID BIGINT NOT NULL,
+  Owner NVARCHAR(100) NOT NULL,
+  SupplierNameOfQuatation NVARCHAR(200) NOT NULL,
+  DirectSupplierName NVARCHAR(200) NULL,
+  DelieryWayId INT NOT NULL DEFAULT 1,
+  DelieryWayName NVARCHAR(50) NULL,
+  QuotationDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (PurchaseHelperInquireListID)
+);
+
+CREATE TABLE PurchaseHelperQuotationItem (
+  PurchaseHelperQuotationItemID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  PurchaseHelperQuotationID BIGINT NOT NULL,
+  Price DECIMAL(18,2) NOT NULL,
+  Currency VARCHAR(10) NOT NULL DEFAULT 'CNY',
+  DeliveryDay INT NOT NULL DEFAULT 0,
+  Number FLOAT NOT NULL,
+  UnitId INT NOT NULL,
+  Qty INT NOT NULL DEFAULT 1,
+  IsTax BIT NOT NULL DEFAULT 1,
+  IsStock BIT NOT NULL DEFAULT 0,
+  Purity NVARCHAR(50) NULL,
+  BrandId VARCHAR(50) NULL,
+  BrandProductPackageId VARCHAR(50) NULL,
+  KEY (PurchaseHelperQuotationID)
+);
+
+-- products sold directly by a supplier (UserCode), one row per package
+CREATE TABLE DirectSalesProduct (
+  DirectSalesProductID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  UserCode VARCHAR(100) NOT NULL,
+  SupplierName NVARCHAR(200) NOT NULL,
+  CBNumber VARCHAR(50) NOT NULL,
+  ProductName NVARCHAR(500) NOT NULL,
+  Cas VARCHAR(50) NULL,
+  Purity NVARCHAR(50) NULL,
+  Number FLOAT NOT NULL,
+  UnitId INT NOT NULL,
+  Price DECIMAL(18,2) NOT NULL,
+  Stock INT NOT NULL DEFAULT 0,
+  KEY (CBNumber)
+);
+
+-- inquiries of the global (English) site to suppliers (CBSID)
+CREATE TABLE InquiryList (
+  InquiryListID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  InquiryUserName NVARCHAR(100) NOT NULL,
+  InquiryEmail NVARCHAR(100) NULL,
+  Name NVARCHAR(100) NULL,
+  Cas VARCHAR(50) NULL,
+  ProductName NVARCHAR(500) NULL,
+  CBNumber VARCHAR(50) NULL,
+  CBSID VARCHAR(20) NULL,
+  Number VARCHAR(50) NULL,
+  Unit INT NOT NULL DEFAULT 0,
+  PortDescribe NVARCHAR(200) NULL,
+  Remark NVARCHAR(1000) NULL,
+  InquirySource VARCHAR(100) NULL,
+  Status INT NOT NULL DEFAULT 0,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (InquiryUserName)
+);
+
+-- the sales operator in charge of a customer, and the round-robin record of assignments
+CREATE TABLE ChinaBuyOfOperator (
+  ID INT PRIMARY KEY,
+  InquiryEmail NVARCHAR(100) NULL,
+  Operator NVARCHAR(50) NOT NULL,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  UserName NVARCHAR(100) NOT NULL,
+  KEY (UserName)
+);
+
+CREATE TABLE ChinaBuyInquiryDistributionRecords (
+  ID INT PRIMARY KEY,
+  RowNumber INT NOT NULL,
+  Operator NVARCHAR(50) NOT NULL,
+  InputTime DATETIME(3) NOT NULL DEFAULT CURRENT_TIMESTAMP(3)
+);
+
+-- coupons of the purchase helper, the ones a member received, and brands/packages no coupon applies to
+CREATE TABLE MarketingCoupon (
+  MarketingCouponID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  Owner NVARCHAR(100) NOT NULL,
+  MarketingCouponTypeID INT NOT NULL DEFAULT 0,
+  CouponUsePlatformID INT NOT NULL DEFAULT 4,
+  BusinessMode INT NOT NULL DEFAULT 1,
+  CouponAmountMoney DECIMAL(18,2) NOT NULL,
+  BottomAmountMoney DECIMAL(18,2) NOT NULL DEFAULT 0,
+  BeginDate DATETIME NOT NULL,
+  EndDate DATETIME NOT NULL
+);
+
+CREATE TABLE MarketingCouponForCustomer (
+  MarketingCouponForCustomerID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  MarketingCouponID BIGINT NOT NULL,
+  UserName NVARCHAR(100) NOT NULL,
+  IsUsed BIT NOT NULL DEFAULT 0,
+  ReceiveTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (UserName)
+);
+
+CREATE TABLE MarketingCouponNoUse (
+  MarketingCouponNoUseID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  UserName NVARCHAR(100) NULL,
+  BrandId BIGINT NOT NULL DEFAULT 0,
+  BrandProductPackageId BIGINT NOT NULL DEFAULT 0
 );

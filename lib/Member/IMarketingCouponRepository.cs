@@ -1,6 +1,11 @@
+using System.Data;
+
 namespace Com.ZenmeTro.Member
 {
     public interface IMarketingCouponRepository
     {
+        DataTable GetReceiveCoupons(string userName);
+        DataTable GetMarketingCoupons(string userName);
+        DataTable GetNoUseCoupons(string userName);
     }
 }

@@ -2,5 +2,6 @@ namespace Com.ZenmeTro.Product
 {
     public interface IProductCbnumberRepository
     {
+        string GetCBNumber(string cas, string productName);
     }
 }

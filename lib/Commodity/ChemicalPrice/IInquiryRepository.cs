@@ -32,5 +32,25 @@ namespace Com.ZenmeTro.Commodity.ChemicalPrice
 
         int SavePersonalInfo(string userName, string realName, string companyNameCN, string companyNameEN, string email, string mobile, string tel, string address,
             int nationalityId, int provinceId, int cityId, int businessModelId, int companyTypeId, int areaOfInterestId);
+
+        DataTable GetProductByCas(string cas);
+        bool ExistsWaitInquiry(string owner, string cas, string productName);
+        long AddInquiry(string owner, string productName, string cas, string cbNumber, string purity, int purityId, string remark, int cityId, int invoiceTypeId, bool publishContact, string nationalityId, string uiSource, string userCode, int qty, string price, int sourceType, float deposit, string originalId, string brandId, string brandProductPackAgeId, int inquiryType);
+        void AddRequired(long inquiryId, float number, long unitId);
+        void AddTrack(long inquiryId, string createDate, string operater, string remark, int dictId);
+        DataSet GetInquiry(long inquiryId);
+        DataSet GetQuotedInquirys(string owner, string cas, int skip, int take);
+        DataSet GetWaitInquirys(string owner, string cas, int skip, int take);
+        int CancelInquiry(long inquiryId, string owner);
+        bool ExistsGlobalInquiry(string userName, string cas, string productName, string cbsid);
+        long AddGlobalInquiry(string userName, string email, string name, string cas, string productName, string cbNumber, string cbsid, string number, int unit, string portDescribe, string remark, string inquirySource);
+        DataTable GetGlobalInquiry(long inquiryListId);
+        DataTable GetSupplier(string cbsid);
+        DataTable GetDirectSalesProduct(string cbNumber, string userCode);
+        long AddQuotation(long inquiryId, string owner, string supplierName, string directSupplierName);
+        void AddQuotationItem(long quotationId, decimal price, float number, int unitId, bool isTax, string purity);
+        DataTable GetNationality();
+        DataTable GetUserNationality(string userName);
+        DataTable GetSupplierOfProduct(string cbsid, string cbNumber);
     }
 }

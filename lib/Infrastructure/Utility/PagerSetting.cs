@@ -22,5 +22,13 @@ namespace Com.ZenmeTro.Infrastructure.Utility
         public int Pages { get; set; }
 
         public int Total { get; set; }
+
+        /// <summary>
+        /// 跳过的记录数（页码从1开始，小于1按第1页）
+        /// </summary>
+        public int Skip
+        {
+            get { return (this.Page < 1 ? 0 : this.Page - 1) * this.PageSize; }
+        }
     }
 }

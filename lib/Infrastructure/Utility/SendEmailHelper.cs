@@ -38,5 +38,30 @@ namespace Com.ZenmeTro.Infrastructure.Utility
                 return false;
             }
         }
+
+        /// <summary>
+        /// 给供应商逐个发询价邮件，返回汇总结果
+        /// </summary>
+        public static SendEmailResult SendEmail(System.Collections.Generic.List<EmailInof> list)
+        {
+            var res = new SendEmailResult { Result = true, MailSubject = "询价单", MailBody = "", MailTo = "", SupplierUserName = "", ErrorMessage = "" };
+            foreach (var info in list)
+            {
+                res.MailBody = string.Format("{0}您好：<br />{1} 询价 {2}（CAS {3}），需求量 {4}，收货地址 {5}。",
+                    info.SupplierUserName, info.PersonOfInquiry, info.ProductName, info.CAS, info.Demand, info.ReceivingAddress);
+                try
+                {
+                    new Com.ZenmeTro.Infrastructure.Email.SMTPService().SendMail(new[] { info.MailTo }, res.MailSubject, res.MailBody);
+                }
+                catch (Exception ex)
+                {
+                    res.Result = false;
+                    res.ErrorMessage += ex.Message;
+                }
+                res.MailTo += info.MailTo + ",";
+                res.SupplierUserName += info.SupplierUserName + ",";
+            }
+            return res;
+        }
     }
 }

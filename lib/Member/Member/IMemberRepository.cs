@@ -7,5 +7,8 @@ namespace Com.ZenmeTro.Member.Member
         DataTable GetMemberInfo(string userName);
 
         DataTable GetMemberInfoByOpenId(string openId);
+
+        DataTable GetContacts(string contact, string mobile, string qq, string email);
+        void UpdateContact(string owner, string contact, string email);
     }
 }

@@ -2,5 +2,6 @@ namespace Com.ZenmeTro.Service.Interfaces
 {
     public interface IProductCbnumberService
     {
+        string GetCBNumber(string cas, string productName);
     }
 }

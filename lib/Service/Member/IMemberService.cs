@@ -1,4 +1,5 @@
 using Com.ZenmeTro.Service.ViewModels;
+using System.Collections.Generic;
 
 namespace Com.ZenmeTro.Service.Member
 {
@@ -7,5 +8,10 @@ namespace Com.ZenmeTro.Service.Member
         MemberViewModel GetMemberInfo(string userName);
 
         MemberViewModel GetMemberInfoByOpenId(string openId);
+
+        IList<PurchaseHelperContactViewModel> GetTelvalioUserByContactOrMobileOrQQ(string contact, string mobile, string qq);
+        IList<PurchaseHelperContactViewModel> GetTelvalioUserByEmail(string email);
+        void UpdateTelvaLioContact(string userName, string contact);
+        void UpdateTelvaLioEmail(string userName, string email);
     }
 }

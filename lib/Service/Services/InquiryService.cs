@@ -6,6 +6,9 @@ using Com.ZenmeTro.Service.ViewModels;
 using Com.ZenmeTro.Commodity.ChemicalPrice;
 using Com.ZenmeTro.Inquiry.Inquiry;
 using Com.ZenmeTro.Service.Interfaces;
+using System.Linq;
+using Com.ZenmeTro.Infrastructure.Utility;
+using Com.ZenmeTro.Service.Messages;
 
 namespace Com.ZenmeTro.Service.Services
 {
@@ -139,6 +142,308 @@ namespace Com.ZenmeTro.Service.Services
             var i = this._inquiryRepository.SavePersonalInfo(userName, info.RealName, info.CompanyName_CN, info.CompanyName_EN, info.Email, info.Mobile, info.Tel, info.Address,
                 info.NationalityID, info.ProvinceID, info.CityID, info.BusinessModelID, info.CompanyTypeID, info.AreaOfInterestID);
             return i > 0 ? 100 : 10;
+        }
+
+        public IList<PackAgeUnitOfInquiryProductViewModel> GetPackAgeUnits()
+        {
+            return this._packAgeUnitOfInquiryProductRepository.GetPackAgeUnits().Rows.Cast<DataRow>()
+                .Select(o => new PackAgeUnitOfInquiryProductViewModel(Convert.ToInt64(o["PackAgeUnitOfInquiryProductID"]), o["Name"].ToString()))
+                .ToList();
+        }
+
+        public string GetProductNameFromCas(string cas)
+        {
+            DataTable dt = this._inquiryRepository.GetProductByCas(cas);
+            return dt.Rows.Count > 0 ? dt.Rows[0]["ProdCName"].ToString() : "";
+        }
+
+        public string GetProductENameByCAS(string cas)
+        {
+            DataTable dt = this._inquiryRepository.GetProductByCas(cas);
+            return dt.Rows.Count > 0 ? dt.Rows[0]["ProdEName"].ToString() : "";
+        }
+
+        public AddInquiryResponse AddInquiry(InquiryViewModel inquiry, string userName)
+        {
+            return this.Add(inquiry, userName, 0);
+        }
+
+        public AddInquiryResponse AddInquiry_GCS(InquiryViewModel inquiry, string userName)
+        {
+            return this.Add(inquiry, userName, 0);
+        }
+
+        /// <summary>
+        /// 直销询价：询单带直销商的报价（每个包装一行，含税/不含税各一条）
+        /// </summary>
+        public AddInquiryResponse AddDirectOrderInquiry(InquiryViewModel inquiry, string userName)
+        {
+            AddInquiryResponse response = this.Add(inquiry, userName, 1);
+            if (response.Success)
+            {
+                DataTable products = this._inquiryRepository.GetDirectSalesProduct(inquiry.CBNumber, inquiry.UserCode);
+                if (products.Rows.Count > 0)
+                {
+                    string supplier = products.Rows[0]["SupplierName"].ToString();
+                    long quotationId = this._inquiryRepository.AddQuotation(response.IdOfInquiry, inquiry.UserCode, supplier, supplier);
+                    foreach (DataRow row in products.Rows)
+                    {
+                        foreach (bool isTax in new[] { true, false })
+                        {
+                            this._inquiryRepository.AddQuotationItem(quotationId, Convert.ToDecimal(row["Price"]), Convert.ToSingle(row["Number"]), Convert.ToInt32(row["UnitId"]), isTax, row["Purity"].ToString());
+                        }
+                    }
+                }
+            }
+            return response;
+        }
+
+        private AddInquiryResponse Add(InquiryViewModel inquiry, string userName, int inquiryType)
+        {
+            if (this._inquiryRepository.ExistsWaitInquiry(userName, inquiry.Cas, inquiry.ProductName))
+            {
+                return new AddInquiryResponse(false);
+            }
+            long id = this._inquiryRepository.AddInquiry(userName, inquiry.ProductName, inquiry.Cas, inquiry.CBNumber, inquiry.Purity, inquiry.PurityId, inquiry.Remark,
+                inquiry.CityId, inquiry.InvoiceTypeId, inquiry.PublishContact, inquiry.NationalityID, inquiry.UISource, inquiry.UserCode, inquiry.Qty, inquiry.Price,
+                inquiry.SourceType, inquiry.Deposit, inquiry.OriginalId, inquiry.BrandId, inquiry.BrandProductPackAgeId, inquiryType);
+            foreach (var item in inquiry.Items)
+            {
+                this._inquiryRepository.AddRequired(id, item.Number, item.Unit.Id);
+            }
+            return new AddInquiryResponse(true) { IdOfInquiry = id };
+        }
+
+        public void AddInquiryContractRemarks(InquiryContractRemarkViewModel remark)
+        {
+            this._inquiryRepository.AddTrack(remark.InquiryId, remark.CreateDate, remark.Operater, remark.Remark, remark.PurchaseHelperInquireListTrackDictID);
+        }
+
+        public InquiryContractViewModel GetInquiryContract(long inquiryId)
+        {
+            return this.GetInquiryContract(inquiryId, 0);
+        }
+
+        /// <summary>
+        /// 询单及其报价（quotationId 为 0 时取全部报价）
+        /// </summary>
+        public InquiryContractViewModel GetInquiryContract(long inquiryId, long quotationId)
+        {
+            DataSet ds = this._inquiryRepository.GetInquiry(inquiryId);
+            if (ds.Tables[0].Rows.Count == 0)
+            {
+                return null;
+            }
+            DataRow row = ds.Tables[0].Rows[0];
+            long brandId, packageId;
+            long.TryParse(row["BrandId"].ToString(), out brandId);
+            long.TryParse(row["BrandProductPackAgeId"].ToString(), out packageId);
+            var contract = new InquiryContractViewModel
+            {
+                Id = inquiryId,
+                ProductName = row["ProductName"].ToString(),
+                Cas = row["Cas"].ToString(),
+                Owner = row["InquiryOperator"].ToString(),
+                PersonOfInquiry = row["InquiryOperator"].ToString(),
+                BrandId = brandId,
+                BrandProductPackageId = packageId,
+                InquiryType = Convert.ToInt32(row["InquiryType"]),
+                InquiryDate = Convert.ToDateTime(row["InputTime"]),
+                ReceiveAddress = row["CityId"].ToString(),
+                Items = ds.Tables[1].Rows.Cast<DataRow>().Select(o => new ItemOfInquiryContractViewModel
+                {
+                    Number = Convert.ToSingle(o["Number"]),
+                    Unit = new PackAgeUnitOfInquiryProductViewModel(Convert.ToInt64(o["UnitId"]), o["UnitName"].ToString())
+                }).ToList(),
+                QuotationContract = new List<QuotationContractViewModel>()
+            };
+            foreach (DataRow q in ds.Tables[2].Rows)
+            {
+                long qid = Convert.ToInt64(q["PurchaseHelperQuotationID"]);
+                if (quotationId > 0 && qid != quotationId)
+                {
+                    continue;
+                }
+                contract.QuotationContract.Add(new QuotationContractViewModel
+                {
+                    Id = qid,
+                    Owner = q["Owner"].ToString(),
+                    SupplierNameOfQuatation = q["SupplierNameOfQuatation"].ToString(),
+                    DirectSupplierName = q["DirectSupplierName"].ToString(),
+                    DelieryWay = new DelieryWayOfInquiryViewModel(Convert.ToInt32(q["DelieryWayId"]), q["DelieryWayName"].ToString()),
+                    Items = ds.Tables[3].Rows.Cast<DataRow>().Where(t => Convert.ToInt64(t["PurchaseHelperQuotationID"]) == qid).Select(t => new ItemsOfQuotationContractViewModel
+                    {
+                        Id = Convert.ToInt64(t["PurchaseHelperQuotationItemID"]),
+                        Price = Convert.ToDecimal(t["Price"]),
+                        DisCountPrice = Convert.ToDecimal(t["Price"]),
+                        Currency = t["Currency"].ToString(),
+                        DeliveryDay = Convert.ToInt32(t["DeliveryDay"]),
+                        Number = Convert.ToSingle(t["Number"]),
+                        Qty = Convert.ToInt32(t["Qty"]),
+                        IsTax = Convert.ToBoolean(t["IsTax"]),
+                        IsStock = Convert.ToBoolean(t["IsStock"]),
+                        Purity = t["Purity"].ToString(),
+                        PackAgeUnitOfInquiryProduct = new PackAgeUnitOfInquiryProductViewModel(Convert.ToInt64(t["UnitId"]), t["UnitName"].ToString())
+                    }).ToList()
+                });
+            }
+            return contract;
+        }
+
+        public IList<InquiryOfQuatationViewModel> GetInquiryOfQuatationInquiry48Hour(string userName, PagerSetting pager)
+        {
+            return this.GetInquiryOfQuatationInquiry48Hour(userName, "", pager);
+        }
+
+        public IList<InquiryOfQuatationViewModel> GetInquiryOfQuatationInquiry48Hour(string userName, string cas, PagerSetting pager)
+        {
+            DataTable ids = this._inquiryRepository.GetQuotedInquirys(userName, cas, pager.Skip, pager.PageSize).Tables[0];
+            var list = new List<InquiryOfQuatationViewModel>();
+            foreach (DataRow id in ids.Rows)
+            {
+                DataSet ds = this._inquiryRepository.GetInquiry(Convert.ToInt64(id["PurchaseHelperInquireListID"]));
+                DataRow row = ds.Tables[0].Rows[0];
+                var inquiry = new InquiryOfQuatationViewModel
+                {
+                    Id = Convert.ToInt64(row["PurchaseHelperInquireListID"]),
+                    Cas = row["Cas"].ToString(),
+                    ProductName = row["ProductName"].ToString(),
+                    Requireds = Requireds(ds.Tables[1]),
+                    InquiryDate = Convert.ToDateTime(row["InputTime"]),
+                    Items = new List<QuatationOfInquiryViewModel>()
+                };
+                foreach (DataRow t in ds.Tables[3].Rows)
+                {
+                    DataRow q = ds.Tables[2].Rows.Cast<DataRow>().First(o => Convert.ToInt64(o["PurchaseHelperQuotationID"]) == Convert.ToInt64(t["PurchaseHelperQuotationID"]));
+                    inquiry.Items.Add(new QuatationOfInquiryViewModel
+                    {
+                        InquiryId = inquiry.Id,
+                        QuatationId = Convert.ToInt64(q["PurchaseHelperQuotationID"]),
+                        Id = Convert.ToInt64(t["PurchaseHelperQuotationItemID"]),
+                        SupplierName = q["SupplierNameOfQuatation"].ToString(),
+                        IsDirectSalesSupply = !string.IsNullOrEmpty(q["DirectSupplierName"].ToString()) && q["SupplierNameOfQuatation"].ToString() != "采购帮优选商家",
+                        BrandId = t["BrandId"].ToString(),
+                        BrandProductPackageId = t["BrandProductPackageId"].ToString(),
+                        Price = Convert.ToDecimal(t["Price"]),
+                        Currency = t["Currency"].ToString(),
+                        Number = Convert.ToSingle(t["Number"]),
+                        Unit = t["UnitName"].ToString(),
+                        Qty = Convert.ToInt32(t["Qty"]),
+                        DeliveryDay = Convert.ToInt32(t["DeliveryDay"]),
+                        IsTax = Convert.ToBoolean(t["IsTax"]),
+                        IsStock = Convert.ToBoolean(t["IsStock"]),
+                        Purity = t["Purity"].ToString(),
+                        DeliveryTypeName = q["DelieryWayName"].ToString(),
+                        QuotationDate = Convert.ToDateTime(q["QuotationDate"])
+                    });
+                }
+                list.Add(inquiry);
+            }
+            return list;
+        }
+
+        public IList<InquiryOfWaitQuationViewModel> GetInquiryOfWaitQuatation(string userName, PagerSetting pager)
+        {
+            return this.GetInquiryOfWaitQuatation(userName, "", pager);
+        }
+
+        public IList<InquiryOfWaitQuationViewModel> GetInquiryOfWaitQuatation(string userName, string cas, PagerSetting pager)
+        {
+            DataTable ids = this._inquiryRepository.GetWaitInquirys(userName, cas, pager.Skip, pager.PageSize).Tables[0];
+            var list = new List<InquiryOfWaitQuationViewModel>();
+            foreach (DataRow id in ids.Rows)
+            {
+                DataSet ds = this._inquiryRepository.GetInquiry(Convert.ToInt64(id["PurchaseHelperInquireListID"]));
+                DataRow row = ds.Tables[0].Rows[0];
+                list.Add(new InquiryOfWaitQuationViewModel
+                {
+                    Id = Convert.ToInt64(row["PurchaseHelperInquireListID"]),
+                    Cas = row["Cas"].ToString(),
+                    ProductName = row["ProductName"].ToString(),
+                    Purity = row["Purity"].ToString(),
+                    Remark = row["Remark"].ToString(),
+                    Requireds = Requireds(ds.Tables[1]),
+                    InquiryDate = Convert.ToDateTime(row["InputTime"])
+                });
+            }
+            return list;
+        }
+
+        private static string Requireds(DataTable required)
+        {
+            return string.Join(",", required.Rows.Cast<DataRow>().Select(o => Convert.ToSingle(o["Number"]).ToString() + o["UnitName"].ToString()));
+        }
+
+        public void CancelInquiry(long inquiryId, string userName)
+        {
+            this._inquiryRepository.CancelInquiry(inquiryId, userName);
+        }
+
+        /// <summary>
+        /// 保存国际站询单：新询单返回其编号，3天内重复询价返回 -2
+        /// </summary>
+        public long SaveInquiryToSupplier(GlobalDelegateInquiryInfo info, string userName)
+        {
+            if (this._inquiryRepository.ExistsGlobalInquiry(userName, info.Cas, info.ProductName, info.CBSID))
+            {
+                return -2;
+            }
+            return this._inquiryRepository.AddGlobalInquiry(userName, info.Email, info.Name, info.Cas, info.ProductName, info.CBNumber, info.CBSID,
+                info.Number, info.Unit, info.PortDescribe, info.Remark, info.InquirySource);
+        }
+
+        public DataSet GetSupplierByCBSID(string cbsid, string cbnumber)
+        {
+            DataSet ds = new DataSet();
+            ds.Tables.Add(this._inquiryRepository.GetSupplier(cbsid).Copy());
+            return ds;
+        }
+
+        public DataSet GetIdentityByInquiryNo(string inquiryNo)
+        {
+            DataSet ds = new DataSet();
+            ds.Tables.Add(this._inquiryRepository.GetGlobalInquiry(long.Parse(inquiryNo)));
+            return ds;
+        }
+
+        public object GetNationalityCE()
+        {
+            return this._inquiryRepository.GetNationality();
+        }
+
+        public object GetSNationalityNameCE(string userName)
+        {
+            return this._inquiryRepository.GetUserNationality(userName);
+        }
+
+        public object GetSupplier(string merge, string cbNumber)
+        {
+            return this._inquiryRepository.GetSupplierOfProduct(merge, cbNumber);
+        }
+
+        public IEnumerable<Tuple<string, decimal>> GetSupplierFreight(string quotationItemIds, long addressId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void BuildSaleOrderByInquiryByWebSite(SaleOrderTemplateViewModel template, string userName)
+        {
+            throw new NotImplementedException();
+        }
+
+        public IList<WeiXinUserStoreViewModel> GetSendWechatPublicMessageSupplier(long inquiryId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public IList<MatchResourceOfInquiryViewModel> GetSendEmailSupplier(long inquiryId, int intervalDays, int maximumDaily, int resetDays, int maximumNumber)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void AddSupplierSendEmail(SupplierSendEmailViewModel email)
+        {
+            throw new NotImplementedException();
         }
     }
 }

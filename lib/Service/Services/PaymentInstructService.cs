@@ -2,6 +2,8 @@ using System;
 using System.Data;
 using System.Linq;
 using Com.ZenmeTro.Infrastructure.Domain.Purchase;
+using System.Collections.Generic;
+using Com.ZenmeTro.Infrastructure.Utility;
 using Com.ZenmeTro.Service.Interfaces;
 using Com.ZenmeTro.Service.ViewModels;
 using Com.ZenmeTro.Transaction.FI;
@@ -108,5 +110,9 @@ namespace Com.ZenmeTro.Service.Services
                 this._paymentInstructRepository.SetSaleOrdersPaid(paymentOrder.OrderNumber);
             }
         }
+        public DataSet GetBankStatement(string userName, int searchType, string dateBegin, string dateEnd, string moneyBegin, string moneyEnd, string towhere, PagerSetting pager) { throw new NotImplementedException(); }
+        public DataSet GetSubstitutePayment(string userName, PagerSetting pager) { throw new NotImplementedException(); }
+        public DataSet GetShareUserInfo(string userName) { throw new NotImplementedException(); }
+        public IList<ExceptionInvoiceViewModel> GetExceptionInvoiceByUserName(string userName, string dateBegin, string dateEnd, PagerSetting pager) { throw new NotImplementedException(); }
     }
 }

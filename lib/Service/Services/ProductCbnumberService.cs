@@ -11,5 +11,10 @@ namespace Com.ZenmeTro.Service.Services
         {
             this._productCbnumberRepository = productCbnumberRepository;
         }
+
+        public string GetCBNumber(string cas, string productName)
+        {
+            return this._productCbnumberRepository.GetCBNumber(cas, productName);
+        }
     }
 }

@@ -1,6 +1,9 @@
 using System.Data;
 using System.Data.Common;
 using Com.ZenmeTro.Infrastructure.Configurations;
+using System;
+using System.Collections.Generic;
+using Com.ZenmeTro.Infrastructure.Utility;
 using Com.ZenmeTro.Transaction.FI;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
@@ -90,5 +93,8 @@ namespace Com.ZenmeTro.Transaction.Repository
                 db.ExecuteNonQuery(cmd);
             }
         }
+        public IList<ExceptionInvoice> GetInvoiceManager(string field, string value, PagerSetting pager) { throw new NotImplementedException(); }
+        public object GetAlreadyRelationSaleOrderDetails(long id) { throw new NotImplementedException(); }
+        public object GetAlreadyAndCancelRelationSaleOrderDetails(long id) { throw new NotImplementedException(); }
     }
 }

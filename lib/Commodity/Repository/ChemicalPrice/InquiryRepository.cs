@@ -154,5 +154,287 @@ BusinessModelID=@BusinessModelID, CompanyTypeID=@CompanyTypeID, AreaOfInterestID
                 return db.ExecuteNonQuery(cmd);
             }
         }
+
+        private const string InquiryColumns = "i.PurchaseHelperInquireListID, i.User_Name AS InquiryOperator, i.ProductName, i.Cas, i.Purity, i.Remark, i.CityId, i.InquiryType, i.BrandId, i.BrandProductPackAgeId, i.InquiryStatus, i.InputTime";
+
+        public DataTable GetProductByCas(string cas)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT TOP 1 CBNumber, ProdCName, ProdEName FROM chembook.dbo.ChemBookProduct WHERE CAS=@Cas ORDER BY CBNumber"))
+            {
+                db.AddInParameter(cmd, "@Cas", DbType.String, cas);
+                return db.ExecuteDataSet(cmd).Tables[0];
+            }
+        }
+
+        public bool ExistsWaitInquiry(string owner, string cas, string productName)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT COUNT(*) FROM telvalio.dbo.PurchaseHelperInquireList WHERE User_Name=@Owner AND COALESCE(CAS,'')=@Cas AND COALESCE(ProductName,'')=@ProductName AND InquiryStatus=0"))
+            {
+                db.AddInParameter(cmd, "@Owner", DbType.String, owner);
+                db.AddInParameter(cmd, "@Cas", DbType.String, cas ?? "");
+                db.AddInParameter(cmd, "@ProductName", DbType.String, productName ?? "");
+                return Convert.ToInt32(db.ExecuteScalar(cmd)) > 0;
+            }
+        }
+
+        public long AddInquiry(string owner, string productName, string cas, string cbNumber, string purity, int purityId, string remark, int cityId, int invoiceTypeId, bool publishContact, string nationalityId, string uiSource, string userCode, int qty, string price, int sourceType, float deposit, string originalId, string brandId, string brandProductPackAgeId, int inquiryType)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand(@"INSERT INTO telvalio.dbo.PurchaseHelperInquireList (User_Name, ProductName, CAS, CBNumber, Purity, PurityId, Remark, CityId, InvoiceTypeId, PublishContact, NationalityID, UISource, UserCode, Qty, Price, SourceType, Deposit, OriginalId, BrandId, BrandProductPackAgeId, InquiryType, InquiryStatus, InputTime)
+VALUES (@Owner, @ProductName, @Cas, @CBNumber, @Purity, @PurityId, @Remark, @CityId, @InvoiceTypeId, @PublishContact, @NationalityID, @UISource, @UserCode, @Qty, @Price, @SourceType, @Deposit, @OriginalId, @BrandId, @BrandProductPackAgeId, @InquiryType, 0, GETDATE());
+SELECT SCOPE_IDENTITY()"))
+            {
+                db.AddInParameter(cmd, "@Owner", DbType.String, owner);
+                db.AddInParameter(cmd, "@ProductName", DbType.String, productName ?? "");
+                db.AddInParameter(cmd, "@Cas", DbType.String, cas ?? "");
+                db.AddInParameter(cmd, "@CBNumber", DbType.String, cbNumber);
+                db.AddInParameter(cmd, "@Purity", DbType.String, purity);
+                db.AddInParameter(cmd, "@PurityId", DbType.Int32, purityId);
+                db.AddInParameter(cmd, "@Remark", DbType.String, remark);
+                db.AddInParameter(cmd, "@CityId", DbType.Int32, cityId);
+                db.AddInParameter(cmd, "@InvoiceTypeId", DbType.Int32, invoiceTypeId);
+                db.AddInParameter(cmd, "@PublishContact", DbType.Boolean, publishContact);
+                db.AddInParameter(cmd, "@NationalityID", DbType.String, nationalityId);
+                db.AddInParameter(cmd, "@UISource", DbType.String, uiSource);
+                db.AddInParameter(cmd, "@UserCode", DbType.String, userCode);
+                db.AddInParameter(cmd, "@Qty", DbType.Int32, qty);
+                db.AddInParameter(cmd, "@Price", DbType.String, price);
+                db.AddInParameter(cmd, "@SourceType", DbType.Int32, sourceType);
+                db.AddInParameter(cmd, "@Deposit", DbType.Double, deposit);
+                db.AddInParameter(cmd, "@OriginalId", DbType.String, originalId);
+                db.AddInParameter(cmd, "@BrandId", DbType.String, brandId);
+                db.AddInParameter(cmd, "@BrandProductPackAgeId", DbType.String, brandProductPackAgeId);
+                db.AddInParameter(cmd, "@InquiryType", DbType.Int32, inquiryType);
+                return Convert.ToInt64(db.ExecuteScalar(cmd));
+            }
+        }
+
+        public void AddRequired(long inquiryId, float number, long unitId)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("INSERT INTO telvalio.dbo.PurchaseHelperInquireListRequired (PurchaseHelperInquireListID, Number, UnitId) VALUES (@Id, @Number, @UnitId)"))
+            {
+                db.AddInParameter(cmd, "@Id", DbType.Int64, inquiryId);
+                db.AddInParameter(cmd, "@Number", DbType.Double, number);
+                db.AddInParameter(cmd, "@UnitId", DbType.Int64, unitId);
+                db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        public void AddTrack(long inquiryId, string createDate, string operater, string remark, int dictId)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("INSERT INTO telvalio.dbo.PurchaseHelperInquireListTrack (PurchaseHelperInquireListID, CreateDate, Operater, Remark, PurchaseHelperInquireListTrackDictID) VALUES (@Id, @CreateDate, @Operater, @Remark, @DictId)"))
+            {
+                db.AddInParameter(cmd, "@Id", DbType.Int64, inquiryId);
+                db.AddInParameter(cmd, "@CreateDate", DbType.DateTime, DateTime.Parse(createDate));
+                db.AddInParameter(cmd, "@Operater", DbType.String, operater);
+                db.AddInParameter(cmd, "@Remark", DbType.String, remark);
+                db.AddInParameter(cmd, "@DictId", DbType.Int32, dictId);
+                db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        /// <summary>
+        /// 询单：Tables[0] 询单，[1] 需求量，[2] 报价，[3] 报价明细
+        /// </summary>
+        public DataSet GetInquiry(long inquiryId)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            DataSet ds = new DataSet();
+            ds.Tables.Add(Query(db, "SELECT " + InquiryColumns + " FROM telvalio.dbo.PurchaseHelperInquireList i WHERE i.PurchaseHelperInquireListID=@Id", inquiryId));
+            ds.Tables.Add(Query(db, "SELECT r.Number, r.UnitId, u.Name AS UnitName FROM telvalio.dbo.PurchaseHelperInquireListRequired r INNER JOIN telvalio.dbo.PackAgeUnitOfInquiryProduct u ON u.PackAgeUnitOfInquiryProductID=r.UnitId WHERE r.PurchaseHelperInquireListID=@Id ORDER BY r.RequiredID", inquiryId));
+            ds.Tables.Add(Query(db, "SELECT q.PurchaseHelperQuotationID, q.Owner, q.SupplierNameOfQuatation, q.DirectSupplierName, q.DelieryWayId, q.DelieryWayName, q.QuotationDate FROM telvalio.dbo.PurchaseHelperQuotation q WHERE q.PurchaseHelperInquireListID=@Id ORDER BY q.PurchaseHelperQuotationID", inquiryId));
+            ds.Tables.Add(Query(db, "SELECT t.PurchaseHelperQuotationItemID, t.PurchaseHelperQuotationID, t.Price, t.Currency, t.DeliveryDay, t.Number, t.UnitId, u.Name AS UnitName, t.Qty, t.IsTax, t.IsStock, t.Purity, t.BrandId, t.BrandProductPackageId FROM telvalio.dbo.PurchaseHelperQuotationItem t INNER JOIN telvalio.dbo.PurchaseHelperQuotation q ON q.PurchaseHelperQuotationID=t.PurchaseHelperQuotationID INNER JOIN telvalio.dbo.PackAgeUnitOfInquiryProduct u ON u.PackAgeUnitOfInquiryProductID=t.UnitId WHERE q.PurchaseHelperInquireListID=@Id ORDER BY t.PurchaseHelperQuotationItemID", inquiryId));
+            return ds;
+        }
+
+        /// <summary>
+        /// 48小时内有报价的询单（分页）
+        /// </summary>
+        public DataSet GetQuotedInquirys(string owner, string cas, int skip, int take)
+        {
+            return Page(@"SELECT i.PurchaseHelperInquireListID FROM telvalio.dbo.PurchaseHelperInquireList i
+WHERE i.User_Name=@Owner AND i.InquiryStatus<>2 AND (@Cas='' OR i.CAS=@Cas)
+AND EXISTS (SELECT 1 FROM telvalio.dbo.PurchaseHelperQuotation q WHERE q.PurchaseHelperInquireListID=i.PurchaseHelperInquireListID AND q.QuotationDate>=@Since)
+ORDER BY i.PurchaseHelperInquireListID DESC OFFSET @Skip ROWS FETCH NEXT @Take ROWS ONLY", owner, cas, skip, take, DateTime.Now.AddHours(-48));
+        }
+
+        /// <summary>
+        /// 待报价的询单（分页）
+        /// </summary>
+        public DataSet GetWaitInquirys(string owner, string cas, int skip, int take)
+        {
+            return Page(@"SELECT i.PurchaseHelperInquireListID FROM telvalio.dbo.PurchaseHelperInquireList i
+WHERE i.User_Name=@Owner AND i.InquiryStatus=0 AND (@Cas='' OR i.CAS=@Cas)
+AND NOT EXISTS (SELECT 1 FROM telvalio.dbo.PurchaseHelperQuotation q WHERE q.PurchaseHelperInquireListID=i.PurchaseHelperInquireListID)
+ORDER BY i.PurchaseHelperInquireListID DESC OFFSET @Skip ROWS FETCH NEXT @Take ROWS ONLY", owner, cas, skip, take, null);
+        }
+
+        public int CancelInquiry(long inquiryId, string owner)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("UPDATE telvalio.dbo.PurchaseHelperInquireList SET InquiryStatus=2 WHERE PurchaseHelperInquireListID=@Id AND User_Name=@Owner"))
+            {
+                db.AddInParameter(cmd, "@Id", DbType.Int64, inquiryId);
+                db.AddInParameter(cmd, "@Owner", DbType.String, owner);
+                return db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        public bool ExistsGlobalInquiry(string userName, string cas, string productName, string cbsid)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT COUNT(*) FROM telvalio.dbo.InquiryList WHERE InquiryUserName=@UserName AND COALESCE(Cas,'')=@Cas AND COALESCE(ProductName,'')=@ProductName AND CBSID=@CBSID AND InputTime>=@Since"))
+            {
+                db.AddInParameter(cmd, "@UserName", DbType.String, userName);
+                db.AddInParameter(cmd, "@Cas", DbType.String, cas ?? "");
+                db.AddInParameter(cmd, "@ProductName", DbType.String, productName ?? "");
+                db.AddInParameter(cmd, "@CBSID", DbType.String, cbsid);
+                db.AddInParameter(cmd, "@Since", DbType.DateTime, DateTime.Now.AddDays(-3));
+                return Convert.ToInt32(db.ExecuteScalar(cmd)) > 0;
+            }
+        }
+
+        public long AddGlobalInquiry(string userName, string email, string name, string cas, string productName, string cbNumber, string cbsid, string number, int unit, string portDescribe, string remark, string inquirySource)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand(@"INSERT INTO telvalio.dbo.InquiryList (InquiryUserName, InquiryEmail, Name, Cas, ProductName, CBNumber, CBSID, Number, Unit, PortDescribe, Remark, InquirySource, Status, InputTime)
+VALUES (@UserName, @Email, @Name, @Cas, @ProductName, @CBNumber, @CBSID, @Number, @Unit, @PortDescribe, @Remark, @InquirySource, 0, GETDATE());
+SELECT SCOPE_IDENTITY()"))
+            {
+                db.AddInParameter(cmd, "@UserName", DbType.String, userName);
+                db.AddInParameter(cmd, "@Email", DbType.String, email);
+                db.AddInParameter(cmd, "@Name", DbType.String, name);
+                db.AddInParameter(cmd, "@Cas", DbType.String, cas);
+                db.AddInParameter(cmd, "@ProductName", DbType.String, productName);
+                db.AddInParameter(cmd, "@CBNumber", DbType.String, cbNumber);
+                db.AddInParameter(cmd, "@CBSID", DbType.String, cbsid);
+                db.AddInParameter(cmd, "@Number", DbType.String, number);
+                db.AddInParameter(cmd, "@Unit", DbType.Int32, unit);
+                db.AddInParameter(cmd, "@PortDescribe", DbType.String, portDescribe);
+                db.AddInParameter(cmd, "@Remark", DbType.String, remark);
+                db.AddInParameter(cmd, "@InquirySource", DbType.String, inquirySource);
+                return Convert.ToInt64(db.ExecuteScalar(cmd));
+            }
+        }
+
+        public DataTable GetGlobalInquiry(long inquiryListId)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            return Query(db, "SELECT InquiryListID, InquiryUserName, InquiryEmail, Cas, ProductName, CBSID FROM telvalio.dbo.InquiryList WHERE InquiryListID=@Id", inquiryListId);
+        }
+
+        public DataTable GetSupplier(string cbsid)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT CBSID, SupplierCName, SupplierEName, Email, Tel FROM chembook.dbo.ChemBookSupplier WHERE CBSID=@CBSID"))
+            {
+                db.AddInParameter(cmd, "@CBSID", DbType.String, cbsid);
+                return db.ExecuteDataSet(cmd).Tables[0];
+            }
+        }
+
+        public DataTable GetDirectSalesProduct(string cbNumber, string userCode)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT DirectSalesProductID, UserCode, SupplierName, Purity, Number, UnitId, Price FROM telvalio.dbo.DirectSalesProduct WHERE CBNumber=@CBNumber AND UserCode=@UserCode ORDER BY Price"))
+            {
+                db.AddInParameter(cmd, "@CBNumber", DbType.String, cbNumber);
+                db.AddInParameter(cmd, "@UserCode", DbType.String, userCode);
+                return db.ExecuteDataSet(cmd).Tables[0];
+            }
+        }
+
+        public long AddQuotation(long inquiryId, string owner, string supplierName, string directSupplierName)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand(@"INSERT INTO telvalio.dbo.PurchaseHelperQuotation (PurchaseHelperInquireListID, Owner, SupplierNameOfQuatation, DirectSupplierName, DelieryWayId, DelieryWayName, QuotationDate)
+VALUES (@Id, @Owner, @SupplierName, @DirectSupplierName, 1, '', GETDATE());
+UPDATE telvalio.dbo.PurchaseHelperInquireList SET InquiryStatus=1 WHERE PurchaseHelperInquireListID=@Id;
+SELECT SCOPE_IDENTITY()"))
+            {
+                db.AddInParameter(cmd, "@Id", DbType.Int64, inquiryId);
+                db.AddInParameter(cmd, "@Owner", DbType.String, owner);
+                db.AddInParameter(cmd, "@SupplierName", DbType.String, supplierName);
+                db.AddInParameter(cmd, "@DirectSupplierName", DbType.String, directSupplierName);
+                return Convert.ToInt64(db.ExecuteScalar(cmd));
+            }
+        }
+
+        public void AddQuotationItem(long quotationId, decimal price, float number, int unitId, bool isTax, string purity)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("INSERT INTO telvalio.dbo.PurchaseHelperQuotationItem (PurchaseHelperQuotationID, Price, Number, UnitId, Qty, IsTax, IsStock, Purity) VALUES (@Id, @Price, @Number, @UnitId, 1, @IsTax, 1, @Purity)"))
+            {
+                db.AddInParameter(cmd, "@Id", DbType.Int64, quotationId);
+                db.AddInParameter(cmd, "@Price", DbType.Decimal, price);
+                db.AddInParameter(cmd, "@Number", DbType.Double, number);
+                db.AddInParameter(cmd, "@UnitId", DbType.Int32, unitId);
+                db.AddInParameter(cmd, "@IsTax", DbType.Boolean, isTax);
+                db.AddInParameter(cmd, "@Purity", DbType.String, purity);
+                db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        public DataTable GetNationality()
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT NationalityID, Nationality, Nationality_EN FROM telvalio.dbo.Nationality ORDER BY NationalityID"))
+            {
+                return db.ExecuteDataSet(cmd).Tables[0];
+            }
+        }
+
+        public DataTable GetUserNationality(string userName)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT n.NationalityID, n.Nationality, n.Nationality_EN FROM telvalio.dbo.TelvaLioUser u INNER JOIN telvalio.dbo.Nationality n ON n.NationalityID=u.NationalityID WHERE u.user_name=@UserName"))
+            {
+                db.AddInParameter(cmd, "@UserName", DbType.String, userName);
+                return db.ExecuteDataSet(cmd).Tables[0];
+            }
+        }
+
+        public DataTable GetSupplierOfProduct(string cbsid, string cbNumber)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT s.CBSID, s.SupplierCName, s.SupplierEName, s.SNationality FROM chembook.dbo.ChemBookSupplier s INNER JOIN chembook.dbo.ChemBookSupplierProduct p ON p.CBSID=s.CBSID WHERE s.CBSID=@CBSID AND p.CBNumber=@CBNumber"))
+            {
+                db.AddInParameter(cmd, "@CBSID", DbType.String, cbsid);
+                db.AddInParameter(cmd, "@CBNumber", DbType.String, cbNumber);
+                return db.ExecuteDataSet(cmd).Tables[0];
+            }
+        }
+
+        private static DataTable Query(Database db, string sql, long id)
+        {
+            using (DbCommand cmd = db.GetSqlStringCommand(sql))
+            {
+                db.AddInParameter(cmd, "@Id", DbType.Int64, id);
+                DataTable dt = db.ExecuteDataSet(cmd).Tables[0].Copy();
+                dt.TableName = "Table" + id + "_" + sql.GetHashCode();
+                return dt;
+            }
+        }
+
+        private static DataSet Page(string sql, string owner, string cas, int skip, int take, DateTime? since)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand(sql))
+            {
+                db.AddInParameter(cmd, "@Owner", DbType.String, owner);
+                db.AddInParameter(cmd, "@Cas", DbType.String, cas ?? "");
+                db.AddInParameter(cmd, "@Skip", DbType.Int32, skip);
+                db.AddInParameter(cmd, "@Take", DbType.Int32, take);
+                if (since.HasValue)
+                {
+                    db.AddInParameter(cmd, "@Since", DbType.DateTime, since.Value);
+                }
+                return db.ExecuteDataSet(cmd);
+            }
+        }
     }
 }

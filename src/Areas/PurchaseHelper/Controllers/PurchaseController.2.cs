@@ -17,12 +17,8 @@ using System.Web.Mvc;
 
 namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
 {
-    public class PurchaseController : WechatController
+    public partial class PurchaseController : WechatController
     {
-        private readonly IInquiryService _InquiryService;
-        private readonly IGoodsRecipientAddressService _IGoodsRecipientAddressService;
-        private readonly IInvoiceService _InvoiceService;
-        private readonly IMarketingCouponService _marketingCouponService;
         /// <summary>
         /// 购物车，生成订单
         /// </summary>

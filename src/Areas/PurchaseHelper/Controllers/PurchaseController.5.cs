@@ -248,7 +248,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
 
             try
             {
-                HttpWebRequest r = (HttpWebRequest)HttpWebRequest.Create("http://www.taomole.com/api/public/compat_list_by_cas/" + cas + "/?ak=YOUR_API_KEY");
+                HttpWebRequest r = (HttpWebRequest)HttpWebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["PurityApiHost"] + "/api/public/compat_list_by_cas/" + cas + "/?ak=YOUR_API_KEY");
 
                 WebResponse response = r.GetResponse();
                 string content = new System.IO.StreamReader(response.GetResponseStream()).ReadToEnd();

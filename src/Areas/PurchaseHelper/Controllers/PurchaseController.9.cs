@@ -402,7 +402,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             try
             {
                 StreamWriter sw;
-                string IisDefaultFilePath = HttpContext.Current.Server.MapPath("/Inquiryrecord.txt"); ;
+                string IisDefaultFilePath = System.Web.HttpContext.Current.Server.MapPath("/Inquiryrecord.txt"); ;
                 if (System.IO.File.Exists(IisDefaultFilePath))
                 {
                     sw = System.IO.File.AppendText(IisDefaultFilePath);
@@ -428,7 +428,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             string jsons = "";
             try
             {
-                string IisDefaultFilePath = HttpContext.Current.Server.MapPath("/Inquiryrecord.txt");
+                string IisDefaultFilePath = System.Web.HttpContext.Current.Server.MapPath("/Inquiryrecord.txt");
                 if (System.IO.File.Exists(IisDefaultFilePath))
                 {
                     var stream = new StreamReader(IisDefaultFilePath, Encoding.UTF8);
