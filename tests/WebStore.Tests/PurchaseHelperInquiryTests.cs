@@ -21,9 +21,9 @@ namespace WebStore.Tests
             return (root.GetProperty("Code").GetInt32(), root.GetProperty("Msg").GetString(), root.GetProperty("DataObj").ToString());
         }
 
-        private static string Inquiry(string cas, string name = "", int cityId = 5, int invoiceTypeId = 3, string remark = "T13") =>
+        private static string Inquiry(string cas, string name = "", int cityId = 5, int invoiceTypeId = 3, string remark = "T13", int number = 3) =>
             "{\"Cas\":\"" + cas + "\",\"ProductName\":\"" + name + "\",\"Purity\":\"\",\"Remark\":\"" + remark + "\",\"CityId\":" + cityId +
-            ",\"InvoiceTypeId\":" + invoiceTypeId + ",\"NationalityID\":\"1\",\"Items\":[{\"Number\":3,\"Unit\":{\"Id\":2,\"Name\":\"kg\"}}]}";
+            ",\"InvoiceTypeId\":" + invoiceTypeId + ",\"NationalityID\":\"1\",\"Items\":[{\"Number\":" + number + ",\"Unit\":{\"Id\":2,\"Name\":\"kg\"}}]}";
 
         private static string Value(string sql) => Convert.ToString(Site.Scalar("telvalio", sql));
 
@@ -65,8 +65,8 @@ namespace WebStore.Tests
             Assert.Equal("T13乙醇样品|CB13001|XLBK-XS-32", Value("SELECT CONCAT(ProductName,'|',CBNumber,'|',RoleListId) FROM PurchaseHelperInquireList WHERE User_Name='T13buyer' AND PurchaseHelperInquireListID=" + id));
             (_, body) = await _site.Post(P + "AddInquiry", ("inquiryStr", Inquiry("139130-13-5")));
             Assert.Equal("您已委托采购相同产品，请勿重复提交。已收到的询单会尽快给您报价。", Answer(body).Msg);
-            (_, body) = await _site.Post(P + "AddInquiry", ("inquiryStr", Inquiry("", remark: new string('x', 61))));
-            Assert.Equal("产品名称和CAS必须两个填写一个<br />备注最多60个字符", Answer(body).Msg);
+            (_, body) = await _site.Post(P + "AddInquiry", ("inquiryStr", Inquiry("", remark: new string('x', 61), number: 0)));
+            Assert.Equal("产品名称和CAS必须两个填写一个<br />需求量必须大于0<br />备注最多60个字符", Answer(body).Msg);
             (_, body) = await _site.Post(P + "DelegateInquiry_Batch", ("Content", "139131-13-8,2KG\n139133-13-4,5g\nT13 bad"), ("CityId", "5"), ("invoiceType", "3"), ("note", "T13batch"), ("source", "T13"));
             Assert.Equal("部分提交成功！<br />失败产品：<br />第3个:T13 bad  格式不正确", body);
             Assert.Equal("2", Value("SELECT COUNT(*) FROM PurchaseHelperInquireList WHERE User_Name='T13buyer' AND Remark='T13batch'"));
