@@ -60,6 +60,7 @@ namespace WebStore.Tests
             await _site.Login("T13buyer", "Test1234abc");
             var (_, page) = await _site.Get(P + "AddInquiry?cas=139130-13-5");
             Assert.Contains("\"Cas\":\"139130-13-5\"", page);
+            Assert.Contains("默认收货地址：T13收货人 13913000003", page);
             var (_, body) = await _site.Post(P + "AddInquiry", ("inquiryStr", Inquiry("139130-13-5")));
             var id = Answer(body).Data;
             Assert.Equal("T13乙醇样品|CB13001|XLBK-XS-32", Value("SELECT CONCAT(ProductName,'|',CBNumber,'|',RoleListId) FROM PurchaseHelperInquireList WHERE User_Name='T13buyer' AND PurchaseHelperInquireListID=" + id));

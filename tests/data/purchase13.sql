@@ -35,3 +35,7 @@ DELETE FROM telvalio.DirectSalesProduct WHERE UserCode = 'T13supplier';
 INSERT INTO telvalio.DirectSalesProduct (UserCode, SupplierName, CBNumber, ProductName, Cas, Purity, Number, UnitId, Price, Stock) VALUES
   ('T13supplier', 'T13直销商', 'CB13001', 'T13乙醇样品', '139130-13-5', '99.5%', 500, 1, 88.00, 20),
   ('T13supplier', 'T13直销商', 'CB13001', 'T13乙醇样品', '139130-13-5', '99.5%', 1, 2, 150.00, 5);
+-- the buyer's default delivery address
+DELETE FROM telvalio.PurchaseHelperGoodsRecipientAddress WHERE Owner = 'T13buyer';
+INSERT INTO telvalio.PurchaseHelperGoodsRecipientAddress (Owner, Recipient, Mobile, ProvinceID, CityID, CountyID, Address, ZipCode, IsDefault)
+VALUES ('T13buyer', 'T13收货人', '13913000003', 0, 0, 0, 'T13测试路1号', '100000', 1);
