@@ -239,3 +239,31 @@ BEGIN
     HeadImgUrl = VALUES(HeadImgUrl), Province = VALUES(Province), City = VALUES(City), Country = VALUES(Country), Remark = VALUES(Remark), UnionID = VALUES(UnionID);
 END //
 DELIMITER ;
+
+-- the Chinese product name column that issue 5's chemical table has and the inquiry jobs read (ProdCName);
+-- kept until main's ChemBookProduct and issue 5's are joined
+ALTER TABLE ChemBookProduct ADD COLUMN IF NOT EXISTS ProdCName NVARCHAR(500) NOT NULL DEFAULT '';
+
+-- issue 5's supplier tables (as issue 5 defines them) that the inquiry jobs read; kept until issue 5's tables are joined with main's
+CREATE TABLE IF NOT EXISTS ChemBookSupplier (
+  CBSID INT PRIMARY KEY,
+  SupplierCName NVARCHAR(200) NOT NULL DEFAULT '',
+  SupplierEName NVARCHAR(200) NOT NULL DEFAULT '',
+  SCNationality NVARCHAR(50) NULL,
+  SNationality NVARCHAR(50) NULL,
+  ProviceId INT NOT NULL DEFAULT 1000,
+  Tel VARCHAR(100) NULL,
+  Fax VARCHAR(100) NULL,
+  Email VARCHAR(200) NULL,
+  URL VARCHAR(300) NULL,
+  URLCN VARCHAR(300) NULL,
+  URLJP VARCHAR(300) NULL,
+  URLDE VARCHAR(300) NULL,
+  HWOrderValue INT NOT NULL DEFAULT 0,
+  ECEI VARCHAR(10) NULL
+);
+CREATE TABLE IF NOT EXISTS ChemBookSupplierProduct (
+  CBSID INT NOT NULL,
+  CBNumber VARCHAR(50) NOT NULL,
+  PRIMARY KEY (CBSID, CBNumber)
+);

@@ -316,6 +316,8 @@ CREATE TABLE OnlinePaymentOrder (
   InputTime DATETIME NOT NULL,
   UpdateTime DATETIME NULL,
   KEY (OrderNumber(100))
+);
+
 -- purchase helper inquiries (委托询价) of buyers: the columns the inquiry jobs add; InquiryStatus 0 wait for quotes, 1 quoted, 2 cancelled;
 -- InquiryType 0 delegate, 1 direct sale
 ALTER TABLE PurchaseHelperInquireList
