@@ -76,34 +76,6 @@ BEGIN
 END //
 DELIMITER ;
 
--- suppliers' offers of a chemical (with images) and their list prices
-CREATE TABLE TelvaLioProductOfSuppliers (
-  ID INT AUTO_INCREMENT PRIMARY KEY,
-  CBNumber VARCHAR(50) NOT NULL,
-  ProdEName NVARCHAR(300) NULL,
-  ProductImgURL VARCHAR(300) NULL,
-  CAS VARCHAR(50) NULL,
-  MinOrder VARCHAR(50) NULL,
-  Purity VARCHAR(50) NULL,
-  SupplyAbility VARCHAR(100) NULL,
-  UpdateTime DATETIME NULL,
-  KEY (CBNumber)
-);
-
-CREATE TABLE TelvaLioProductOfSuppliersPrice (
-  ID INT AUTO_INCREMENT PRIMARY KEY,
-  TelvaLioProductOfSuppliersID INT NOT NULL,
-  SupplierListPrice DECIMAL(18,2) NOT NULL,
-  Unit VARCHAR(20) NULL,
-  KEY (TelvaLioProductOfSuppliersID)
-);
-
--- company authentication id of a member (0 = not authenticated)
-CREATE TABLE CompanyAuthentication (
-  UserName NVARCHAR(100) PRIMARY KEY,
-  CompanyAuthenticationID VARCHAR(20) NOT NULL DEFAULT '0'
-);
-
 -- purchase helper: delivery addresses, invoice titles, payee accounts, contact of a member
 CREATE TABLE PurchaseHelperGoodsRecipientAddress (
   PurchaseHelperGoodsRecipientAddressID BIGINT AUTO_INCREMENT PRIMARY KEY,
@@ -208,6 +180,7 @@ CREATE TABLE LoginRecord (
   LoginTime DATETIME NOT NULL,
   KEY (UserName, LoginTime)
 );
+
 
 -- WeChat notice opt-in/out per OpenID and message type (no row = subscribed)
 CREATE TABLE WeiXinSubscribeMsg (
@@ -316,6 +289,34 @@ CREATE TABLE OnlinePaymentOrder (
   InputTime DATETIME NOT NULL,
   UpdateTime DATETIME NULL,
   KEY (OrderNumber(100))
+);
+
+-- suppliers' offers of a chemical (with images) and their list prices
+CREATE TABLE TelvaLioProductOfSuppliers (
+  ID INT AUTO_INCREMENT PRIMARY KEY,
+  CBNumber VARCHAR(50) NOT NULL,
+  ProdEName NVARCHAR(300) NULL,
+  ProductImgURL VARCHAR(300) NULL,
+  CAS VARCHAR(50) NULL,
+  MinOrder VARCHAR(50) NULL,
+  Purity VARCHAR(50) NULL,
+  SupplyAbility VARCHAR(100) NULL,
+  UpdateTime DATETIME NULL,
+  KEY (CBNumber)
+);
+
+CREATE TABLE TelvaLioProductOfSuppliersPrice (
+  ID INT AUTO_INCREMENT PRIMARY KEY,
+  TelvaLioProductOfSuppliersID INT NOT NULL,
+  SupplierListPrice DECIMAL(18,2) NOT NULL,
+  Unit VARCHAR(20) NULL,
+  KEY (TelvaLioProductOfSuppliersID)
+);
+
+-- company authentication id of a member (0 = not authenticated)
+CREATE TABLE CompanyAuthentication (
+  UserName NVARCHAR(100) PRIMARY KEY,
+  CompanyAuthenticationID VARCHAR(20) NOT NULL DEFAULT '0'
 );
 
 -- purchase helper inquiries (委托询价) of buyers: the columns the inquiry jobs add; InquiryStatus 0 wait for quotes, 1 quoted, 2 cancelled;
@@ -477,4 +478,120 @@ CREATE TABLE MarketingCouponNoUse (
   UserName NVARCHAR(100) NULL,
   BrandId BIGINT NOT NULL DEFAULT 0,
   BrandProductPackageId BIGINT NOT NULL DEFAULT 0
+);
+
+-- supplier side of the purchase helper (issue 16)
+-- quote tasks: an inquiry handed to a supplier (Owner); TaskStatus 0 waiting for a quote, 1 quoted, 2 cancelled by the supplier
+CREATE TABLE TaskOfInquiry (
+  TaskOfInquiryID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  PurchaseHelperInquireListID BIGINT NOT NULL,
+  Owner NVARCHAR(100) NOT NULL,
+  TaskStatus INT NOT NULL DEFAULT 0,
+  CreateDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (Owner),
+  KEY (PurchaseHelperInquireListID)
+);
+
+ALTER TABLE PurchaseHelperQuotation
+  ADD TaskOfInquiryID BIGINT NULL,
+  ADD InvoiceTypeId INT NOT NULL DEFAULT 0;
+
+CREATE TABLE DelieryWayOfInquiry (
+  DelieryWayOfInquiryID INT PRIMARY KEY,
+  Name NVARCHAR(50) NOT NULL,
+  Sort INT NOT NULL DEFAULT 0
+);
+INSERT INTO DelieryWayOfInquiry VALUES (1, '快递', 1), (2, '自提', 2), (3, '物流', 3);
+
+CREATE TABLE InvoiceTypeOfInquiry (
+  InvoiceTypeOfInquiryID INT PRIMARY KEY,
+  Name NVARCHAR(50) NOT NULL,
+  Sort INT NOT NULL DEFAULT 0
+);
+INSERT INTO InvoiceTypeOfInquiry VALUES (1, '增值税专用发票', 1), (2, '增值税普通发票', 2), (3, '不开发票', 3);
+
+-- global (English) inquiries handed to suppliers: Ification is the key of one supplier's copy; Status 0 wait, 1 quoted, 2 cancelled;
+-- EmailVerificationCode is the buyer's login key in the quote notice
+CREATE TABLE InquiryListSuppliers (
+  InquiryListSuppliersID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  InquiryListID BIGINT NOT NULL,
+  SupplierUserName NVARCHAR(100) NOT NULL,
+  Ification VARCHAR(50) NOT NULL UNIQUE,
+  Status INT NOT NULL DEFAULT 0,
+  EmailVerificationCode VARCHAR(50) NULL,
+  CancelReason NVARCHAR(200) NULL,
+  CancelNote NVARCHAR(500) NULL,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (SupplierUserName),
+  KEY (InquiryListID)
+);
+
+CREATE TABLE InquiryListQuotation (
+  InquiryListQuotationID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  InquiryListSuppliersID BIGINT NOT NULL,
+  InquiryListID BIGINT NOT NULL,
+  SupplierUserName NVARCHAR(100) NOT NULL,
+  Price DECIMAL(18,2) NOT NULL,
+  Currency VARCHAR(10) NOT NULL,
+  Number VARCHAR(50) NULL,
+  Unit NVARCHAR(20) NULL,
+  Purity NVARCHAR(50) NULL,
+  DeliveryDay INT NOT NULL DEFAULT 0,
+  Remark NVARCHAR(500) NULL,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (InquiryListID)
+);
+
+CREATE TABLE Currency (
+  CurrencyID INT PRIMARY KEY,
+  Code VARCHAR(10) NOT NULL,
+  Name NVARCHAR(50) NOT NULL
+);
+INSERT INTO Currency VALUES (1, 'USD', 'US Dollar'), (2, 'EUR', 'Euro'), (3, 'CNY', 'Chinese Yuan');
+
+-- products a consignment supplier (Owner) offers
+CREATE TABLE ResourceOfProduct (
+  ResourceOfProductID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  Owner NVARCHAR(100) NOT NULL,
+  ProductName NVARCHAR(500) NOT NULL,
+  Cas VARCHAR(50) NULL,
+  CBNumber VARCHAR(50) NULL,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (Owner)
+);
+
+-- supplier purchase orders (the supplier's side of a sale order) and their shipments; DeliveryStatus 0 waiting, 1 partly shipped, 2 shipped
+CREATE TABLE PurchaseOrderItem (
+  PurchaseOrderItemID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  PurchaseHelperQuotationID BIGINT NULL,
+  Owner NVARCHAR(100) NOT NULL,
+  Customer NVARCHAR(100) NOT NULL,
+  ProductName NVARCHAR(500) NOT NULL,
+  Cas VARCHAR(50) NULL,
+  Number FLOAT NOT NULL,
+  UnitId INT NOT NULL,
+  Qty INT NOT NULL DEFAULT 1,
+  Price DECIMAL(18,2) NOT NULL,
+  DeliveryStatus INT NOT NULL DEFAULT 0,
+  CreateDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (Owner)
+);
+
+CREATE TABLE DeliveryCompany (
+  DeliveryCompanyID INT PRIMARY KEY,
+  Name NVARCHAR(50) NOT NULL
+);
+INSERT INTO DeliveryCompany VALUES (1, '顺丰速运'), (2, '中通快递'), (3, '圆通速递'), (4, '德邦物流');
+
+CREATE TABLE DeliveryInfoOfPurchaseOrder (
+  DeliveryInfoOfPurchaseOrderID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  PurchaseOrderItemID BIGINT NOT NULL,
+  DateOfDelivery DATETIME NOT NULL,
+  DeliverNumber FLOAT NOT NULL,
+  UnitId INT NOT NULL,
+  DeliveryTypeId INT NOT NULL,
+  DeliveryCompanyID INT NULL,
+  NumberOfDelivery VARCHAR(50) NULL,
+  Remark NVARCHAR(500) NULL,
+  KEY (PurchaseOrderItemID)
 );

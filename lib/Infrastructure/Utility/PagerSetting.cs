@@ -30,5 +30,14 @@ namespace Com.ZenmeTro.Infrastructure.Utility
         {
             get { return (this.Page < 1 ? 0 : this.Page - 1) * this.PageSize; }
         }
+
+        /// <summary>
+        /// 由总记录数算出总页数
+        /// </summary>
+        public void SetPages(int total)
+        {
+            this.Total = total;
+            this.Pages = this.PageSize > 0 ? (total + this.PageSize - 1) / this.PageSize : 0;
+        }
     }
 }
