@@ -246,7 +246,8 @@ CREATE TABLE AreaOfInterest (
 INSERT INTO AreaOfInterest VALUES (1, '医药中间体', 'Pharmaceutical intermediates'), (2, '化学试剂', 'Chemical reagents'), (3, '农药', 'Pesticides'), (4, '染料颜料', 'Dyes and pigments'), (5, '精细化工', 'Fine chemicals');
 
 -- purchase helper orders: a total (customer) order groups the sale orders of one checkout; each sale
--- order has its payment line (PayStatus 未付款/已付款, ReceivPrice = amount due)
+-- order (Status 0, 1 cancelled) has its payment line (PayStatus 未付款/已付款, ReceivPrice = amount due);
+-- its product lines are the supplier's PurchaseOrderItem rows (see the end of this file)
 CREATE TABLE PurchaseHelperCustomerPurchaseOrdersTotal (
   PurchaseHelperCustomerPurchaseOrdersTotalID BIGINT PRIMARY KEY,
   User_Name NVARCHAR(100) NOT NULL,
@@ -260,6 +261,7 @@ CREATE TABLE PurchaseHelperSaleOrder (
   SaleCompanyId NVARCHAR(50) NOT NULL,
   InvoiceType INT NOT NULL,
   User_Name NVARCHAR(100) NOT NULL,
+  Status INT NOT NULL DEFAULT 0,
   InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
   KEY (ParentSaleOrderId)
 );
@@ -595,3 +597,12 @@ CREATE TABLE DeliveryInfoOfPurchaseOrder (
   Remark NVARCHAR(500) NULL,
   KEY (PurchaseOrderItemID)
 );
+
+-- a sale order's product lines are the supplier's purchase order items: the buyer's sale order, the amount
+-- to pay for the line, the buyer's receipt (ReceiveStatus 1 received) and the invoice number
+ALTER TABLE PurchaseOrderItem
+  ADD SaleOrderId BIGINT NULL,
+  ADD PayPrice DECIMAL(18,2) NOT NULL DEFAULT 0,
+  ADD ReceiveStatus INT NOT NULL DEFAULT 0,
+  ADD InvoicesNo NVARCHAR(50) NULL,
+  ADD KEY (SaleOrderId);

@@ -6,6 +6,7 @@ using Xunit;
 namespace WebStore.Tests
 {
     /// <summary>Online payment of purchase-helper orders (/PurchaseHelper/OnlinePay): WeChat H5 and JSAPI, Alipay WAP, their returns, private payment.</summary>
+    [Collection("payment14")] // shares the rows of tests/data/payment14.sql with PurchaseOrderTests
     public class OnlinePayTests
     {
         private const string Pay = "/PurchaseHelper/OnlinePay/";

@@ -1,6 +1,9 @@
 -- Orders of T4buyer waiting for payment (issue 14): total 149001 = two NJKK sale orders,
--- 149002 = one LNKK sale order, 149003 = a KUKE order (no online payment), 149004 = already paid.
+-- 149002 = one LNKK sale order, 149003 = a KUKE order (no online payment), 149004 = paid, one line shipped.
+-- Product lines (supplier purchase order items) 1490xx1.. of supplier T4supplier.
 DELETE FROM OnlinePaymentOrder WHERE OrderNumber LIKE '149%';
+DELETE FROM DeliveryInfoOfPurchaseOrder WHERE PurchaseOrderItemID BETWEEN 14900000 AND 14999999;
+DELETE FROM PurchaseOrderItem WHERE PurchaseOrderItemID BETWEEN 14900000 AND 14999999;
 DELETE FROM PurchaseHelperSaleOrderPayment WHERE SaleOrderId BETWEEN 1490000 AND 1499999;
 DELETE FROM PurchaseHelperSaleOrder WHERE ParentSaleOrderId BETWEEN 149000 AND 149999;
 DELETE FROM PurchaseHelperCustomerPurchaseOrdersTotal WHERE PurchaseHelperCustomerPurchaseOrdersTotalID BETWEEN 149000 AND 149999;
@@ -11,3 +14,13 @@ VALUES (1490011, 149001, 'NJKK', 1, 'T4buyer'), (1490012, 149001, 'NJKK', 2, 'T4
        (1490031, 149003, 'KUKE', 1, 'T4buyer'), (1490041, 149004, 'NJKK', 1, 'T4buyer');
 INSERT INTO PurchaseHelperSaleOrderPayment (SaleOrderId, PayStatus, ReceivPrice)
 VALUES (1490011, '未付款', 100.00), (1490012, '未付款', 50.50), (1490021, '未付款', 120.00), (1490031, '未付款', 80.00), (1490041, '已付款', 60.00);
+INSERT INTO PurchaseOrderItem (PurchaseOrderItemID, Owner, Customer, ProductName, Cas, Number, UnitId, Qty, Price, PayPrice, DeliveryStatus, SaleOrderId, InvoicesNo) VALUES
+  (14900111, 'T4supplier', 'T4buyer', 'T14丙酮', '67-64-1', 500, 4, 2, 90.00, 90.00, 0, 1490011, NULL),
+  (14900112, 'T4supplier', 'T4buyer', '运费', '', 1, 1, 1, 10.00, 10.00, 0, 1490011, NULL),
+  (14900121, 'T4supplier', 'T4buyer', 'T14乙醇', '64-17-5', 1, 5, 1, 50.50, 50.50, 0, 1490012, NULL),
+  (14900211, 'T4supplier', 'T4buyer', 'T14甲苯', '108-88-3', 1, 2, 1, 120.00, 120.00, 0, 1490021, NULL),
+  (14900311, 'T4supplier', 'T4buyer', 'T14苯', '71-43-2', 1, 2, 1, 80.00, 80.00, 0, 1490031, NULL),
+  (14900411, 'T4supplier', 'T4buyer', 'T14乙酸乙酯', '141-78-6', 2, 2, 1, 30.00, 30.00, 1, 1490041, 'T14INV001'),
+  (14900412, 'T4supplier', 'T4buyer', 'T14正己烷', '110-54-3', 1, 2, 1, 30.00, 30.00, 0, 1490041, NULL);
+INSERT INTO DeliveryInfoOfPurchaseOrder (PurchaseOrderItemID, DateOfDelivery, DeliverNumber, UnitId, DeliveryTypeId, DeliveryCompanyID, NumberOfDelivery, Remark)
+VALUES (14900411, '2026-01-05', 1, 2, 1, 1, 'T14SF0001', 'T14第一批');

@@ -45,15 +45,82 @@ namespace Com.ZenmeTro.Service.Services
                 ReceivPrice = Convert.ToDecimal(row["ReceivPrice"])
             }).ToList();
         }
-        public IList<ItemOfSaleOrderViewModel> GetItemsOfWaitDelivery(string userName, PagerSetting pager) { throw new NotImplementedException(); }
-        public IList<ItemOfSaleOrderViewModel> GetItemsOfWaitDelivery(string userName, string cas, PagerSetting pager) { throw new NotImplementedException(); }
-        public IList<ItemOfSaleOrderViewModel> GetItemsOfDelivery(string userName, PagerSetting pager) { throw new NotImplementedException(); }
-        public IList<ItemOfSaleOrderViewModel> GetItemsOfDelivery(string userName, string cas, PagerSetting pager) { throw new NotImplementedException(); }
-        public IList<ItemOfSaleOrderViewModel> GetItemsOfWaitPay(string userName, PagerSetting pager) { throw new NotImplementedException(); }
-        public IList<ItemOfSaleOrderViewModel> GetItemsOfWaitPay(string userName, string cas, PagerSetting pager) { throw new NotImplementedException(); }
-        public IList<DeliveryInfoOfPurchaseOrderViewModel> GetDeliveryInfos(long id) { throw new NotImplementedException(); }
-        public void CancelSaleOder(long saleOrderId) { throw new NotImplementedException(); }
-        public void ReceiveGoods(long id, string userName) { throw new NotImplementedException(); }
+        public IList<ItemOfSaleOrderViewModel> GetItemsOfWaitDelivery(string userName, PagerSetting pager)
+        {
+            return this.GetItems(userName, "", 1, pager);
+        }
+
+        public IList<ItemOfSaleOrderViewModel> GetItemsOfWaitDelivery(string userName, string cas, PagerSetting pager)
+        {
+            return this.GetItems(userName, cas, 1, pager);
+        }
+
+        public IList<ItemOfSaleOrderViewModel> GetItemsOfDelivery(string userName, PagerSetting pager)
+        {
+            return this.GetItems(userName, "", 2, pager);
+        }
+
+        public IList<ItemOfSaleOrderViewModel> GetItemsOfDelivery(string userName, string cas, PagerSetting pager)
+        {
+            return this.GetItems(userName, cas, 2, pager);
+        }
+
+        public IList<ItemOfSaleOrderViewModel> GetItemsOfWaitPay(string userName, PagerSetting pager)
+        {
+            return this.GetItems(userName, "", 0, pager);
+        }
+
+        public IList<ItemOfSaleOrderViewModel> GetItemsOfWaitPay(string userName, string cas, PagerSetting pager)
+        {
+            return this.GetItems(userName, cas, 0, pager);
+        }
+
+        /// <summary>
+        /// 买家订单明细（state 0 待付款，1 待发货，2 已发货），并算出总页数
+        /// </summary>
+        private IList<ItemOfSaleOrderViewModel> GetItems(string userName, string cas, int state, PagerSetting pager)
+        {
+            DataSet ds = this._saleOrderRepository.GetItems(userName, cas, state, pager.Skip, pager.PageSize);
+            pager.SetPages(Convert.ToInt32(ds.Tables[1].Rows[0][0]));
+            return ds.Tables[0].Rows.Cast<DataRow>().Select(row => new ItemOfSaleOrderViewModel
+            {
+                ParentSaleOrderId = Convert.ToInt64(row["ParentSaleOrderId"]),
+                SaleOrderId = Convert.ToInt64(row["SaleOrderId"]),
+                SaleOrderItemId = Convert.ToInt64(row["SaleOrderItemId"]),
+                ProductName = Utils.Utils.GetString(row, "ProductName"),
+                Price = Convert.ToDecimal(row["Price"]),
+                PayPrice = Convert.ToDecimal(row["PayPrice"]),
+                SalesCompanyId = Utils.Utils.GetString(row, "SalesCompanyId"),
+                PayStatusDescription = Utils.Utils.GetString(row, "PayStatusDescription"),
+                InvoicesNo = Utils.Utils.GetString(row, "InvoicesNo")
+            }).ToList();
+        }
+
+        public IList<DeliveryInfoOfPurchaseOrderViewModel> GetDeliveryInfos(long id)
+        {
+            return this._saleOrderRepository.GetDeliveryInfos(id).Rows.Cast<DataRow>().Select(o => new DeliveryInfoOfPurchaseOrderViewModel
+            {
+                ItemId = Convert.ToInt64(o["PurchaseOrderItemID"]),
+                DateOfDelivery = Convert.ToDateTime(o["DateOfDelivery"]).ToString("yyyy-MM-dd"),
+                DeliverNumber = Convert.ToSingle(o["DeliverNumber"]),
+                Unit = new PackAgeUnitOfInquiryProductViewModel(Convert.ToInt64(o["UnitId"]), o["UnitName"].ToString()),
+                DeliveryType = new DelieryWayOfInquiryViewModel(Convert.ToInt32(o["DeliveryTypeId"]), o["DeliveryTypeName"].ToString()),
+                Company = o["DeliveryCompanyID"] == DBNull.Value ? null : new DeliveryCompanyViewModel { Id = Convert.ToInt32(o["DeliveryCompanyID"]), Name = o["CompanyName"].ToString() },
+                NumberOfDelivery = o["NumberOfDelivery"].ToString(),
+                Remark = o["Remark"].ToString()
+            }).ToList();
+        }
+
+        public void CancelSaleOder(long saleOrderId)
+        {
+            this._saleOrderRepository.CancelSaleOrder(saleOrderId);
+        }
+
+        public void ReceiveGoods(long id, string userName)
+        {
+            this._saleOrderRepository.ReceiveGoods(id, userName);
+        }
+
         public IList<ItemOfSaleOrderViewModel> GetItemsOfBillingSaleOrder(string userName, PagerSetting pager, string cas, string dateBegin, string dateEnd) { throw new NotImplementedException(); }
         public object GetcustomerInvoceStatistics(string userName, string cas, string dateBegin, string dateEnd) { throw new NotImplementedException(); }
         public IList<ItemOfSaleOrderViewModel> GetItemsOfSaleOrderByBillState(string userName, string billState, PagerSetting pager) { throw new NotImplementedException(); }

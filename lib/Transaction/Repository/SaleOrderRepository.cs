@@ -30,5 +30,68 @@ namespace Com.ZenmeTro.Transaction.Repository
                 return db.ExecuteDataSet(cmd).Tables[0];
             }
         }
+    
+        /// <summary>
+        /// 买家的销售订单明细：state 0 待付款，1 待发货（已付款未发完），2 已发货；T0 一页明细，T1 总数
+        /// </summary>
+        public DataSet GetItems(string userName, string cas, int state, int skip, int take)
+        {
+            string where = " FROM telvalio.dbo.PurchaseOrderItem i JOIN telvalio.dbo.PurchaseHelperSaleOrder s ON s.SaleOrderId=i.SaleOrderId " +
+                "JOIN telvalio.dbo.PurchaseHelperSaleOrderPayment p ON p.SaleOrderId=s.SaleOrderId " +
+                "WHERE s.User_Name=@UserName AND s.Status=0 AND (@Cas='' OR i.Cas=@Cas) AND ((@State=0 AND p.PayStatus='未付款') " +
+                "OR (@State=1 AND p.PayStatus='已付款' AND i.DeliveryStatus<2) OR (@State=2 AND i.DeliveryStatus>0))";
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT s.ParentSaleOrderId, s.SaleOrderId, i.PurchaseOrderItemID AS SaleOrderItemId, i.ProductName, i.Price, i.PayPrice, " +
+                "s.SaleCompanyId AS SalesCompanyId, p.PayStatus AS PayStatusDescription, i.InvoicesNo" + where +
+                " ORDER BY s.ParentSaleOrderId DESC, s.SaleOrderId, i.PurchaseOrderItemID OFFSET @Skip ROWS FETCH NEXT @Take ROWS ONLY; SELECT COUNT(*)" + where))
+            {
+                db.AddInParameter(cmd, "@UserName", DbType.String, userName);
+                db.AddInParameter(cmd, "@Cas", DbType.String, cas ?? "");
+                db.AddInParameter(cmd, "@State", DbType.Int32, state);
+                db.AddInParameter(cmd, "@Skip", DbType.Int32, skip);
+                db.AddInParameter(cmd, "@Take", DbType.Int32, take);
+                return db.ExecuteDataSet(cmd);
+            }
+        }
+
+        /// <summary>
+        /// 取消未付款的销售订单
+        /// </summary>
+        public void CancelSaleOrder(long saleOrderId)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("UPDATE telvalio.dbo.PurchaseHelperSaleOrder SET Status=1 WHERE SaleOrderId=@SaleOrderId AND SaleOrderId IN (SELECT p.SaleOrderId FROM telvalio.dbo.PurchaseHelperSaleOrderPayment p WHERE p.PayStatus=@PayStatus)"))
+            {
+                db.AddInParameter(cmd, "@SaleOrderId", DbType.Int64, saleOrderId);
+                db.AddInParameter(cmd, "@PayStatus", DbType.String, "未付款");
+                db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        /// <summary>
+        /// 买家确认收到已发货的明细
+        /// </summary>
+        public void ReceiveGoods(long itemId, string userName)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("UPDATE telvalio.dbo.PurchaseOrderItem SET ReceiveStatus=1 WHERE PurchaseOrderItemID=@ItemId AND DeliveryStatus>0 AND SaleOrderId IN (SELECT s.SaleOrderId FROM telvalio.dbo.PurchaseHelperSaleOrder s WHERE s.User_Name=@UserName)"))
+            {
+                db.AddInParameter(cmd, "@ItemId", DbType.Int64, itemId);
+                db.AddInParameter(cmd, "@UserName", DbType.String, userName);
+                db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        public DataTable GetDeliveryInfos(long itemId)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT d.PurchaseOrderItemID, d.DateOfDelivery, d.DeliverNumber, d.UnitId, u.Name AS UnitName, d.DeliveryTypeId, w.Name AS DeliveryTypeName, d.DeliveryCompanyID, c.Name AS CompanyName, d.NumberOfDelivery, d.Remark " +
+                "FROM telvalio.dbo.DeliveryInfoOfPurchaseOrder d LEFT JOIN telvalio.dbo.PackAgeUnitOfInquiryProduct u ON u.PackAgeUnitOfInquiryProductID = d.UnitId LEFT JOIN telvalio.dbo.DelieryWayOfInquiry w ON w.DelieryWayOfInquiryID = d.DeliveryTypeId " +
+                "LEFT JOIN telvalio.dbo.DeliveryCompany c ON c.DeliveryCompanyID = d.DeliveryCompanyID WHERE d.PurchaseOrderItemID = @ItemId ORDER BY d.DeliveryInfoOfPurchaseOrderID"))
+            {
+                db.AddInParameter(cmd, "@ItemId", DbType.Int64, itemId);
+                return db.ExecuteDataSet(cmd).Tables[0];
+            }
+        }
     }
 }

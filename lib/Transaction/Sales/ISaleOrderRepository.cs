@@ -6,5 +6,9 @@ namespace Com.ZenmeTro.Transaction.Sales
     {
         DataTable GetSaleOrder(long saleOrderId);
         DataTable GetSaleOrderPayments(string saleOrderIds);
+        DataSet GetItems(string userName, string cas, int state, int skip, int take);
+        void CancelSaleOrder(long saleOrderId);
+        void ReceiveGoods(long itemId, string userName);
+        DataTable GetDeliveryInfos(long itemId);
     }
 }

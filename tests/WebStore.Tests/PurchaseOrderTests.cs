@@ -1,0 +1,86 @@
+using System.Net;
+using System.Text.Json;
+using Xunit;
+
+namespace WebStore.Tests
+{
+    /// <summary>The buyer's purchase-helper orders: waiting for payment, waiting for delivery, delivered; delivery info, cancel, receipt.</summary>
+    [Collection("payment14")] // shares the rows of tests/data/payment14.sql with OnlinePayTests
+    public class PurchaseOrderTests
+    {
+        private const string Purchase = "/PurchaseHelper/Purchase/";
+        private readonly Site _site = new Site();
+
+        public PurchaseOrderTests()
+        {
+            Site.Load("telvalio", "users");
+            Site.Load("telvalio", "payment14");
+        }
+
+        private static JsonElement Data(string body) => JsonDocument.Parse(JsonDocument.Parse(body).RootElement.GetProperty("DataObj").GetString()).RootElement;
+
+        [Fact]
+        public async Task Orders_waiting_for_payment_list_their_lines_and_group_them_by_order()
+        {
+            await _site.Login("T4buyer", "Test1234abc");
+            var (status, page) = await _site.Get(Purchase + "WaitPayment");
+            Assert.Equal(HttpStatusCode.OK, status);
+            Assert.Contains("<td>149001</td><td>1490011</td><td>14900111</td><td>T14丙酮</td><td>90.00</td>", page);
+            Assert.DoesNotContain("T14乙酸乙酯", page);
+
+            var rows = Data((await _site.Post(Purchase + "WaitPayment", ("cas", ""), ("page", "1"))).Body).GetProperty("rows");
+            var order = rows.EnumerateArray().Single(r => r.GetProperty("Parent").GetProperty("ParentSaleOrderId").GetInt64() == 149001);
+            Assert.Equal(150.50m, order.GetProperty("TotalPayPrice").GetDecimal());
+            Assert.Equal("含运费", order.GetProperty("PropertyString").GetString());
+            Assert.Equal(2, order.GetProperty("Rows").GetArrayLength());
+        }
+
+        [Fact]
+        public async Task WeChat_list_of_orders_waiting_for_payment_counts_unpaid_lines()
+        {
+            await _site.Login("T4buyer", "Test1234abc");
+            Assert.Contains("T14甲苯", (await _site.Get(Purchase + "WaitPaymentWeiXin")).Body);
+            var all = Data((await _site.Post(Purchase + "WaitPaymentWeiXin", ("cas", "108-88-3"))).Body).GetProperty("listAll");
+            Assert.Equal(1, all.GetArrayLength());
+            Assert.Equal(1, all[0].GetProperty("wlcount").GetInt32());
+            Assert.Equal(1, all[0].GetProperty("notPayStatuscount").GetInt32());
+        }
+
+        [Fact]
+        public async Task Paid_orders_wait_for_delivery_until_shipped_and_show_the_shipment()
+        {
+            await _site.Login("T4buyer", "Test1234abc");
+            var wait = (await _site.Get(Purchase + "WaitDeliveryPurchaseOrder")).Body;
+            Assert.Contains("T14乙酸乙酯", wait);
+            Assert.Contains("T14正己烷", wait);
+            var done = (await _site.Get(Purchase + "AlreadyDeliveryPurchaseOrder")).Body;
+            Assert.Contains("<td>T14INV001</td>", done);
+            Assert.DoesNotContain("T14正己烷", done);
+            Assert.Contains("\"pager\":{\"Page\":1", (await _site.Post(Purchase + "AlreadyDeliveryPurchaseOrder", ("page", "1"))).Body.Replace("\\", ""));
+
+            var info = (await _site.Post(Purchase + "GetDeliveryInfo", ("id", "14900411"))).Body;
+            Assert.Contains("\"NumberOfDelivery\":\"T14SF0001\"", info);
+            Assert.Contains("顺丰速运", info);
+        }
+
+        [Fact]
+        public async Task Buyer_confirms_receipt_of_a_shipped_line_and_cancels_an_unpaid_order()
+        {
+            await _site.Login("T4buyer", "Test1234abc");
+            await _site.Post(Purchase + "ConfirmReceiveGoods", ("id", "14900411"));
+            Assert.Equal("1", Convert.ToString(Site.Scalar("telvalio", "SELECT ReceiveStatus FROM PurchaseOrderItem WHERE PurchaseOrderItemID=14900411")));
+
+            Assert.Contains("1490031", (await _site.Post(Purchase + "CancelPurchase", ("saleOrderId", "1490031"))).Body);
+            Assert.Equal("1", Convert.ToString(Site.Scalar("telvalio", "SELECT Status FROM PurchaseHelperSaleOrder WHERE SaleOrderId=1490031")));
+            Assert.DoesNotContain("T14苯", (await _site.Get(Purchase + "WaitPayment")).Body);
+        }
+
+        [Fact]
+        public async Task Order_lists_need_a_login()
+        {
+            var response = await _site.Http.GetAsync(Purchase + "WaitPayment");
+            Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
+            Assert.Contains("Login", response.Headers.Location.ToString());
+        }
+    }
+}
