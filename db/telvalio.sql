@@ -606,3 +606,35 @@ ALTER TABLE PurchaseOrderItem
   ADD ReceiveStatus INT NOT NULL DEFAULT 0,
   ADD InvoicesNo NVARCHAR(50) NULL,
   ADD KEY (SaleOrderId);
+
+-- buyer funds: account statement lines (TradeType 1 income, 2 expense; ToWhere 1 balance, 2 order payment,
+-- 3 refund), payments other members made for a buyer's orders, and the members a buyer shares the account with
+CREATE TABLE PurchaseHelperBankStatement (
+  BankStatementID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  UserName NVARCHAR(100) NOT NULL,
+  TradeType INT NOT NULL,
+  ToWhere INT NOT NULL,
+  Amount DECIMAL(18,2) NOT NULL,
+  Balance DECIMAL(18,2) NOT NULL DEFAULT 0,
+  Summary NVARCHAR(200) NULL,
+  TradeTime DATETIME NOT NULL,
+  KEY (UserName)
+);
+
+CREATE TABLE PurchaseHelperSubstitutePayment (
+  SubstitutePaymentID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  UserName NVARCHAR(100) NOT NULL,
+  PayUserName NVARCHAR(100) NOT NULL,
+  SaleOrderId BIGINT NOT NULL,
+  Amount DECIMAL(18,2) NOT NULL,
+  PayTime DATETIME NOT NULL,
+  KEY (UserName)
+);
+
+CREATE TABLE PurchaseHelperShareUser (
+  ShareUserID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  UserName NVARCHAR(100) NOT NULL,
+  ShareUserName NVARCHAR(100) NOT NULL,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (UserName)
+);

@@ -82,5 +82,28 @@ namespace WebStore.Tests
             Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
             Assert.Contains("Login", response.Headers.Location.ToString());
         }
+    
+        [Fact]
+        public async Task Money_manager_filters_the_account_statement_by_type_date_amount_and_destination()
+        {
+            await _site.Login("T4buyer", "Test1234abc");
+            Assert.Equal(HttpStatusCode.OK, (await _site.Get(Purchase + "MoneyManager")).Status);
+            var body = (await _site.Post(Purchase + "MoneyManager", ("searchType", "1"), ("datebegin", "2026-01-01"), ("dateend", "2026-02-01"), ("page", "1"))).Body;
+            Assert.Contains("\"Summary\":\"T14充值\"", body);
+            Assert.DoesNotContain("T14退款", body);
+            Assert.Contains("\"Total\":1", body);
+            body = (await _site.Post(Purchase + "MoneyManager", ("searchType", "0"), ("moneybegin", "50"), ("towhere", "2"))).Body;
+            Assert.Contains("T14订单149004付款", body);
+            Assert.DoesNotContain("T14充值", body);
+        }
+
+        [Fact]
+        public async Task Substitute_payments_and_shared_members_of_the_buyer()
+        {
+            await _site.Login("T4buyer", "Test1234abc");
+            Assert.Contains("\"PayUserName\":\"T4supplier\",\"SaleOrderId\":1490041", (await _site.Get(Purchase + "GetSubstitutePayment")).Body);
+            Assert.Contains("T4供应有限公司", (await _site.Get(Purchase + "GetShareUserInfo?user=T4buyer")).Body);
+            Assert.Contains(DateTime.Now.AddYears(-1).ToString("yyyy-MM-dd"), (await _site.Get(Purchase + "MoneyManagerAll")).Body);
+        }
     }
 }

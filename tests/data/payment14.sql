@@ -24,3 +24,12 @@ INSERT INTO PurchaseOrderItem (PurchaseOrderItemID, Owner, Customer, ProductName
   (14900412, 'T4supplier', 'T4buyer', 'T14正己烷', '110-54-3', 1, 2, 1, 30.00, 30.00, 0, 1490041, NULL);
 INSERT INTO DeliveryInfoOfPurchaseOrder (PurchaseOrderItemID, DateOfDelivery, DeliverNumber, UnitId, DeliveryTypeId, DeliveryCompanyID, NumberOfDelivery, Remark)
 VALUES (14900411, '2026-01-05', 1, 2, 1, 1, 'T14SF0001', 'T14第一批');
+DELETE FROM PurchaseHelperBankStatement WHERE UserName='T4buyer' AND Summary LIKE 'T14%';
+DELETE FROM PurchaseHelperSubstitutePayment WHERE SaleOrderId BETWEEN 1490000 AND 1499999;
+DELETE FROM PurchaseHelperShareUser WHERE UserName='T4buyer';
+INSERT INTO PurchaseHelperBankStatement (UserName, TradeType, ToWhere, Amount, Balance, Summary, TradeTime) VALUES
+  ('T4buyer', 1, 1, 500.00, 500.00, 'T14充值', '2026-01-02 10:00:00'),
+  ('T4buyer', 2, 2, 60.00, 440.00, 'T14订单149004付款', '2026-01-03 10:00:00'),
+  ('T4buyer', 1, 3, 20.00, 460.00, 'T14退款', '2025-01-03 10:00:00');
+INSERT INTO PurchaseHelperSubstitutePayment (UserName, PayUserName, SaleOrderId, Amount, PayTime) VALUES ('T4buyer', 'T4supplier', 1490041, 60.00, '2026-01-03 10:00:00');
+INSERT INTO PurchaseHelperShareUser (UserName, ShareUserName) VALUES ('T4buyer', 'T4supplier');

@@ -110,9 +110,22 @@ namespace Com.ZenmeTro.Service.Services
                 this._paymentInstructRepository.SetSaleOrdersPaid(paymentOrder.OrderNumber);
             }
         }
-        public DataSet GetBankStatement(string userName, int searchType, string dateBegin, string dateEnd, string moneyBegin, string moneyEnd, string towhere, PagerSetting pager) { throw new NotImplementedException(); }
-        public DataSet GetSubstitutePayment(string userName, PagerSetting pager) { throw new NotImplementedException(); }
-        public DataSet GetShareUserInfo(string userName) { throw new NotImplementedException(); }
+        public DataSet GetBankStatement(string userName, int searchType, string dateBegin, string dateEnd, string moneyBegin, string moneyEnd, string towhere, PagerSetting pager)
+        {
+            DataSet ds = this._paymentInstructRepository.GetBankStatement(userName, searchType, dateBegin, dateEnd, Convert.ToDecimal(moneyBegin), Convert.ToDecimal(moneyEnd), Convert.ToInt32(towhere), pager.Skip, pager.PageSize);
+            pager.SetPages(Convert.ToInt32(ds.Tables[1].Rows[0][0]));
+            return ds;
+        }
+        public DataSet GetSubstitutePayment(string userName, PagerSetting pager)
+        {
+            DataSet ds = this._paymentInstructRepository.GetSubstitutePayment(userName, pager.Skip, pager.PageSize);
+            pager.SetPages(Convert.ToInt32(ds.Tables[1].Rows[0][0]));
+            return ds;
+        }
+        public DataSet GetShareUserInfo(string userName)
+        {
+            return this._paymentInstructRepository.GetShareUserInfo(userName);
+        }
         public IList<ExceptionInvoiceViewModel> GetExceptionInvoiceByUserName(string userName, string dateBegin, string dateEnd, PagerSetting pager) { throw new NotImplementedException(); }
     }
 }

@@ -96,5 +96,58 @@ namespace Com.ZenmeTro.Transaction.Repository
         public IList<ExceptionInvoice> GetInvoiceManager(string field, string value, PagerSetting pager) { throw new NotImplementedException(); }
         public object GetAlreadyRelationSaleOrderDetails(long id) { throw new NotImplementedException(); }
         public object GetAlreadyAndCancelRelationSaleOrderDetails(long id) { throw new NotImplementedException(); }
+    
+        /// <summary>
+        /// 资金流水：searchType 0 全部，否则按收支类型；towhere 0 全部，否则按去向；日期为空不限；T0 一页流水，T1 总数
+        /// </summary>
+        public DataSet GetBankStatement(string userName, int searchType, string dateBegin, string dateEnd, decimal moneyBegin, decimal moneyEnd, int towhere, int skip, int take)
+        {
+            string where = " FROM telvalio.dbo.PurchaseHelperBankStatement b WHERE b.UserName=@UserName AND (@SearchType=0 OR b.TradeType=@SearchType) AND (@ToWhere=0 OR b.ToWhere=@ToWhere) " +
+                "AND b.Amount BETWEEN @MoneyBegin AND @MoneyEnd AND (@DateBegin='' OR b.TradeTime>=@DateBegin) AND (@DateEnd='' OR b.TradeTime<@DateEnd)";
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT b.BankStatementID, b.TradeType, b.ToWhere, b.Amount, b.Balance, b.Summary, b.TradeTime" + where +
+                " ORDER BY b.TradeTime DESC, b.BankStatementID DESC OFFSET @Skip ROWS FETCH NEXT @Take ROWS ONLY; SELECT COUNT(*) AS Total" + where))
+            {
+                db.AddInParameter(cmd, "@UserName", DbType.String, userName);
+                db.AddInParameter(cmd, "@SearchType", DbType.Int32, searchType);
+                db.AddInParameter(cmd, "@ToWhere", DbType.Int32, towhere);
+                db.AddInParameter(cmd, "@MoneyBegin", DbType.Decimal, moneyBegin);
+                db.AddInParameter(cmd, "@MoneyEnd", DbType.Decimal, moneyEnd);
+                db.AddInParameter(cmd, "@DateBegin", DbType.String, dateBegin ?? "");
+                db.AddInParameter(cmd, "@DateEnd", DbType.String, dateEnd ?? "");
+                db.AddInParameter(cmd, "@Skip", DbType.Int32, skip);
+                db.AddInParameter(cmd, "@Take", DbType.Int32, take);
+                return db.ExecuteDataSet(cmd);
+            }
+        }
+
+        /// <summary>
+        /// 他人代付的订单款：T0 一页记录，T1 总数
+        /// </summary>
+        public DataSet GetSubstitutePayment(string userName, int skip, int take)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT s.SubstitutePaymentID, s.PayUserName, s.SaleOrderId, s.Amount, s.PayTime FROM telvalio.dbo.PurchaseHelperSubstitutePayment s WHERE s.UserName=@UserName " +
+                "ORDER BY s.PayTime DESC, s.SubstitutePaymentID DESC OFFSET @Skip ROWS FETCH NEXT @Take ROWS ONLY; SELECT COUNT(*) AS Total FROM telvalio.dbo.PurchaseHelperSubstitutePayment WHERE UserName=@UserName"))
+            {
+                db.AddInParameter(cmd, "@UserName", DbType.String, userName);
+                db.AddInParameter(cmd, "@Skip", DbType.Int32, skip);
+                db.AddInParameter(cmd, "@Take", DbType.Int32, take);
+                return db.ExecuteDataSet(cmd);
+            }
+        }
+
+        /// <summary>
+        /// 共享账户的会员及其公司
+        /// </summary>
+        public DataSet GetShareUserInfo(string userName)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT s.ShareUserName, u.CompanyName_CN, u.Email, u.Mobile, s.InputTime FROM telvalio.dbo.PurchaseHelperShareUser s LEFT JOIN telvalio.dbo.TelvaLioUser u ON u.user_name=s.ShareUserName WHERE s.UserName=@UserName ORDER BY s.ShareUserID"))
+            {
+                db.AddInParameter(cmd, "@UserName", DbType.String, userName);
+                return db.ExecuteDataSet(cmd);
+            }
+        }
     }
 }
