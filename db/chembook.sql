@@ -266,3 +266,14 @@ CREATE TABLE IF NOT EXISTS ChemBookSupplierProduct (
 );
 -- audit entries of the account pages (MLog) also name the third/fourth module and a third value
 ALTER TABLE LogInfo ADD COLUMN ThreeModule NVARCHAR(50) NULL, ADD COLUMN FourModule NVARCHAR(50) NULL, ADD COLUMN KeyValue3 NVARCHAR(500) NULL;
+
+-- invoice numbers of the buyer's order lines (comma-separated line ids), for Tools.GetCustomerOrderDetailInvoiceNo
+DELIMITER //
+CREATE PROCEDURE LP_Select_PurchaseHelperCustomerOrderDeatil_InvoiceNo(IN OrderDetailId VARCHAR(200))
+BEGIN
+  SELECT i.PurchaseOrderItemID AS OrderDetailId, i.ProductName, i.InvoicesNo
+  FROM telvalio.PurchaseOrderItem i
+  WHERE FIND_IN_SET(i.PurchaseOrderItemID, OrderDetailId) > 0 AND i.InvoicesNo IS NOT NULL
+  ORDER BY i.PurchaseOrderItemID;
+END //
+DELIMITER ;

@@ -599,12 +599,14 @@ CREATE TABLE DeliveryInfoOfPurchaseOrder (
 );
 
 -- a sale order's product lines are the supplier's purchase order items: the buyer's sale order, the amount
--- to pay for the line, the buyer's receipt (ReceiveStatus 1 received) and the invoice number
+-- to pay for the line, the buyer's receipt (ReceiveStatus 1 received), the invoice number and the billing
+-- state (NULL not applied, '0' applied and being invoiced, '1' invoiced)
 ALTER TABLE PurchaseOrderItem
   ADD SaleOrderId BIGINT NULL,
   ADD PayPrice DECIMAL(18,2) NOT NULL DEFAULT 0,
   ADD ReceiveStatus INT NOT NULL DEFAULT 0,
   ADD InvoicesNo NVARCHAR(50) NULL,
+  ADD BillState VARCHAR(10) NULL,
   ADD KEY (SaleOrderId);
 
 -- buyer funds: account statement lines (TradeType 1 income, 2 expense; ToWhere 1 balance, 2 order payment,
@@ -637,4 +639,26 @@ CREATE TABLE PurchaseHelperShareUser (
   ShareUserName NVARCHAR(100) NOT NULL,
   InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
   KEY (UserName)
+);
+
+-- buyer invoices (State 0 normal, 1 exception: returned or wrong) and the order lines each covers (IsCancel 1: taken off)
+CREATE TABLE PurchaseHelperInvoice (
+  InvoiceId BIGINT AUTO_INCREMENT PRIMARY KEY,
+  InvoiceNo NVARCHAR(50) NOT NULL,
+  UserName NVARCHAR(100) NOT NULL,
+  InvoiceTitle NVARCHAR(200) NULL,
+  Amount DECIMAL(18,2) NOT NULL,
+  State INT NOT NULL DEFAULT 0,
+  ExceptionReason NVARCHAR(200) NULL,
+  InvoiceDate DATETIME NOT NULL,
+  KEY (InvoiceNo),
+  KEY (UserName)
+);
+
+CREATE TABLE PurchaseHelperInvoiceRelation (
+  InvoiceRelationId BIGINT AUTO_INCREMENT PRIMARY KEY,
+  InvoiceId BIGINT NOT NULL,
+  PurchaseOrderItemID BIGINT NOT NULL,
+  IsCancel BIT NOT NULL DEFAULT 0,
+  KEY (InvoiceId)
 );

@@ -1,3 +1,5 @@
+using System;
+
 namespace Com.ZenmeTro.Transaction
 {
     /// <summary>
@@ -7,5 +9,11 @@ namespace Com.ZenmeTro.Transaction
     {
         public long Id { get; set; }
         public string InvoiceNo { get; set; }
+    
+        public string InvoiceTitle { get; set; }
+        public decimal Amount { get; set; }
+        public int State { get; set; }
+        public string ExceptionReason { get; set; }
+        public DateTime InvoiceDate { get; set; }
     }
 }

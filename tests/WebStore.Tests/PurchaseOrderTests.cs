@@ -105,5 +105,40 @@ namespace WebStore.Tests
             Assert.Contains("T4供应有限公司", (await _site.Get(Purchase + "GetShareUserInfo?user=T4buyer")).Body);
             Assert.Contains(DateTime.Now.AddYears(-1).ToString("yyyy-MM-dd"), (await _site.Get(Purchase + "MoneyManagerAll")).Body);
         }
+    
+        private static string Key(string value) =>
+            Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes("T4buyer|" + value)));
+
+        [Fact]
+        public async Task Invoice_manager_lists_lines_to_invoice_being_invoiced_invoiced_and_exception_invoices()
+        {
+            await _site.Login("T4buyer", "Test1234abc");
+            Assert.Contains("（全部 3）", (await _site.Get(Purchase + "InvoiceManager")).Body);
+            string Post(int type) => _site.Post(Purchase + "InvoiceManager", ("searchType", type.ToString()), ("page", "1"), ("date", "0")).Result.Body.Replace("\\", "");
+            var billing = Post(0);
+            Assert.Contains("\"SaleOrderItemId\":14900511,\"ProductName\":\"T14氯仿\"", billing);
+            Assert.Contains("\"CanBillAmount\":45.00,\"BillingAmount\":30.00,\"BilledAmount\":30.00", billing);
+            Assert.Contains("\"idspasskey\":\"" + Key("14900511") + "\"", billing);
+            Assert.Contains("T14正己烷", Post(1));
+            Assert.Contains("\"InvoicesNo\":\"T14INV001\",\"InvoiceNoPassKey\":\"" + Key("T14INV001") + "\"", Post(2));
+            Assert.Contains("\"ExceptionReason\":\"T14抬头有误\"", Post(3));
+        }
+
+        [Fact]
+        public async Task Invoice_numbers_and_detail_open_only_with_the_members_key()
+        {
+            await _site.Login("T4buyer", "Test1234abc");
+            var numbers = (await _site.Post(Purchase + "GetCustomerOrderDetailInvoiceNo", ("ids", "14900411,14900412"), ("key", Key("14900411,14900412")))).Body;
+            Assert.Contains("\"OrderDetailId\":14900411,\"ProductName\":\"T14乙酸乙酯\",\"InvoicesNo\":\"T14INV001\"", numbers);
+            Assert.Equal("", (await _site.Post(Purchase + "GetCustomerOrderDetailInvoiceNo", ("ids", "14900411"), ("key", "T14bad"))).Body);
+
+            var (status, detail) = await _site.Get(Purchase + "InvoiceManagerDetail?no=T14INV001&key=" + Key("T14INV001"));
+            Assert.Equal(HttpStatusCode.OK, status);
+            Assert.Contains("<td>T14INV001</td><td>T4采购有限公司</td><td>30.00</td><td>正常</td>", detail);
+            Assert.Contains("<td>True</td>", detail);
+            var response = await _site.Http.GetAsync(Purchase + "InvoiceManagerDetail?no=T14INV001&key=T14bad");
+            Assert.Equal("/PurchaseHelper/Purchase/InvoiceManager", response.Headers.Location.ToString());
+            Assert.Contains("\"ShareUserName\":\"T4supplier\"", (await _site.Get(Purchase + "GetInvoiceShareUser?invoiceno=T14INV001")).Body);
+        }
     }
 }

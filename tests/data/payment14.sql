@@ -33,3 +33,20 @@ INSERT INTO PurchaseHelperBankStatement (UserName, TradeType, ToWhere, Amount, B
   ('T4buyer', 1, 3, 20.00, 460.00, 'T14退款', '2025-01-03 10:00:00');
 INSERT INTO PurchaseHelperSubstitutePayment (UserName, PayUserName, SaleOrderId, Amount, PayTime) VALUES ('T4buyer', 'T4supplier', 1490041, 60.00, '2026-01-03 10:00:00');
 INSERT INTO PurchaseHelperShareUser (UserName, ShareUserName) VALUES ('T4buyer', 'T4supplier');
+-- invoices: 149004's shipped line is invoiced (T14INV001, another line taken off it); the other line is being invoiced;
+-- a returned (exception) invoice T14INV002; paid order 149005 has a line that can be invoiced
+DELETE r FROM PurchaseHelperInvoiceRelation r JOIN PurchaseHelperInvoice v ON v.InvoiceId=r.InvoiceId WHERE v.InvoiceNo LIKE 'T14%';
+DELETE FROM PurchaseHelperInvoice WHERE InvoiceNo LIKE 'T14%';
+UPDATE PurchaseOrderItem SET BillState='1' WHERE PurchaseOrderItemID=14900411;
+UPDATE PurchaseOrderItem SET BillState='0' WHERE PurchaseOrderItemID=14900412;
+INSERT INTO PurchaseHelperCustomerPurchaseOrdersTotal (PurchaseHelperCustomerPurchaseOrdersTotalID, User_Name, TotalPrice) VALUES (149005, 'T4buyer', 45.00);
+INSERT INTO PurchaseHelperSaleOrder (SaleOrderId, ParentSaleOrderId, SaleCompanyId, InvoiceType, User_Name) VALUES (1490051, 149005, 'NJKK', 1, 'T4buyer');
+INSERT INTO PurchaseHelperSaleOrderPayment (SaleOrderId, PayStatus, ReceivPrice) VALUES (1490051, '已付款', 45.00);
+INSERT INTO PurchaseOrderItem (PurchaseOrderItemID, Owner, Customer, ProductName, Cas, Number, UnitId, Qty, Price, PayPrice, DeliveryStatus, SaleOrderId) VALUES
+  (14900511, 'T4supplier', 'T4buyer', 'T14氯仿', '67-66-3', 1, 5, 1, 45.00, 45.00, 0, 1490051);
+INSERT INTO PurchaseHelperInvoice (InvoiceNo, UserName, InvoiceTitle, Amount, State, ExceptionReason, InvoiceDate) VALUES
+  ('T14INV001', 'T4buyer', 'T4采购有限公司', 30.00, 0, NULL, '2026-01-06'),
+  ('T14INV002', 'T4buyer', 'T4采购有限公司', 99.00, 1, 'T14抬头有误', '2026-01-07');
+INSERT INTO PurchaseHelperInvoiceRelation (InvoiceId, PurchaseOrderItemID, IsCancel)
+SELECT InvoiceId, 14900411, 0 FROM PurchaseHelperInvoice WHERE InvoiceNo='T14INV001'
+UNION ALL SELECT InvoiceId, 14900412, 1 FROM PurchaseHelperInvoice WHERE InvoiceNo='T14INV001';

@@ -126,6 +126,17 @@ namespace Com.ZenmeTro.Service.Services
         {
             return this._paymentInstructRepository.GetShareUserInfo(userName);
         }
-        public IList<ExceptionInvoiceViewModel> GetExceptionInvoiceByUserName(string userName, string dateBegin, string dateEnd, PagerSetting pager) { throw new NotImplementedException(); }
+        public IList<ExceptionInvoiceViewModel> GetExceptionInvoiceByUserName(string userName, string dateBegin, string dateEnd, PagerSetting pager)
+        {
+            return this._paymentInstructRepository.GetExceptionInvoices(userName, dateBegin, dateEnd, pager).Select(o => new ExceptionInvoiceViewModel
+            {
+                Id = o.Id,
+                InvoiceNo = o.InvoiceNo,
+                InvoiceTitle = o.InvoiceTitle,
+                Amount = o.Amount,
+                ExceptionReason = o.ExceptionReason,
+                InvoiceDate = o.InvoiceDate.ToString("yyyy-MM-dd")
+            }).ToList();
+        }
     }
 }

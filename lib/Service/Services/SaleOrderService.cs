@@ -80,7 +80,14 @@ namespace Com.ZenmeTro.Service.Services
         /// </summary>
         private IList<ItemOfSaleOrderViewModel> GetItems(string userName, string cas, int state, PagerSetting pager)
         {
-            DataSet ds = this._saleOrderRepository.GetItems(userName, cas, state, pager.Skip, pager.PageSize);
+            return ToItems(this._saleOrderRepository.GetItems(userName, cas, state, pager.Skip, pager.PageSize), pager);
+        }
+
+        /// <summary>
+        /// T0 明细行转为视图模型，T1 总数算出总页数
+        /// </summary>
+        private static IList<ItemOfSaleOrderViewModel> ToItems(DataSet ds, PagerSetting pager)
+        {
             pager.SetPages(Convert.ToInt32(ds.Tables[1].Rows[0][0]));
             return ds.Tables[0].Rows.Cast<DataRow>().Select(row => new ItemOfSaleOrderViewModel
             {
@@ -121,10 +128,29 @@ namespace Com.ZenmeTro.Service.Services
             this._saleOrderRepository.ReceiveGoods(id, userName);
         }
 
-        public IList<ItemOfSaleOrderViewModel> GetItemsOfBillingSaleOrder(string userName, PagerSetting pager, string cas, string dateBegin, string dateEnd) { throw new NotImplementedException(); }
-        public object GetcustomerInvoceStatistics(string userName, string cas, string dateBegin, string dateEnd) { throw new NotImplementedException(); }
-        public IList<ItemOfSaleOrderViewModel> GetItemsOfSaleOrderByBillState(string userName, string billState, PagerSetting pager) { throw new NotImplementedException(); }
-        public IList<ItemOfSaleOrderViewModel> GetCustomerAlreadyOpenBill(string userName, PagerSetting pager) { throw new NotImplementedException(); }
-        public object GetInvoiceShareUser(string userName, string invoiceNo) { throw new NotImplementedException(); }
+        public IList<ItemOfSaleOrderViewModel> GetItemsOfBillingSaleOrder(string userName, PagerSetting pager, string cas, string dateBegin, string dateEnd)
+        {
+            return ToItems(this._saleOrderRepository.GetBillItems(userName, cas, dateBegin, dateEnd, 0, "", pager.Skip, pager.PageSize), pager);
+        }
+
+        public object GetcustomerInvoceStatistics(string userName, string cas, string dateBegin, string dateEnd)
+        {
+            return this._saleOrderRepository.GetInvoceStatistics(userName);
+        }
+
+        public IList<ItemOfSaleOrderViewModel> GetItemsOfSaleOrderByBillState(string userName, string billState, PagerSetting pager)
+        {
+            return ToItems(this._saleOrderRepository.GetBillItems(userName, "", "", "", 1, billState, pager.Skip, pager.PageSize), pager);
+        }
+
+        public IList<ItemOfSaleOrderViewModel> GetCustomerAlreadyOpenBill(string userName, PagerSetting pager)
+        {
+            return ToItems(this._saleOrderRepository.GetBillItems(userName, "", "", "", 2, "", pager.Skip, pager.PageSize), pager);
+        }
+
+        public object GetInvoiceShareUser(string userName, string invoiceNo)
+        {
+            return this._saleOrderRepository.GetInvoiceShareUser(userName, invoiceNo);
+        }
     }
 }

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Data;
+using Com.ZenmeTro.Infrastructure.Utility;
 
 namespace Com.ZenmeTro.Transaction.FI
 {
@@ -13,5 +15,6 @@ namespace Com.ZenmeTro.Transaction.FI
         DataSet GetBankStatement(string userName, int searchType, string dateBegin, string dateEnd, decimal moneyBegin, decimal moneyEnd, int towhere, int skip, int take);
         DataSet GetSubstitutePayment(string userName, int skip, int take);
         DataSet GetShareUserInfo(string userName);
+        IList<ExceptionInvoice> GetExceptionInvoices(string userName, string dateBegin, string dateEnd, PagerSetting pager);
     }
 }

@@ -3,6 +3,7 @@ using System.Data.Common;
 using Com.ZenmeTro.Infrastructure.Configurations;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Com.ZenmeTro.Infrastructure.Utility;
 using Com.ZenmeTro.Transaction.FI;
 using Microsoft.Practices.EnterpriseLibrary.Data;
@@ -93,9 +94,85 @@ namespace Com.ZenmeTro.Transaction.Repository
                 db.ExecuteNonQuery(cmd);
             }
         }
-        public IList<ExceptionInvoice> GetInvoiceManager(string field, string value, PagerSetting pager) { throw new NotImplementedException(); }
-        public object GetAlreadyRelationSaleOrderDetails(long id) { throw new NotImplementedException(); }
-        public object GetAlreadyAndCancelRelationSaleOrderDetails(long id) { throw new NotImplementedException(); }
+        /// <summary>
+        /// 按发票号（field=InvoiceNo）或会员（field=UserName）查发票
+        /// </summary>
+        public IList<ExceptionInvoice> GetInvoiceManager(string field, string value, PagerSetting pager)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT v.InvoiceId, v.InvoiceNo, v.InvoiceTitle, v.Amount, v.State, v.ExceptionReason, v.InvoiceDate FROM telvalio.dbo.PurchaseHelperInvoice v " +
+                "WHERE (@Field='InvoiceNo' AND v.InvoiceNo=@Value) OR (@Field='UserName' AND v.UserName=@Value) ORDER BY v.InvoiceDate DESC, v.InvoiceId DESC OFFSET @Skip ROWS FETCH NEXT @Take ROWS ONLY"))
+            {
+                db.AddInParameter(cmd, "@Field", DbType.String, field);
+                db.AddInParameter(cmd, "@Value", DbType.String, value);
+                db.AddInParameter(cmd, "@Skip", DbType.Int32, pager.Skip);
+                db.AddInParameter(cmd, "@Take", DbType.Int32, pager.PageSize);
+                return db.ExecuteDataSet(cmd).Tables[0].Rows.Cast<DataRow>().Select(ToInvoice).ToList();
+            }
+        }
+
+        private static ExceptionInvoice ToInvoice(DataRow row)
+        {
+            return new ExceptionInvoice
+            {
+                Id = Convert.ToInt64(row["InvoiceId"]),
+                InvoiceNo = row["InvoiceNo"].ToString(),
+                InvoiceTitle = row["InvoiceTitle"].ToString(),
+                Amount = Convert.ToDecimal(row["Amount"]),
+                State = Convert.ToInt32(row["State"]),
+                ExceptionReason = row["ExceptionReason"].ToString(),
+                InvoiceDate = Convert.ToDateTime(row["InvoiceDate"])
+            };
+        }
+
+        /// <summary>
+        /// 会员的异常发票（日期为空不限）及总数
+        /// </summary>
+        public IList<ExceptionInvoice> GetExceptionInvoices(string userName, string dateBegin, string dateEnd, PagerSetting pager)
+        {
+            string where = " FROM telvalio.dbo.PurchaseHelperInvoice v WHERE v.UserName=@UserName AND v.State=1 AND (@DateBegin='' OR v.InvoiceDate>=@DateBegin) AND (@DateEnd='' OR v.InvoiceDate<@DateEnd)";
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT v.InvoiceId, v.InvoiceNo, v.InvoiceTitle, v.Amount, v.State, v.ExceptionReason, v.InvoiceDate" + where +
+                " ORDER BY v.InvoiceDate DESC, v.InvoiceId DESC OFFSET @Skip ROWS FETCH NEXT @Take ROWS ONLY; SELECT COUNT(*)" + where))
+            {
+                db.AddInParameter(cmd, "@UserName", DbType.String, userName);
+                db.AddInParameter(cmd, "@DateBegin", DbType.String, dateBegin ?? "");
+                db.AddInParameter(cmd, "@DateEnd", DbType.String, dateEnd ?? "");
+                db.AddInParameter(cmd, "@Skip", DbType.Int32, pager.Skip);
+                db.AddInParameter(cmd, "@Take", DbType.Int32, pager.PageSize);
+                DataSet ds = db.ExecuteDataSet(cmd);
+                pager.SetPages(Convert.ToInt32(ds.Tables[1].Rows[0][0]));
+                return ds.Tables[0].Rows.Cast<DataRow>().Select(ToInvoice).ToList();
+            }
+        }
+
+        /// <summary>
+        /// 发票关联的订单明细（不含已取消关联的）
+        /// </summary>
+        public object GetAlreadyRelationSaleOrderDetails(long id)
+        {
+            return GetRelationSaleOrderDetails(id, false);
+        }
+
+        /// <summary>
+        /// 发票关联过的全部订单明细（含已取消关联的）
+        /// </summary>
+        public object GetAlreadyAndCancelRelationSaleOrderDetails(long id)
+        {
+            return GetRelationSaleOrderDetails(id, true);
+        }
+
+        private static DataTable GetRelationSaleOrderDetails(long invoiceId, bool withCancel)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT i.SaleOrderId, i.PurchaseOrderItemID, i.ProductName, i.Cas, i.PayPrice, r.IsCancel FROM telvalio.dbo.PurchaseHelperInvoiceRelation r " +
+                "JOIN telvalio.dbo.PurchaseOrderItem i ON i.PurchaseOrderItemID=r.PurchaseOrderItemID WHERE r.InvoiceId=@InvoiceId AND (@WithCancel=1 OR r.IsCancel=0) ORDER BY i.PurchaseOrderItemID"))
+            {
+                db.AddInParameter(cmd, "@InvoiceId", DbType.Int64, invoiceId);
+                db.AddInParameter(cmd, "@WithCancel", DbType.Int32, withCancel ? 1 : 0);
+                return db.ExecuteDataSet(cmd).Tables[0];
+            }
+        }
     
         /// <summary>
         /// 资金流水：searchType 0 全部，否则按收支类型；towhere 0 全部，否则按去向；日期为空不限；T0 一页流水，T1 总数

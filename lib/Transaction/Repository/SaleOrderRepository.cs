@@ -93,5 +93,62 @@ namespace Com.ZenmeTro.Transaction.Repository
                 return db.ExecuteDataSet(cmd).Tables[0];
             }
         }
+    
+        /// <summary>
+        /// 开票用的订单明细：state 0 可开票（已付款、未申请），1 按开票状态，2 已开票；T0 一页明细，T1 总数
+        /// </summary>
+        public DataSet GetBillItems(string userName, string cas, string dateBegin, string dateEnd, int state, string billState, int skip, int take)
+        {
+            string where = " FROM telvalio.dbo.PurchaseOrderItem i JOIN telvalio.dbo.PurchaseHelperSaleOrder s ON s.SaleOrderId=i.SaleOrderId " +
+                "JOIN telvalio.dbo.PurchaseHelperSaleOrderPayment p ON p.SaleOrderId=s.SaleOrderId " +
+                "WHERE s.User_Name=@UserName AND s.Status=0 AND p.PayStatus='已付款' AND (@Cas='' OR i.Cas=@Cas) AND (@DateBegin='' OR s.InputTime>=@DateBegin) AND (@DateEnd='' OR s.InputTime<@DateEnd) " +
+                "AND ((@State=0 AND i.BillState IS NULL AND i.InvoicesNo IS NULL) OR (@State=1 AND i.BillState=@BillState) OR (@State=2 AND i.InvoicesNo IS NOT NULL))";
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT s.ParentSaleOrderId, s.SaleOrderId, i.PurchaseOrderItemID AS SaleOrderItemId, i.ProductName, i.Price, i.PayPrice, " +
+                "s.SaleCompanyId AS SalesCompanyId, p.PayStatus AS PayStatusDescription, i.InvoicesNo" + where +
+                " ORDER BY s.ParentSaleOrderId DESC, s.SaleOrderId, i.PurchaseOrderItemID OFFSET @Skip ROWS FETCH NEXT @Take ROWS ONLY; SELECT COUNT(*)" + where))
+            {
+                db.AddInParameter(cmd, "@UserName", DbType.String, userName);
+                db.AddInParameter(cmd, "@Cas", DbType.String, cas ?? "");
+                db.AddInParameter(cmd, "@DateBegin", DbType.String, dateBegin ?? "");
+                db.AddInParameter(cmd, "@DateEnd", DbType.String, dateEnd ?? "");
+                db.AddInParameter(cmd, "@State", DbType.Int32, state);
+                db.AddInParameter(cmd, "@BillState", DbType.String, billState ?? "");
+                db.AddInParameter(cmd, "@Skip", DbType.Int32, skip);
+                db.AddInParameter(cmd, "@Take", DbType.Int32, take);
+                return db.ExecuteDataSet(cmd);
+            }
+        }
+
+        /// <summary>
+        /// 开票统计：可开票、开票中、已开票的金额
+        /// </summary>
+        public DataTable GetInvoceStatistics(string userName)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT COALESCE(SUM(CASE WHEN i.BillState IS NULL AND i.InvoicesNo IS NULL THEN i.PayPrice ELSE 0 END), 0) AS CanBillAmount, " +
+                "COALESCE(SUM(CASE WHEN i.BillState='0' THEN i.PayPrice ELSE 0 END), 0) AS BillingAmount, COALESCE(SUM(CASE WHEN i.InvoicesNo IS NOT NULL THEN i.PayPrice ELSE 0 END), 0) AS BilledAmount " +
+                "FROM telvalio.dbo.PurchaseOrderItem i JOIN telvalio.dbo.PurchaseHelperSaleOrder s ON s.SaleOrderId=i.SaleOrderId JOIN telvalio.dbo.PurchaseHelperSaleOrderPayment p ON p.SaleOrderId=s.SaleOrderId " +
+                "WHERE s.User_Name=@UserName AND s.Status=0 AND p.PayStatus='已付款'"))
+            {
+                db.AddInParameter(cmd, "@UserName", DbType.String, userName);
+                return db.ExecuteDataSet(cmd).Tables[0];
+            }
+        }
+
+        /// <summary>
+        /// 发票所属会员共享给的会员
+        /// </summary>
+        public DataTable GetInvoiceShareUser(string userName, string invoiceNo)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT DISTINCT s.ShareUserName, u.CompanyName_CN, u.Email FROM telvalio.dbo.PurchaseHelperInvoice v JOIN telvalio.dbo.PurchaseHelperShareUser s ON s.UserName=v.UserName " +
+                "LEFT JOIN telvalio.dbo.TelvaLioUser u ON u.user_name=s.ShareUserName WHERE v.InvoiceNo=@InvoiceNo AND v.UserName=@UserName ORDER BY s.ShareUserName"))
+            {
+                db.AddInParameter(cmd, "@InvoiceNo", DbType.String, invoiceNo);
+                db.AddInParameter(cmd, "@UserName", DbType.String, userName);
+                return db.ExecuteDataSet(cmd).Tables[0];
+            }
+        }
     }
 }

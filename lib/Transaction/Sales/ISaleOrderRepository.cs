@@ -10,5 +10,8 @@ namespace Com.ZenmeTro.Transaction.Sales
         void CancelSaleOrder(long saleOrderId);
         void ReceiveGoods(long itemId, string userName);
         DataTable GetDeliveryInfos(long itemId);
+        DataSet GetBillItems(string userName, string cas, string dateBegin, string dateEnd, int state, string billState, int skip, int take);
+        DataTable GetInvoceStatistics(string userName);
+        DataTable GetInvoiceShareUser(string userName, string invoiceNo);
     }
 }
