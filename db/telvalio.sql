@@ -249,19 +249,21 @@ INSERT INTO AreaOfInterest VALUES (1, '医药中间体', 'Pharmaceutical interme
 -- order (Status 0, 1 cancelled) has its payment line (PayStatus 未付款/已付款, ReceivPrice = amount due);
 -- its product lines are the supplier's PurchaseOrderItem rows (see the end of this file)
 CREATE TABLE PurchaseHelperCustomerPurchaseOrdersTotal (
-  PurchaseHelperCustomerPurchaseOrdersTotalID BIGINT PRIMARY KEY,
+  PurchaseHelperCustomerPurchaseOrdersTotalID BIGINT AUTO_INCREMENT PRIMARY KEY,
   User_Name NVARCHAR(100) NOT NULL,
   TotalPrice DECIMAL(18,2) NOT NULL DEFAULT 0,
   InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
 );
 
 CREATE TABLE PurchaseHelperSaleOrder (
-  SaleOrderId BIGINT PRIMARY KEY,
+  SaleOrderId BIGINT AUTO_INCREMENT PRIMARY KEY,
   ParentSaleOrderId BIGINT NOT NULL,
   SaleCompanyId NVARCHAR(50) NOT NULL,
   InvoiceType INT NOT NULL,
   User_Name NVARCHAR(100) NOT NULL,
   Status INT NOT NULL DEFAULT 0,
+  GoodsRecipientAddressId BIGINT NULL,
+  BillingInfoId BIGINT NULL,
   InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
   KEY (ParentSaleOrderId)
 );
@@ -607,6 +609,7 @@ ALTER TABLE PurchaseOrderItem
   ADD ReceiveStatus INT NOT NULL DEFAULT 0,
   ADD InvoicesNo NVARCHAR(50) NULL,
   ADD BillState VARCHAR(10) NULL,
+  ADD PurchaseHelperQuotationItemID BIGINT NULL,
   ADD KEY (SaleOrderId);
 
 -- buyer funds: account statement lines (TradeType 1 income, 2 expense; ToWhere 1 balance, 2 order payment,
@@ -661,4 +664,13 @@ CREATE TABLE PurchaseHelperInvoiceRelation (
   PurchaseOrderItemID BIGINT NOT NULL,
   IsCancel BIT NOT NULL DEFAULT 0,
   KEY (InvoiceId)
+);
+
+-- a supplier's (Owner's) freight per order to a province (ProvinceID 0: any other province)
+CREATE TABLE PurchaseHelperSupplierFreight (
+  SupplierFreightID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  Owner NVARCHAR(100) NOT NULL,
+  ProvinceID INT NOT NULL DEFAULT 0,
+  Freight DECIMAL(18,2) NOT NULL,
+  KEY (Owner)
 );

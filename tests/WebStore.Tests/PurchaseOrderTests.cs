@@ -4,7 +4,7 @@ using Xunit;
 
 namespace WebStore.Tests
 {
-    /// <summary>The buyer's purchase-helper orders: waiting for payment, waiting for delivery, delivered; delivery info, cancel, receipt.</summary>
+    /// <summary>The buyer's purchase-helper orders: built from quotes; waiting for payment, waiting for delivery, delivered; delivery info, cancel, receipt.</summary>
     [Collection("payment14")] // shares the rows of tests/data/payment14.sql with OnlinePayTests
     public class PurchaseOrderTests
     {
@@ -139,6 +139,37 @@ namespace WebStore.Tests
             var response = await _site.Http.GetAsync(Purchase + "InvoiceManagerDetail?no=T14INV001&key=T14bad");
             Assert.Equal("/PurchaseHelper/Purchase/InvoiceManager", response.Headers.Location.ToString());
             Assert.Contains("\"ShareUserName\":\"T4supplier\"", (await _site.Get(Purchase + "GetInvoiceShareUser?invoiceno=T14INV001")).Body);
+        }
+    
+        [Fact]
+        public async Task Order_from_quotes_makes_one_unpaid_sale_order_per_supplier_with_its_freight()
+        {
+            Site.Load("telvalio", "order14");
+            await _site.Login("T4buyer", "Test1234abc");
+            var (status, page) = await _site.Get(Purchase + "BuildPurchaseOrder/149101%7C149101-149102%7C149102?isTax=true");
+            Assert.Equal(HttpStatusCode.OK, status);
+            Assert.Contains("<td>T14订购丙酮</td><td>67-64-1</td><td>T4供应有限公司</td><td>149101</td><td>500ml</td><td>2</td><td>含税</td><td>100.00</td>", page);
+            Assert.Contains("<option value=\"149101\">T14开票公司 91000000000014</option>", page);
+            Assert.Equal("20.00", (await _site.Get(Purchase + "GetFreight?id=149101%7C149101-149102%7C149102&PurchaseHelperGoodsRecipientAddressID=149101")).Body);
+
+            var (_, body) = await _site.Post(Purchase + "BuildPurchaseOrder", ("id", "149101|149101-149102|149102"), ("InvoiceTypeId", "1"), ("RecipientAddressId", "149101"), ("InvoiceId", "149101"), ("CouponsStr", ""));
+            Assert.Contains("\"Code\":0", body);
+            const string orders = "FROM PurchaseHelperSaleOrder s JOIN PurchaseHelperSaleOrderPayment p ON p.SaleOrderId=s.SaleOrderId WHERE s.GoodsRecipientAddressId=149101 AND s.User_Name='T4buyer'";
+            Assert.Equal("1 2", Convert.ToString(Site.Scalar("telvalio", "SELECT CONCAT(COUNT(DISTINCT s.ParentSaleOrderId), ' ', COUNT(*)) " + orders)));
+            Assert.Equal("212.00|48.00", Convert.ToString(Site.Scalar("telvalio", "SELECT GROUP_CONCAT(p.ReceivPrice ORDER BY p.ReceivPrice DESC SEPARATOR '|') " + orders + " AND p.PayStatus='未付款'")));
+            Assert.Equal("T14订购丙酮 200.00,运费 12.00", Convert.ToString(Site.Scalar("telvalio", "SELECT GROUP_CONCAT(CONCAT(i.ProductName, ' ', i.PayPrice) ORDER BY i.PurchaseOrderItemID) FROM PurchaseOrderItem i JOIN PurchaseHelperSaleOrder s ON s.SaleOrderId=i.SaleOrderId WHERE s.GoodsRecipientAddressId=149101 AND i.Owner='T4supplier'")));
+        }
+
+        [Fact]
+        public async Task Order_without_invoice_type_or_usable_address_is_refused()
+        {
+            Site.Load("telvalio", "order14");
+            await _site.Login("T4buyer", "Test1234abc");
+            var (_, body) = await _site.Post(Purchase + "BuildPurchaseOrder", ("id", "149101|149101"), ("InvoiceTypeId", "0"), ("RecipientAddressId", "149102"), ("InvoiceId", "0"));
+            Assert.Contains("请选择发票类型\\u003cbr /\\u003e请选择收货地址", body);
+            (_, body) = await _site.Post(Purchase + "BuildPurchaseOrder", ("id", "149101|149101"), ("InvoiceTypeId", "1"), ("RecipientAddressId", "149101"), ("InvoiceId", "0"));
+            Assert.Contains("请选择开票信息", body);
+            Assert.Equal("0", Convert.ToString(Site.Scalar("telvalio", "SELECT COUNT(*) FROM PurchaseHelperSaleOrder WHERE GoodsRecipientAddressId=149101")));
         }
     }
 }

@@ -52,5 +52,10 @@ namespace Com.ZenmeTro.Commodity.ChemicalPrice
         DataTable GetNationality();
         DataTable GetUserNationality(string userName);
         DataTable GetSupplierOfProduct(string cbsid, string cbNumber);
+    
+        DataTable GetSupplierFreight(string ids, long addressId);
+        long AddSaleOrderTotal(string userName);
+        long AddSaleOrder(long parentSaleOrderId, string saleCompanyId, int invoiceType, string userName, long addressId, long billingInfoId, decimal receivPrice);
+        void AddSaleOrderItem(long saleOrderId, string owner, string customer, string productName, string cas, float number, long unitId, int qty, decimal price, decimal payPrice, long quotationItemId);
     }
 }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Text.RegularExpressions;
 using Com.ZenmeTro.Service.ViewModels;
+using Com.ZenmeTro.Service.ViewModels.Enum;
 using Com.ZenmeTro.Commodity.ChemicalPrice;
 using Com.ZenmeTro.Inquiry.Inquiry;
 using Com.ZenmeTro.Service.Interfaces;
@@ -424,12 +425,34 @@ namespace Com.ZenmeTro.Service.Services
 
         public IEnumerable<Tuple<string, decimal>> GetSupplierFreight(string quotationItemIds, long addressId)
         {
-            throw new NotImplementedException();
+            return this._inquiryRepository.GetSupplierFreight(quotationItemIds, addressId).Rows.Cast<DataRow>()
+                .Select(o => new Tuple<string, decimal>(o["Owner"].ToString(), Convert.ToDecimal(o["Freight"]))).ToList();
         }
 
+        /// <summary>
+        /// 按订单模板生成订单：一个总订单，每个供应商一个待付款的销售订单，其产品行为所选发票类型（含税/不含税）的报价明细及运费
+        /// </summary>
         public void BuildSaleOrderByInquiryByWebSite(SaleOrderTemplateViewModel template, string userName)
         {
-            throw new NotImplementedException();
+            bool isTax = template.InvoiceType.Id != (int)InvoiceTypeEnum.不开发票;
+            string saleCompanyId = string.IsNullOrEmpty(template.SaleCompanyId) ? System.Configuration.ConfigurationManager.AppSettings["PurchaseHelperSaleCompanyId"] : template.SaleCompanyId;
+            long addressId = template.GoodsRecipientAddress.First(o => o.Current).Id;
+            long billingInfoId = template.Invoice == null ? 0 : template.Invoice.PurchaseHelperBillingInfoID;
+            long totalId = this._inquiryRepository.AddSaleOrderTotal(userName);
+            foreach (var supplier in template.Inquirys.GroupBy(o => o.UserNameOfSupplierName))
+            {
+                var lines = supplier.SelectMany(o => o.QuatationItems.Where(i => o.InquiryId == 0 || i.IsTax == isTax).Select(i => new { Inquiry = o, Item = i })).ToList();
+                if (lines.Count == 0)
+                {
+                    continue;
+                }
+                long saleOrderId = this._inquiryRepository.AddSaleOrder(totalId, saleCompanyId, template.InvoiceType.Id, userName, addressId, billingInfoId, lines.Sum(o => o.Item.DisCountPrice * o.Item.Qty));
+                foreach (var line in lines)
+                {
+                    this._inquiryRepository.AddSaleOrderItem(saleOrderId, supplier.Key, userName, line.Inquiry.ProductName, line.Inquiry.Cas, line.Item.Number, line.Item.PackAgeUnitOfInquiryProduct.Id,
+                        line.Item.Qty, line.Item.Price * line.Item.Qty, line.Item.DisCountPrice * line.Item.Qty, line.Item.Id);
+                }
+            }
         }
 
         public IList<WeiXinUserStoreViewModel> GetSendWechatPublicMessageSupplier(long inquiryId)

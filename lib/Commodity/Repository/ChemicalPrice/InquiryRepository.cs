@@ -436,5 +436,90 @@ SELECT SCOPE_IDENTITY()"))
                 return db.ExecuteDataSet(cmd);
             }
         }
+    
+
+        /// <summary>
+        /// 报价（ids 为以-分隔的报价号或报价明细号）所属供应商运到收货地址省份的运费
+        /// </summary>
+        public DataTable GetSupplierFreight(string ids, long addressId)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT o.Owner, COALESCE((SELECT MAX(f.Freight) FROM telvalio.dbo.PurchaseHelperSupplierFreight f WHERE f.Owner=o.Owner AND f.ProvinceID=a.ProvinceID), " +
+                "(SELECT MAX(f.Freight) FROM telvalio.dbo.PurchaseHelperSupplierFreight f WHERE f.Owner=o.Owner AND f.ProvinceID=0), 0) AS Freight " +
+                "FROM (SELECT DISTINCT q.Owner FROM telvalio.dbo.PurchaseHelperQuotation q LEFT JOIN telvalio.dbo.PurchaseHelperQuotationItem i ON i.PurchaseHelperQuotationID=q.PurchaseHelperQuotationID " +
+                "WHERE CONCAT('-', @Ids, '-') LIKE CONCAT('%-', q.PurchaseHelperQuotationID, '-%') OR CONCAT('-', @Ids, '-') LIKE CONCAT('%-', i.PurchaseHelperQuotationItemID, '-%')) o " +
+                "CROSS JOIN (SELECT ProvinceID FROM telvalio.dbo.PurchaseHelperGoodsRecipientAddress WHERE PurchaseHelperGoodsRecipientAddressID=@AddressId) a ORDER BY o.Owner"))
+            {
+                db.AddInParameter(cmd, "@Ids", DbType.String, ids);
+                db.AddInParameter(cmd, "@AddressId", DbType.Int64, addressId);
+                return db.ExecuteDataSet(cmd).Tables[0];
+            }
+        }
+
+        /// <summary>
+        /// 新建总订单，返回其编号
+        /// </summary>
+        public long AddSaleOrderTotal(string userName)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("INSERT INTO telvalio.dbo.PurchaseHelperCustomerPurchaseOrdersTotal (User_Name, TotalPrice, InputTime) VALUES (@UserName, 0, GETDATE());\nSELECT SCOPE_IDENTITY()"))
+            {
+                db.AddInParameter(cmd, "@UserName", DbType.String, userName);
+                return Convert.ToInt64(db.ExecuteScalar(cmd));
+            }
+        }
+
+        /// <summary>
+        /// 新建销售订单及其待付款信息，并计入总订单金额，返回订单号
+        /// </summary>
+        public long AddSaleOrder(long parentSaleOrderId, string saleCompanyId, int invoiceType, string userName, long addressId, long billingInfoId, decimal receivPrice)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("INSERT INTO telvalio.dbo.PurchaseHelperSaleOrder (ParentSaleOrderId, SaleCompanyId, InvoiceType, User_Name, Status, GoodsRecipientAddressId, BillingInfoId, InputTime) " +
+                "VALUES (@ParentSaleOrderId, @SaleCompanyId, @InvoiceType, @UserName, 0, @AddressId, @BillingInfoId, GETDATE());\nSELECT SCOPE_IDENTITY()"))
+            {
+                db.AddInParameter(cmd, "@ParentSaleOrderId", DbType.Int64, parentSaleOrderId);
+                db.AddInParameter(cmd, "@SaleCompanyId", DbType.String, saleCompanyId);
+                db.AddInParameter(cmd, "@InvoiceType", DbType.Int32, invoiceType);
+                db.AddInParameter(cmd, "@UserName", DbType.String, userName);
+                db.AddInParameter(cmd, "@AddressId", DbType.Int64, addressId);
+                db.AddInParameter(cmd, "@BillingInfoId", DbType.Int64, billingInfoId);
+                long saleOrderId = Convert.ToInt64(db.ExecuteScalar(cmd));
+                using (DbCommand pay = db.GetSqlStringCommand("INSERT INTO telvalio.dbo.PurchaseHelperSaleOrderPayment (SaleOrderId, PayStatus, ReceivPrice) VALUES (@SaleOrderId, @PayStatus, @ReceivPrice); " +
+                    "UPDATE telvalio.dbo.PurchaseHelperCustomerPurchaseOrdersTotal SET TotalPrice=TotalPrice+@ReceivPrice WHERE PurchaseHelperCustomerPurchaseOrdersTotalID=@ParentSaleOrderId"))
+                {
+                    db.AddInParameter(pay, "@SaleOrderId", DbType.Int64, saleOrderId);
+                    db.AddInParameter(pay, "@PayStatus", DbType.String, "未付款");
+                    db.AddInParameter(pay, "@ReceivPrice", DbType.Decimal, receivPrice);
+                    db.AddInParameter(pay, "@ParentSaleOrderId", DbType.Int64, parentSaleOrderId);
+                    db.ExecuteNonQuery(pay);
+                }
+                return saleOrderId;
+            }
+        }
+
+        /// <summary>
+        /// 销售订单的产品行（即供应商的采购单明细）
+        /// </summary>
+        public void AddSaleOrderItem(long saleOrderId, string owner, string customer, string productName, string cas, float number, long unitId, int qty, decimal price, decimal payPrice, long quotationItemId)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("INSERT INTO telvalio.dbo.PurchaseOrderItem (Owner, Customer, ProductName, Cas, Number, UnitId, Qty, Price, PayPrice, DeliveryStatus, SaleOrderId, PurchaseHelperQuotationItemID, CreateDate) " +
+                "VALUES (@Owner, @Customer, @ProductName, @Cas, @Number, @UnitId, @Qty, @Price, @PayPrice, 0, @SaleOrderId, @QuotationItemId, GETDATE())"))
+            {
+                db.AddInParameter(cmd, "@Owner", DbType.String, owner);
+                db.AddInParameter(cmd, "@Customer", DbType.String, customer);
+                db.AddInParameter(cmd, "@ProductName", DbType.String, productName);
+                db.AddInParameter(cmd, "@Cas", DbType.String, cas ?? "");
+                db.AddInParameter(cmd, "@Number", DbType.Single, number);
+                db.AddInParameter(cmd, "@UnitId", DbType.Int64, unitId);
+                db.AddInParameter(cmd, "@Qty", DbType.Int32, qty);
+                db.AddInParameter(cmd, "@Price", DbType.Decimal, price);
+                db.AddInParameter(cmd, "@PayPrice", DbType.Decimal, payPrice);
+                db.AddInParameter(cmd, "@SaleOrderId", DbType.Int64, saleOrderId);
+                db.AddInParameter(cmd, "@QuotationItemId", DbType.Int64, quotationItemId);
+                db.ExecuteNonQuery(cmd);
+            }
+        }
     }
 }
