@@ -1,6 +1,7 @@
 // Stand-in for the payment gateways: WeChat Pay API (POST /pay/unifiedorder, /pay/orderquery,
-// /pay/closeorder with <xml> bodies) and the Alipay WAP gateway (POST /gateway.do, the form the
-// buyer's browser submits; POST /alipay/verify, the sign check of a sync return). Every order stays
+// /pay/closeorder with <xml> bodies; GET /wxpay/mweb, the H5 cashier page of mweb_url) and the
+// Alipay WAP gateway (POST /gateway.do, the form the buyer's browser submits; POST /alipay/verify,
+// the sign check of a sync return). Every order stays
 // unpaid (NOTPAY / WAIT_BUYER_PAY) unless a test itself calls GET /wxpay/pay?out_trade_no= or
 // GET /alipay/pay?out_trade_no=, which marks that one order paid (the Alipay one answers with the
 // redirect to the order's return_url carrying the signed result, as Alipay sends the buyer back).
@@ -59,6 +60,13 @@ public static partial class Endpoints
                 answer["transaction_id"] = order.GetValueOrDefault("transaction_id") ?? "";
                 return WxXml(answer);
             }
+        });
+
+        app.MapGet("/wxpay/mweb", (string prepay_id) =>
+        {
+            var order = _wxOrders.FirstOrDefault(o => o.Value["prepay_id"] == prepay_id);
+            return order.Key == null ? Results.NotFound()
+                : Results.Text($"<html><body>微信支付 {order.Key} ￥{decimal.Parse(order.Value["total_fee"]) / 100:0.00} {order.Value["trade_state"]}</body></html>", "text/html");
         });
 
         app.MapGet("/wxpay/pay", (string out_trade_no) =>
