@@ -659,3 +659,14 @@ CREATE TABLE WeiXin_ForeverSourceMaterialDetails (
   ContentSourceUrl NVARCHAR(500) NULL,
   KEY (MediaId)
 );
+
+-- invoice numbers of the buyer's order lines (comma-separated line ids), for Tools.GetCustomerOrderDetailInvoiceNo
+DELIMITER //
+CREATE PROCEDURE LP_Select_PurchaseHelperCustomerOrderDeatil_InvoiceNo(IN OrderDetailId VARCHAR(200))
+BEGIN
+  SELECT i.PurchaseOrderItemID AS OrderDetailId, i.ProductName, i.InvoicesNo
+  FROM telvalio.PurchaseOrderItem i
+  WHERE FIND_IN_SET(i.PurchaseOrderItemID, OrderDetailId) > 0 AND i.InvoicesNo IS NOT NULL
+  ORDER BY i.PurchaseOrderItemID;
+END //
+DELIMITER ;

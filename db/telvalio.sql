@@ -285,6 +285,56 @@ CREATE TABLE AreaOfInterest (
 );
 INSERT INTO AreaOfInterest VALUES (1, '医药中间体', 'Pharmaceutical intermediates'), (2, '化学试剂', 'Chemical reagents'), (3, '农药', 'Pesticides'), (4, '染料颜料', 'Dyes and pigments'), (5, '精细化工', 'Fine chemicals');
 
+-- purchase helper orders: a total (customer) order groups the sale orders of one checkout; each sale
+-- order (Status 0, 1 cancelled) has its payment line (PayStatus 未付款/已付款, ReceivPrice = amount due);
+-- its product lines are the supplier's PurchaseOrderItem rows (see the end of this file)
+CREATE TABLE PurchaseHelperCustomerPurchaseOrdersTotal (
+  PurchaseHelperCustomerPurchaseOrdersTotalID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  User_Name NVARCHAR(100) NOT NULL,
+  TotalPrice DECIMAL(18,2) NOT NULL DEFAULT 0,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+CREATE TABLE PurchaseHelperSaleOrder (
+  SaleOrderId BIGINT AUTO_INCREMENT PRIMARY KEY,
+  ParentSaleOrderId BIGINT NOT NULL,
+  SaleCompanyId NVARCHAR(50) NOT NULL,
+  InvoiceType INT NOT NULL,
+  User_Name NVARCHAR(100) NOT NULL,
+  Status INT NOT NULL DEFAULT 0,
+  GoodsRecipientAddressId BIGINT NULL,
+  BillingInfoId BIGINT NULL,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (ParentSaleOrderId)
+);
+
+CREATE TABLE PurchaseHelperSaleOrderPayment (
+  SaleOrderPaymentId BIGINT AUTO_INCREMENT PRIMARY KEY,
+  SaleOrderId BIGINT NOT NULL,
+  PayStatus NVARCHAR(20) NOT NULL,
+  ReceivPrice DECIMAL(18,2) NOT NULL,
+  PayTime DATETIME NULL,
+  KEY (SaleOrderId)
+);
+
+-- online payment orders (OrderNumber: the paid sale order ids, |-separated; Status 1 wait, 2 paid, 3 cancelled)
+CREATE TABLE OnlinePaymentOrder (
+  OnlinePaymentOrderId VARCHAR(50) PRIMARY KEY,
+  OrderNumber NVARCHAR(500) NOT NULL,
+  IdType INT NOT NULL,
+  TotalAmount DECIMAL(18,2) NOT NULL,
+  PayAmount DECIMAL(18,2) NOT NULL,
+  ReceiptAmount DECIMAL(18,2) NOT NULL DEFAULT 0,
+  Status INT NOT NULL,
+  OnlinePayChannelId INT NOT NULL DEFAULT 0,
+  TradeNo NVARCHAR(100) NULL,
+  SellerId NVARCHAR(100) NULL,
+  Description NVARCHAR(200) NULL,
+  InputTime DATETIME NOT NULL,
+  UpdateTime DATETIME NULL,
+  KEY (OrderNumber(100))
+);
+
 -- the quantities asked for in an inquiry
 CREATE TABLE PurchaseHelperInquireListRequired (
   RequiredID BIGINT AUTO_INCREMENT PRIMARY KEY,
@@ -531,7 +581,10 @@ CREATE TABLE ResourceOfProduct (
   KEY (Owner)
 );
 
--- supplier purchase orders (the supplier's side of a sale order) and their shipments; DeliveryStatus 0 waiting, 1 partly shipped, 2 shipped
+-- supplier purchase orders (the supplier's side of a sale order) and their shipments; DeliveryStatus 0 waiting, 1 partly shipped, 2 shipped;
+-- a sale order's product lines are the supplier's purchase order items: the buyer's sale order, the amount
+-- to pay for the line, the buyer's receipt (ReceiveStatus 1 received), the invoice number and the billing
+-- state (NULL not applied, '0' applied and being invoiced, '1' invoiced)
 CREATE TABLE PurchaseOrderItem (
   PurchaseOrderItemID BIGINT AUTO_INCREMENT PRIMARY KEY,
   PurchaseHelperQuotationID BIGINT NULL,
@@ -545,7 +598,14 @@ CREATE TABLE PurchaseOrderItem (
   Price DECIMAL(18,2) NOT NULL,
   DeliveryStatus INT NOT NULL DEFAULT 0,
   CreateDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
-  KEY (Owner)
+  SaleOrderId BIGINT NULL,
+  PayPrice DECIMAL(18,2) NOT NULL DEFAULT 0,
+  ReceiveStatus INT NOT NULL DEFAULT 0,
+  InvoicesNo NVARCHAR(50) NULL,
+  BillState VARCHAR(10) NULL,
+  PurchaseHelperQuotationItemID BIGINT NULL,
+  KEY (Owner),
+  KEY (SaleOrderId)
 );
 
 CREATE TABLE DeliveryCompany (
@@ -565,4 +625,67 @@ CREATE TABLE DeliveryInfoOfPurchaseOrder (
   NumberOfDelivery VARCHAR(50) NULL,
   Remark NVARCHAR(500) NULL,
   KEY (PurchaseOrderItemID)
+);
+
+-- buyer funds: account statement lines (TradeType 1 income, 2 expense; ToWhere 1 balance, 2 order payment,
+-- 3 refund), payments other members made for a buyer's orders, and the members a buyer shares the account with
+CREATE TABLE PurchaseHelperBankStatement (
+  BankStatementID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  UserName NVARCHAR(100) NOT NULL,
+  TradeType INT NOT NULL,
+  ToWhere INT NOT NULL,
+  Amount DECIMAL(18,2) NOT NULL,
+  Balance DECIMAL(18,2) NOT NULL DEFAULT 0,
+  Summary NVARCHAR(200) NULL,
+  TradeTime DATETIME NOT NULL,
+  KEY (UserName)
+);
+
+CREATE TABLE PurchaseHelperSubstitutePayment (
+  SubstitutePaymentID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  UserName NVARCHAR(100) NOT NULL,
+  PayUserName NVARCHAR(100) NOT NULL,
+  SaleOrderId BIGINT NOT NULL,
+  Amount DECIMAL(18,2) NOT NULL,
+  PayTime DATETIME NOT NULL,
+  KEY (UserName)
+);
+
+CREATE TABLE PurchaseHelperShareUser (
+  ShareUserID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  UserName NVARCHAR(100) NOT NULL,
+  ShareUserName NVARCHAR(100) NOT NULL,
+  InputTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (UserName)
+);
+
+-- buyer invoices (State 0 normal, 1 exception: returned or wrong) and the order lines each covers (IsCancel 1: taken off)
+CREATE TABLE PurchaseHelperInvoice (
+  InvoiceId BIGINT AUTO_INCREMENT PRIMARY KEY,
+  InvoiceNo NVARCHAR(50) NOT NULL,
+  UserName NVARCHAR(100) NOT NULL,
+  InvoiceTitle NVARCHAR(200) NULL,
+  Amount DECIMAL(18,2) NOT NULL,
+  State INT NOT NULL DEFAULT 0,
+  ExceptionReason NVARCHAR(200) NULL,
+  InvoiceDate DATETIME NOT NULL,
+  KEY (InvoiceNo),
+  KEY (UserName)
+);
+
+CREATE TABLE PurchaseHelperInvoiceRelation (
+  InvoiceRelationId BIGINT AUTO_INCREMENT PRIMARY KEY,
+  InvoiceId BIGINT NOT NULL,
+  PurchaseOrderItemID BIGINT NOT NULL,
+  IsCancel BIT NOT NULL DEFAULT 0,
+  KEY (InvoiceId)
+);
+
+-- a supplier's (Owner's) freight per order to a province (ProvinceID 0: any other province)
+CREATE TABLE PurchaseHelperSupplierFreight (
+  SupplierFreightID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  Owner NVARCHAR(100) NOT NULL,
+  ProvinceID INT NOT NULL DEFAULT 0,
+  Freight DECIMAL(18,2) NOT NULL,
+  KEY (Owner)
 );

@@ -26,6 +26,7 @@ namespace Com.ZenmeTro.EnterPrise.Service.Services { }
 namespace Com.ZenmeTro.Inquiry.Services { }
 namespace Com.ZenmeTro.Inquiry.Service.Repository { }
 namespace Com.ZenmeTro.Inquiry.ViewModels { }
+namespace Com.ZenmeTro.Commodity.Repository.Linq { }
 namespace Com.ZenmeTro.Infrastructure.Utility.MyException { }
 namespace Com.ZenmeTro.M.WebStore.WebBase.Result { }
 namespace Com.ZenmeTro.Model { }

@@ -29,5 +29,13 @@ namespace Com.ZenmeTro.Utils
         {
             return GetString(request[key]);
         }
+
+        /// <summary>
+        /// 对字符串做URL转义（同JavaScript escape的用途）
+        /// </summary>
+        public static string Escape(string value)
+        {
+            return Uri.EscapeDataString(value ?? string.Empty);
+        }
     }
 }

@@ -6,6 +6,8 @@ namespace Com.ZenmeTro.Service.Interfaces
 {
     public interface ISaleOrderService
     {
+        SaleOrderViewModel GetSaleOrder(long saleOrderId);
+        IList<SaleOrderPaymentViewModel> GetSaleOrderPayments(string saleOrderIds);
         IList<ItemOfSaleOrderViewModel> GetItemsOfWaitDelivery(string userName, PagerSetting pager);
         IList<ItemOfSaleOrderViewModel> GetItemsOfWaitDelivery(string userName, string cas, PagerSetting pager);
         IList<ItemOfSaleOrderViewModel> GetItemsOfDelivery(string userName, PagerSetting pager);
