@@ -15,5 +15,9 @@ namespace Com.ZenmeTro.Utils
         public string LoginUserName { get; set; }
         public string KeyValue1 { get; set; }
         public string KeyValue2 { get; set; }
+        public string ThreeModule { get; set; }
+        public string FourModule { get; set; }
+        public string KeyValue3 { get; set; }
+        public string InputTime { get; set; }
     }
 }

@@ -13,7 +13,7 @@ namespace Com.ZenmeTro.Utils
         public static void AddLog(LogInfo log, string remark = "")
         {
             Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
-            using (DbCommand cmd = db.GetSqlStringCommand("INSERT INTO chembook.dbo.LogInfo (Module, LogType, TwoModule, PageUrl, CBNumber, IP, UserName, LoginUserName, KeyValue1, KeyValue2, Remark, InputTime) VALUES (@Module, @LogType, @TwoModule, @PageUrl, @CBNumber, @IP, @UserName, @LoginUserName, @KeyValue1, @KeyValue2, @Remark, GETDATE())"))
+            using (DbCommand cmd = db.GetSqlStringCommand("INSERT INTO chembook.dbo.LogInfo (Module, LogType, TwoModule, PageUrl, CBNumber, IP, UserName, LoginUserName, KeyValue1, KeyValue2, Remark, ThreeModule, FourModule, KeyValue3, InputTime) VALUES (@Module, @LogType, @TwoModule, @PageUrl, @CBNumber, @IP, @UserName, @LoginUserName, @KeyValue1, @KeyValue2, @Remark, @ThreeModule, @FourModule, @KeyValue3, GETDATE())"))
             {
                 db.AddInParameter(cmd, "@Module", DbType.String, log.Module);
                 db.AddInParameter(cmd, "@LogType", DbType.String, log.LogType);
@@ -26,6 +26,9 @@ namespace Com.ZenmeTro.Utils
                 db.AddInParameter(cmd, "@KeyValue1", DbType.String, log.KeyValue1);
                 db.AddInParameter(cmd, "@KeyValue2", DbType.String, log.KeyValue2);
                 db.AddInParameter(cmd, "@Remark", DbType.String, remark);
+                db.AddInParameter(cmd, "@ThreeModule", DbType.String, log.ThreeModule);
+                db.AddInParameter(cmd, "@FourModule", DbType.String, log.FourModule);
+                db.AddInParameter(cmd, "@KeyValue3", DbType.String, log.KeyValue3);
                 db.ExecuteNonQuery(cmd);
             }
         }
