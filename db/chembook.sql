@@ -238,7 +238,10 @@ CREATE TABLE LogInfo (
   KeyValue1 NVARCHAR(500) NULL,
   KeyValue2 NVARCHAR(500) NULL,
   Remark NVARCHAR(500) NULL,
-  InputTime DATETIME NOT NULL
+  InputTime DATETIME NOT NULL,
+  ThreeModule NVARCHAR(50) NULL,
+  FourModule NVARCHAR(50) NULL,
+  KeyValue3 NVARCHAR(500) NULL
 );
 
 -- suppliers (CBSID)
@@ -311,5 +314,27 @@ CREATE TABLE ReWriteUrl (
   ID NVARCHAR(200) PRIMARY KEY,
   Url NVARCHAR(500) NOT NULL
 );
--- audit entries of the account pages (MLog) also name the third/fourth module and a third value
-ALTER TABLE LogInfo ADD COLUMN ThreeModule NVARCHAR(50) NULL, ADD COLUMN FourModule NVARCHAR(50) NULL, ADD COLUMN KeyValue3 NVARCHAR(500) NULL;
+
+-- WeChat permanent news material pulled from the official account (Tools.SaveWeiXinNewsForeverSourceMaterial);
+-- UpdateTime is WeChat's update_time (Unix seconds) as sent
+CREATE TABLE WeiXin_ForeverSourceMaterial (
+  ID INT AUTO_INCREMENT PRIMARY KEY,
+  MediaId VARCHAR(100) NOT NULL,
+  Type VARCHAR(20) NOT NULL,
+  UpdateTime VARCHAR(20) NULL,
+  KEY (MediaId)
+);
+
+CREATE TABLE WeiXin_ForeverSourceMaterialDetails (
+  ID INT AUTO_INCREMENT PRIMARY KEY,
+  MediaId VARCHAR(100) NOT NULL,
+  Title NVARCHAR(200) NULL,
+  ThumbMediaId VARCHAR(100) NULL,
+  ShowCoverpic INT NULL,
+  Author NVARCHAR(100) NULL,
+  Digest NVARCHAR(500) NULL,
+  Content LONGTEXT NULL,
+  Url NVARCHAR(500) NULL,
+  ContentSourceUrl NVARCHAR(500) NULL,
+  KEY (MediaId)
+);

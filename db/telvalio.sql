@@ -272,3 +272,20 @@ CREATE TABLE CompanyAuthentication (
   UserName NVARCHAR(100) PRIMARY KEY,
   CompanyAuthenticationID VARCHAR(20) NOT NULL DEFAULT '0'
 );
+
+-- WeChat QR-code scenes (scene id/str of a parameter QR code): Type 1 bind, 2 purchaser registration
+-- (SceneReplyMsg = inquiry ids), 3 lottery, 4 validation code, 5 code + share; UserName = the account it binds
+CREATE TABLE WeiXinRQCodeScene (
+  SceneID VARCHAR(64) PRIMARY KEY,
+  Type INT NOT NULL,
+  UserName NVARCHAR(100) NULL,
+  SceneReplyMsg NVARCHAR(500) NULL
+);
+
+-- WeChat users who scanned a campaign (lottery) scene QR code
+CREATE TABLE WeiXinActivitySceneRQCode (
+  SceneID VARCHAR(64) NOT NULL,
+  OpenID VARCHAR(64) NOT NULL,
+  InputTime DATETIME NOT NULL,
+  PRIMARY KEY (SceneID, OpenID)
+);
