@@ -289,3 +289,104 @@ CREATE TABLE WeiXinActivitySceneRQCode (
   InputTime DATETIME NOT NULL,
   PRIMARY KEY (SceneID, OpenID)
 );
+
+-- WeChat campaigns (ids the code names): 1 scratch card, 2 supplier vote 201801 lucky wheel, 3 Expo 2019 (5 cards),
+-- 4 likes campaign (集卡赞), with the supplier-vote phases 201701 / 201801
+CREATE TABLE WeiXinActivity (
+  ID INT PRIMARY KEY,
+  ActivityNumber VARCHAR(20) NULL,
+  ActivityName NVARCHAR(100) NOT NULL,
+  BeginTime DATETIME NOT NULL,
+  EndTime DATETIME NOT NULL
+);
+INSERT INTO WeiXinActivity VALUES (1, NULL, '刮刮卡', '2018-01-01', '2018-12-31'), (2, '201801', '第三期供应商优选 幸运转盘', '2018-12-24', '2018-12-28 17:30'),
+  (3, NULL, '2019展会 扫码集福卡', '2019-06-18 09:00', '2019-06-20 12:00'), (4, NULL, '集卡赞', '2020-03-06', '2020-03-13'), (5, '201701', '供应商优选投票', '2017-11-01', '2017-12-30');
+
+-- prizes of each campaign (Phase = activity id): Number = stock left, Probability = chance in percent
+-- (the wheel's add up to 100; wheel level 4 = coupon, 5 = coins, credited to the member's account)
+CREATE TABLE WeiXinActivityPrize (
+  Phase INT NOT NULL,
+  Level INT NOT NULL,
+  PrizeName NVARCHAR(100) NOT NULL,
+  Number INT NOT NULL DEFAULT 0,
+  Probability INT NOT NULL DEFAULT 0,
+  PRIMARY KEY (Phase, Level)
+);
+INSERT INTO WeiXinActivityPrize VALUES (1, 1, '一等奖 移动电源', 10, 2), (1, 2, '二等奖 保温杯', 50, 8), (1, 3, '三等奖 定制笔记本', 200, 20),
+  (2, 1, '一等奖 蓝牙音箱', 5, 2), (2, 2, '二等奖 保温杯', 30, 8), (2, 3, '三等奖 定制雨伞', 100, 10), (2, 4, '50元优惠券', 1000, 30), (2, 5, '100金币', 100000, 50),
+  (3, 1, '福卡 福', 1000, 20), (3, 2, '福卡 禄', 1000, 20), (3, 3, '福卡 寿', 1000, 20), (3, 4, '福卡 喜', 1000, 20), (3, 5, '福卡 财', 1000, 20);
+
+-- prizes drawn by WeChat users; Receive = claimed (Contact = the member an account prize went to)
+CREATE TABLE WeiXinActivityScratchPrize (
+  PrizeID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  Phase INT NOT NULL,
+  OpenID VARCHAR(64) NOT NULL,
+  Level INT NOT NULL,
+  ExtractTime DATETIME NOT NULL,
+  Receive INT NOT NULL DEFAULT 0,
+  Contact NVARCHAR(100) NULL,
+  Mobile VARCHAR(30) NULL,
+  Address NVARCHAR(300) NULL,
+  KEY (OpenID, Phase)
+);
+
+-- scratch-card chances left per WeChat user; IsShare = shared once (one more chance)
+CREATE TABLE WeiXinActivityScratch (
+  OpenID VARCHAR(64) PRIMARY KEY,
+  ScratchCount INT NOT NULL DEFAULT 1,
+  IsShare INT NOT NULL DEFAULT 0
+);
+
+-- Expo: suppliers (chembook.ChemBookSupplier.CBSID) whose QR code a WeChat user scanned
+CREATE TABLE WeiXinActivityExpoScan (
+  ActivityID INT NOT NULL,
+  OpenID VARCHAR(64) NOT NULL,
+  CBSID INT NOT NULL,
+  InputTime DATETIME NOT NULL,
+  PRIMARY KEY (ActivityID, OpenID, CBSID)
+);
+
+-- likes campaign: comments (Zan = likes) and who liked which
+CREATE TABLE WeiXinActivityCollectZanComment (
+  ID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  ActivityID INT NOT NULL,
+  OpenID VARCHAR(64) NOT NULL,
+  Content NVARCHAR(500) NOT NULL,
+  ImgUrl NVARCHAR(300) NULL,
+  Zan INT NOT NULL DEFAULT 0,
+  InputTime DATETIME NOT NULL,
+  KEY (ActivityID)
+);
+CREATE TABLE WeiXinActivityCollectZan (
+  CommentID BIGINT NOT NULL,
+  OpenID VARCHAR(64) NOT NULL,
+  InputTime DATETIME NOT NULL,
+  PRIMARY KEY (CommentID, OpenID)
+);
+
+-- supplier-selection vote: suppliers of a phase, the votes, and the lucky-draw winners among the voters
+CREATE TABLE SupplierOfSelection (
+  ID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  ActivityNumber VARCHAR(20) NOT NULL,
+  SupplierName NVARCHAR(200) NOT NULL,
+  NumberOfVotes INT NOT NULL DEFAULT 0,
+  KEY (ActivityNumber)
+);
+CREATE TABLE SupplierOfSelectionVote (
+  ID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  SupplierOfSelectionID BIGINT NOT NULL,
+  IP VARCHAR(50) NULL,
+  UserName NVARCHAR(100) NULL,
+  OpenID VARCHAR(64) NULL,
+  VoteTime DATETIME NOT NULL,
+  KEY (SupplierOfSelectionID),
+  KEY (OpenID, VoteTime)
+);
+CREATE TABLE SelectionResultOfSupplier (
+  ID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  ActivityNumber VARCHAR(20) NOT NULL,
+  SupplierName NVARCHAR(200) NULL,
+  UserName NVARCHAR(100) NULL,
+  OpenID VARCHAR(64) NULL,
+  Invalid INT NOT NULL DEFAULT 0
+);

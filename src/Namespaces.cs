@@ -10,3 +10,6 @@ namespace Com.ZenmeTro.MDatabase.DataSetTableAdapters { }
 namespace Com.ZenmeTro.M.WebStore.LuceneService { }
 namespace Com.ZenmeTro.M.WebStore.Extend { }
 namespace Com.ZenmeTro.M.Model { }
+namespace Com.ZenmeTro.Service.Entities { }
+namespace Com.ZenmeTro.Utility { }
+namespace Com.ZenmeTro.Infrastructure.Enum { }

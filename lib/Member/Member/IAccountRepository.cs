@@ -28,5 +28,11 @@ namespace Com.ZenmeTro.Member.Member
         int AddFreeMemberApply(string userName, int type);
 
         DataTable GetWeiXinRQCodeScene(string sceneId);
+
+        int UpdateCompanyName(string userName, string companyName);
+
+        DataTable GetMobileValidateCode(string mobile);
+
+        int SaveMobileValidateCode(long id, string mobile, string code, DateTime inputTime);
     }
 }

@@ -159,5 +159,46 @@ INSERT INTO telvalio.dbo.WeiXinSubscribeMsg(OpenID, MsgType, Subscribe, UpdateTi
                 return db.ExecuteDataSet(cmd).Tables[0];
             }
         }
+
+        public int UpdateCompanyName(string userName, string companyName)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("UPDATE telvalio.dbo.TelvaLioUser SET CompanyName_CN=@CompanyName WHERE user_name=@UserName"))
+            {
+                db.AddInParameter(cmd, "@CompanyName", DbType.String, companyName);
+                db.AddInParameter(cmd, "@UserName", DbType.String, userName);
+                return db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        /// <summary>
+        /// 活动注册的手机验证码(MobileValidateCode_User 中 type 0)
+        /// </summary>
+        public DataTable GetMobileValidateCode(string mobile)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT TOP 1 id, code, inputTime FROM telvalio.dbo.MobileValidateCode_User WHERE mobile=@Mobile AND type=@Type ORDER BY id DESC"))
+            {
+                db.AddInParameter(cmd, "@Mobile", DbType.String, mobile);
+                db.AddInParameter(cmd, "@Type", DbType.Int32, 0);
+                return db.ExecuteDataSet(cmd).Tables[0];
+            }
+        }
+
+        public int SaveMobileValidateCode(long id, string mobile, string code, DateTime inputTime)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand(id > 0
+                ? "UPDATE telvalio.dbo.MobileValidateCode_User SET code=@Code, inputTime=@InputTime WHERE id=@Id"
+                : "INSERT INTO telvalio.dbo.MobileValidateCode_User (mobile, code, inputTime, type) VALUES (@Mobile, @Code, @InputTime, @Type)"))
+            {
+                db.AddInParameter(cmd, "@Id", DbType.Int64, id);
+                db.AddInParameter(cmd, "@Mobile", DbType.String, mobile);
+                db.AddInParameter(cmd, "@Code", DbType.String, code);
+                db.AddInParameter(cmd, "@InputTime", DbType.DateTime, inputTime);
+                db.AddInParameter(cmd, "@Type", DbType.Int32, 0);
+                return db.ExecuteNonQuery(cmd);
+            }
+        }
     }
 }

@@ -39,5 +39,13 @@ namespace Com.ZenmeTro.Service.Interfaces
         Com.ZenmeTro.Service.ViewModels.WeiXinRQCodeSceneViewModel GetWeiXinRQCodeSceneViewModel(string sceneId);
 
         bool DealWeiXinSceneRQCode(string sceneId, string openId, ref string message);
+
+        int Register(string userName, string md5Password, string password, string mobile, string email, string companyName);
+
+        Com.ZenmeTro.Service.ViewModels.MobileValidateCodeViewModel GetMobileValidateCodeViewModel(string mobile);
+
+        void UpdateMobileValidateCode(Com.ZenmeTro.Service.ViewModels.MobileValidateCodeViewModel model);
+
+        void AddMobileValidateCode(Com.ZenmeTro.Service.ViewModels.MobileValidateCodeViewModel model);
     }
 }

@@ -209,5 +209,40 @@ namespace Com.ZenmeTro.Service.Services
             message = "微信已绑定账号" + scene.UserName + "，可在公众号个人中心查看询价和报价。";
             return true;
         }
+
+        /// <summary>
+        /// 活动注册(带公司名称): >0 成功, -1 手机号已被绑定, -2 用户名已存在
+        /// </summary>
+        public int Register(string userName, string md5Password, string password, string mobile, string email, string companyName)
+        {
+            int result = Register(userName, md5Password, password, mobile, email);
+            if (result > 0)
+                this._accountRepository.UpdateCompanyName(userName, companyName);
+            return result;
+        }
+
+        public Com.ZenmeTro.Service.ViewModels.MobileValidateCodeViewModel GetMobileValidateCodeViewModel(string mobile)
+        {
+            var dt = this._accountRepository.GetMobileValidateCode(mobile);
+            if (dt.Rows.Count == 0)
+                return null;
+            return new Com.ZenmeTro.Service.ViewModels.MobileValidateCodeViewModel
+            {
+                Id = Convert.ToInt64(dt.Rows[0]["id"]),
+                Mobile = mobile,
+                Code = dt.Rows[0]["code"].ToString(),
+                InputTime = Convert.ToDateTime(dt.Rows[0]["inputTime"])
+            };
+        }
+
+        public void UpdateMobileValidateCode(Com.ZenmeTro.Service.ViewModels.MobileValidateCodeViewModel model)
+        {
+            this._accountRepository.SaveMobileValidateCode(model.Id, model.Mobile, model.Code, model.InputTime);
+        }
+
+        public void AddMobileValidateCode(Com.ZenmeTro.Service.ViewModels.MobileValidateCodeViewModel model)
+        {
+            this._accountRepository.SaveMobileValidateCode(0, model.Mobile, model.Code, model.InputTime);
+        }
     }
 }

@@ -119,7 +119,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Activity.Controllers
 				if (!string.IsNullOrEmpty(img))
 				{
 					var rootPath = "https://img.zenmetro.com";
-					var fileRootPath = @"D:\WebSiteSub\MemberResource\";
+					var fileRootPath = Server.MapPath(System.Configuration.ConfigurationManager.AppSettings["MemberResourcePath"]);
 					var relativePath = @"WeiXin\Activity\CollectZan";
 					// A fresh GUID name keeps uploads from overwriting each other.
 					var fileName = Guid.NewGuid().ToString() + ".jpg";
