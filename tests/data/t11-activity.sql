@@ -30,4 +30,4 @@ INSERT INTO telvalio.SupplierOfSelectionVote (SupplierOfSelectionID, IP, OpenID,
   (119002, '127.0.0.1', 'oT11wheel', NOW()), (119002, '127.0.0.1', 'oT11wheel', NOW()), (119002, '127.0.0.1', 'oT11wheel', NOW()),
   (119001, '127.0.0.1', 'oT11vote', NOW());
 INSERT INTO telvalio.SelectionResultOfSupplier (ID, ActivityNumber, SupplierName, UserName, OpenID, Invalid) VALUES
-  (119001, '201701', 'T11投票丙', 'T4buyer', 'oT11gone', 0), (119002, '201701', 'T11投票丙', '', 'oT11scratch', 0);
+  (119001, '201701', 'T11投票丙', 'T4buyer', 'oT11gone', 0), (119002, '201701', 'T11投票丙', '', 'oT11luck', 0);
