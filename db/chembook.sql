@@ -238,10 +238,7 @@ CREATE TABLE LogInfo (
   KeyValue1 NVARCHAR(500) NULL,
   KeyValue2 NVARCHAR(500) NULL,
   Remark NVARCHAR(500) NULL,
-  InputTime DATETIME NOT NULL,
-  ThreeModule NVARCHAR(50) NULL,
-  FourModule NVARCHAR(50) NULL,
-  KeyValue3 NVARCHAR(500) NULL
+  InputTime DATETIME NOT NULL
 );
 
 -- suppliers (CBSID)
@@ -314,6 +311,8 @@ CREATE TABLE ReWriteUrl (
   ID NVARCHAR(200) PRIMARY KEY,
   Url NVARCHAR(500) NOT NULL
 );
+-- audit entries of the account pages (MLog) also name the third/fourth module and a third value
+ALTER TABLE LogInfo ADD COLUMN ThreeModule NVARCHAR(50) NULL, ADD COLUMN FourModule NVARCHAR(50) NULL, ADD COLUMN KeyValue3 NVARCHAR(500) NULL;
 
 -- WeChat permanent news material pulled from the official account (Tools.SaveWeiXinNewsForeverSourceMaterial);
 -- UpdateTime is WeChat's update_time (Unix seconds) as sent
