@@ -67,3 +67,5 @@ namespace Com.ZenmeTro.Utils.TokenValidate { }
 namespace Com.ZenmeTro.Service.Entities { }
 namespace Com.ZenmeTro.Infrastructure.ViewModels { }
 namespace Com.ZenmeTro.Infrastructure.Repositories { }
+namespace Com.ZenmeTro.Utility { }
+namespace Com.ZenmeTro.Infrastructure.Enum { }

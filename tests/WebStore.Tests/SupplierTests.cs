@@ -214,7 +214,8 @@ namespace WebStore.Tests
                 using var stream = new FileStream(MailLog, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 stream.Seek(mailStart, SeekOrigin.Begin);
                 mail = new StreamReader(stream).ReadToEnd();
-                mail = mail.Substring(0, Math.Max(0, mail.IndexOf("END MESSAGE") + 11));
+                // other test classes send mail at the same time: take this inquiry's message
+                mail = mail.Split("END MESSAGE").Where(m => m.Contains("To: t9a@example.com, t9c@example.com")).Select(m => m + "END MESSAGE").FirstOrDefault() ?? "";
             }
             Assert.Contains("To: t9a@example.com, t9c@example.com", mail);
             var base64 = string.Concat(mail.Split('\n').SkipWhile(l => l.Trim() != "b''").Skip(1).TakeWhile(l => l.StartsWith("b'")).Select(l => l.Trim().Substring(2, l.Trim().Length - 3)));

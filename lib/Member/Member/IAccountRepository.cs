@@ -31,5 +31,11 @@ namespace Com.ZenmeTro.Member.Member
 
         int RequestAuthorizationLargeStockSet(int id, string ip);
         DataTable GetWeiXinRQCodeScene(string sceneId);
+
+        int UpdateCompanyName(string userName, string companyName);
+
+        DataTable GetMobileValidateCode(string mobile);
+
+        int SaveMobileValidateCode(long id, string mobile, string code, DateTime inputTime);
     }
 }
