@@ -131,36 +131,4 @@ namespace WebStore.Tests
             Assert.Contains("/CAS/GIF/CB5911.gif", body);
         }
     }
-
-    [CollectionDefinition("T5 visitor limit", DisableParallelization = true)]
-    public class VisitorLimitCollection
-    {
-    }
-
-    /// <summary>Runs alone: it uses up the day's visits of 127.0.0.1, which every test shares.</summary>
-    [Collection("T5 visitor limit")]
-    public class VisitorLimitTests
-    {
-        private readonly Site _site = new Site();
-
-        [Fact]
-        public async Task A_client_over_its_daily_visit_limit_is_turned_away()
-        {
-            Site.Load("chembook", "chemical");
-            await _site.Get("/ChemicalProductProperty_CN_CB5911.htm");
-            const string today = "IP='127.0.0.1' AND VisitDate=CURDATE()";
-            var count = Site.Scalar("chembook", "SELECT VisitCount FROM Visitor WHERE " + today);
-            Site.Scalar("chembook", "UPDATE Visitor SET VisitCount=100000 WHERE " + today);
-            try
-            {
-                var (_, body) = await _site.Get("/ChemicalProductProperty_CN_CB5911.htm");
-                Assert.Contains("The system is busy, please try later.", body);
-                Assert.DoesNotContain("T5乙醇", body);
-            }
-            finally
-            {
-                Site.Scalar("chembook", "UPDATE Visitor SET VisitCount=@count WHERE " + today, ("@count", count));
-            }
-        }
-    }
 }

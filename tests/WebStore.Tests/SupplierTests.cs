@@ -75,27 +75,6 @@ namespace WebStore.Tests
             var (_, body) = await _site.Get(url);
             Assert.Contains("This page is not available in this language", body);
         }
-
-        [Fact]
-        public async Task Visits_are_counted_and_an_address_with_none_left_is_told_the_system_is_busy()
-        {
-            Site.Load("chembook", "suppliers");
-            await _site.Get("/ProdSupplierGWcb9901.htm");
-            var before = Convert.ToInt32(Site.Scalar("chembook", "SELECT VisitCount FROM Visitor WHERE IP = '127.0.0.1' AND VisitDate = CURDATE()"));
-            await _site.Get("/ProdSupplierGWcb9901.htm");
-            Assert.True(Convert.ToInt32(Site.Scalar("chembook", "SELECT VisitCount FROM Visitor WHERE IP = '127.0.0.1' AND VisitDate = CURDATE()")) > before);
-            // the day's allowance (VisitorLimitPerDay in Web.config) used up, for one request only
-            Site.Scalar("chembook", "UPDATE Visitor SET VisitCount = 100000 WHERE IP = '127.0.0.1' AND VisitDate = CURDATE()");
-            try
-            {
-                var (_, body) = await _site.Get("/ProdSupplierGNcb9901.htm");
-                Assert.Equal("The system is busy, please try later.", body);
-            }
-            finally
-            {
-                Site.Scalar("chembook", "UPDATE Visitor SET VisitCount = @c WHERE IP = '127.0.0.1' AND VisitDate = CURDATE()", ("@c", before + 1));
-            }
-        }
     }
 
     /// <summary>A supplier's own pages: catalogue, news, promotions, booth, free products by region.</summary>
@@ -237,6 +216,39 @@ namespace WebStore.Tests
             Assert.Contains("Name不能为空", body);
             Assert.Contains("电子邮件格式不正确", body);
             Assert.Equal(0L, Convert.ToInt64(Site.Scalar("chembook", "SELECT COUNT(*) FROM WebUserEnquiryContent WHERE UserName = 'T9buyer'")));
+        }
+    }
+
+    [CollectionDefinition("visitor limit", DisableParallelization = true)]
+    public class VisitorLimitCollection
+    {
+    }
+
+    /// <summary>Runs alone: it uses up the day's visits of 127.0.0.1, which every test shares.</summary>
+    [Collection("visitor limit")]
+    public class VisitorLimitTests
+    {
+        private readonly Site _site = new Site();
+
+        [Fact]
+        public async Task Visits_are_counted_and_an_address_with_none_left_is_told_the_system_is_busy()
+        {
+            Site.Load("chembook", "suppliers");
+            await _site.Get("/ProdSupplierGWcb9901.htm");
+            var before = Convert.ToInt32(Site.Scalar("chembook", "SELECT VisitCount FROM Visitor WHERE IP = '127.0.0.1' AND VisitDate = CURDATE()"));
+            await _site.Get("/ProdSupplierGWcb9901.htm");
+            Assert.True(Convert.ToInt32(Site.Scalar("chembook", "SELECT VisitCount FROM Visitor WHERE IP = '127.0.0.1' AND VisitDate = CURDATE()")) > before);
+            // the day's allowance (VisitorLimitPerDay in Web.config) used up, for one request only
+            Site.Scalar("chembook", "UPDATE Visitor SET VisitCount = 100000 WHERE IP = '127.0.0.1' AND VisitDate = CURDATE()");
+            try
+            {
+                var (_, body) = await _site.Get("/ProdSupplierGNcb9901.htm");
+                Assert.Equal("The system is busy, please try later.", body);
+            }
+            finally
+            {
+                Site.Scalar("chembook", "UPDATE Visitor SET VisitCount = @c WHERE IP = '127.0.0.1' AND VisitDate = CURDATE()", ("@c", before + 1));
+            }
         }
     }
 }
