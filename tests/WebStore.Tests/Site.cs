@@ -47,12 +47,18 @@ namespace WebStore.Tests
             return connection;
         }
 
-        /// <summary>Loads tests/data/NAME.sql into the database it names.</summary>
+        private static readonly object LoadLock = new object();
+
+        /// <summary>Loads tests/data/NAME.sql into the database it names (one load at a time: loads of
+        /// test classes running in parallel touch the same tables).</summary>
         public static void Load(string database, string name)
         {
-            using var connection = Db(database);
-            using var command = new MySqlCommand(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", name + ".sql")), connection);
-            command.ExecuteNonQuery();
+            lock (LoadLock)
+            {
+                using var connection = Db(database);
+                using var command = new MySqlCommand(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", name + ".sql")), connection);
+                command.ExecuteNonQuery();
+            }
         }
 
         /// <summary>The value in one column of the first row.</summary>

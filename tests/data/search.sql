@@ -8,7 +8,7 @@ DELETE FROM ChemBookProductProperty WHERE CBNumber LIKE 'CB8900_';
 DELETE FROM ChemBookMSDS WHERE CBNumber LIKE 'CB8900_';
 DELETE FROM BrandProductPackageGradePrice WHERE BrandProductPackageID BETWEEN 89001 AND 89009;
 DELETE FROM BrandProductPackage WHERE BrandProductPackageID BETWEEN 89001 AND 89009;
-DELETE FROM telvalio.MarketingCouponNoUse WHERE MarketingCouponNoUseID BETWEEN 89001 AND 89009;
+DELETE FROM telvalio.MarketingCouponNoUse WHERE MarketingCouponNoUseID = 89001;
 DELETE FROM LuceneKeyWord WHERE KeyWord LIKE 'T8%';
 DELETE FROM ChemBookProductMainClassUnicode WHERE MCID BETWEEN 89001 AND 89009;
 INSERT INTO ChemBookProduct (CBNumber, ProdCName, ProdEName, ProdJPName, ProdDEName, CAS, MF, MW, MDLNumber, StructureUrl, ISGovermentforbidProduct) VALUES
