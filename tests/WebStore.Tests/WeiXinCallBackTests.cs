@@ -100,6 +100,7 @@ namespace WebStore.Tests
             Assert.Equal("", await Event(buyer, "SCAN", "109002"));
             Assert.Equal(buyer, Site.Scalar("telvalio", "SELECT OpenID FROM TelvaLioUser WHERE user_name='T10buyer'"));
             Assert.Contains("template/send {\"touser\":\"" + buyer + "\"", OutsideLog);
+            Assert.Contains("您询价的产品T10丙酮，67-64-1已经提交成功", OutsideLog);
 
             Assert.Contains("ZenmeTro抽奖活动开始啦", await Event(openId, "SCAN", "109003"));
             Assert.Matches(new Regex("<Content><!\\[CDATA\\[感谢关注！验证码是：\\d{6}"), await Event(openId, "SCAN", "109004"));
