@@ -791,3 +791,17 @@ CREATE TABLE SelectionResultOfSupplier (
   OpenID VARCHAR(64) NULL,
   Invalid INT NOT NULL DEFAULT 0
 );
+
+-- mails sent to suppliers about inquiries (MailTo: the addresses, each followed by ','; IsSend 1 sent)
+CREATE TABLE SupplierSendEmail (
+  SupplierSendEmailID BIGINT AUTO_INCREMENT PRIMARY KEY,
+  FromUserName NVARCHAR(100) NULL,
+  ToUserName NVARCHAR(1000) NULL,
+  MailTo NVARCHAR(2000) NULL,
+  MailSubject NVARCHAR(200) NULL,
+  MailBody TEXT NULL,
+  StrFileName NVARCHAR(300) NULL,
+  IsSend BIT NOT NULL DEFAULT 0,
+  ErrorMessage NVARCHAR(2000) NULL,
+  SendTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);

@@ -135,5 +135,18 @@ namespace WebStore.Tests
             Assert.True(root.GetProperty("Success").GetBoolean());
             Assert.Equal("0|88.00|500", Value("SELECT CONCAT(IsTax+0,'|',Price,'|',Number) FROM PurchaseHelperQuotationItem WHERE PurchaseHelperQuotationItemID=" + root.GetProperty("PackageId")));
         }
-    }
+    
+
+        [Fact]
+        public async Task WeChat_notice_of_an_inquiry_goes_to_subscribed_suppliers_of_its_cas()
+        {
+            Site.Load("telvalio", "t17-notify");
+            var (code, _) = await _site.Get(P + "SendWechatPublicMessage?inquiryId=179001");
+            Assert.Equal(HttpStatusCode.OK, code);
+            var log = File.ReadAllText(Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../.run/outside.log")));
+            Assert.Contains("template/send {\"touser\":\"oT17subscribed\"", log);
+            Assert.Contains("179171-17-1,T17测试品", log);
+            Assert.DoesNotContain("oT17unsubscribed", log);
+        }
+}
 }

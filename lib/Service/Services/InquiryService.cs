@@ -505,17 +505,19 @@ namespace Com.ZenmeTro.Service.Services
 
         public IList<WeiXinUserStoreViewModel> GetSendWechatPublicMessageSupplier(long inquiryId)
         {
-            throw new NotImplementedException();
+            return this._inquiryRepository.GetSendWechatPublicMessageSupplier(inquiryId).Rows.Cast<DataRow>()
+                .Select(r => new WeiXinUserStoreViewModel { openid = r["openid"].ToString() }).ToList();
         }
 
         public IList<MatchResourceOfInquiryViewModel> GetSendEmailSupplier(long inquiryId, int intervalDays, int maximumDaily, int resetDays, int maximumNumber)
         {
-            throw new NotImplementedException();
+            return this._inquiryRepository.GetSendEmailSupplier(inquiryId, intervalDays, maximumDaily, resetDays, maximumNumber).Rows.Cast<DataRow>()
+                .Select(r => new MatchResourceOfInquiryViewModel { EmailOfSupplier = r["EmailOfSupplier"].ToString(), ContactOfSupplier = r["ContactOfSupplier"].ToString(), EmailVerificationCode = r["EmailVerificationCode"].ToString() }).ToList();
         }
 
         public void AddSupplierSendEmail(SupplierSendEmailViewModel email)
         {
-            throw new NotImplementedException();
+            this._inquiryRepository.AddSupplierSendEmail(email.FromUserName, email.ToUserName, email.MailTo, email.MailSubject, email.MailBody, email.StrFileName, email.IsSend, email.ErrorMessage);
         }
 
         public InquiryService(IInquiryRepository inquiryRepository, IInquiryManagerRepository inquiryManagerRepository, IPackAgeUnitOfInquiryProductRepository packAgeUnitOfInquiryProductRepository)

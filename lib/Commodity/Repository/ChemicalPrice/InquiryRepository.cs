@@ -578,5 +578,62 @@ SELECT SCOPE_IDENTITY()"))
                 db.ExecuteNonQuery(cmd);
             }
         }
-    }
+    
+
+        /// <summary>
+        /// 询单CAS匹配其产品且关注了公众号的供应商(openid)
+        /// </summary>
+        public DataTable GetSendWechatPublicMessageSupplier(long inquiryId)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT DISTINCT u.OpenID AS openid FROM telvalio.dbo.PurchaseHelperInquireList i JOIN telvalio.dbo.ResourceOfProduct r ON r.Cas = i.CAS AND r.Owner <> i.User_Name " +
+                "JOIN telvalio.dbo.TelvaLioUser u ON u.user_name = r.Owner JOIN chembook.dbo.WeiXinUserStore w ON w.CBOpenID = u.OpenID WHERE i.PurchaseHelperInquireListID = @InquiryId AND w.Subscribe = 1"))
+            {
+                db.AddInParameter(cmd, "@InquiryId", DbType.Int64, inquiryId);
+                return db.ExecuteDataSet(cmd).Tables[0];
+            }
+        }
+
+        /// <summary>
+        /// 询单CAS匹配其产品且有邮箱的供应商：间隔天数内未发过、当天未超每日上限、重置天数内未超总上限
+        /// </summary>
+        public DataTable GetSendEmailSupplier(long inquiryId, int intervalDays, int maximumDaily, int resetDays, int maximumNumber)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            const string sent = "SELECT COUNT(*) FROM telvalio.dbo.SupplierSendEmail s WHERE s.IsSend = 1 AND CONCAT(',', s.MailTo) LIKE CONCAT('%,', u.Email, ',%') AND s.SendTime >= ";
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT DISTINCT u.Email AS EmailOfSupplier, COALESCE(u.RealName, u.user_name) AS ContactOfSupplier, '' AS EmailVerificationCode " +
+                "FROM telvalio.dbo.PurchaseHelperInquireList i JOIN telvalio.dbo.ResourceOfProduct r ON r.Cas = i.CAS AND r.Owner <> i.User_Name JOIN telvalio.dbo.TelvaLioUser u ON u.user_name = r.Owner " +
+                "WHERE i.PurchaseHelperInquireListID = @InquiryId AND u.Email <> '' AND (" + sent + "@IntervalFrom) = 0 AND (" + sent + "@Today) < @MaximumDaily AND (" + sent + "@ResetFrom) < @MaximumNumber"))
+            {
+                db.AddInParameter(cmd, "@InquiryId", DbType.Int64, inquiryId);
+                db.AddInParameter(cmd, "@IntervalFrom", DbType.DateTime, DateTime.Now.AddDays(-intervalDays));
+                db.AddInParameter(cmd, "@Today", DbType.DateTime, DateTime.Today);
+                db.AddInParameter(cmd, "@MaximumDaily", DbType.Int32, maximumDaily);
+                db.AddInParameter(cmd, "@ResetFrom", DbType.DateTime, DateTime.Now.AddDays(-resetDays));
+                db.AddInParameter(cmd, "@MaximumNumber", DbType.Int32, maximumNumber);
+                return db.ExecuteDataSet(cmd).Tables[0];
+            }
+        }
+
+        /// <summary>
+        /// 记录给供应商发送的邮件
+        /// </summary>
+        public void AddSupplierSendEmail(string fromUserName, string toUserName, string mailTo, string mailSubject, string mailBody, string strFileName, bool isSend, string errorMessage)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("INSERT INTO telvalio.dbo.SupplierSendEmail (FromUserName, ToUserName, MailTo, MailSubject, MailBody, StrFileName, IsSend, ErrorMessage, SendTime) " +
+                "VALUES (@FromUserName, @ToUserName, @MailTo, @MailSubject, @MailBody, @StrFileName, @IsSend, @ErrorMessage, GETDATE())"))
+            {
+                db.AddInParameter(cmd, "@FromUserName", DbType.String, fromUserName ?? "");
+                db.AddInParameter(cmd, "@ToUserName", DbType.String, toUserName ?? "");
+                db.AddInParameter(cmd, "@MailTo", DbType.String, mailTo ?? "");
+                db.AddInParameter(cmd, "@MailSubject", DbType.String, mailSubject ?? "");
+                db.AddInParameter(cmd, "@MailBody", DbType.String, mailBody ?? "");
+                db.AddInParameter(cmd, "@StrFileName", DbType.String, strFileName ?? "");
+                db.AddInParameter(cmd, "@IsSend", DbType.Boolean, isSend);
+                db.AddInParameter(cmd, "@ErrorMessage", DbType.String, errorMessage ?? "");
+                db.ExecuteNonQuery(cmd);
+            }
+        }
+}
 }
