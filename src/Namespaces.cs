@@ -69,3 +69,4 @@ namespace Com.ZenmeTro.Infrastructure.ViewModels { }
 namespace Com.ZenmeTro.Infrastructure.Repositories { }
 namespace Com.ZenmeTro.Utility { }
 namespace Com.ZenmeTro.Infrastructure.Enum { }
+namespace Com.ZenmeTro.M.Model.SupplierProduct { }

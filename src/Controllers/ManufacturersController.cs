@@ -10,6 +10,7 @@ using Com.ZenmeTro.Utils;
 using Com.ZenmeTro.Supplier.Management;
 using Com.ZenmeTro.Supplier.Management.SupplierProduct;
 using Com.ZenmeTro.M.Model.SupplierProduct;
+using Com.ZenmeTro.Product.Model;
 using Com.ZenmeTro.M.WebStore.App_Start;
 
 

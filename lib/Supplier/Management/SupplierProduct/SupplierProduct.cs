@@ -3,13 +3,13 @@ using System.Data;
 using Com.ZenmeTro.Infrastructure.Repository;
 using System;
 using System.Linq;
-using Com.ZenmeTro.M.Model.SupplierProduct;
+using Com.ZenmeTro.Product.Model;
 using Com.ZenmeTro.Product.Repository;
 
 namespace Com.ZenmeTro.Supplier.Management.SupplierProduct
 {
     /// <summary>
-    /// 供应商产品（详情页）；海外厂商（英文）产品搜索：与 ProductSearchEN 同一份数据，模型在 M.Model.SupplierProduct
+    /// 供应商产品（详情页）；海外厂商（英文）产品搜索：与 ProductSearchEN 同一份数据，模型在 Product.Model
     /// </summary>
     public class SupplierProduct
     {
