@@ -121,6 +121,7 @@ namespace WebStore.Tests
             (_, var body) = await _site.Get("/Account/index?identity=Purchase");
             Assert.Contains("purchase-tasks\">2<", body);
             Assert.Contains("邮箱认证: 已认证", body);
+            Assert.Contains("联系人: T4联系人", body);
             (_, body) = await _site.Get("/Account/GetMenuInfo");
             var menu = JsonDocument.Parse(body).RootElement;
             Assert.Equal("T4pwd", menu.GetProperty("UserName").GetString());

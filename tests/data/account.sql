@@ -9,6 +9,7 @@ INSERT INTO TelvaLioUser (user_name, password, Mobile, Email, IsPhoneVerificatio
 VALUES ('T4pwd', '2569DA5163A08B0CA66F02575D3404B1', '13900004301', 't4pwd@example.com', 0, 1, 0, NULL, NOW(), 'T4密码有限公司'),
        ('T4wx', '2569DA5163A08B0CA66F02575D3404B1', '13900004302', 't4wx@example.com', 1, 0, 0, 'oT4wxOpenId', NOW(), 'T4微信有限公司')
 ON DUPLICATE KEY UPDATE password = VALUES(password), OpenID = VALUES(OpenID), IsLock = 0, RealName = NULL, NationalityID = 0;
+REPLACE INTO PurchaseHelperContact (Owner, CompanyName, Contact) VALUES ('T4pwd', 'T4密码有限公司', 'T4联系人');
 DELETE FROM PurchaseHelperInquireList WHERE PurchaseHelperInquireListID BETWEEN 49001 AND 49099;
 INSERT INTO PurchaseHelperInquireList (PurchaseHelperInquireListID, User_Name, Supplier_User_Name, ProductName, CAS, InquiryStatus)
 VALUES (49001, 'T4pwd', 'T4wx', 'T4乙醇', '64-17-5', 0), (49002, 'T4pwd', 'T4wx', 'T4丙酮', '67-64-1', 0), (49003, 'T4pwd', 'T4wx', 'T4甲苯', '108-88-3', 1);
