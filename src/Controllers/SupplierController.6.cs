@@ -1,5 +1,6 @@
 using System.Text.RegularExpressions;
 using System.Web.Mvc;
+using Com.ZenmeTro.Infrastructure.Utility;
 using Com.ZenmeTro.M.WebStore.App_Start;
 using Com.ZenmeTro.M.WebStore.WebBase;
 using Com.ZenmeTro.Service;

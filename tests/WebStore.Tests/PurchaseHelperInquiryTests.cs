@@ -68,6 +68,8 @@ namespace WebStore.Tests
             Assert.Equal("您已委托采购相同产品，请勿重复提交。已收到的询单会尽快给您报价。", Answer(body).Msg);
             (_, body) = await _site.Post(P + "AddInquiry", ("inquiryStr", Inquiry("", remark: new string('x', 61), number: 0)));
             Assert.Equal("产品名称和CAS必须两个填写一个<br />需求量必须大于0<br />备注最多60个字符", Answer(body).Msg);
+            (_, body) = await _site.Post(P + "AddInquiry", ("inquiryStr", "{\"Cas\":\"\",\"CityId\":5,\"InvoiceTypeId\":3,\"Items\":[{\"Number\":1,\"Unit\":{\"Id\":2}}]}"));
+            Assert.Equal("产品名称和CAS必须两个填写一个", Answer(body).Msg);
             (_, body) = await _site.Post(P + "DelegateInquiry_Batch", ("Content", "139131-13-8,2KG\n139133-13-4,5g\nT13 bad"), ("CityId", "5"), ("invoiceType", "3"), ("note", "T13batch"), ("source", "T13"));
             Assert.Equal("部分提交成功！<br />失败产品：<br />第3个:T13 bad  格式不正确", body);
             Assert.Equal("2", Value("SELECT COUNT(*) FROM PurchaseHelperInquireList WHERE User_Name='T13buyer' AND Remark='T13batch'"));
@@ -108,6 +110,10 @@ namespace WebStore.Tests
             Assert.Equal(-2, Answer(body).Code);
             Assert.Equal("success", (await _site.Post(P + "DeletegateInquiryNoSession_EN", ("Cas", "139131-13-8"), ("ProductName", ""), ("Remark", "T13"),
                 ("Email", "t13known@example.com"), ("UISource", "M"), ("Quantity", "5"), ("PackageUnitId", "2"))).Body);
+            var guest = new Site();
+            Assert.Equal("success", (await guest.Post(P + "DeletegateInquiryNoSession_EN", ("Cas", "139131-13-8"), ("ProductName", ""), ("Remark", "T13"),
+                ("Email", "t13new@example.com"), ("UISource", "M"), ("Quantity", "5"), ("PackageUnitId", "2"))).Body);
+            Assert.Equal(HttpStatusCode.OK, (await guest.Get("/Account/ChangePassword")).Status);
 
             await _site.Login("T13buyer", "Test1234abc");
             (_, page) = await _site.Get(P + "AddInquiryEn?cbnumber=CB13001&merge=139001&msg=hello");

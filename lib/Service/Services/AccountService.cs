@@ -148,7 +148,7 @@ namespace Com.ZenmeTro.Service.Services
                 return -2;
             if (this._accountRepository.GetUsersByPhone(mobile).Rows.Count > 0)
                 return -1;
-            return this._accountRepository.AddUser(userName, md5Password, mobile, email, false);
+            return this._accountRepository.AddUser(userName, md5Password, mobile, email, false) > 0 ? 100 : 0;
         }
 
         /// <summary>
