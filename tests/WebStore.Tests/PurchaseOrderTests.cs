@@ -169,6 +169,8 @@ namespace WebStore.Tests
             Assert.Contains("请选择发票类型\\u003cbr /\\u003e请选择收货地址", body);
             (_, body) = await _site.Post(Purchase + "BuildPurchaseOrder", ("id", "149101|149101"), ("InvoiceTypeId", "1"), ("RecipientAddressId", "149101"), ("InvoiceId", "0"));
             Assert.Contains("请选择开票信息", body);
+            (_, body) = await _site.Post(Purchase + "BuildPurchaseOrder", ("id", "149199|149199"), ("InvoiceTypeId", "1"), ("RecipientAddressId", "149101"), ("InvoiceId", "149101"));
+            Assert.Contains("错误询价信息", body);
             Assert.Equal("0", Convert.ToString(Site.Scalar("telvalio", "SELECT COUNT(*) FROM PurchaseHelperSaleOrder WHERE GoodsRecipientAddressId=149101")));
         }
     }

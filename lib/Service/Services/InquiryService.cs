@@ -280,7 +280,7 @@ namespace Com.ZenmeTro.Service.Services
             DataSet ds = this._inquiryRepository.GetInquiry(inquiryId);
             if (ds.Tables[0].Rows.Count == 0)
             {
-                return null;
+                return new InquiryContractViewModel { QuotationContract = new List<QuotationContractViewModel>() };
             }
             DataRow row = ds.Tables[0].Rows[0];
             long brandId, packageId;
