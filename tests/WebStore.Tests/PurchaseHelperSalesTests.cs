@@ -218,6 +218,10 @@ namespace WebStore.Tests
             Assert.Equal("169-20-1", Db("SELECT Cas FROM ResourceOfProduct WHERE Owner = 'T16supplier' AND ProductName = 'T16新产品'"));
             (_, body) = await _site.Post(Sales + "AddProduct", ("pruductName", "T16别名"), ("cas", "16-00-1"));
             Assert.Equal("抱歉，下列产品已添加：<br/>T16已有产品<br/>", Answer(body).GetProperty("Msg").GetString());
+            (_, body) = await _site.Post(Sales + "AddProduct", ("pruductName", "T16无号产品"));
+            Assert.Equal(0, Answer(body).GetProperty("Code").GetInt32());
+            (_, body) = await _site.Post(Sales + "AddProduct", ("pruductName", "T16文字号产品"), ("cas", "T16 n/a"));
+            Assert.Equal(0, Answer(body).GetProperty("Code").GetInt32());
         }
 
         [Fact]

@@ -33,12 +33,12 @@ namespace Com.ZenmeTro.Infrastructure.Domain
         }
 
         /// <summary>
-        /// 转成标准格式 xxx-xx-x
+        /// 转成标准格式 xxx-xx-x（不是 CAS 号时原样去空白返回）
         /// </summary>
         public static string ConvertToCas(string cas)
         {
-            Match m = CasRegex.Match(cas.Trim());
-            return m.Groups[1].Value + "-" + m.Groups[2].Value + "-" + m.Groups[3].Value;
+            Match m = CasRegex.Match((cas ?? "").Trim());
+            return m.Success ? m.Groups[1].Value + "-" + m.Groups[2].Value + "-" + m.Groups[3].Value : (cas ?? "").Trim();
         }
     }
 }

@@ -11,7 +11,7 @@ namespace Com.ZenmeTro.Inquiry.Repository.Inquiry
         /// </summary>
         public DataTable GetResourceOfProducts(string owner, string cas, string productName)
         {
-            return SqlQuery.Table("SELECT r.ProductName, r.Cas, r.CBNumber FROM telvalio.dbo.ResourceOfProduct r WHERE r.Owner = @Owner AND (r.Cas = @Cas OR r.ProductName = @ProductName)",
+            return SqlQuery.Table("SELECT r.ProductName, r.Cas, r.CBNumber FROM telvalio.dbo.ResourceOfProduct r WHERE r.Owner = @Owner AND ((r.Cas = @Cas AND @Cas <> '') OR r.ProductName = @ProductName)",
                 "@Owner", owner, "@Cas", cas ?? "", "@ProductName", productName ?? "");
         }
 
