@@ -68,7 +68,7 @@ namespace WebStore.Tests
         [Theory]
         [InlineData("/ChemicalProductProperty_EN_CB5911.htm", "T5Ethanol", "<dt>T5Melting point</dt>", "H225 T5Highly flammable", "19.90")]
         [InlineData("/ChemicalProductProperty_US_CB5911.aspx", "T5Ethanol", "T5Used as a solvent", "P210 T5Keep away from heat", "T5Ethanol MSDS")]
-        [InlineData("/ChemicalProductProperty_JP_CB5911.htm", "T5エタノール", "T5アルコール", "GHS02 Danger", ".htm\">T5Alcohols</a>")]
+        [InlineData("/ChemicalProductProperty_JP_CB5911.htm", "T5エタノール", "T5アルコール", "GHS02 Danger", ".htm\">T5アルコール類</a>")]
         [InlineData("/ChemicalProductProperty_DE_CB5911.htm", "T5Ethanol", "T5Alcohol", "T5Beijing Chemical", "<dt>T5熔点</dt>")]
         [InlineData("/ChemicalProductProperty_KR_CB5911.htm", "T5에탄올", "T5용매", "H225", "ChemicalProductProperty_KR_CB5911.htm\">5964-17-5")]
         public async Task Old_property_pages_in_other_languages(string url, string name, string a, string b, string c)

@@ -11,7 +11,7 @@ DELETE FROM ChemBookMSDS WHERE CBNumber LIKE 'CB591%';
 DELETE FROM ChemBookMedical WHERE CBNumber LIKE 'CB591%';
 DELETE FROM SupplierChemicalPrice WHERE CBNumber LIKE 'CB591%';
 DELETE FROM SupplierProduct WHERE ProdEName = 'T5Ethanol absolute (supplier)';
-DELETE FROM ChemBookProductMainClassUnicode WHERE MCName IN ('T5Solvents', 'T5Alcohols', 'T5Ethanol', 'T5Methanol', 'T5醇类', 'T5乙醇', 'T5甲醇');
+DELETE FROM ChemBookProductMainClassUnicode WHERE MCName IN ('T5Solvents', 'T5Alcohols', 'T5Ethanol', 'T5Methanol', 'T5醇类', 'T5乙醇', 'T5甲醇', 'T5溶剤', 'T5アルコール類', 'T5エタノールJ');
 DELETE FROM ChemBookProductGHS WHERE CBNumber LIKE 'CB591%';
 DELETE FROM ChemBookProductGHSCode WHERE CBNumber LIKE 'CB591%';
 DELETE FROM ChemBookProductNFPA WHERE CBNumber LIKE 'CB591%';
@@ -40,12 +40,12 @@ INSERT INTO SupplierChemicalPrice (CBNumber, CAS, CBSID, OriginalID, ProdName, P
   ('CB5911', '5964-17-5', 59011, 'T5-001', 'T5无水乙醇', '99.5%', '500ml', 35.50, 'CN', '2099-02-01'),
   ('CB5911', '5964-17-5', 59011, 'T5-002', 'T5Ethanol absolute', '99.5%', '1L', 19.90, 'EN', '2099-02-01');
 INSERT INTO SupplierProduct (CBSID, CBNumber, ProdEName, CAS) VALUES (59011, 'CB5911', 'T5Ethanol absolute (supplier)', '5964-17-5');
-INSERT INTO ChemBookProductMainClassUnicode (ParentMCID, MCName, Type) VALUES (0, 'T5Solvents', 'E'), (0, 'T5醇类', 'F');
-INSERT INTO ChemBookProductMainClassUnicode (ParentMCID, MCName, Type) SELECT MCID, 'T5Alcohols', 'E' FROM ChemBookProductMainClassUnicode WHERE MCName = 'T5Solvents';
+INSERT INTO ChemBookProductMainClassUnicode (ParentMCID, MCName, Type) VALUES (0, 'T5Solvents', 'E'), (0, 'T5醇类', 'F'), (0, 'T5溶剤', 'J');
+INSERT INTO ChemBookProductMainClassUnicode (ParentMCID, MCName, Type) SELECT MCID, IF(Type = 'E', 'T5Alcohols', 'T5アルコール類'), Type FROM ChemBookProductMainClassUnicode WHERE MCName IN ('T5Solvents', 'T5溶剤');
 INSERT INTO ChemBookProductMainClassUnicode (ParentMCID, MCName, Type, Compare_TEXT)
   SELECT c.MCID, l.MCName, c.Type, l.CB FROM ChemBookProductMainClassUnicode c
   JOIN (SELECT 'T5Alcohols' AS Parent, 'T5Ethanol' AS MCName, 'CB5911' AS CB UNION ALL SELECT 'T5Alcohols', 'T5Methanol', 'CB5914'
-        UNION ALL SELECT 'T5醇类', 'T5乙醇', 'CB5911' UNION ALL SELECT 'T5醇类', 'T5甲醇', 'CB5914') l ON l.Parent = c.MCName;
+        UNION ALL SELECT 'T5醇类', 'T5乙醇', 'CB5911' UNION ALL SELECT 'T5醇类', 'T5甲醇', 'CB5914' UNION ALL SELECT 'T5アルコール類', 'T5エタノールJ', 'CB5911') l ON l.Parent = c.MCName;
 INSERT INTO ChemBookProductGHS (CBNumber, Symbol, SignalWord) VALUES ('CB5911', 'GHS02', 'Danger');
 INSERT INTO ChemBookProductGHSCode (CBNumber, CodeType, Code, Statement) VALUES ('CB5911', 'HCode', 'H225', 'T5Highly flammable liquid and vapour'), ('CB5911', 'PCode', 'P210', 'T5Keep away from heat');
 INSERT INTO ChemBookProductNFPA (CBNumber, Health, Flammability, Reactivity) VALUES ('CB5911', 2, 3, 0);

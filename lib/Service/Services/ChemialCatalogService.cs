@@ -176,7 +176,7 @@ namespace Com.ZenmeTro.Service.Services
 
         public IList<ChemialCatalogViewModel> GetChemicalCatalogPathFromJPProduct(string cbnumber)
         {
-            return GetPathFromProduct(cbnumber, "E");
+            return GetPathFromProduct(cbnumber, "J");
         }
     }
 }
