@@ -60,10 +60,10 @@ namespace WebStore.Tests
         }
 
         [Fact]
-        public async Task Product_index_lists_supplier_indexes_and_chemicals()
+        public async Task Product_index_lists_cas_indexes_and_chemicals()
         {
             var japanese = await Page("/ShowAllProductByIndexID_69001_2_jp.htm");
-            Assert.Contains("T6-S", japanese);
+            Assert.Contains("/ShowAllProductByIndexID_69001_1_jp.htm\">T6-CAS", japanese);
             Assert.Contains("T6エタノール21</a>", japanese);
             Assert.Contains("T6乙醇1</a>", await Page("/Chemical/IndexProduct/zh-cn/69001?page=1"));
         }

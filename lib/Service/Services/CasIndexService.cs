@@ -23,7 +23,7 @@ namespace Com.ZenmeTro.Service.Services
 
         public IList<CasIndexViewModel> GetSupplierIndexsOld()
         {
-            return GetIndexs("S");
+            return GetIndexs("C");
         }
 
         public IList<CasIndexViewModel> GetSupplierIndexs()
