@@ -18,7 +18,7 @@ INSERT INTO ChemBookProduct (CBNumber, ProdCName, ProdEName, ProdJPName, ProdDEN
   ('CB89004', 'T8双乙', 'T8Twin', NULL, NULL, '89-00-4', NULL, NULL, NULL, NULL, '0');
 INSERT INTO ChemBookSupplier (CBSID, SupplierCName, SupplierEName, SNationality, ProviceId, Tel, Class, IsGold, SupplierType) VALUES
   (89001, 'T8华东试剂', 'T8East Reagent', 'China', 1000, '021-8900', 2.6, 1, 'Manufacturer'),
-  (89002, 'T8环球化工', 'T8Global Chem', 'India', 1001, '+91-8900', NULL, 0, 'Trader');
+  (89002, 'T8环球化工', 'T8Global Chem', 'India', 0, '+91-8900', NULL, 0, 'Trader');
 INSERT INTO ChemBookSupplierProduct (CBSID, CBNumber) VALUES (89001, 'CB89001'), (89002, 'CB89001');
 INSERT INTO SupplierProduct (ProductId, CBSID, CBNumber, ProdEName, ProdCName, CAS, Purity, Remark) VALUES
   (89001, 89001, 'CB89001', 'T8Benzoic acid', 'T8苯甲酸', '89-00-1', '99%', NULL),

@@ -90,7 +90,7 @@ namespace Com.ZenmeTro.Product.Repository
 
         public int GetDomesticSupplierCount(string cbnumber)
         {
-            return Count("SELECT COUNT(DISTINCT sp.CBSID) FROM chembook.dbo.ChemBookSupplierProduct sp JOIN chembook.dbo.ChemBookSupplier s ON s.CBSID=sp.CBSID WHERE sp.CBNumber=@CBNumber AND s.ProviceId<>1001",
+            return Count("SELECT COUNT(DISTINCT sp.CBSID) FROM chembook.dbo.ChemBookSupplierProduct sp JOIN chembook.dbo.ChemBookSupplier s ON s.CBSID=sp.CBSID WHERE sp.CBNumber=@CBNumber AND s.SNationality='China'",
                 "@CBNumber", cbnumber);
         }
 

@@ -212,8 +212,8 @@ namespace Com.ZenmeTro.Commodity.Repository.Chemicals
         {
             Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
             using (DbCommand cmd = db.GetSqlStringCommand(
-                "SELECT (SELECT COUNT(*) FROM chembook.dbo.ChemBookSupplierProduct sp JOIN chembook.dbo.ChemBookSupplier s ON s.CBSID=sp.CBSID WHERE sp.CBNumber=@CB AND s.ProviceId<>1001) AS GNSPCount, " +
-                "(SELECT COUNT(*) FROM chembook.dbo.ChemBookSupplierProduct sp JOIN chembook.dbo.ChemBookSupplier s ON s.CBSID=sp.CBSID WHERE sp.CBNumber=@CB AND s.ProviceId=1001) AS GWSPCount, " +
+                "SELECT (SELECT COUNT(*) FROM chembook.dbo.ChemBookSupplierProduct sp JOIN chembook.dbo.ChemBookSupplier s ON s.CBSID=sp.CBSID WHERE sp.CBNumber=@CB AND s.SNationality='China') AS GNSPCount, " +
+                "(SELECT COUNT(*) FROM chembook.dbo.ChemBookSupplierProduct sp JOIN chembook.dbo.ChemBookSupplier s ON s.CBSID=sp.CBSID WHERE sp.CBNumber=@CB AND COALESCE(s.SNationality, '')<>'China') AS GWSPCount, " +
                 "(SELECT COUNT(*) FROM chembook.dbo.ChemBookMSDS WHERE CBNumber=@CB) AS MSDSCount, " +
                 "(SELECT COUNT(*) FROM chembook.dbo.BrandProductPackage WHERE CBNumber=@CB) AS ReagentMallCount, " +
                 "(SELECT COUNT(*) FROM chembook.dbo.ChemBookProduct WHERE CBNumber=@CB AND ISGovermentforbidProduct='1') AS IsInDangerCatalog"))
