@@ -704,18 +704,23 @@ INSERT INTO WeiXinActivity VALUES (1, NULL, '刮刮卡', '2018-01-01', '2018-12-
   (3, NULL, '2019展会 扫码集福卡', '2019-06-18 09:00', '2019-06-20 12:00'), (4, NULL, '集卡赞', '2020-03-06', '2020-03-13'), (5, '201701', '供应商优选投票', '2017-11-01', '2017-12-30');
 
 -- prizes of each campaign (Phase = activity id): Number = stock left, Probability = chance in percent
--- (the wheel's add up to 100; wheel level 4 = coupon, 5 = coins, credited to the member's account)
+-- (the wheel's add up to 100; wheel level 4 = coupon, 5 = coins, credited to the member's account;
+-- MarketingCouponID = the coupon a coupon prize grants)
 CREATE TABLE WeiXinActivityPrize (
   Phase INT NOT NULL,
   Level INT NOT NULL,
   PrizeName NVARCHAR(100) NOT NULL,
   Number INT NOT NULL DEFAULT 0,
   Probability INT NOT NULL DEFAULT 0,
+  MarketingCouponID BIGINT NULL,
   PRIMARY KEY (Phase, Level)
 );
-INSERT INTO WeiXinActivityPrize VALUES (1, 1, '一等奖 移动电源', 10, 2), (1, 2, '二等奖 保温杯', 50, 8), (1, 3, '三等奖 定制笔记本', 200, 20),
+INSERT INTO WeiXinActivityPrize (Phase, Level, PrizeName, Number, Probability) VALUES (1, 1, '一等奖 移动电源', 10, 2), (1, 2, '二等奖 保温杯', 50, 8), (1, 3, '三等奖 定制笔记本', 200, 20),
   (2, 1, '一等奖 蓝牙音箱', 5, 2), (2, 2, '二等奖 保温杯', 30, 8), (2, 3, '三等奖 定制雨伞', 100, 10), (2, 4, '50元优惠券', 1000, 30), (2, 5, '100金币', 100000, 50),
   (3, 1, '福卡 福', 1000, 20), (3, 2, '福卡 禄', 1000, 20), (3, 3, '福卡 寿', 1000, 20), (3, 4, '福卡 喜', 1000, 20), (3, 5, '福卡 财', 1000, 20);
+-- the wheel's 50元优惠券 (all platforms)
+INSERT INTO MarketingCoupon (MarketingCouponID, Owner, CouponAmountMoney, BeginDate, EndDate) VALUES (1, 'sales@zenmetro.com', 50, '2018-12-24', '2099-12-31');
+UPDATE WeiXinActivityPrize SET MarketingCouponID = 1 WHERE Phase = 2 AND Level = 4;
 
 -- prizes drawn by WeChat users; Receive = claimed (Contact = the member an account prize went to)
 CREATE TABLE WeiXinActivityScratchPrize (

@@ -16,6 +16,7 @@ namespace Com.ZenmeTro.Activity
         int ReceivePrize(long prizeId, string openId);
         int ReceivePrizeAll(string openId, int phase);
         int GrantPrize(string userName, long prizeId);
+        int GetPrizeCouponId(long prizeId);
         int SaveDelivery(long prizeId, string contact, string mobile, string address);
         int AddExpoScan(string openId, int cbsid, int activityId);
         DataTable GetExpoScans(string openId, int activityId);

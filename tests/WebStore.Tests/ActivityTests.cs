@@ -216,6 +216,7 @@ namespace WebStore.Tests
             await wechat.Login("T4buyer", "Test1234abc");
             Assert.Equal("/Activity/Selection/ThirdPrizeRecieveSuccess", await Location(wechat, "/Activity/Selection/ThirdPrizeRecieve"));
             Assert.Equal("T4buyer", Site.Scalar("telvalio", "SELECT Contact FROM WeiXinActivityScratchPrize WHERE PrizeID=119005 AND Receive=1"));
+            Assert.Contains("优惠券 1：￥50.00", (await wechat.Get("/Coupon/Receive/ManageAlreadyReceivedCoupon")).Body);
         }
 
         [Fact]

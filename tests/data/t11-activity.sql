@@ -11,6 +11,7 @@ DELETE FROM telvalio.SupplierOfSelection WHERE ID BETWEEN 119000 AND 119999;
 DELETE FROM telvalio.SelectionResultOfSupplier WHERE ID BETWEEN 119000 AND 119999;
 DELETE FROM telvalio.MobileValidateCode_User WHERE mobile LIKE '1390001100%';
 DELETE FROM telvalio.TelvaLioUser WHERE user_name LIKE '1390001100%';
+DELETE FROM telvalio.MarketingCouponForCustomer WHERE UserName = 'T4buyer' AND MarketingCouponID = 1;
 INSERT INTO chembook.WeiXinUserStore (CBOpenID, Subscribe, NickName, Sex, SubscribeDate) VALUES
   ('oT11scratch', 1, 'T11刮卡人', 0, NOW()), ('oT11expo', 1, 'T11展会人', 0, NOW()), ('oT11zan', 1, 'T11点赞人', 0, NOW()),
   ('oT11vote', 1, 'T11投票人', 0, NOW()), ('oT11wheel', 1, 'T11转盘人', 0, NOW()), ('oT11prize', 1, 'T11领奖人', 0, NOW()),

@@ -131,6 +131,15 @@ INSERT INTO telvalio.dbo.WeiXinActivityScratchPrize(Phase, OpenID, Level, Extrac
             return Execute("UPDATE telvalio.dbo.WeiXinActivityScratchPrize SET Receive=1, Contact=@UserName WHERE PrizeID=@PrizeID", "@UserName", userName, "@PrizeID", prizeId);
         }
 
+        /// <summary>
+        /// 奖品记录所发的优惠券(WeiXinActivityPrize.MarketingCouponID), 没有为 0
+        /// </summary>
+        public int GetPrizeCouponId(long prizeId)
+        {
+            DataTable dt = Table("SELECT a.MarketingCouponID FROM telvalio.dbo.WeiXinActivityScratchPrize p JOIN telvalio.dbo.WeiXinActivityPrize a ON a.Phase=p.Phase AND a.Level=p.Level WHERE p.PrizeID=@PrizeID", "@PrizeID", prizeId);
+            return dt.Rows.Count == 0 || dt.Rows[0]["MarketingCouponID"] == DBNull.Value ? 0 : Convert.ToInt32(dt.Rows[0]["MarketingCouponID"]);
+        }
+
         public int SaveDelivery(long prizeId, string contact, string mobile, string address)
         {
             return Execute("UPDATE telvalio.dbo.WeiXinActivityScratchPrize SET Receive=1, Contact=@Contact, Mobile=@Mobile, Address=@Address WHERE PrizeID=@PrizeID",

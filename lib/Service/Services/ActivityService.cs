@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Com.ZenmeTro.Activity;
+using Com.ZenmeTro.Member;
 using Com.ZenmeTro.Service.Interfaces;
 using Com.ZenmeTro.Service.ViewModels;
 
@@ -11,11 +12,13 @@ namespace Com.ZenmeTro.Service.Services
     public class ActivityService : IActivityService
     {
         private readonly IActivityServiceRepository _activityServiceRepository;
+        private readonly IMarketingCouponRepository _marketingCouponRepository;
         private static readonly Random random = new Random();
 
-        public ActivityService(IActivityServiceRepository activityServiceRepository)
+        public ActivityService(IActivityServiceRepository activityServiceRepository, IMarketingCouponRepository marketingCouponRepository)
         {
             this._activityServiceRepository = activityServiceRepository;
+            this._marketingCouponRepository = marketingCouponRepository;
         }
 
         /// <summary>
@@ -230,8 +233,14 @@ namespace Com.ZenmeTro.Service.Services
             return Draw(2, openId);
         }
 
+        /// <summary>
+        /// 优惠券奖品: 把奖品所指的优惠券加到会员的优惠券里, 并记下领取的会员
+        /// </summary>
         public void WheelOfFortune_GrantCoupon(string userName, long prizeId)
         {
+            int couponId = this._activityServiceRepository.GetPrizeCouponId(prizeId);
+            if (couponId > 0)
+                this._marketingCouponRepository.AddReceiveCoupon(couponId, userName);
             this._activityServiceRepository.GrantPrize(userName, prizeId);
         }
 

@@ -54,7 +54,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
             inquiryService = new InquiryService(new Commodity.Repository.ChemicalPrice.InquiryRepository(),
                 new Inquiry.Repository.Inquiry.InquiryManagerRepository(),
                 new Inquiry.Repository.Inquiry.PackAgeUnitOfInquiryProductRepository());
-            activityService = new ActivityService(new Activity.Repository.ActivityServiceRepository());
+            activityService = new ActivityService(new Activity.Repository.ActivityServiceRepository(), new Member.Repository.MarketingCouponRepository());
         }
 
         public bool CheckRequestXml(DataSet set)
