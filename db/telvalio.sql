@@ -718,8 +718,8 @@ CREATE TABLE WeiXinActivityPrize (
 INSERT INTO WeiXinActivityPrize (Phase, Level, PrizeName, Number, Probability) VALUES (1, 1, '一等奖 移动电源', 10, 2), (1, 2, '二等奖 保温杯', 50, 8), (1, 3, '三等奖 定制笔记本', 200, 20),
   (2, 1, '一等奖 蓝牙音箱', 5, 2), (2, 2, '二等奖 保温杯', 30, 8), (2, 3, '三等奖 定制雨伞', 100, 10), (2, 4, '50元优惠券', 1000, 30), (2, 5, '100金币', 100000, 50),
   (3, 1, '福卡 福', 1000, 20), (3, 2, '福卡 禄', 1000, 20), (3, 3, '福卡 寿', 1000, 20), (3, 4, '福卡 喜', 1000, 20), (3, 5, '福卡 财', 1000, 20);
--- the wheel's 50元优惠券 (all platforms)
-INSERT INTO MarketingCoupon (MarketingCouponID, Owner, CouponAmountMoney, BeginDate, EndDate) VALUES (1, 'sales@zenmetro.com', 50, '2018-12-24', '2099-12-31');
+-- the wheel's 50元优惠券 (all platforms; Quantity 0: the coupon centre hands none out, only the wheel grants it)
+INSERT INTO MarketingCoupon (MarketingCouponID, Owner, CouponAmountMoney, BeginDate, EndDate, Quantity) VALUES (1, 'sales@zenmetro.com', 50, '2018-12-24', '2099-12-31', 0);
 UPDATE WeiXinActivityPrize SET MarketingCouponID = 1 WHERE Phase = 2 AND Level = 4;
 
 -- prizes drawn by WeChat users; Receive = claimed (Contact = the member an account prize went to)
