@@ -157,17 +157,19 @@ namespace WebStore.Tests
     
 
         [Fact]
-        public async Task Merchant_storefront_lists_its_in_stock_products()
+        public async Task Merchant_storefront_lists_only_its_brand()
         {
             var (_, guide) = await _site.Get("/Merchant/DirectSalesProductGuide.aspx?cbsid=30623&BrandId=46");
             Assert.Contains("<h1>3A直销产品导购</h1>", guide);
             var (_, list) = await _site.Get("/Merchant/DirectSalesProductList.aspx?cid=30623&bid=46&cbn=CB89001");
             Assert.Contains("1g ￥12.00", list);
-            Assert.DoesNotContain("5g ￥50.00", list);
+            Assert.Contains("5g ￥50.00", list);
+            var (_, yf) = await _site.Get("/Merchant/DirectSalesProductList.aspx?bid=2&cbn=CB89001");
+            Assert.DoesNotContain("T8Brand", yf);
             await _site.Login("T4buyer", "Test1234abc");
             var (_, json) = await _site.Post("/Merchant/DirectSalesProductList.aspx?cid=30623&bid=46", ("cbn", "CB89001"));
             var root = JsonDocument.Parse(json).RootElement;
-            Assert.Equal(1, root.GetProperty("ProductData").GetProperty("TotalProduct").GetInt32());
+            Assert.Equal(2, root.GetProperty("ProductData").GetProperty("TotalProduct").GetInt32());
             Assert.True(root.GetProperty("HaveCoupon").GetBoolean());
             var (_, about) = await _site.Get("/Ajax/Merchant/About3A?cid=30623&bid=46");
             Assert.Contains("(30623 / 46)", about);

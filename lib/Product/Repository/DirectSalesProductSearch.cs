@@ -12,7 +12,7 @@ namespace Com.ZenmeTro.Product.Repository
 {
     /// <summary>
     /// 直销商品（品牌包装）搜索。过滤键：a 品牌，b 纯度，c 包装；排序 sp 价格，sd 上架时间；
-    /// instockType 大于0时只要有库存的。
+    /// brandId 大于0时只要该品牌的；instockType 大于0时只要有库存的。
     /// </summary>
     public class DirectSalesProductSearch
     {
@@ -99,12 +99,12 @@ namespace Com.ZenmeTro.Product.Repository
             return _repository.SearchCbNumberByKeyword(keyWord);
         }
 
-        public ProductSearchResultView SearchFromSql(string cbnumber, string cbsid, string sortName, bool sortDesc, string userName, int page, int pageSize, int instockType)
+        public ProductSearchResultView SearchFromSql(string cbnumber, string cbsid, string sortName, bool sortDesc, string userName, int page, int pageSize, int brandId = 0, int instockType = 0)
         {
-            return SencondSearchFromSql(cbnumber, cbsid, new List<Condition>(), sortName, sortDesc, userName, page, pageSize, instockType);
+            return SencondSearchFromSql(cbnumber, cbsid, new List<Condition>(), sortName, sortDesc, userName, page, pageSize, brandId, instockType);
         }
 
-        public ProductSearchResultView SencondSearchFromSql(string cbnumber, string cbsid, List<Condition> conditions, string sortName, bool sortDesc, string userName, int page, int pageSize, int instockType)
+        public ProductSearchResultView SencondSearchFromSql(string cbnumber, string cbsid, List<Condition> conditions, string sortName, bool sortDesc, string userName, int page, int pageSize, int brandId = 0, int instockType = 0)
         {
             var p = new List<object> { "@CBNumber", cbnumber };
             string where = " FROM chembook.dbo.BrandProductPackage b JOIN chembook.dbo.ChemBookSupplier s ON s.CBSID=b.CBSID WHERE b.CBNumber=@CBNumber";
@@ -114,6 +114,12 @@ namespace Com.ZenmeTro.Product.Repository
                 where += " AND CAST(b.CBSID AS CHAR(20))=@CBSID";
                 all = where;
                 p.Add("@CBSID"); p.Add(cbsid);
+            }
+            if (brandId > 0)
+            {
+                where += " AND b.BrandId=@BrandId";
+                all = where;
+                p.Add("@BrandId"); p.Add(brandId);
             }
             if (instockType > 0)
             {
