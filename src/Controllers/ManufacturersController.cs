@@ -11,6 +11,7 @@ using Com.ZenmeTro.Supplier.Management;
 using Com.ZenmeTro.Supplier.Management.SupplierProduct;
 using Com.ZenmeTro.M.Model.SupplierProduct;
 using Com.ZenmeTro.Product.Model;
+using Com.ZenmeTro.Product.Repository;
 using Com.ZenmeTro.M.WebStore.App_Start;
 
 
@@ -367,7 +368,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                             productIds[pnum] = productView.Products[pnum].Id;
                         }
                         //设置其他信息
-                        List<ProductView> hasMoreInfopro = supplierProduct.GetProductsAndSuppliersById(string.Join<int>("|", productIds));
+                        IList<ProductView> hasMoreInfopro = new ProductSearchEN("en").GetProductsAndSuppliersById(string.Join<int>("|", productIds));
                         // Each listed product copies fields from the detail row with the same Id,
                         // in place, so the order set by the search is kept. Products with no
                         // matching detail row keep their search-time values. The inner scan stops
@@ -802,7 +803,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                             productIds[pnum] = productView.Products[pnum].Id;
                         }
                         //设置其他信息
-                        List<ProductView> hasMoreInfopro = supplierProduct.GetProductsAndSuppliersById(string.Join<int>("|", productIds));
+                        IList<ProductView> hasMoreInfopro = new ProductSearchEN("en").GetProductsAndSuppliersById(string.Join<int>("|", productIds));
                         for (int proNum = 0; proNum < pCount; proNum++)
                         {
                             ProductView oldP = productView.Products[proNum];

@@ -63,7 +63,7 @@ namespace Com.ZenmeTro.Product.Repository
             return Search(LuceneIndexSearch.SearchCbNumbers(IndexSetting, keyWord, 100), conditions, page, pageSize);
         }
 
-        protected ProductSearchResultView Search(string[] cbnumbers, List<Condition> conditions, int page, int pageSize)
+        protected internal ProductSearchResultView Search(string[] cbnumbers, List<Condition> conditions, int page, int pageSize)
         {
             Dictionary<string, string[]> filters = new Dictionary<string, string[]>();
             foreach (Condition c in conditions)

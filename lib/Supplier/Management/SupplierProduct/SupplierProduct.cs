@@ -83,6 +83,7 @@ namespace Com.ZenmeTro.Supplier.Management.SupplierProduct
         }
 
         private readonly ProductSearchRepository _repository = new ProductSearchRepository();
+        private readonly ProductSearchEN _search = new ProductSearchEN("en");
 
         public bool VerifyIP(string ip)
         {
@@ -110,7 +111,7 @@ namespace Com.ZenmeTro.Supplier.Management.SupplierProduct
         public ProductSearchResultView SencondSearchFromLucenc(string kwd, string cbnumber, List<Condition> conditions, bool flag, bool isregex, int page, int pageSize)
         {
             string[] cbnumbers = flag && !string.IsNullOrEmpty(cbnumber) ? new[] { cbnumber } : LuceneIndexSearch.SearchCbNumbers("LuceneIndexDirectoryEN", kwd, 100);
-            return Search(cbnumbers, conditions, page, pageSize);
+            return _search.Search(cbnumbers, conditions, page, pageSize);
         }
 
         public ProductSearchResultView SearchFromSql(string cbnumber, int page, int pageSize)
@@ -138,7 +139,7 @@ namespace Com.ZenmeTro.Supplier.Management.SupplierProduct
         /// </summary>
         public ProductSearchResultView SencondSearchFromSqlByCBNumbers(string[] cbnumbers, List<Condition> conditions, int page, int pageSize)
         {
-            ProductSearchResultView view = Search(cbnumbers, conditions, page, pageSize);
+            ProductSearchResultView view = _search.Search(cbnumbers, conditions, page, pageSize);
             DataTable dt = _repository.GetStandardProduct(cbnumbers[0]);
             if (dt.Rows.Count > 0)
             {
@@ -151,71 +152,6 @@ namespace Com.ZenmeTro.Supplier.Management.SupplierProduct
                 };
             }
             return view;
-        }
-
-        private ProductSearchResultView Search(string[] cbnumbers, List<Condition> conditions, int page, int pageSize)
-        {
-            Dictionary<string, string[]> filters = new Dictionary<string, string[]>();
-            foreach (Condition c in conditions)
-            {
-                filters[c.Name] = c.Items.Select(i => i.Value).ToArray();
-            }
-            DataSet ds = _repository.SearchProducts(cbnumbers, filters, page, pageSize);
-            ProductSearchResultView view = new ProductSearchResultView();
-            view.TotalProduct = Convert.ToInt32(ds.Tables[1].Rows[0][0]);
-            foreach (DataRow row in ds.Tables[0].Rows)
-            {
-                view.Products.Add(new ProductView { Id = Convert.ToInt32(row["ProductId"]) });
-            }
-            string[] names = { "Country", "Purity", "Package" };
-            for (int k = 0; k < names.Length; k++)
-            {
-                string key = ProductSearchRepository.FilterKeys[k];
-                List<ConditionItem> items = ds.Tables[2].Rows.Cast<DataRow>().Where(r => r["K"].ToString() == key)
-                    .Select(r => new ConditionItem(r["V"].ToString(), r["V"].ToString()) { Count = Convert.ToInt32(r["N"]) }).ToList();
-                if (items.Count > 0) view.Conditions.Add(new Condition(names[k], key, items));
-            }
-            return view;
-        }
-
-        public List<ProductView> GetProductsAndSuppliersById(string ids)
-        {
-            DataSet ds = _repository.GetProductsAndSuppliersById(ids);
-            List<ProductView> list = new List<ProductView>();
-            foreach (DataRow r in ds.Tables[0].Rows)
-            {
-                int id = Convert.ToInt32(r["ProductId"]);
-                list.Add(new ProductView
-                {
-                    Id = id,
-                    ProductId = id,
-                    CBNumber = r["CBNumber"].ToString(),
-                    CBSID = r["CBSID"].ToString(),
-                    EnglishName = r["ProdEName"].ToString(),
-                    ChinsesName = r["ProdCName"].ToString(),
-                    Title = r["ProdEName"].ToString(),
-                    Cas = r["CAS"].ToString(),
-                    Content = r["Purity"].ToString(),
-                    ProductImg = r["ImgUrl"].ToString(),
-                    Remark = r["Remark"].ToString(),
-                    Update = Convert.ToDateTime(r["InputTime"]),
-                    IsGold = Convert.ToBoolean(r["IsGold"]),
-                    Country = r["SNationality"].ToString(),
-                    Supplier = new ProductSupplier
-                    {
-                        CBSID = r["CBSID"].ToString(),
-                        SupplierName = r["SupplierEName"].ToString(),
-                        IsGold = Convert.ToBoolean(r["IsGold"]),
-                        Tel = r["Tel"].ToString(),
-                        SNationality = r["SNationality"].ToString(),
-                        LogoImg = r["LogoImg"].ToString(),
-                        Type = r["SupplierType"].ToString()
-                    },
-                    PackAges = ds.Tables[1].Rows.Cast<DataRow>().Where(k => Convert.ToInt32(k["ProductId"]) == id)
-                        .Select(k => new PackAge { Grade = k["Package"].ToString(), Price = Convert.ToDecimal(k["Price"]) }).ToList()
-                });
-            }
-            return list;
         }
 
         /// <summary>
