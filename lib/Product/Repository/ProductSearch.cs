@@ -38,8 +38,16 @@ namespace Com.ZenmeTro.Product.Repository
 
         public ProductSearchResultView SencondSearchFromSql(string cbnumber, List<Condition> conditions, int page, int pageSize)
         {
-            ProductSearchResultView view = Search(new[] { cbnumber }, conditions, page, pageSize);
-            DataTable dt = _repository.GetStandardProduct(cbnumber);
+            return SencondSearchFromSql(new[] { cbnumber }, conditions, page, pageSize);
+        }
+
+        /// <summary>
+        /// 按CB号搜索；标准品取第一个CB号
+        /// </summary>
+        public ProductSearchResultView SencondSearchFromSql(string[] cbnumbers, List<Condition> conditions, int page, int pageSize)
+        {
+            ProductSearchResultView view = Search(cbnumbers, conditions, page, pageSize);
+            DataTable dt = _repository.GetStandardProduct(cbnumbers[0]);
             if (dt.Rows.Count > 0)
             {
                 view.StandardProduct = new StandardProduct

@@ -129,18 +129,6 @@ namespace Com.ZenmeTro.Service.Services
             };
         }
 
-        private static string LanguageCode(string language)
-        {
-            switch ((language ?? "").ToLower())
-            {
-                case "zh-cn": return "CN";
-                case "ja-jp": return "JP";
-                case "de-de": return "DE";
-                case "ko-kr": return "KR";
-                default: return "EN";
-            }
-        }
-
         private static ChemicalViewModel ToChemical(DataRow r, string language)
         {
             return new ChemicalViewModel

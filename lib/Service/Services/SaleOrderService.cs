@@ -12,10 +12,12 @@ namespace Com.ZenmeTro.Service.Services
     public class SaleOrderService : ISaleOrderService
     {
         private readonly ISaleOrderRepository _saleOrderRepository;
+        private readonly IPurchaseOrderService _purchaseOrderService;
 
-        public SaleOrderService(ISaleOrderRepository saleOrderRepository)
+        public SaleOrderService(ISaleOrderRepository saleOrderRepository, IPurchaseOrderService purchaseOrderService)
         {
             this._saleOrderRepository = saleOrderRepository;
+            this._purchaseOrderService = purchaseOrderService;
         }
 
         public SaleOrderViewModel GetSaleOrder(long saleOrderId)
@@ -105,17 +107,7 @@ namespace Com.ZenmeTro.Service.Services
 
         public IList<DeliveryInfoOfPurchaseOrderViewModel> GetDeliveryInfos(long id)
         {
-            return this._saleOrderRepository.GetDeliveryInfos(id).Rows.Cast<DataRow>().Select(o => new DeliveryInfoOfPurchaseOrderViewModel
-            {
-                ItemId = Convert.ToInt64(o["PurchaseOrderItemID"]),
-                DateOfDelivery = Convert.ToDateTime(o["DateOfDelivery"]).ToString("yyyy-MM-dd"),
-                DeliverNumber = Convert.ToSingle(o["DeliverNumber"]),
-                Unit = new PackAgeUnitOfInquiryProductViewModel(Convert.ToInt64(o["UnitId"]), o["UnitName"].ToString()),
-                DeliveryType = new DelieryWayOfInquiryViewModel(Convert.ToInt32(o["DeliveryTypeId"]), o["DeliveryTypeName"].ToString()),
-                Company = o["DeliveryCompanyID"] == DBNull.Value ? null : new DeliveryCompanyViewModel { Id = Convert.ToInt32(o["DeliveryCompanyID"]), Name = o["CompanyName"].ToString() },
-                NumberOfDelivery = o["NumberOfDelivery"].ToString(),
-                Remark = o["Remark"].ToString()
-            }).ToList();
+            return this._purchaseOrderService.GetDeliveryInfos(id);
         }
 
         public void CancelSaleOder(long saleOrderId)

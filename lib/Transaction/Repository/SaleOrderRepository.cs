@@ -82,18 +82,6 @@ namespace Com.ZenmeTro.Transaction.Repository
             }
         }
 
-        public DataTable GetDeliveryInfos(long itemId)
-        {
-            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
-            using (DbCommand cmd = db.GetSqlStringCommand("SELECT d.PurchaseOrderItemID, d.DateOfDelivery, d.DeliverNumber, d.UnitId, u.Name AS UnitName, d.DeliveryTypeId, w.Name AS DeliveryTypeName, d.DeliveryCompanyID, c.Name AS CompanyName, d.NumberOfDelivery, d.Remark " +
-                "FROM telvalio.dbo.DeliveryInfoOfPurchaseOrder d LEFT JOIN telvalio.dbo.PackAgeUnitOfInquiryProduct u ON u.PackAgeUnitOfInquiryProductID = d.UnitId LEFT JOIN telvalio.dbo.DelieryWayOfInquiry w ON w.DelieryWayOfInquiryID = d.DeliveryTypeId " +
-                "LEFT JOIN telvalio.dbo.DeliveryCompany c ON c.DeliveryCompanyID = d.DeliveryCompanyID WHERE d.PurchaseOrderItemID = @ItemId ORDER BY d.DeliveryInfoOfPurchaseOrderID"))
-            {
-                db.AddInParameter(cmd, "@ItemId", DbType.Int64, itemId);
-                return db.ExecuteDataSet(cmd).Tables[0];
-            }
-        }
-    
         /// <summary>
         /// 开票用的订单明细：state 0 可开票（已付款、未申请），1 按开票状态，2 已开票；T0 一页明细，T1 总数
         /// </summary>

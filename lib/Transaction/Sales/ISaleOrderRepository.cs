@@ -9,7 +9,6 @@ namespace Com.ZenmeTro.Transaction.Sales
         DataSet GetItems(string userName, string cas, int state, int skip, int take);
         void CancelSaleOrder(long saleOrderId);
         void ReceiveGoods(long itemId, string userName);
-        DataTable GetDeliveryInfos(long itemId);
         DataSet GetBillItems(string userName, string cas, string dateBegin, string dateEnd, int state, string billState, int skip, int take);
         DataTable GetInvoceStatistics(string userName);
         DataTable GetInvoiceShareUser(string userName, string invoiceNo);

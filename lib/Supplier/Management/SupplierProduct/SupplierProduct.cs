@@ -139,19 +139,7 @@ namespace Com.ZenmeTro.Supplier.Management.SupplierProduct
         /// </summary>
         public ProductSearchResultView SencondSearchFromSqlByCBNumbers(string[] cbnumbers, List<Condition> conditions, int page, int pageSize)
         {
-            ProductSearchResultView view = _search.Search(cbnumbers, conditions, page, pageSize);
-            DataTable dt = _repository.GetStandardProduct(cbnumbers[0]);
-            if (dt.Rows.Count > 0)
-            {
-                view.StandardProduct = new StandardProduct
-                {
-                    CbNumber = dt.Rows[0]["CBNumber"].ToString(),
-                    ChineseName = dt.Rows[0]["ProdCName"].ToString(),
-                    EnglishName = dt.Rows[0]["ProdEName"].ToString(),
-                    Cas = dt.Rows[0]["CAS"].ToString()
-                };
-            }
-            return view;
+            return _search.SencondSearchFromSql(cbnumbers, conditions, page, pageSize);
         }
 
         /// <summary>
