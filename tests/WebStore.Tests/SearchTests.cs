@@ -183,6 +183,10 @@ namespace WebStore.Tests
             Assert.Equal("/DirectSalesProductGuide.aspx", other.Headers.Location!.OriginalString);
             var several = await _site.Http.GetAsync("/Merchant/DirectSalesProductList.aspx?cid=30623&bid=46&kwd=T8Twin");
             Assert.Equal("/Ajax/Search/DirectSalesProductGuide?cbsid=30623&brandid=46", several.Headers.Location!.OriginalString);
+            var (status, list) = await _site.Get("/Merchant/DirectSalesProductList.aspx?cid=30623&bid=46&cbn=T8Benzoic");
+            Assert.Equal(HttpStatusCode.OK, status);
+            Assert.Contains("<h1>3A 产品查询</h1>", list);
+            Assert.Contains("\"ProductData\":null", (await _site.Post("/Merchant/DirectSalesProductList.aspx?cid=30623&bid=46", ("cbn", "T8Benzoic"))).Body);
             var guide = await _site.Http.GetAsync("/Merchant/DirectSalesProductGuide.aspx?cbsid=1&BrandId=46");
             Assert.Equal("/DirectSalesProductGuide.aspx", guide.Headers.Location!.OriginalString);
         }

@@ -21,7 +21,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Activity
             // below still match because it needs an "Activity" prefix.
             // The 2017 vote and its lucky draw live in the root ActivityController.
             context.MapRoute("Activity_Vote", "Activity/{action}", new { controller = "Activity", lang = "zh-cn" }, new { action = "Vote|LuckDraw|RunLucker" }, new[] { "Com.ZenmeTro.M.WebStore.Controllers" });
-            context.MapRoute("Activity_default", "Activity/{controller}/{action}/{id}", new { action = "Index", id = UrlParameter.Optional, area = "zh-cn" });
+            context.MapRoute("Activity_default", "Activity/{controller}/{action}/{id}", new { action = "Index", id = UrlParameter.Optional, area = "Activity", lang = "zh-cn" });
             context.MapRoute("FreeVip", "FreeVip", new { area = "Activity", controller = "PopularizeService", action = "FreeVip", id = UrlParameter.Optional, lang = "zh-cn" });
             context.MapRoute("BuyOfGiving", "BuyOfGiving", new { area = "Activity", controller = "PopularizeService", action = "BuyOfGiving", id = UrlParameter.Optional, lang = "zh-cn" });
 

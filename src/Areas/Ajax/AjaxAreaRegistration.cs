@@ -27,7 +27,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Ajax
             context.MapRoute(
                 "Ajax_default",
                 "Ajax/{controller}/{action}/{id}",
-                new { action = "Index", id = UrlParameter.Optional, area = "zh-cn" }
+                new { action = "Index", id = UrlParameter.Optional, area = "Ajax", lang = "zh-cn" }
             );
         }
     }

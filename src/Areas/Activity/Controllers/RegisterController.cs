@@ -28,10 +28,10 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Activity.Controllers
         [HttpPost]
         public ActionResult Register(string userName,string password,string code,string companyName)
         {
-            companyName = companyName.Trim();
-            userName = userName.Trim();
-            password = password.Trim();
-            code = code.Trim();
+            companyName = (companyName ?? "").Trim();
+            userName = (userName ?? "").Trim();
+            password = (password ?? "").Trim();
+            code = (code ?? "").Trim();
             //服务端表单验证
             List<string> arr = new List<string>();
             if (string.IsNullOrWhiteSpace(companyName))
@@ -62,6 +62,16 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Activity.Controllers
                 if (!tt.IsMatch(code))
                 {
                     arr.Add("请输入6位数字验证码");
+                }
+                else
+                {
+                    // The code must be the one sent to this phone (SendMobileValidateCode), within
+                    // the 30 minutes CheckMobileValidateCode allows.
+                    MobileValidateCodeViewModel model = _accountService.GetMobileValidateCodeViewModel(userName);
+                    if (model == null || model.Code != code || (DateTime.Now - model.InputTime).TotalMinutes > 30)
+                    {
+                        arr.Add("手机验证码错误或已过期");
+                    }
                 }
             }
 

@@ -97,7 +97,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Activity.Controllers
                 }
                 // Once the limit is reached, voting is closed for the day. A user who has not spun
                 // yet is sent straight to the wheel instead of seeing the list.
-                if (users >= maxUsers)
+                if (maxUsers > 0 && users >= maxUsers)
                 {
                     canVote = false; //明天继续
                     if (!fortune) //未转过奖  
@@ -140,6 +140,8 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Activity.Controllers
             var users = model.Sum(o => o.IsVotes);
             var now = System.DateTime.Today;
             int day = (int)(now - beginTime_Third).TotalDays + 1; //活动当前第几天
+            if (day <= 0)
+                return Content("活动未开始");
             int maxUsers = 6;
             // Same daily limit as the list page: 3 votes on days 1 and 2, 6 afterwards.
             if (day <= 2)

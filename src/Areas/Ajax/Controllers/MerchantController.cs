@@ -144,16 +144,16 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Ajax.Controllers
 
             SaveNewCustVisitInfo(Request.UserHostAddress, Request.Cookies["userName"] == null ? "" : Request.Cookies["userName"].Value, "Merchant/DirectSalesProductList.aspx?cid=" + cbsid + "&bid=" + brand.ToString(), string.IsNullOrEmpty(cbnumber) ? keyWord : cbnumber, page.ToString(), lst.Count == 0 ? "" : string.Join(",", lst));
 
-            // searchResult is dereferenced here without a null check. This relies on
-            // SearchDirectProduct having set productView on every path that does not jump.
-            pager.SetPages(searchResult.TotalProduct);
+            // searchResult stays null when neither a valid catalogue number nor a keyword was given,
+            // or when the search found nothing; that counts as no products.
+            pager.SetPages(searchResult == null ? 0 : searchResult.TotalProduct);
 
             // Search terms are logged only for the first page, so paging through results does not
             // count the same search again.
             if (page <= 1)
             {
                 GetSearchKeyValue(Request.UserHostAddress, string.IsNullOrEmpty(cbnumber) ? keyWord : cbnumber,
-                    searchResult.TotalProduct, "MDirectSalesProductList_" + cbsid + "_" + brand);
+                    searchResult == null ? 0 : searchResult.TotalProduct, "MDirectSalesProductList_" + cbsid + "_" + brand);
             }
 
             IList<Com.ZenmeTro.Service.ViewModels.MarketingCouponViewModel> viewList = null;
@@ -176,6 +176,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Ajax.Controllers
                 // a POST with zero products the coupon lists stay null, but the loop body never
                 // runs. Two products that share the same brand id and package id produce the same
                 // key, and Dictionary.Add then throws.
+                if (searchResult != null)
                 searchResult.Products.All(o => {
                     // Brand ids are compared as strings because Brand.Id is text while
                     // NoUseCoupon.BrandId is converted with ToString. A product is couponable only

@@ -86,7 +86,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Coupon.Controllers
         {
             // Id holds pairs such as "12|34-56|78", where each pair is contractId|inquiryId; empty
             // segments are dropped.
-            string[] inquiryIds = Id.Split(new string[] { "-" }, StringSplitOptions.RemoveEmptyEntries);
+            string[] inquiryIds = (Id ?? "").Split(new string[] { "-" }, StringSplitOptions.RemoveEmptyEntries);
             List<long> inquirys = new List<long>(inquiryIds.Length);
 
             List<InquiryContractViewModel> inquirylist = new List<InquiryContractViewModel>(inquiryIds.Length);
