@@ -67,7 +67,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                     return Redirect("/Account/Sign_Merchant?cid=" + _cid + "&bid=" + _bidnum.ToString() + "&ReturnUrl=" + HttpUtility.UrlEncode(_returnUrl));
                 }
             }
-            if (!String.IsNullOrEmpty(UserName) && !String.IsNullOrWhiteSpace(_returnUrl))
+            if (!String.IsNullOrEmpty(UserName) && Url.IsLocalUrl(_returnUrl))
             {
                 Response.Redirect(_returnUrl, false);
             }
@@ -100,7 +100,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             {
                 return Redirect("/UserManager/Login.aspx?ReturnUrl=" + HttpUtility.UrlEncode(ReturnUrl));
             }
-            if (!String.IsNullOrEmpty(UserName) && !String.IsNullOrWhiteSpace(ReturnUrl))
+            if (!String.IsNullOrEmpty(UserName) && Url.IsLocalUrl(ReturnUrl))
             {
                 Response.Redirect(ReturnUrl, false);
             }
@@ -214,8 +214,14 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
 
         [HttpPost]
         [SupportGobalization(Culture = "^(?:zh-cn|en-us|ja-jp|de-de|ko-kr)$")]
-        public JsonResult SignPhoneEN(string Mobile, string UserNameSelect)
+        public JsonResult SignPhoneEN(string Mobile, string UserNameSelect, string validateCode)
         {
+            //验证手机号验证码
+            var msgverify = CheckMobileValidateCodeUser(Mobile, validateCode, 1);
+            if (!string.IsNullOrEmpty(msgverify))
+            {
+                return new CommonJsonResult(-1, msgverify);
+            }
             var result = _accountService.SignPhoneEN(Mobile, System.Web.HttpUtility.UrlDecode(UserNameSelect));
             if (result.Success)
             {
@@ -747,7 +753,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
 
             if (result > 0)
             {
-                string _body = "尊敬的客户" + userName + ", 恭喜您在ZenmeTro网站注册成功!<br/>您的注册信息如下：<br/>会员登陆名称：" + userName + "<br/>会员登陆密码：" + password + "<br />";
+                string _body = "尊敬的客户" + userName + ", 恭喜您在ZenmeTro网站注册成功!<br/>您的注册信息如下：<br/>会员登陆名称：" + userName + "<br />";
 
                 Tools.NetMailSend(_mail, userName, "注册成功", _body, "");
 
@@ -1225,7 +1231,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
 
         [HttpPost]
         [SupportGobalization(Culture = "^(?:zh-cn|en-us|ja-jp|de-de|ko-kr)$")]
-        public ActionResult RegisterEn(string userName, string password, string confirm, string mobile, int type = 0)
+        public ActionResult RegisterEn(string userName, string password, string confirm, string mobile, string validateCode, int type = 0)
         {
             var _mail = userName.Trim();
             password = password.Trim();
@@ -1298,11 +1304,17 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                     return new CommonJsonResult(-1, "The mobile number is registered, please use another mobile number to register");
                 }
             }
+            //验证手机号验证码
+            var msgverify = CheckMobileValidateCodeUser(mobile, validateCode, 6);
+            if (!string.IsNullOrEmpty(msgverify))
+            {
+                return new CommonJsonResult(-1, msgverify);
+            }
             var result = _accountService.Register(userName, FormsAuthentication.HashPasswordForStoringInConfigFile(password, "md5"), password, mobile, _mail);
 
             if (result > 0)
             {
-                string _body = "Dear Customer" + userName + ", Congratulations on your registration on the ZenmeTro website!<br/> Your registration information is as follows:<br/>Member login name:" + userName + "<br/>Member login password:" + password + "<br />";
+                string _body = "Dear Customer" + userName + ", Congratulations on your registration on the ZenmeTro website!<br/> Your registration information is as follows:<br/>Member login name:" + userName + "<br />";
 
                 Tools.NetMailSend(_mail, userName, "registration success", _body, "");
                 SetLoginCookie(userName);

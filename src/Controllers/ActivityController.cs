@@ -96,7 +96,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
 
         public ActionResult Sign(string ReturnUrl)
         {
-            if (!string.IsNullOrEmpty(UserName) && !string.IsNullOrWhiteSpace(ReturnUrl))
+            if (!string.IsNullOrEmpty(UserName) && Url.IsLocalUrl(ReturnUrl))
             {
                 Response.Redirect(ReturnUrl);
             }
@@ -252,6 +252,11 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             if (RepeaterUserName(userName))
             {
                 return new CommonJsonResult(-1, "该邮箱已注册,请使用其它邮箱注册");
+            }
+            var checkCode = (CommonJsonResult)CheckMobileValidateCode(userName, code);
+            if (checkCode.Code != 0)
+            {
+                return checkCode;
             }
             var newUser = _accountService.Register(userName, FormsAuthentication.HashPasswordForStoringInConfigFile(password, "md5"), password, userName, "", companyName);
             if (newUser == 100)

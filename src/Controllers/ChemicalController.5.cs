@@ -178,9 +178,10 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
 
             if (supplierId == null)
             {
-                // int.Parse throws if CBSID is missing or not a number, so a request with neither
-                // supplierId nor CBSID fails here.
-                supplierId = int.Parse(Request.QueryString["CBSID"]);
+                // A request with neither supplierId nor a numeric CBSID gets the not-found view.
+                int cbsid;
+                if (!int.TryParse(Request.QueryString["CBSID"], out cbsid)) return View("NotSupportGobalization");
+                supplierId = cbsid;
             }
 
             var supplier = _supplierService.GetSupplier(new SupplierIdRequestToService(supplierId.Value), language);

@@ -498,7 +498,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                             ProductTitleEn = "<div class=\"grid-item\">  <div class=\"wrap-line\">";
                             ProductTitleEn += "<h3>Lastest Price from " + productNameEn.Rows[0]["ProdEName"] + " manufacturers</h3>";
                         }
-                        for (int ipse = 0; ipse < ProductSupplierEn.Rows.Count - 1; ipse++)
+                        for (int ipse = 0; ipse < ProductSupplierEn.Rows.Count; ipse++)
                         {
                             System.Data.DataRow[] drImage = ProductSupplierImage.Select("TelvaLioProductOfSuppliersID=" + ProductSupplierEn.Rows[ipse]["ID"].ToString());
 

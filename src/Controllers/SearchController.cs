@@ -116,14 +116,13 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                     // The ideographic full stop is replaced with a comma before parsing. The
                     // keyword is URL-decoded once more here, so a value that was encoded twice
                     // still reaches the parser as plain text.
-                    keyWord += HttpUtility.UrlDecode(keyword).Replace("。", ",");
+                    keyWord += QueryParserBase.Escape(HttpUtility.UrlDecode(keyword).Replace("。", ","));
 
 
                     Analyzer analyzer = new StandardAnalyzer(Lucene.Net.Util.LuceneVersion.LUCENE_48);
                     QueryParser parser = new QueryParser(Lucene.Net.Util.LuceneVersion.LUCENE_48, "MainText", analyzer);
-                    // QueryParser treats the combined string as query syntax. Unbalanced quotes or
-                    // brackets in the keyword make Parse throw, and the finally block still
-                    // disposes the searcher and the directory.
+                    // QueryParser treats the combined string as query syntax. The keyword is escaped
+                    // above, so its quotes, brackets and wildcards are read as plain text.
                     Query query = parser.Parse(keyWord);
                     // The collector keeps every hit up to the end of the requested page, because
                     // TopDocs(start, size) can only slice what was collected. Page 3 with size 10
@@ -904,10 +903,11 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                 {
                     return Redirect("/Search.aspx?keyword=" + kwd);
                 }
+                // productView stays null when a CB number search returns nothing, or when there
+                // was no keyword. The empty view keeps TotalProduct and the view rendering from
+                // failing.
+                if (productView == null) { productView = new ProductSearchResultView(); }
                 SaveNewCustVisitInfo(Request.UserHostAddress, Request.Cookies["userName"] == null ? "" : Request.Cookies["userName"].Value, "DirectSalesProductList.aspx", string.IsNullOrEmpty(CBNumber) ? KeyWord : CBNumber, page.ToString(), searchCond.Count == 0 ? "" : string.Join(",", searchCond));
-                // This line assumes productView is set. SearchDirectProduct returns true whenever
-                // it leaves productView null with a keyword, but a CB number search that finds
-                // nothing can still leave it null here.
                 pager.SetPages(productView.TotalProduct);
                 if (page <= 1)
                 {

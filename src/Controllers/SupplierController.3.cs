@@ -51,7 +51,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                     if (ds != null&&ds.Tables.Count>0)
                     {
                         ViewBag.dtImageProduct = ds.Tables[0];
-                        ViewBag.dtImageProductPrice = ds.Tables[1];
+                        ViewBag.dtImageProductPrice = ds.Tables.Count > 1 ? ds.Tables[1] : new DataTable();
                     }
                     ViewBag.productDescription = _chemicalService.GetProductDescription(chemicalDetail.Id);
                 }

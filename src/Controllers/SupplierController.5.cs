@@ -47,8 +47,9 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             string start = Request.QueryString["start"];
             ChemicalIdAndProviceIdRequestToService request = new ChemicalIdAndProviceIdRequestToService();
             request.ChemicalId = chemicalId;
-            // Without ProvID the province defaults to 1001.
-            request.ProviceId = string.IsNullOrEmpty(provID)?1001:int.Parse(provID);
+            // Without a numeric ProvID the province defaults to 1001.
+            int provinceId;
+            request.ProviceId = int.TryParse(provID, out provinceId) ? provinceId : 1001;
             // The "start" query value is 1-based and the pager index is 0-based, so start=3 gives
             // index 2. A missing value gives index 0.
             var index = string.IsNullOrEmpty(start) ? 0 : int.Parse(start) - 1;
@@ -57,7 +58,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             ViewBag.Pager = pager;
             // Uses the same 1001 default as the request, so the area the view marks as selected
             // matches the suppliers listed.
-            ViewBag.AreaId = string.IsNullOrEmpty(provID) ? 1001 : int.Parse(provID);
+            ViewBag.AreaId = request.ProviceId;
             ViewBag.ShowHtmlState = 0;
             ViewBag.productNum = chemicalViewModel.dangerProductNum;
             ViewBag.CompanyAuthenticationID = "";

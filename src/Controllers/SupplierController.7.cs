@@ -50,7 +50,8 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                     var subStrs = company.Split('|');
                     iqc.CBSID = subStrs[0];
                     iqc.WUEQID = subStrs[1];
-                    tos[i++] = subStrs[2];
+                    var supplier = _supplierService.GetSupplier(new SupplierIdRequestToService(int.Parse(subStrs[0])), language);
+                    tos[i++] = supplier == null ? null : supplier.Email;
                     iqcs.Add(iqc);
                 }
                 var emailContents = _inquiryService.GetInquiryContent(iqcs, language);

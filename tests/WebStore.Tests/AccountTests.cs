@@ -40,6 +40,12 @@ namespace WebStore.Tests
             Assert.True(Convert.ToInt64(Site.Scalar("telvalio", "SELECT COUNT(*) FROM LoginRecord WHERE UserName='T4buyer' AND Status=0")) >= 1);
             var response = await _site.Http.GetAsync("/UserManager/Login.aspx?ReturnUrl=%2FAccount%2Findex");
             Assert.Equal("/Account/index", response.Headers.Location.OriginalString);
+            response = await _site.Http.GetAsync("/UserManager/Login.aspx?ReturnUrl=https%3A%2F%2Fwww.example.com%2F");
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            response = await _site.Http.GetAsync("/Account/Sign_Merchant?cid=T4&bid=1&ReturnUrl=https%3A%2F%2Fwww.example.com%2F");
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            response = await _site.Http.GetAsync("/Account/Sign_Merchant?cid=T4&bid=1&ReturnUrl=%2FAccount%2Findex");
+            Assert.Equal("/Account/index", response.Headers.Location.OriginalString);
         }
 
         [Fact]
@@ -79,10 +85,18 @@ namespace WebStore.Tests
             Assert.Equal(HttpStatusCode.OK, status);
             for (var i = 0; i < 20 && !MailBodies().Contains("会员登陆名称：t4reg@example.com"); i++) await Task.Delay(250);
             Assert.Contains("会员登陆名称：t4reg@example.com", MailBodies());
+            Assert.DoesNotContain("会员登陆密码：Test1234abc", MailBodies());
             (_, body) = await _site.Post("/Account/Register", fields);
             Assert.Equal((-1, "该邮箱已注册,请使用其它邮箱注册"), Answer(body));
-            (_, body) = await _site.Post("/Account/RegisterEn", ("type", "0"), ("userName", "t4regen@example.com"), ("password", "Test1234abc"), ("confirm", "Test1234abc"), ("mobile", "13900004102"));
+            var english = new[] { ("type", "0"), ("userName", "t4regen@example.com"), ("password", "Test1234abc"), ("confirm", "Test1234abc"), ("mobile", "13900004102"), ("validateCode", "000000") };
+            (_, body) = await _site.Post("/Account/RegisterEn", english);
+            Assert.Equal((-1, "验证失败,请重新获取验证码"), Answer(body));
+            Site.Scalar("telvalio", "INSERT INTO MobileValidateCode_User(mobile, code, inputTime, type) VALUES ('13900004102', '414244', NOW(), 6)");
+            english[5] = ("validateCode", "414244");
+            (_, body) = await _site.Post("/Account/RegisterEn", english);
             Assert.Equal((0, "registration success"), Answer(body));
+            for (var i = 0; i < 20 && !MailBodies().Contains("Member login name:t4regen@example.com"); i++) await Task.Delay(250);
+            Assert.DoesNotContain("Member login password:Test1234abc", MailBodies());
         }
 
         [Fact]
@@ -109,6 +123,14 @@ namespace WebStore.Tests
             Assert.Equal((0, "登录成功"), Answer(body));
             (_, body) = await _site.Post("/Account/GetLoginStatus");
             Assert.Equal((0, "13900004201"), Answer(body));
+            var english = new Site();
+            (_, body) = await english.Post("/Account/SignPhoneEN", ("Mobile", "13900004302"), ("UserNameSelect", "T4wx"), ("validateCode", "000000"));
+            Assert.Equal((-1, "验证失败,请重新获取验证码"), Answer(body));
+            Site.Scalar("telvalio", "INSERT INTO MobileValidateCode_User(mobile, code, inputTime, type) VALUES ('13900004302', '434343', NOW(), 1)");
+            (_, body) = await english.Post("/Account/SignPhoneEN", ("Mobile", "13900004302"), ("UserNameSelect", "T4wx"), ("validateCode", "434343"));
+            Assert.Equal((0, "login successful"), Answer(body));
+            (_, body) = await english.Post("/Account/GetLoginStatus");
+            Assert.Equal((0, "T4wx"), Answer(body));
         }
 
         [Fact]

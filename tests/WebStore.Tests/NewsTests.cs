@@ -61,6 +61,7 @@ namespace WebStore.Tests
             Assert.Contains("<h3>See also</h3>", body);
             Assert.Contains("Lastest Price from T7Ethyl acetate A manufacturers", body);
             Assert.Contains("US $12.50-30.00</b>/kg", body);
+            Assert.Contains("<strong>T7Ethyl acetate last</strong>", body);
         }
     }
 }

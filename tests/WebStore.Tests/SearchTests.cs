@@ -27,6 +27,9 @@ namespace WebStore.Tests
             Assert.Contains("MFCD89001", body);
             Assert.Contains("GN 1 | GW 1 | MSDS 1 | global 2 | reagent 5", body);
             Assert.Equal(1L, Convert.ToInt64(Site.Scalar("chembook", "SELECT COUNT(*) FROM LogInfo WHERE PageUrl='MSearchCN' AND SearchValue='T8Benzoic' AND SearchCount='1'")));
+            (status, body) = await _site.Get("/Search.aspx?keyword=%22T8Benzoic");
+            Assert.Equal(HttpStatusCode.OK, status);
+            Assert.Contains("CB89001", body);
 
             _site.Http.DefaultRequestHeaders.Add("X-Requested-With", "XMLHttpRequest");
             var (_, json) = await _site.Get("/Search.aspx?keyword=89-00-2");
@@ -122,6 +125,9 @@ namespace WebStore.Tests
             Assert.Equal("/Search.aspx?keyword=T8nothing", unknown.Headers.Location!.OriginalString);
             var none = await _site.Http.GetAsync("/DirectSalesProductList.aspx");
             Assert.Equal("/ProductIndex.aspx", none.Headers.Location!.OriginalString);
+            var (status, body) = await _site.Get("/DirectSalesProductList.aspx?cbn=T8nothing");
+            Assert.Equal(HttpStatusCode.OK, status);
+            Assert.Contains("<h1>产品查询</h1>", body);
         }
 
         [Fact]

@@ -202,6 +202,20 @@ namespace WebStore.Tests
             Assert.Contains("AcetoneT9", html);
             Assert.Contains("67-64-1", html);
             Assert.Contains("T9要500ml", html);
+
+            mailStart = new FileInfo(MailLog).Length;
+            await _site.Post("/Supplier/InquirySuccess/zh-cn", ("ChemId", "CB9901"), ("Name", "T9张三"), ("CompanyName", "T9采购"),
+                ("Tel", "0571-9999"), ("Email", "t9buyer@example.com"), ("Demand", "T9要1L"), ("Companys", "9901|" + wueqid + "|t9other@example.com"));
+            mail = "";
+            for (int i = 0; i < 20 && !mail.Contains("To: t9a@example.com'") && !mail.Contains("t9other@example.com"); i++)
+            {
+                await Task.Delay(250);
+                using var stream = new FileStream(MailLog, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                stream.Seek(mailStart, SeekOrigin.Begin);
+                mail = new StreamReader(stream).ReadToEnd();
+            }
+            Assert.Contains("To: t9a@example.com'", mail);
+            Assert.DoesNotContain("t9other@example.com", mail);
         }
 
         [Fact]

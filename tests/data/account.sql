@@ -1,7 +1,7 @@
 -- Rows of the account tests (issue 4): own members, inquiries for the member centre, a province with a city,
 -- and no rows left from earlier runs (registrations, phone logins, free-member applications, WeChat notices).
 DELETE FROM TelvaLioUser WHERE user_name IN ('t4reg@example.com', 't4regen@example.com', '13900004201');
-DELETE FROM MobileValidateCode_User WHERE mobile IN ('13900004101', '13900004201');
+DELETE FROM MobileValidateCode_User WHERE mobile IN ('13900004101', '13900004102', '13900004201', '13900004302');
 DELETE FROM LoginRecord WHERE UserName IN ('T4pwd', 'T4wx');
 DELETE FROM FreeMemberApply WHERE UserName = 'T4pwd';
 DELETE FROM WeiXinSubscribeMsg WHERE OpenID = 'oT4wxOpenId';
