@@ -98,7 +98,7 @@ namespace Com.ZenmeTro.M.WebStore
         public static string GetCookieValue(this HttpContextBase hcb, string name)
         {
             string value = null;
-            var envoyCookie = hcb.Response.Cookies[name];
+            var envoyCookie = hcb.Request.Cookies[name];
             if (envoyCookie != null)
                 value = envoyCookie.Value;
             return value;
@@ -195,7 +195,7 @@ namespace Com.ZenmeTro.M.WebStore
             string[] ips = ip.Split('.');
             if (ips.Length != 4)
                 return false;
-            return ips.Select(p => int.Parse(p.Trim())).All(t => t <= 255);
+            return ips.All(p => int.TryParse(p.Trim(), out int t) && t <= 255);
         }
         public static string GetUserIP()
         {
@@ -216,7 +216,7 @@ namespace Com.ZenmeTro.M.WebStore
                         string[] temparyip = result.Split(",;".ToCharArray());
                         foreach (string t in temparyip)
                         {
-                            string chartIp = t.Substring(0, 7);
+                            string chartIp = t.Length < 7 ? t : t.Substring(0, 7);
                             if (IsIP(t) && t.Substring(0, 3) != "10." && chartIp != "192.168" &&
                                 chartIp != "172.16.")
                             {

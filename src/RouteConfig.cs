@@ -597,7 +597,7 @@ namespace Com.ZenmeTro.M.WebStore
                name: "DrugsManualZH-CN",
                url: "{id}_MDSMS.htm",
                defaults: new { controller = "DrugsManual", action = "Index", language ="zh-cn" },
-               constraints: new { language = "^(?:zh-cn|en-us|ja-jp|de-de|ko-kr)$", id = "^[a-zA-Z0-6]{1,}$" }
+               constraints: new { language = "^(?:zh-cn|en-us|ja-jp|de-de|ko-kr)$", id = "^[a-zA-Z0-9]{1,}$" }
             );
             
             // The id class includes a dash character alongside ASCII letters and digits.

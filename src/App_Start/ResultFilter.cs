@@ -32,9 +32,9 @@ namespace Com.ZenmeTro.M.WebStore.App_Start
         {
             Type Source = filterContext.Controller.GetType();
             object _actionName = filterContext.RouteData.Values["action"];
-            // The action is matched by name, ignoring case, and the first public method with that
-            // name is used, so overloads share whatever attributes that first one carries.
-            var Method = Source.GetMethods().FirstOrDefault(o => o.Name.ToLower() == _actionName.ToString().ToLower());
+            // The action is matched by method name or [ActionName], ignoring case, and the first public
+            // method with that name is used, so overloads share whatever attributes that first one carries.
+            var Method = Source.GetMethods().FirstOrDefault(o => (o.GetCustomAttribute<ActionNameAttribute>(false)?.Name ?? o.Name).ToLower() == _actionName.ToString().ToLower());
             var HasNoOverWrite = Method.IsDefined(typeof(NoOverWriteAttibute), false);
             var HasOverWrite = Method.IsDefined(typeof(OverWriteAttibute), false);
             // Attributes on the method take precedence over the controller's. OverWrite wins over

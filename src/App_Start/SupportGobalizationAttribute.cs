@@ -74,7 +74,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start
                     filterContext.Result = objViewResult;
                     // Buffered output is discarded so only the fallback view is sent.
                     filterContext.HttpContext.Response.Clear();//清除所有已缓冲的输出
-                    filterContext.HttpContext.Response.StatusCode = 302;
+                    filterContext.HttpContext.Response.StatusCode = 200;
                 }
                 else
                 {

@@ -497,7 +497,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start
         {
             string smtpName = ConfigurationManager.AppSettings["SmtpHost"];
             string mailFrom = "noreply@zenmetro.example";
-            string mailFromPwd = "YOUR_SMTP_PASSWORD";
+            string mailFromPwd = ConfigurationManager.AppSettings["SmtpPassword"];
             string fromUserName = "ZenmeTro";
 
             return NetMailSend(smtpName, mailFrom, mailFromPwd, fromUserName, mailTo, toUserName, mailSubject, mailBody, strFileName);
@@ -709,11 +709,14 @@ namespace Com.ZenmeTro.M.WebStore.App_Start
         public static string GetUserPassword(int id)
         {
             string[] arr = { "a", "b", "c", "d", "e", "f", "g", "h", "i", "g", "k", "l", "m", "n", "o", "p", "q", "r", "s", "t", "u", "v", "w", "x", "y", "z" };
-            Random r1 = new Random(id % arr.Length);
-            int t1 = r1.Next(arr.Length);
-            int t2 = r1.Next(arr.Length);
-            Random r2 = new Random(id);
-            string str_rand = r2.Next().ToString();
+            byte[] rand = new byte[6];
+            using (var rng = new System.Security.Cryptography.RNGCryptoServiceProvider())
+            {
+                rng.GetBytes(rand);
+            }
+            int t1 = rand[0] % arr.Length;
+            int t2 = rand[1] % arr.Length;
+            string str_rand = (BitConverter.ToInt32(rand, 2) & int.MaxValue).ToString();
             if (str_rand.Length <= 6)
             {
                 return arr[t1] + arr[t2] + str_rand.PadLeft(6, '0');

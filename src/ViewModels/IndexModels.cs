@@ -13,7 +13,7 @@ namespace Com.ZenmeTro.M.WebStore.ViewModels
         [StringLength(50, ErrorMessageResourceType = typeof(Resources.Account), ErrorMessageResourceName = "StringLength")]
         public string Fax { get; set; }
         [Required(ErrorMessageResourceType = typeof(Resources.Account), ErrorMessageResourceName = "Required")]
-        [RegularExpression(@"^[a-z0-9]([a-z0-9]*[-_]?[a-z0-9]+)*@([a-z0-9]*[-_]?[a-z0-9]+)+[\.][a-z]{2,3}([\.][a-z]{2})?$", ErrorMessageResourceType = typeof(Resources.Account), ErrorMessageResourceName = "InvalidEmail")]
+        [RegularExpression(@"^[a-zA-Z0-9]+([-_.][a-zA-Z0-9]+)*@[a-zA-Z0-9]+([-_.][a-zA-Z0-9]+)*[\.][a-zA-Z]{2,}$", ErrorMessageResourceType = typeof(Resources.Account), ErrorMessageResourceName = "InvalidEmail")]
         public string Email { get; set; }
         public string Demand { get; set; }
         public string ChemId { get; set; }

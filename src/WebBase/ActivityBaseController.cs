@@ -24,7 +24,7 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
             {
                 if (o != "code")
                 {
-                    string data = o + "=" + request[o];
+                    string data = o + "=" + HttpUtility.UrlEncode(request[o]);
                     querys.Add(data);
                 }
                 return true;
@@ -117,6 +117,8 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
 
             //获取动态行为描述器
             ActionDescriptor actionDescriptor = FindAction(controllerContext, controllerDescriptor, actionName);
+            if (actionDescriptor == null)
+                return false;//未知行为,交给HandleUnknownAction
             //action上是否有需要登录标签
             bool action = actionDescriptor.GetCustomAttributes(typeof(NeedLoginAttribute), false).Length > 0;
             if (!action)
@@ -127,7 +129,7 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
                 if (!controller)
                     isTrue = false;//不需要身份校验
 
-                bool actionIgnore = actionDescriptor.GetCustomAttributes(typeof(NeedLoginAttribute), false).Length > 0;
+                bool actionIgnore = actionDescriptor.GetCustomAttributes(typeof(NoNeedLoginAttribute), false).Length > 0;
                 if (actionIgnore)
                     isTrue = false;
             }

@@ -57,7 +57,7 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
 
         public bool IsWeChat
         {
-            get { return Request.UserAgent.ToLower().Contains("micromessenger"); }
+            get { return Request.UserAgent != null && Request.UserAgent.ToLower().Contains("micromessenger"); }
         }
 
         /// <summary>
@@ -214,7 +214,7 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
                     r = false;
                 else
                 {
-                    bool isHasNeedLoginOnmethod1 = filterContext.ActionDescriptor.GetCustomAttributes(typeof(NeedLoginAttribute), false).Length > 0;
+                    bool isHasNeedLoginOnmethod1 = filterContext.ActionDescriptor.GetCustomAttributes(typeof(NoNeedLoginAttribute), false).Length > 0;
                     if (isHasNeedLoginOnmethod1)
                         r = false;
                 }

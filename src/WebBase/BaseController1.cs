@@ -17,7 +17,7 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
 
         protected override void OnActionExecuting(ActionExecutingContext filterContext)
         {
-            FromWechat = filterContext.HttpContext.Request.UserAgent.ToLower().Contains("micromessenger");
+            FromWechat = filterContext.HttpContext.Request.UserAgent != null && filterContext.HttpContext.Request.UserAgent.ToLower().Contains("micromessenger");
             ViewBag.FromWechat = FromWechat;
             base.OnActionExecuting(filterContext);
         }

@@ -22,7 +22,7 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
 
                 if (o != "code")
                 {
-                    var item = o + "=" + request[o];
+                    var item = o + "=" + System.Web.HttpUtility.UrlEncode(request[o]);
                     querys.Add(item);
                 }
 
@@ -58,7 +58,7 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
                 {
                     return base.InvokeAction(controllerContext, actionName);
                 }
-                bool isWechat = controllerContext.HttpContext.Request.UserAgent.ToLower().Contains("micromessenger");
+                bool isWechat = controllerContext.HttpContext.Request.UserAgent != null && controllerContext.HttpContext.Request.UserAgent.ToLower().Contains("micromessenger");
                 if (isWechat)
                 {
                     if (WxApiInit(controllerContext, wechatController))
@@ -122,6 +122,8 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
             bool r = true;
             var controllerDescriptor = base.GetControllerDescriptor(controllerContext);
             var actionDescriptor = base.FindAction(controllerContext, controllerDescriptor, actionName);
+            if (actionDescriptor == null)
+                return false;
             //获取Action是否标记NeedLogin属性
             bool isHasNeedLoginOnmethod = actionDescriptor.GetCustomAttributes(typeof(NeedLoginAttribute), false).Length > 0;
             //如果没有需要检查的属性，则看控制器的属性
@@ -132,7 +134,7 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
                     r = false;
                 else
                 {
-                    bool isHasNeedLoginOnmethod1 = actionDescriptor.GetCustomAttributes(typeof(NeedLoginAttribute), false).Length > 0;
+                    bool isHasNeedLoginOnmethod1 = actionDescriptor.GetCustomAttributes(typeof(NoNeedLoginAttribute), false).Length > 0;
                     if (isHasNeedLoginOnmethod1)
                         r = false;
                 }

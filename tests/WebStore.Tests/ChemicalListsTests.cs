@@ -178,6 +178,7 @@ namespace WebStore.Tests
             Assert.Contains("T6供应商01", manual);
             Assert.Contains("T6 2005版 用法用量", await Page("/T6aspirin_YWYYSJK.htm"));
             Assert.Contains(NotSupported, await Page("/T6none_MDSMS.htm"));
+            Assert.Contains("<h1>T6布洛芬</h1>", await Page("/T6ibuprofen789_MDSMS.htm"));
         }
     }
 }

@@ -47,10 +47,10 @@ namespace WebStore.Tests
         }
 
         [Fact]
-        public async Task Culture_gate_answers_NotSupportGobalization_with_302()
+        public async Task Culture_gate_answers_NotSupportGobalization_as_a_page()
         {
             var (status, body) = await _site.Get("/Quote/Index/en-us/1");
-            Assert.Equal(HttpStatusCode.Redirect, status);
+            Assert.Equal(HttpStatusCode.OK, status);
             Assert.Contains("not available in this language", body);
             Assert.Contains("en-us", body);
         }

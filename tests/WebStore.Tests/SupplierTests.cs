@@ -216,6 +216,10 @@ namespace WebStore.Tests
             Assert.Contains("Name不能为空", body);
             Assert.Contains("电子邮件格式不正确", body);
             Assert.Equal(0L, Convert.ToInt64(Site.Scalar("chembook", "SELECT COUNT(*) FROM WebUserEnquiryContent WHERE UserName = 'T9buyer'")));
+            // an email with capitals, dots and a long ending passes the email rule
+            (_, body) = await _site.Post("/Supplier/InquirySuccess/zh-cn", ("ChemId", "CB9901"), ("Name", "T9张三"), ("CompanyName", "T9采购"),
+                ("Tel", "0571-9999"), ("Email", "T9.Buyer@Mail.Example.info"), ("Companys", "9901|1|t9a@example.com"));
+            Assert.Contains("询价单已发送给所选供应商", body);
         }
     }
 

@@ -44,7 +44,8 @@ INSERT INTO ChemBookSpectrum (CAS, SpectrumType, CBNumber, ImageUrl) VALUES
   ('69900-01-1', '1HNMR', 'CB69001', '/img/t6-1hnmr.png'), ('69900-01-1', 'IR', 'CB69001', '/img/t6-ir.png');
 
 INSERT INTO ChemBookDrugsManual (NameKey, Is2005, CBNumber, ProdName, Content) VALUES
-  ('T6aspirin', 0, 'CB69001', 'T6阿司匹林', 'T6 用于解热镇痛'), ('T6aspirin', 1, 'CB69001', 'T6阿司匹林2005', 'T6 2005版 用法用量');
+  ('T6aspirin', 0, 'CB69001', 'T6阿司匹林', 'T6 用于解热镇痛'), ('T6aspirin', 1, 'CB69001', 'T6阿司匹林2005', 'T6 2005版 用法用量'),
+  ('T6ibuprofen789', 0, 'CB69001', 'T6布洛芬', 'T6 用于消炎');
 
 INSERT INTO ReWriteUrl (ID, Url) VALUES ('T6old', '/ProductCatalog_EN.htm');
 INSERT INTO ChemicalNews (NEWID, CBNumber, Title, WebUrl, InputTime) VALUES (69001, 'CB69001', 'T6乙醇 行情', 'News/69001.htm', '2099-01-01');

@@ -137,10 +137,9 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
             this.Content = content;
             this.FromUserName = from;
             this.ToUserName = to;
-            // CreateTime is set from DateTime.Now.Ticks, which counts 100-nanosecond intervals
-            // since year 1, not seconds, so it is far larger than a Unix timestamp; keep the same
-            // source in every reply type if it is changed.
-            this.CreateTime = System.DateTime.Now.Ticks;
+            // CreateTime is a Unix timestamp in seconds; keep the same source in every reply type
+            // if it is changed.
+            this.CreateTime = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             this.MsgType = "text";
         }
     }
@@ -161,7 +160,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
             this.MediaId = mediaId;
             this.FromUserName = from;
             this.ToUserName = to;
-            this.CreateTime = System.DateTime.Now.Ticks;
+            this.CreateTime = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             this.MsgType = "image";
         }
     }
@@ -182,7 +181,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
             this.MediaId = mediaId;
             this.FromUserName = from;
             this.ToUserName = to;
-            this.CreateTime = System.DateTime.Now.Ticks;
+            this.CreateTime = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             this.MsgType = "voice";
         }
     }
@@ -215,7 +214,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
             this.MediaId = mediaId;
             this.FromUserName = from;
             this.ToUserName = to;
-            this.CreateTime = System.DateTime.Now.Ticks;
+            this.CreateTime = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             this.MsgType = "video";
         }
     }
@@ -247,7 +246,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
             this.Articles = articles.ToArray();
             this.FromUserName = from;
             this.ToUserName = to;
-            this.CreateTime = System.DateTime.Now.Ticks;
+            this.CreateTime = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             this.MsgType = "news";
         }
     }
@@ -552,12 +551,13 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
             get
             {
                 // The token is fetched from the code only while none is held; otherwise it is
-                // refreshed, and a full code exchange is the fallback when refreshing fails.
+                // refreshed once it has expired (a restored token's expiry is unknown, and its
+                // constructor checks it), and a full code exchange is the fallback when refreshing fails.
                 if (!string.IsNullOrEmpty(this.code) && string.IsNullOrEmpty(this.access_token))
                 {
                     this.GetAccessToken();
                 }
-                else if (this.expiresTokenAt >= System.DateTime.Now)
+                else if (this.expiresTokenAt != System.DateTime.MinValue && this.expiresTokenAt < System.DateTime.Now)
                 {
                     if (!this.RefreshAccessToken())
                     {
