@@ -162,11 +162,13 @@ namespace WebStore.Tests
             Assert.Contains("公司名称不能为空", (await wechat.Post("/Activity/Register/Register", ("userName", "13900011001"), ("password", "Test1234abc"), ("code", code))).Body);
             var fields = new[] { ("userName", "13900011001"), ("password", "Test1234abc"), ("code", code), ("companyName", "T11注册公司") };
             Assert.Contains("手机验证码错误", (await wechat.Post("/Activity/Register/Register", fields[0], fields[1], ("code", "000000"), fields[3])).Body);
+            Assert.Contains("\"Code\":0", (await wechat.Post("/Activity/Register/CheckMobileValidateCode", ("Mobile", "13900011001"), ("ValidateCode", code))).Body);
             Assert.Contains("注册成功", (await wechat.Post("/Activity/Register/Register", fields)).Body);
             Assert.Equal("oT11reg", Site.Scalar("telvalio", "SELECT OpenID FROM TelvaLioUser WHERE user_name='13900011001' AND CompanyName_CN='T11注册公司'"));
-            Assert.Contains("\"Code\":-1", (await wechat.Post("/Activity/Register/Register", fields)).Body);
-            Assert.Contains("\"Code\":0", (await wechat.Post("/Activity/Register/CheckMobileValidateCode", ("Mobile", "13900011001"), ("ValidateCode", code))).Body);
             Assert.Equal("", Site.Scalar("telvalio", "SELECT code FROM MobileValidateCode_User WHERE mobile='13900011001' AND type=0"));
+            Assert.Contains("手机验证码错误", (await wechat.Post("/Activity/Register/Register", fields)).Body);
+            Site.Scalar("telvalio", "UPDATE MobileValidateCode_User SET code=@code WHERE mobile='13900011001' AND type=0", ("@code", code));
+            Assert.Contains("\"Code\":-1", (await wechat.Post("/Activity/Register/Register", fields)).Body);
         }
 
         [Fact]

@@ -188,7 +188,8 @@ namespace WebStore.Tests
             var other = await _site.Http.GetAsync("/Merchant/DirectSalesProductList.aspx?cid=1&bid=46&cbn=CB89001");
             Assert.Equal("/DirectSalesProductGuide.aspx", other.Headers.Location!.OriginalString);
             var several = await _site.Http.GetAsync("/Merchant/DirectSalesProductList.aspx?cid=30623&bid=46&kwd=T8Twin");
-            Assert.Equal("/Ajax/Search/DirectSalesProductGuide?cbsid=30623&brandid=46", several.Headers.Location!.OriginalString);
+            Assert.Equal("/Ajax/Merchant/DirectSalesProductGuide?cbsid=30623&brandid=46", several.Headers.Location!.OriginalString);
+            Assert.Equal(HttpStatusCode.OK, (await _site.Http.GetAsync(several.Headers.Location)).StatusCode);
             var (status, list) = await _site.Get("/Merchant/DirectSalesProductList.aspx?cid=30623&bid=46&cbn=T8Benzoic");
             Assert.Equal(HttpStatusCode.OK, status);
             Assert.Contains("<h1>3A 产品查询</h1>", list);

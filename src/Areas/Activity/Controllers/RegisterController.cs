@@ -34,6 +34,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Activity.Controllers
             code = (code ?? "").Trim();
             //服务端表单验证
             List<string> arr = new List<string>();
+            MobileValidateCodeViewModel codeModel = null;
             if (string.IsNullOrWhiteSpace(companyName))
             {
                 arr.Add("公司名称不能为空");
@@ -67,8 +68,8 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Activity.Controllers
                 {
                     // The code must be the one sent to this phone (SendMobileValidateCode), within
                     // the 30 minutes CheckMobileValidateCode allows.
-                    MobileValidateCodeViewModel model = _accountService.GetMobileValidateCodeViewModel(userName);
-                    if (model == null || model.Code != code || (DateTime.Now - model.InputTime).TotalMinutes > 30)
+                    codeModel = _accountService.GetMobileValidateCodeViewModel(userName);
+                    if (codeModel == null || codeModel.Code != code || (DateTime.Now - codeModel.InputTime).TotalMinutes > 30)
                     {
                         arr.Add("手机验证码错误或已过期");
                     }
@@ -108,6 +109,9 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Activity.Controllers
                 int dd = _accountService.Register(userName, System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(password, "md5"), password, userName, "", companyName);
                 if (dd > 0)
                 {
+                    // the code is used up by the registration (CheckMobileValidateCode leaves it for this step)
+                    codeModel.Code = "";
+                    _accountService.UpdateMobileValidateCode(codeModel);
                     SetLoginCookie(userName);
                     CustomUserSession.ReLogin(userName);
                     if (wxuser != null && wxuser.subscribe == 1 && !string.IsNullOrEmpty(wxuser.openid))
@@ -155,9 +159,6 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Activity.Controllers
 
             if ((DateTime.Now - model.InputTime).TotalMinutes > 30)
                 return new CommonJsonResult(-1, "验证码已过期");
-
-            model.Code = "";
-            _accountService.UpdateMobileValidateCode(model);
 
             return new CommonJsonResult(0, "");
         }

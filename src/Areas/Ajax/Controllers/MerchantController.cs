@@ -139,7 +139,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Ajax.Controllers
             {
                 // Reached when the keyword matches several catalogue numbers, or none, so the user
                 // can choose from the guide instead.
-                return Redirect("/Ajax/Search/DirectSalesProductGuide?cbsid=" + cbsid + "&brandid=" + brand);
+                return Redirect("/Ajax/Merchant/DirectSalesProductGuide?cbsid=" + cbsid + "&brandid=" + brand);
             }
 
             SaveNewCustVisitInfo(Request.UserHostAddress, Request.Cookies["userName"] == null ? "" : Request.Cookies["userName"].Value, "Merchant/DirectSalesProductList.aspx?cid=" + cbsid + "&bid=" + brand.ToString(), string.IsNullOrEmpty(cbnumber) ? keyWord : cbnumber, page.ToString(), lst.Count == 0 ? "" : string.Join(",", lst));
