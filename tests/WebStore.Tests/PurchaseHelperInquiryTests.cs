@@ -108,9 +108,15 @@ namespace WebStore.Tests
             Assert.Contains(Value("SELECT Operator FROM ChinaBuyOfOperator WHERE UserName='T13sales@example.com'"), new[] { "王芳", "赵强", "李明" });
             (_, body) = await _site.Post(P + "GlobalDelegateInquiry", ("str", str));
             Assert.Equal(-2, Answer(body).Code);
+            await _site.Post(P + "GlobalDelegateInquiryToSupplier", ("str", "{\"Cas\":\"139131-13-8\",\"CBSID\":\"139001\",\"Number\":\"1\",\"Unit\":2,\"Email\":\"t13known@example.com\",\"Name\":\"T13 Other\"}"));
+            Assert.Equal("T13联系人|t13known@example.com", Value("SELECT CONCAT(Contact,'|',Email) FROM PurchaseHelperContact WHERE Owner='T13sales@example.com'"));
             Assert.Equal("success", (await _site.Post(P + "DeletegateInquiryNoSession_EN", ("Cas", "139131-13-8"), ("ProductName", ""), ("Remark", "T13"),
                 ("Email", "t13known@example.com"), ("UISource", "M"), ("Quantity", "5"), ("PackageUnitId", "2"))).Body);
             var guest = new Site();
+            Assert.Equal("邮箱格式不正确", (await guest.Post(P + "DeletegateInquiryNoSession_EN", ("Cas", "139131-13-8"), ("ProductName", ""), ("Remark", "T13"),
+                ("Email", "t13new.example.com"), ("UISource", "M"), ("Quantity", "5"), ("PackageUnitId", "2"))).Body);
+            Assert.Equal(-1, Answer((await guest.Post(P + "GlobalDelegateInquiry", ("str", str.Replace("t13known@example.com", "")))).Body).Code);
+            Assert.Equal("0", Value("SELECT COUNT(*) FROM TelvaLioUser WHERE user_name IN ('t13new.example.com', '')"));
             Assert.Equal("success", (await guest.Post(P + "DeletegateInquiryNoSession_EN", ("Cas", "139131-13-8"), ("ProductName", ""), ("Remark", "T13"),
                 ("Email", "t13new@example.com"), ("UISource", "M"), ("Quantity", "5"), ("PackageUnitId", "2"))).Body);
             Assert.Equal(HttpStatusCode.OK, (await guest.Get("/Account/ChangePassword")).Status);
@@ -133,6 +139,7 @@ namespace WebStore.Tests
                 "\"code\":\"clUbWvP+9STAy4QFUvNQfg==\",\"qty\":1,\"price\":\"88\",\"sourcetype\":6,\"purity\":\"99.5%\",\"required\":[{\"number\":500,\"unit\":1}]}";
             Assert.Equal("{\"Success\":false,\"IdOfInquiry\":0,\"Msg\":\"未登录\",\"PackageId\":0}", (await _site.Post(P + "DelegateInquiryDirectOrder", ("str", str))).Body);
             await _site.Login("T13buyer", "Test1234abc");
+            Assert.Equal("{\"Success\":false,\"IdOfInquiry\":0,\"Msg\":\"添加询价发生异常\",\"PackageId\":0}", (await _site.Post(P + "DelegateInquiryDirectOrder", ("str", ""))).Body);
             var (_, page) = await _site.Get(P + "AddDirectInquiry?cbnumber=CB13001&usercode=clUbWvP@9STAy4QFUvNQfg==&cas=139130-13-5");
             Assert.Contains("<td>T13直销商</td>", page);
             Assert.Contains("<td>150.00</td>", page);
@@ -147,9 +154,16 @@ namespace WebStore.Tests
         public async Task WeChat_notice_of_an_inquiry_goes_to_subscribed_suppliers_of_its_cas()
         {
             Site.Load("telvalio", "t17-notify");
+            var path = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../.run/outside.log"));
+            var sent = File.ReadAllText(path).Length;
+            await _site.Get(P + "SendWechatPublicMessage?inquiryId=179001");
+            await _site.Login("T17left", "Test1234abc");
+            await _site.Get(P + "SendWechatPublicMessage?inquiryId=179001");
+            Assert.DoesNotContain("oT17subscribed", File.ReadAllText(path).Substring(sent));
+            await _site.Login("T17buyer", "Test1234abc");
             var (code, _) = await _site.Get(P + "SendWechatPublicMessage?inquiryId=179001");
             Assert.Equal(HttpStatusCode.OK, code);
-            var log = File.ReadAllText(Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../.run/outside.log")));
+            var log = File.ReadAllText(path).Substring(sent);
             Assert.Contains("template/send {\"touser\":\"oT17subscribed\"", log);
             Assert.Contains("179171-17-1,T17测试品", log);
             Assert.DoesNotContain("oT17unsubscribed", log);

@@ -61,11 +61,18 @@ namespace WebStore.Tests
             var info = (await _site.Post(Purchase + "GetDeliveryInfo", ("id", "14900411"))).Body;
             Assert.Contains("\"NumberOfDelivery\":\"T14SF0001\"", info);
             Assert.Contains("顺丰速运", info);
+            var other = new Site();
+            await other.Login("T4supplier", "Test1234abc");
+            Assert.DoesNotContain("T14SF0001", (await other.Post(Purchase + "GetDeliveryInfo", ("id", "14900411"))).Body);
         }
 
         [Fact]
         public async Task Buyer_confirms_receipt_of_a_shipped_line_and_cancels_an_unpaid_order()
         {
+            var other = new Site();
+            await other.Login("T4supplier", "Test1234abc");
+            await other.Post(Purchase + "CancelPurchase", ("saleOrderId", "1490031"));
+            Assert.Equal("0", Convert.ToString(Site.Scalar("telvalio", "SELECT Status FROM PurchaseHelperSaleOrder WHERE SaleOrderId=1490031")));
             await _site.Login("T4buyer", "Test1234abc");
             await _site.Post(Purchase + "ConfirmReceiveGoods", ("id", "14900411"));
             Assert.Equal("1", Convert.ToString(Site.Scalar("telvalio", "SELECT ReceiveStatus FROM PurchaseOrderItem WHERE PurchaseOrderItemID=14900411")));
@@ -158,6 +165,11 @@ namespace WebStore.Tests
             Assert.Equal("1 2", Convert.ToString(Site.Scalar("telvalio", "SELECT CONCAT(COUNT(DISTINCT s.ParentSaleOrderId), ' ', COUNT(*)) " + orders)));
             Assert.Equal("212.00|48.00", Convert.ToString(Site.Scalar("telvalio", "SELECT GROUP_CONCAT(p.ReceivPrice ORDER BY p.ReceivPrice DESC SEPARATOR '|') " + orders + " AND p.PayStatus='未付款'")));
             Assert.Equal("T14订购丙酮 200.00,运费 12.00", Convert.ToString(Site.Scalar("telvalio", "SELECT GROUP_CONCAT(CONCAT(i.ProductName, ' ', i.PayPrice) ORDER BY i.PurchaseOrderItemID) FROM PurchaseOrderItem i JOIN PurchaseHelperSaleOrder s ON s.SaleOrderId=i.SaleOrderId WHERE s.GoodsRecipientAddressId=149101 AND i.Owner='T4supplier'")));
+
+            // a coupon worth more than the lines it covers brings them to 0, not below
+            await _site.Post(Purchase + "BuildPurchaseOrder", ("id", "149101|149101-149102|149102"), ("InvoiceTypeId", "1"), ("RecipientAddressId", "149101"), ("InvoiceId", "149101"),
+                ("CouponsStr", "[{\"Owner\":\"sales@store.example\",\"BusinessMode\":32,\"CouponAmountMoney\":1000}]"));
+            Assert.Equal("0.00", Convert.ToString(Site.Scalar("telvalio", "SELECT MIN(i.PayPrice) FROM PurchaseOrderItem i JOIN PurchaseHelperSaleOrder s ON s.SaleOrderId=i.SaleOrderId WHERE s.GoodsRecipientAddressId=149101")));
         }
 
         [Fact]
@@ -170,6 +182,8 @@ namespace WebStore.Tests
             (_, body) = await _site.Post(Purchase + "BuildPurchaseOrder", ("id", "149101|149101"), ("InvoiceTypeId", "1"), ("RecipientAddressId", "149101"), ("InvoiceId", "0"));
             Assert.Contains("请选择开票信息", body);
             (_, body) = await _site.Post(Purchase + "BuildPurchaseOrder", ("id", "149199|149199"), ("InvoiceTypeId", "1"), ("RecipientAddressId", "149101"), ("InvoiceId", "149101"));
+            Assert.Contains("错误询价信息", body);
+            (_, body) = await _site.Post(Purchase + "BuildPurchaseOrder", ("id", "149101|149102"), ("InvoiceTypeId", "1"), ("RecipientAddressId", "149101"), ("InvoiceId", "149101"));
             Assert.Contains("错误询价信息", body);
             Assert.Equal("0", Convert.ToString(Site.Scalar("telvalio", "SELECT COUNT(*) FROM PurchaseHelperSaleOrder WHERE GoodsRecipientAddressId=149101")));
         }

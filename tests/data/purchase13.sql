@@ -4,7 +4,7 @@ INSERT INTO chembook.ChemBookProduct (CBNumber, ProdCName, ProdEName, CAS) VALUE
   ('CB13001', 'T13乙醇样品', 'T13 Sample Ethanol', '139130-13-5'),
   ('CB13002', 'T13甲苯样品', 'T13 Sample Toluene', '139131-13-8');
 DELETE FROM telvalio.PurchaseHelperContact WHERE Owner IN ('T13sales@example.com', 't13new@example.com');
-DELETE FROM telvalio.TelvaLioUser WHERE user_name = 't13new@example.com';
+DELETE FROM telvalio.TelvaLioUser WHERE user_name IN ('t13new@example.com', 't13new.example.com', '');
 INSERT INTO telvalio.PurchaseHelperContact (Owner, Contact, Mobile, QQ, Email) VALUES ('T13sales@example.com', 'T13联系人', '13913000001', '1391300', 't13known@example.com');
 DELETE r FROM telvalio.PurchaseHelperInquireListRequired r JOIN telvalio.PurchaseHelperInquireList i ON i.PurchaseHelperInquireListID = r.PurchaseHelperInquireListID WHERE i.Cas LIKE '13913%-13-%' OR i.ProductName LIKE 'T13%';
 DELETE t FROM telvalio.PurchaseHelperInquireListTrack t JOIN telvalio.PurchaseHelperInquireList i ON i.PurchaseHelperInquireListID = t.PurchaseHelperInquireListID WHERE i.Cas LIKE '13913%-13-%' OR i.ProductName LIKE 'T13%';

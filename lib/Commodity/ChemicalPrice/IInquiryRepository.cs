@@ -60,7 +60,7 @@ namespace Com.ZenmeTro.Commodity.ChemicalPrice
         long AddSaleOrderTotal(string userName);
         long AddSaleOrder(long parentSaleOrderId, string saleCompanyId, int invoiceType, string userName, long addressId, long billingInfoId, decimal receivPrice);
         void AddSaleOrderItem(long saleOrderId, string owner, string customer, string productName, string cas, float number, long unitId, int qty, decimal price, decimal payPrice, long quotationItemId);
-        DataTable GetSendWechatPublicMessageSupplier(long inquiryId);
+        DataTable GetSendWechatPublicMessageSupplier(long inquiryId, string userName);
         DataTable GetSendEmailSupplier(long inquiryId, int intervalDays, int maximumDaily, int resetDays, int maximumNumber);
         void AddSupplierSendEmail(string fromUserName, string toUserName, string mailTo, string mailSubject, string mailBody, string strFileName, bool isSend, string errorMessage);
     }

@@ -63,7 +63,7 @@ namespace Com.ZenmeTro.Service.Interfaces
         object GetSupplier(string merge, string cbNumber);
         IEnumerable<Tuple<string, decimal>> GetSupplierFreight(string quotationItemIds, long addressId);
         void BuildSaleOrderByInquiryByWebSite(SaleOrderTemplateViewModel template, string userName);
-        IList<WeiXinUserStoreViewModel> GetSendWechatPublicMessageSupplier(long inquiryId);
+        IList<WeiXinUserStoreViewModel> GetSendWechatPublicMessageSupplier(long inquiryId, string userName);
         IList<MatchResourceOfInquiryViewModel> GetSendEmailSupplier(long inquiryId, int intervalDays, int maximumDaily, int resetDays, int maximumNumber);
         void AddSupplierSendEmail(SupplierSendEmailViewModel email);
     }

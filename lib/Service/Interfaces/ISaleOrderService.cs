@@ -14,8 +14,8 @@ namespace Com.ZenmeTro.Service.Interfaces
         IList<ItemOfSaleOrderViewModel> GetItemsOfDelivery(string userName, string cas, PagerSetting pager);
         IList<ItemOfSaleOrderViewModel> GetItemsOfWaitPay(string userName, PagerSetting pager);
         IList<ItemOfSaleOrderViewModel> GetItemsOfWaitPay(string userName, string cas, PagerSetting pager);
-        IList<DeliveryInfoOfPurchaseOrderViewModel> GetDeliveryInfos(long id);
-        void CancelSaleOder(long saleOrderId);
+        IList<DeliveryInfoOfPurchaseOrderViewModel> GetDeliveryInfos(long id, string userName);
+        void CancelSaleOder(long saleOrderId, string userName);
         void ReceiveGoods(long id, string userName);
         IList<ItemOfSaleOrderViewModel> GetItemsOfBillingSaleOrder(string userName, PagerSetting pager, string cas, string dateBegin, string dateEnd);
         object GetcustomerInvoceStatistics(string userName, string cas, string dateBegin, string dateEnd);

@@ -503,9 +503,9 @@ namespace Com.ZenmeTro.Service.Services
             }
         }
 
-        public IList<WeiXinUserStoreViewModel> GetSendWechatPublicMessageSupplier(long inquiryId)
+        public IList<WeiXinUserStoreViewModel> GetSendWechatPublicMessageSupplier(long inquiryId, string userName)
         {
-            return this._inquiryRepository.GetSendWechatPublicMessageSupplier(inquiryId).Rows.Cast<DataRow>()
+            return this._inquiryRepository.GetSendWechatPublicMessageSupplier(inquiryId, userName).Rows.Cast<DataRow>()
                 .Select(r => new WeiXinUserStoreViewModel { openid = r["openid"].ToString() }).ToList();
         }
 

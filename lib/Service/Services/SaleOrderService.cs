@@ -105,14 +105,18 @@ namespace Com.ZenmeTro.Service.Services
             }).ToList();
         }
 
-        public IList<DeliveryInfoOfPurchaseOrderViewModel> GetDeliveryInfos(long id)
+        public IList<DeliveryInfoOfPurchaseOrderViewModel> GetDeliveryInfos(long id, string userName)
         {
+            if (!this._saleOrderRepository.IsItemOfUser(id, userName))
+            {
+                return new List<DeliveryInfoOfPurchaseOrderViewModel>();
+            }
             return this._purchaseOrderService.GetDeliveryInfos(id);
         }
 
-        public void CancelSaleOder(long saleOrderId)
+        public void CancelSaleOder(long saleOrderId, string userName)
         {
-            this._saleOrderRepository.CancelSaleOrder(saleOrderId);
+            this._saleOrderRepository.CancelSaleOrder(saleOrderId, userName);
         }
 
         public void ReceiveGoods(long id, string userName)

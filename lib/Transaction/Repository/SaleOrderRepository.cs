@@ -55,16 +55,31 @@ namespace Com.ZenmeTro.Transaction.Repository
         }
 
         /// <summary>
-        /// 取消未付款的销售订单
+        /// 取消该买家未付款的销售订单
         /// </summary>
-        public void CancelSaleOrder(long saleOrderId)
+        public void CancelSaleOrder(long saleOrderId, string userName)
         {
             Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
-            using (DbCommand cmd = db.GetSqlStringCommand("UPDATE telvalio.dbo.PurchaseHelperSaleOrder SET Status=1 WHERE SaleOrderId=@SaleOrderId AND SaleOrderId IN (SELECT p.SaleOrderId FROM telvalio.dbo.PurchaseHelperSaleOrderPayment p WHERE p.PayStatus=@PayStatus)"))
+            using (DbCommand cmd = db.GetSqlStringCommand("UPDATE telvalio.dbo.PurchaseHelperSaleOrder SET Status=1 WHERE SaleOrderId=@SaleOrderId AND User_Name=@UserName AND SaleOrderId IN (SELECT p.SaleOrderId FROM telvalio.dbo.PurchaseHelperSaleOrderPayment p WHERE p.PayStatus=@PayStatus)"))
             {
                 db.AddInParameter(cmd, "@SaleOrderId", DbType.Int64, saleOrderId);
+                db.AddInParameter(cmd, "@UserName", DbType.String, userName);
                 db.AddInParameter(cmd, "@PayStatus", DbType.String, "未付款");
                 db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        /// <summary>
+        /// 明细是否属于该买家的销售订单
+        /// </summary>
+        public bool IsItemOfUser(long itemId, string userName)
+        {
+            Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
+            using (DbCommand cmd = db.GetSqlStringCommand("SELECT COUNT(*) FROM telvalio.dbo.PurchaseOrderItem i JOIN telvalio.dbo.PurchaseHelperSaleOrder s ON s.SaleOrderId=i.SaleOrderId WHERE i.PurchaseOrderItemID=@ItemId AND s.User_Name=@UserName"))
+            {
+                db.AddInParameter(cmd, "@ItemId", DbType.Int64, itemId);
+                db.AddInParameter(cmd, "@UserName", DbType.String, userName);
+                return System.Convert.ToInt32(db.ExecuteScalar(cmd)) > 0;
             }
         }
 

@@ -581,15 +581,16 @@ SELECT SCOPE_IDENTITY()"))
     
 
         /// <summary>
-        /// 询单CAS匹配其产品且关注了公众号的供应商(openid)
+        /// 该用户询单CAS匹配其产品且关注了公众号的供应商(openid)
         /// </summary>
-        public DataTable GetSendWechatPublicMessageSupplier(long inquiryId)
+        public DataTable GetSendWechatPublicMessageSupplier(long inquiryId, string userName)
         {
             Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
             using (DbCommand cmd = db.GetSqlStringCommand("SELECT DISTINCT u.OpenID AS openid FROM telvalio.dbo.PurchaseHelperInquireList i JOIN telvalio.dbo.ResourceOfProduct r ON r.Cas = i.CAS AND r.Owner <> i.User_Name " +
-                "JOIN telvalio.dbo.TelvaLioUser u ON u.user_name = r.Owner JOIN chembook.dbo.WeiXinUserStore w ON w.CBOpenID = u.OpenID WHERE i.PurchaseHelperInquireListID = @InquiryId AND w.Subscribe = 1"))
+                "JOIN telvalio.dbo.TelvaLioUser u ON u.user_name = r.Owner JOIN chembook.dbo.WeiXinUserStore w ON w.CBOpenID = u.OpenID WHERE i.PurchaseHelperInquireListID = @InquiryId AND i.User_Name = @UserName AND w.Subscribe = 1"))
             {
                 db.AddInParameter(cmd, "@InquiryId", DbType.Int64, inquiryId);
+                db.AddInParameter(cmd, "@UserName", DbType.String, userName);
                 return db.ExecuteDataSet(cmd).Tables[0];
             }
         }

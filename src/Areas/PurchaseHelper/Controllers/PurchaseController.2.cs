@@ -37,13 +37,13 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                     var inquiryId = long.Parse(st[0]);
                     var quatationId = long.Parse(st[1]);
                     var o = _InquiryService.GetInquiryContract(inquiryId, quatationId);
-                    o.QuotationContract.All(p =>
+                    o?.QuotationContract.All(p =>
                     {
                         p.IsDirectSalesSupply = (string.IsNullOrEmpty(p.DirectSupplierName) || p.SupplierNameOfQuatation == "采购帮优选商家") ? false : true;
                         return true;
                     });
                     arrRequried.Add(quatationId);
-                    if (o != null && o.Id > 0)
+                    if (o != null && o.Id > 0 && o.QuotationContract.Count > 0)
                     {
                         list.Add(o);
                     }
@@ -296,6 +296,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                             value = CouponAmountMoney;
                         else
                             value = Math.Floor((item.CouponAmountMoney * itm.Price / TotalPriceForCoupons));
+                        value = Math.Min(value, itm.DisCountPrice);
                         CouponAmountMoney -= value;
                     }
 
@@ -382,7 +383,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                 var st = item.Split(new[] { "|" }, StringSplitOptions.RemoveEmptyEntries);
                 if (st.Length == 2)
                 {
-                    long quatationId = int.Parse(st[1]);
+                    long quatationId = long.Parse(st[1]);
                     arrRequried.Add(quatationId);
                 }
             }

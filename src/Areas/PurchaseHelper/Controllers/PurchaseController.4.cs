@@ -30,9 +30,10 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         /// 通过微信公众号向供应商发送消息
         /// </summary>
         /// <param name="inquiryId">询单id</param>
+        [NeedLogin]
         public void SendWechatPublicMessage(long inquiryId)
         {
-            IList<WeiXinUserStoreViewModel> suppliers = _InquiryService.GetSendWechatPublicMessageSupplier(inquiryId);
+            IList<WeiXinUserStoreViewModel> suppliers = _InquiryService.GetSendWechatPublicMessageSupplier(inquiryId, UserName);
             if (suppliers.Count == 0)
             {
                 return;
@@ -198,7 +199,8 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             }
             catch (Exception ex)
             {
-                return Content(ex.ToString());
+                LogHelper.WriteLogForFolder("Inquiry", "直销询价发生异常_" + UserName, ex.ToString() + "\n" + str);
+                return Content(JsonConvert.SerializeObject(new AddInquiryResponse(false) { Msg = "添加询价发生异常" }));
             }
         }
     }

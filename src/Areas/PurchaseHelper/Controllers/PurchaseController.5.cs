@@ -305,34 +305,34 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                     {
                         if (string.IsNullOrEmpty(line.TrimWhiteSpace()))
                         {
-                            messageList.Add("第" + index + "个:" + line + "  格式不正确");
+                            messageList.Add("第" + index + "个:" + HttpUtility.HtmlEncode(line) + "  格式不正确");
                             continue;
                         }
                         var itemLines = line.Split(new string[] { ",", "，" }, StringSplitOptions.RemoveEmptyEntries);
                         if (itemLines.Length != 2)
                         {
-                            messageList.Add("第" + index + "个:" + line + "  格式不正确");
+                            messageList.Add("第" + index + "个:" + HttpUtility.HtmlEncode(line) + "  格式不正确");
                             continue;
                         }
                         string cas = itemLines[0].Trim();
 
                         if (string.IsNullOrEmpty(cas) || !ProductCas.IsCas(cas))
                         {
-                            messageList.Add("第" + index + "个:" + line + "  格式不正确");
+                            messageList.Add("第" + index + "个:" + HttpUtility.HtmlEncode(line) + "  格式不正确");
                             continue;
                         }
                         string num = itemLines[1].Trim();
                         Regex regexNum = new Regex(@"^([0-9]+[.]{0,}[0-9]{0,})(G|KG|MG|ML|L|T|MT|U)$", RegexOptions.IgnoreCase);
                         if (string.IsNullOrEmpty(num) || !regexNum.IsMatch(num))
                         {
-                            messageList.Add("第" + index + "个:" + line + "  格式不正确");
+                            messageList.Add("第" + index + "个:" + HttpUtility.HtmlEncode(line) + "  格式不正确");
                             continue;
                         }
 
                         System.Text.RegularExpressions.Match match = regexNum.Match(num);
                         if (match.Groups.Count != 3)
                         {
-                            messageList.Add("第" + index + "个:" + line + "  格式不正确");
+                            messageList.Add("第" + index + "个:" + HttpUtility.HtmlEncode(line) + "  格式不正确");
                             continue;
                         }
                         float number = float.Parse(match.Groups[1].Value);
@@ -367,11 +367,11 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                         {
                             if (!string.IsNullOrEmpty(response.Msg))
                             {
-                                messageList.Add("第" + index + "个:" + line + "   " + response.Msg);
+                                messageList.Add("第" + index + "个:" + HttpUtility.HtmlEncode(line) + "   " + response.Msg);
                             }
                             else
                             {
-                                messageList.Add("第" + index + "个:" + line + "   重复");
+                                messageList.Add("第" + index + "个:" + HttpUtility.HtmlEncode(line) + "   重复");
                             }
 
                         }
@@ -383,7 +383,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                     }
                     catch (Exception ex)
                     {
-                        messageList.Add("第" + index + "个:" + line + "  格式不正确");
+                        messageList.Add("第" + index + "个:" + HttpUtility.HtmlEncode(line) + "  格式不正确");
                     }
                 }
                 if (SuccessFlag)
@@ -482,11 +482,12 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         /// <param name="id"></param>
         /// <returns></returns>
         [HttpPost]
+        [NeedLogin]
         public ActionResult GetDeliveryInfo(long id)
         {
             try
             {
-                IList<DeliveryInfoOfPurchaseOrderViewModel> items = _saleOrderService.GetDeliveryInfos(id);
+                IList<DeliveryInfoOfPurchaseOrderViewModel> items = _saleOrderService.GetDeliveryInfos(id, UserName);
                 return new CommonJsonResult(0, "", items, false);
             }
             catch (Exception ex)

@@ -100,9 +100,10 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         /// <param name="saleOrderId"></param>
         /// <returns></returns>
         [HttpPost]
+        [NeedLogin]
         public ActionResult CancelPurchase(long saleOrderId)
         {
-            _saleOrderService.CancelSaleOder(saleOrderId);
+            _saleOrderService.CancelSaleOder(saleOrderId, UserName);
             return new CommonJsonResult(0, "", saleOrderId, false);
         }
 
@@ -232,7 +233,8 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             }
             catch (Exception e)
             {
-                return Json(new { errorMsg = e.ToString() });
+                LogHelper.WriteLogForFolder("InvoiceManager", "发票管理查询异常_" + UserName, e.ToString());
+                return Json(new { errorMsg = "查询发生异常" });
             }
 
 

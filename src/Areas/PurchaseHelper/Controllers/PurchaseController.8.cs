@@ -88,13 +88,15 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             model.Remark = string.IsNullOrEmpty(model.Remark) ? "" : model.Remark.Replace("<", "&lt;").Replace(">", "&gt;");
             if (string.IsNullOrEmpty(UserName))//代表没登陆
             {
+                if (string.IsNullOrWhiteSpace(model.Email) || model.Email.Length > 80 || !System.Text.RegularExpressions.Regex.IsMatch(model.Email, @"^[a-zA-Z0-9.!#$%&'*+\/=?^_`{|}~-]+@[a-zA-Z0-9](?:[a-zA-Z0-9-]{0,61}[a-zA-Z0-9])?(?:\.[a-zA-Z0-9](?:[a-zA-Z0-9-]{0,61}[a-zA-Z0-9])?)*$"))
+                {
+                    return new CommonJsonResult(ResultCode.Error, "邮箱格式不正确");
+                }
                 IList<PurchaseHelperContactViewModel> lstUserInfo = _memberService.GetTelvalioUserByEmail(model.Email);
                 if (lstUserInfo != null && lstUserInfo.Count >= 1)
                 {
                     PurchaseHelperContactViewModel userInfo = lstUserInfo.FirstOrDefault();
                     model.UserName = userInfo.Owner;
-                    _memberService.UpdateTelvaLioContact(userInfo.Owner, model.Name);
-                    _memberService.UpdateTelvaLioEmail(userInfo.Owner, model.Email);
                 }
                 else
                 {

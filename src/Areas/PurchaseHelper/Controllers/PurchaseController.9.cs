@@ -92,14 +92,16 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
 
             if (string.IsNullOrEmpty(UserName))
             {
+                if (string.IsNullOrWhiteSpace(info.Email) || info.Email.Length > 80 || !Regex.IsMatch(info.Email, @"^[a-zA-Z0-9.!#$%&'*+\/=?^_`{|}~-]+@[a-zA-Z0-9](?:[a-zA-Z0-9-]{0,61}[a-zA-Z0-9])?(?:\.[a-zA-Z0-9](?:[a-zA-Z0-9-]{0,61}[a-zA-Z0-9])?)*$"))
+                {
+                    return new CommonJsonResult(-1, "邮箱格式不正确");
+                }
                 var telvaliouser = _memberService.GetTelvalioUserByEmail(info.Email);
                 if (telvaliouser != null && telvaliouser.Count >= 1)
                 {
                     Service.ViewModels.PurchaseHelperContactViewModel itemchemuser = telvaliouser.FirstOrDefault();
 
                     info.UserName = itemchemuser.Owner;
-                    _memberService.UpdateTelvaLioContact(itemchemuser.Owner, info.Name);
-                    _memberService.UpdateTelvaLioEmail(itemchemuser.Owner, info.Email);
                 }
                 else
                 {
@@ -182,6 +184,10 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             }
             else
             {
+                if (Listerror.Count > 0)
+                {
+                    return Content(string.Join("<br />", Listerror));
+                }
                 var telvaliouser = _memberService.GetTelvalioUserByEmail(Email);
                 if (telvaliouser != null && telvaliouser.Count >= 1)
                 {

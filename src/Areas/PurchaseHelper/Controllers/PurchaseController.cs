@@ -64,8 +64,8 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                 var strs = inquiryIdStr.Split(new string[] { "|" }, StringSplitOptions.RemoveEmptyEntries);
                 if (strs.Length == 2)
                 {
-                    long inquiryId=int.Parse(strs[0]);
-                    long ctId=int.Parse(strs[1]);
+                    long inquiryId=long.Parse(strs[0]);
+                    long ctId=long.Parse(strs[1]);
                     var inquiryContract = _InquiryService.GetInquiryContract(inquiryId, ctId);
                     inquiryContract.QuotationContract.FirstOrDefault().IsDirectSalesSupply = !string.IsNullOrEmpty(inquiryContract.QuotationContract.FirstOrDefault().DirectSupplierName) && inquiryContract.QuotationContract.FirstOrDefault().SupplierNameOfQuatation != "采购帮优选商家";
                     inquiryContractList.Add(inquiryContract);
