@@ -97,6 +97,12 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                 {
                     PurchaseHelperContactViewModel userInfo = lstUserInfo.FirstOrDefault();
                     model.UserName = userInfo.Owner;
+                    // an anonymous post only fills in a contact the account does not have yet
+                    if (string.IsNullOrEmpty(userInfo.ContactName))
+                    {
+                        _memberService.UpdateTelvaLioContact(userInfo.Owner, model.Name);
+                        _memberService.UpdateTelvaLioEmail(userInfo.Owner, model.Email);
+                    }
                 }
                 else
                 {

@@ -102,6 +102,12 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                     Service.ViewModels.PurchaseHelperContactViewModel itemchemuser = telvaliouser.FirstOrDefault();
 
                     info.UserName = itemchemuser.Owner;
+                    // an anonymous post only fills in a contact the account does not have yet
+                    if (string.IsNullOrEmpty(itemchemuser.ContactName))
+                    {
+                        _memberService.UpdateTelvaLioContact(itemchemuser.Owner, info.Name);
+                        _memberService.UpdateTelvaLioEmail(itemchemuser.Owner, info.Email);
+                    }
                 }
                 else
                 {
