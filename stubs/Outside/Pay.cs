@@ -1,7 +1,8 @@
 // Stand-in for the payment gateways: WeChat Pay API (POST /pay/unifiedorder, /pay/orderquery,
 // /pay/closeorder with <xml> bodies; GET /wxpay/mweb, the H5 cashier page of mweb_url) and the
 // Alipay WAP gateway (POST /gateway.do, the form the buyer's browser submits; POST /alipay/verify,
-// the sign check of a sync return). Every order stays
+// the sign check of a sync return: true only for the sign it issued, checked with the Alipay public
+// key of the app the order was placed under, "alipay-public-key-" + app_id). Every order stays
 // unpaid (NOTPAY / WAIT_BUYER_PAY) unless a test itself calls GET /wxpay/pay?out_trade_no= or
 // GET /alipay/pay?out_trade_no=, which marks that one order paid (the Alipay one answers with the
 // redirect to the order's return_url carrying the signed result, as Alipay sends the buyer back).
@@ -123,7 +124,8 @@ public static partial class Endpoints
             lock (_aliTrades)
             {
                 ok = _aliTrades.TryGetValue(no ?? "", out var t) && t["trade_status"] == "TRADE_SUCCESS"
-                    && new[] { "sign", "trade_no", "total_amount", "seller_id" }.All(k => form[k] == t[k]);
+                    && new[] { "sign", "trade_no", "total_amount", "seller_id" }.All(k => form[k] == t[k])
+                    && form["public_key"] == "alipay-public-key-" + t["app_id"];
             }
             Record("alipay", "verify " + no + " " + ok);
             return Results.Text(ok ? "true" : "false");

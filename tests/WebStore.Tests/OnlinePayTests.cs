@@ -77,6 +77,8 @@ namespace WebStore.Tests
 
             var back = (await Gateway.GetAsync("/alipay/pay?out_trade_no=" + id)).Headers.Location;
             Assert.Equal("/PurchaseHelper/OnlinePay/WapPayH5_LNKKReturnUrl", back.AbsolutePath);
+            Assert.Equal("支付失败", (await _site.Get(Pay + "WapPayH5ReturnUrl" + back.Query)).Body);
+            Assert.Equal("1", PaymentOrder(id, "Status"));
             var response = await _site.Http.GetAsync(back.PathAndQuery);
             Assert.Equal("/PurchaseHelper/OnlinePay/PayCompleteTransfer?OnlinePaymentOrderId=" + id, response.Headers.Location.ToString());
             Assert.Equal("2", PaymentOrder(id, "Status"));

@@ -47,6 +47,8 @@ namespace WebStore.Tests
             var (_, edit) = await _site.Get(M + "EditRecipientAddress?id=159002");
             Assert.Contains("修改收货地址", edit);
             Assert.Contains("value=\"文二路2号T15\"", edit);
+            (_, edit) = await _site.Get(M + "EditRecipientAddress?id=159003");
+            Assert.DoesNotContain("他址T15", edit);
         }
 
         [Fact]
@@ -63,6 +65,9 @@ namespace WebStore.Tests
             Assert.Equal("159002", Telvalio("SELECT PurchaseHelperGoodsRecipientAddressID FROM PurchaseHelperGoodsRecipientAddress WHERE Owner='T15buyer' AND IsDefault=1"));
             await _site.Post(M + "DeleteRecipientAddress", ("id", "159001"));
             Assert.Equal("0", Telvalio("SELECT COUNT(*) FROM PurchaseHelperGoodsRecipientAddress WHERE PurchaseHelperGoodsRecipientAddressID=159001"));
+            await _site.Post(M + "DeleteRecipientAddress", ("id", "159003"));
+            await Post("SaveRecipientAddress", ("Id", "159003"), ("Recipient", "赵六T15"), ("Mobile", "13915000004"), ("Address", "改址T15"));
+            Assert.Equal("T15other 他址T15", Telvalio("SELECT CONCAT(Owner, ' ', Address) FROM PurchaseHelperGoodsRecipientAddress WHERE PurchaseHelperGoodsRecipientAddressID=159003"));
         }
 
         [Fact]
@@ -79,6 +84,8 @@ namespace WebStore.Tests
             Assert.Contains("name=\"BillingType\" value=\"1\"", add);
             var (_, edit) = await _site.Get(M + "EditVTAInvoice?id=159002");
             Assert.Contains("value=\"宁波试剂T15\"", edit);
+            (_, edit) = await _site.Get(M + "EditVTAInvoice?id=159003");
+            Assert.DoesNotContain("他人公司T15", edit);
         }
 
         [Fact]
@@ -94,6 +101,9 @@ namespace WebStore.Tests
             Assert.Equal("159002", Telvalio("SELECT PurchaseHelperBillingInfoID FROM PurchaseHelperBillingInfo WHERE Owner='T15buyer' AND IsDefault=1"));
             await _site.Post(M + "DeleteVTAInvoice", ("id", "159001"));
             Assert.Equal("0", Telvalio("SELECT COUNT(*) FROM PurchaseHelperBillingInfo WHERE PurchaseHelperBillingInfoID=159001"));
+            await _site.Post(M + "DeleteVTAInvoice", ("id", "159003"));
+            await Post("SaveVTAInvoice", ("PurchaseHelperBillingInfoID", "159003"), ("CompanyName", "宁波改名T15"));
+            Assert.Equal("T15other 他人公司T15", Telvalio("SELECT CONCAT(Owner, ' ', CompanyName) FROM PurchaseHelperBillingInfo WHERE PurchaseHelperBillingInfoID=159003"));
         }
 
         [Fact]
@@ -112,6 +122,10 @@ namespace WebStore.Tests
             AssertAnswer(await Post("SavePaymentInfo", ("BankName", "建设银行T15"), ("RegistrationName", "张三T15"), ("BankAccountNo", "6227150002")), -1, "该账户已存在");
             await _site.Post(M + "SetDefaultPaymentInfo", ("id", "159002"));
             Assert.Equal("159002", Telvalio("SELECT PurchaseHelperCollectionsAccountID FROM PurchaseHelperCollectionsAccount WHERE Owner='T15buyer' AND IsDefault=1"));
+            await _site.Post(M + "SetDefaultPaymentInfo", ("id", "159004"));
+            Assert.Equal("159003", Telvalio("SELECT PurchaseHelperCollectionsAccountID FROM PurchaseHelperCollectionsAccount WHERE Owner='T15other' AND IsDefault=1"));
+            saved = await Post("SavePaymentInfo", ("Owner", "T15other"), ("BankName", "光大银行T15"), ("RegistrationName", "张三T15"), ("BankAccountNo", "6226150005"));
+            Assert.Equal("T15buyer", Telvalio("SELECT Owner FROM PurchaseHelperCollectionsAccount WHERE PurchaseHelperCollectionsAccountID=@id", ("@id", saved.GetProperty("DataObj").GetInt32())));
         }
 
         [Fact]
@@ -122,6 +136,8 @@ namespace WebStore.Tests
             Assert.Contains("value=\"王五T15\"", page);
             AssertAnswer(await Post("BaseInfo", ("CompanyName", "新公司T15"), ("ContactName", "王五改T15"), ("Mobile", "13915000005"), ("QQ", "15"), ("Email", "t15c@example.com")), 0, "");
             Assert.Equal("王五改T15", Telvalio("SELECT Contact FROM PurchaseHelperContact WHERE Owner='T15buyer'"));
+            AssertAnswer(await Post("BaseInfo", ("Owner", "T15other"), ("CompanyName", "新公司T15"), ("ContactName", "王五再改T15"), ("Mobile", "13915000005")), 0, "");
+            Assert.Equal("他人T15 王五再改T15", Telvalio("SELECT GROUP_CONCAT(Contact ORDER BY Owner DESC SEPARATOR ' ') FROM PurchaseHelperContact WHERE Owner IN ('T15buyer', 'T15other')"));
         }
 
         [Fact]
@@ -137,11 +153,16 @@ namespace WebStore.Tests
             Assert.Equal(-1, again.GetProperty("Code").GetInt32());
             Assert.Matches("^获取验证码次数过多,请1(19|20)秒后重试$", again.GetProperty("Msg").GetString());
             AssertAnswer(await Post("CheckMobileValidateCodeUser", ("mobile", "13915000011"), ("validateCode", "000000"), ("type", "1")), -1, "验证失败,请重新获取验证码");
-            AssertAnswer(await Post("CheckMobileValidateCodeUser", ("mobile", "13915000011"), ("validateCode", code), ("type", "1")), 0, "验证成功");
-            AssertAnswer(await Post("PhoneUserRelate", ("mobile", "13915000008")), -1, "绑定失败，手机号已被其它用户绑定使用");
-            AssertAnswer(await Post("PhoneUserRelate", ("mobile", "13915000011")), 0, "绑定成功");
+            AssertAnswer(await Post("PhoneUserRelate", ("mobile", "13915000011"), ("validateCode", "000000"), ("type", "1")), -1, "验证失败,请重新获取验证码");
+            AssertAnswer(await Post("SendMobileValidateCodeUser", ("mobile", "13915000012"), ("type", "1")), 0, "验证码已发送，5分钟内输入有效");
+            var code12 = Telvalio("SELECT code FROM MobileValidateCode_User WHERE mobile='13915000012' AND type=1");
+            AssertAnswer(await Post("CheckMobileValidateCodeUser", ("mobile", "13915000012"), ("validateCode", code12), ("type", "1")), 0, "验证成功");
+            // codes of a phone bound to another member (sending one is refused for such a phone)
+            Site.Scalar("telvalio", "INSERT INTO MobileValidateCode_User (mobile, code, inputTime, type) VALUES ('13915000008', '150008', NOW(), 1), ('13915000008', '150018', NOW(), 4)");
+            AssertAnswer(await Post("PhoneUserRelate", ("mobile", "13915000008"), ("validateCode", "150008"), ("type", "1")), -1, "绑定失败，手机号已被其它用户绑定使用");
+            AssertAnswer(await Post("PhoneUserRelate", ("mobile", "13915000011"), ("validateCode", code), ("type", "1")), 0, "绑定成功");
             AssertAnswer(await Post("SendMobileValidateCodeUser", ("mobile", "13915000011"), ("type", "1")), -1, "手机号已绑定，请更换手机号");
-            AssertAnswer(await Post("PhoneUserRelateEN", ("mobile", "13915000008")), -1, "Authentication failed, mobile phone number has been authenticated by other users");
+            AssertAnswer(await Post("PhoneUserRelateEN", ("mobile", "13915000008"), ("validateCode", "150018"), ("type", "4")), -1, "Authentication failed, mobile phone number has been authenticated by other users");
             AssertAnswer(await Post("PhoneUserUnBind"), 0, "解绑成功");
             AssertAnswer(await Post("PhoneUserUnBind"), -1, "解绑失败");
         }
@@ -166,14 +187,18 @@ namespace WebStore.Tests
             AssertAnswer(await Post("SendEmailValidateCodeUser", ("Email", "t15bind@example.com"), ("type", "2")), 0, "验证码已发送至邮箱，5分钟内输入有效");
             Assert.Contains("t15bind@example.com", RunLog("mail.log"));
             var code = Telvalio("SELECT code FROM EmailValidateCode_User WHERE email='t15bind@example.com' AND type=2");
-            AssertAnswer(await Post("CheckEmailValidateCodeUser", ("email", "t15bind@example.com"), ("validateCode", code), ("type", "2")), 0, "验证成功");
+            AssertAnswer(await Post("SendEmailValidateCodeUser", ("Email", "t15check@example.com"), ("type", "2")), 0, "验证码已发送至邮箱，5分钟内输入有效");
+            var checkCode = Telvalio("SELECT code FROM EmailValidateCode_User WHERE email='t15check@example.com' AND type=2");
+            AssertAnswer(await Post("CheckEmailValidateCodeUser", ("email", "t15check@example.com"), ("validateCode", checkCode), ("type", "2")), 0, "验证成功");
             AssertAnswer(await Post("SendEmailValidateCodeUserEN", ("Email", "t15en@example.com"), ("type", "2")), 0, "The verification code has been sent to the mailbox and is valid within 5 minutes");
+            var enCode = Telvalio("SELECT code FROM EmailValidateCode_User WHERE email='t15en@example.com' AND type=2");
             AssertAnswer(await Post("CheckEmailValidateCodeUserEN", ("email", "t15en@example.com"), ("validateCode", "x"), ("type", "2")), -1, "Verification failed, please obtain the verification code again");
-            AssertAnswer(await Post("EmailUserRelate", ("email", "t15bind@example.com")), 0, "绑定成功");
+            AssertAnswer(await Post("EmailUserRelate", ("email", "t15bind@example.com"), ("validateCode", "000000"), ("type", "2")), -1, "验证失败,请重新获取验证码");
+            AssertAnswer(await Post("EmailUserRelate", ("email", "t15bind@example.com"), ("validateCode", code), ("type", "2")), 0, "绑定成功");
             var (_, page) = await _site.Get(M + "PersonalAuthenticationEn");
             Assert.Contains("Email: t15bind@example.com verified", page);
             AssertAnswer(await Post("EmailUserUnBind"), 0, "解绑成功");
-            AssertAnswer(await Post("EmailUserRelateEN", ("email", "t15en@example.com")), 0, "Authentication is successful");
+            AssertAnswer(await Post("EmailUserRelateEN", ("email", "t15en@example.com"), ("validateCode", enCode), ("type", "2")), 0, "Authentication is successful");
             AssertAnswer(await Post("EditEmailValid", ("newEmail", "t15new@example.com")), 0, "修改成功");
             AssertAnswer(await Post("EditEmailValidEn", ("newEmail", "")), -1, "Please fill in the email address");
             Assert.Equal("t15new@example.com", Telvalio("SELECT Email FROM TelvaLioUser WHERE user_name='T15buyer'"));
@@ -199,7 +224,7 @@ namespace WebStore.Tests
             var response = await _site.Http.GetAsync(M + "RecipientAddress");
             Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
             Assert.StartsWith("/UserManager/Login.aspx", response.Headers.Location.OriginalString);
-            AssertAnswer(await Post("PhoneUserRelate", ("mobile", "13915000031")), -2, "登录状态失效，请登录后绑定");
+            AssertAnswer(await Post("PhoneUserRelate", ("mobile", "13915000031"), ("validateCode", "000000"), ("type", "1")), -2, "登录状态失效，请登录后绑定");
             AssertAnswer(await Post("EmailUserUnBind"), -2, "登录状态失效，请登录后解绑");
             AssertAnswer(await Post("EditEmailValid", ("newEmail", "t15@example.com")), -1, "请先登录");
         }

@@ -44,6 +44,8 @@ namespace WebStore.Tests
         {
             var (status, _) = await _site.Get(Sales + "InquiryOrderManager_WaitQuatation");
             Assert.Equal(HttpStatusCode.Redirect, status);
+            (status, _) = await _site.Post(Sales + "SaveQuation_global", ("content", "{\"Ification\":\"T16IF-WAIT\",\"Price\":1}"));
+            Assert.Equal(HttpStatusCode.Redirect, status);
         }
 
         [Fact]
@@ -180,6 +182,9 @@ namespace WebStore.Tests
             Assert.Equal("Success", body);
             Assert.Equal(2, Convert.ToInt32(Db("SELECT Status FROM InquiryList WHERE InquiryListID = 169101")));
             Assert.Equal(2, Convert.ToInt32(Db("SELECT Status FROM InquiryListSuppliers WHERE InquiryListSuppliersID = 169101")));
+            await _site.Post(Sales + "CancelInquiry", ("inuqiryNo", "169105"), ("reason", "T16 not mine"), ("note", ""));
+            Assert.Equal(0, Convert.ToInt32(Db("SELECT Status FROM InquiryList WHERE InquiryListID = 169105")));
+            Assert.Equal(0, Convert.ToInt32(Db("SELECT Status FROM InquiryListSuppliers WHERE InquiryListSuppliersID = 169105")));
         }
 
         [Fact]
@@ -205,6 +210,10 @@ namespace WebStore.Tests
             (_, body) = await _site.Get(Sales + "AlreadyDeliverySaleOrder");
             Assert.Contains("T16已发货醛", body);
             Assert.Contains("T16待发货胺", body);
+            (_, body) = await _site.Post(Sales + "SaveDelivery", ("itemId", "169003"), ("quantity", "10"), ("unitId", "1"), ("deliveryTypeId", "2"),
+                ("dateOfDelivery", "2026-12-02"), ("companyId", "0"), ("numberOfDelivery", ""), ("remark", ""));
+            Assert.Equal(-1, Answer(body).GetProperty("Code").GetInt32());
+            Assert.Equal(0, Convert.ToInt32(Db("SELECT COUNT(*) FROM DeliveryInfoOfPurchaseOrder WHERE PurchaseOrderItemID = 169003")));
         }
 
         [Fact]
@@ -232,8 +241,11 @@ namespace WebStore.Tests
             // "T16supplier" DES-encrypted with the code's key, as the report links carry it
             var (_, body) = await _site.Get(Sales + "SupplierReport?u=" + Uri.EscapeDataString("7s2ddMlxSYD6boNLIl+LBw=="));
             Assert.Matches("<td>T16supplier</td>\\s*<td>T16张三</td>\\s*<td>T16化工供应公司</td>\\s*<td>13900016001</td>\\s*<td>3</td>\\s*<td>1</td>\\s*<td>4</td>\\s*<td>1</td>\\s*<td>2</td>\\s*<td>1920.00</td>", body);
-            (_, body) = await _site.Get(Sales + "AllSupplierReport?u=" + Uri.EscapeDataString("T16销售"));
+            // "T16销售" DES-encrypted as the report links carry it; the bare name shows nothing
+            (_, body) = await _site.Get(Sales + "AllSupplierReport?u=" + Uri.EscapeDataString("H4ELdumrqv1/2hO951vdtg=="));
             Assert.Contains("<td>T16supplier</td>", body);
+            (_, body) = await _site.Get(Sales + "AllSupplierReport?u=" + Uri.EscapeDataString("T16销售"));
+            Assert.DoesNotContain("<td>T16supplier</td>", body);
             (_, body) = await _site.Get(Sales + "SeacrhAllSupplierReport?CompanyName=" + Uri.EscapeDataString(" T16化工 "));
             Assert.Contains("<td>T16supplier</td>", body);
             Assert.Contains("value=\"T16化工\"", body);

@@ -32,12 +32,14 @@ INSERT INTO InquiryList (InquiryListID, InquiryUserName, InquiryEmail, Name, Cas
   (169101, 'T16buyer', 't16buyer@example.com', 'T16 Buyer', '16-99-1', 'T16 Global Acid', '25', 2, 'T16 Port of Hamburg', 'T16 urgent', 0, NOW()),
   (169102, 'T16buyer', 't16buyer@example.com', 'T16 Buyer', '16-99-2', 'T16 Global Alcohol', '1', 6, 'T16 Port of Rotterdam', '', 0, NOW()),
   (169103, 'T16buyer', 't16buyer@example.com', 'T16 Buyer', '16-99-3', 'T16 Global Ester', '5', 2, '', '', 2, NOW()),
-  (169104, 'T16buyer', 't16buyer@example.com', 'T16 Buyer', '16-99-4', 'T16 Global Amine', '2', 2, '', '', 0, NOW());
+  (169104, 'T16buyer', 't16buyer@example.com', 'T16 Buyer', '16-99-4', 'T16 Global Amine', '2', 2, '', '', 0, NOW()),
+  (169105, 'T16buyer', 't16buyer@example.com', 'T16 Buyer', '16-99-5', 'T16 Other Acid', '3', 2, '', '', 0, NOW());
 INSERT INTO InquiryListSuppliers (InquiryListSuppliersID, InquiryListID, SupplierUserName, Ification, Status, EmailVerificationCode, InputTime) VALUES
   (169101, 169101, 'T16supplier', 'T16IF-WAIT', 0, 'T16KEY101', NOW()),
   (169102, 169102, 'T16supplier', 'T16IF-QUOTED', 1, 'T16KEY102', NOW()),
   (169103, 169103, 'T16supplier', 'T16IF-CANCEL', 2, 'T16KEY103', NOW()),
-  (169104, 169104, 'T16supplier', 'T16IF-DECLINE', 0, 'T16KEY104', NOW());
+  (169104, 169104, 'T16supplier', 'T16IF-DECLINE', 0, 'T16KEY104', NOW()),
+  (169105, 169105, 'T16other', 'T16IF-OTHER', 0, 'T16KEY105', NOW());
 INSERT INTO InquiryListQuotation (InquiryListSuppliersID, InquiryListID, SupplierUserName, Price, Currency, Number, Unit, Purity, DeliveryDay, Remark, InputTime)
   VALUES (169102, 169102, 'T16supplier', 3200.00, 'EUR', '1', 't', '99.5%', 14, 'T16 CIF Rotterdam', NOW());
 
@@ -45,7 +47,8 @@ INSERT INTO ResourceOfProduct (Owner, ProductName, Cas, CBNumber, InputTime) VAL
 
 INSERT INTO PurchaseOrderItem (PurchaseOrderItemID, Owner, Customer, ProductName, Cas, Number, UnitId, Qty, Price, DeliveryStatus, CreateDate) VALUES
   (169001, 'T16supplier', 'T16buyer', 'T16待发货胺', '169-10-1', 5, 1, 2, 520.00, 0, NOW()),
-  (169002, 'T16supplier', 'T16buyer', 'T16已发货醛', '169-10-2', 1, 2, 1, 880.00, 2, NOW());
+  (169002, 'T16supplier', 'T16buyer', 'T16已发货醛', '169-10-2', 1, 2, 1, 880.00, 2, NOW()),
+  (169003, 'T16other', 'T16buyer', 'T16他人的胺', '169-10-3', 5, 1, 2, 520.00, 0, NOW());
 INSERT INTO DeliveryInfoOfPurchaseOrder (PurchaseOrderItemID, DateOfDelivery, DeliverNumber, UnitId, DeliveryTypeId, DeliveryCompanyID, NumberOfDelivery, Remark)
   VALUES (169002, NOW(), 1, 2, 1, 1, 'T16SF0001', 'T16已发出');
 

@@ -18,10 +18,10 @@ namespace Com.ZenmeTro.Inquiry.Repository.Inquiry
                 "@UserName", userName, "@Status", status, "@Cas", cas ?? "", "@From", from, "@Skip", skip, "@Take", take);
         }
 
-        public void CancelInquiry(string inquiryNo, string reason, string note)
+        public void CancelInquiry(string inquiryNo, string reason, string note, string userName)
         {
-            SqlQuery.NonQuery("UPDATE telvalio.dbo.InquiryList SET Status = 2 WHERE InquiryListID = @Id; UPDATE telvalio.dbo.InquiryListSuppliers SET Status = 2, CancelReason = @Reason, CancelNote = @Note WHERE InquiryListID = @Id AND Status = 0",
-                "@Id", inquiryNo, "@Reason", reason, "@Note", note);
+            SqlQuery.NonQuery("UPDATE telvalio.dbo.InquiryList SET Status = 2 WHERE InquiryListID = @Id AND InquiryListID IN (SELECT s.InquiryListID FROM telvalio.dbo.InquiryListSuppliers s WHERE s.SupplierUserName = @UserName); UPDATE telvalio.dbo.InquiryListSuppliers SET Status = 2, CancelReason = @Reason, CancelNote = @Note WHERE InquiryListID = @Id AND Status = 0 AND InquiryListID IN (SELECT o.InquiryListID FROM (SELECT InquiryListID FROM telvalio.dbo.InquiryListSuppliers WHERE SupplierUserName = @UserName) o)",
+                "@Id", inquiryNo, "@Reason", reason, "@Note", note, "@UserName", userName);
         }
 
         public void SupplierCancelQuote(string inquiryNo, string reason, string note, string ification)

@@ -20,15 +20,16 @@ namespace Com.ZenmeTro.Member.Repository
         }
 
         /// <summary>
-        /// 设为默认账户（同一用户的其它账户取消默认）
+        /// 设为默认账户（同一用户的其它账户取消默认；只改所有者本人的账户）
         /// </summary>
-        public int ChangeDefault(int id)
+        public int ChangeDefault(int id, string owner)
         {
             Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
             using (DbCommand cmd = db.GetSqlStringCommand("UPDATE telvalio.dbo.PurchaseHelperCollectionsAccount SET IsDefault=CASE WHEN PurchaseHelperCollectionsAccountID=@ID THEN 1 ELSE 0 END "
-                + "WHERE Owner=(SELECT o.Owner FROM (SELECT Owner FROM telvalio.dbo.PurchaseHelperCollectionsAccount WHERE PurchaseHelperCollectionsAccountID=@ID) o)"))
+                + "WHERE Owner=(SELECT o.Owner FROM (SELECT Owner FROM telvalio.dbo.PurchaseHelperCollectionsAccount WHERE PurchaseHelperCollectionsAccountID=@ID) o) AND Owner=@Owner"))
             {
                 db.AddInParameter(cmd, "@ID", DbType.Int32, id);
+                db.AddInParameter(cmd, "@Owner", DbType.String, owner);
                 return db.ExecuteNonQuery(cmd);
             }
         }

@@ -23,12 +23,13 @@ namespace Com.ZenmeTro.Member.Repository
             }
         }
 
-        public DataTable Get(long id)
+        public DataTable Get(long id, string owner)
         {
             Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
-            using (DbCommand cmd = db.GetSqlStringCommand(SelectSql + "WHERE a.PurchaseHelperGoodsRecipientAddressID=@ID"))
+            using (DbCommand cmd = db.GetSqlStringCommand(SelectSql + "WHERE a.PurchaseHelperGoodsRecipientAddressID=@ID AND a.Owner=@Owner"))
             {
                 db.AddInParameter(cmd, "@ID", DbType.Int64, id);
+                db.AddInParameter(cmd, "@Owner", DbType.String, owner);
                 return db.ExecuteDataSet(cmd).Tables[0];
             }
         }
@@ -68,12 +69,13 @@ namespace Com.ZenmeTro.Member.Repository
             }
         }
 
-        public int Remove(long id)
+        public int Remove(long id, string owner)
         {
             Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
-            using (DbCommand cmd = db.GetSqlStringCommand("DELETE FROM telvalio.dbo.PurchaseHelperGoodsRecipientAddress WHERE PurchaseHelperGoodsRecipientAddressID=@ID"))
+            using (DbCommand cmd = db.GetSqlStringCommand("DELETE FROM telvalio.dbo.PurchaseHelperGoodsRecipientAddress WHERE PurchaseHelperGoodsRecipientAddressID=@ID AND Owner=@Owner"))
             {
                 db.AddInParameter(cmd, "@ID", DbType.Int64, id);
+                db.AddInParameter(cmd, "@Owner", DbType.String, owner);
                 return db.ExecuteNonQuery(cmd);
             }
         }

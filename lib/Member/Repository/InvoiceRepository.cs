@@ -21,12 +21,13 @@ namespace Com.ZenmeTro.Member.Repository
             }
         }
 
-        public DataTable GetByPurchaseHelperBillingInfoID(long id)
+        public DataTable GetByPurchaseHelperBillingInfoID(long id, string owner)
         {
             Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
-            using (DbCommand cmd = db.GetSqlStringCommand(SelectSql + "WHERE PurchaseHelperBillingInfoID=@ID"))
+            using (DbCommand cmd = db.GetSqlStringCommand(SelectSql + "WHERE PurchaseHelperBillingInfoID=@ID AND Owner=@Owner"))
             {
                 db.AddInParameter(cmd, "@ID", DbType.Int64, id);
+                db.AddInParameter(cmd, "@Owner", DbType.String, owner);
                 return db.ExecuteDataSet(cmd).Tables[0];
             }
         }
@@ -66,12 +67,13 @@ namespace Com.ZenmeTro.Member.Repository
             }
         }
 
-        public int Remove(long id)
+        public int Remove(long id, string owner)
         {
             Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
-            using (DbCommand cmd = db.GetSqlStringCommand("DELETE FROM telvalio.dbo.PurchaseHelperBillingInfo WHERE PurchaseHelperBillingInfoID=@ID"))
+            using (DbCommand cmd = db.GetSqlStringCommand("DELETE FROM telvalio.dbo.PurchaseHelperBillingInfo WHERE PurchaseHelperBillingInfoID=@ID AND Owner=@Owner"))
             {
                 db.AddInParameter(cmd, "@ID", DbType.Int64, id);
+                db.AddInParameter(cmd, "@Owner", DbType.String, owner);
                 return db.ExecuteNonQuery(cmd);
             }
         }

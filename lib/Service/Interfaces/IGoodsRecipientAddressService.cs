@@ -6,9 +6,9 @@ namespace Com.ZenmeTro.Service.Interfaces
     public interface IGoodsRecipientAddressService
     {
         IList<GoodsRecipientAddressViewModel> GetAll(string userName);
-        GoodsRecipientAddressViewModel Get(long id);
+        GoodsRecipientAddressViewModel Get(long id, string userName);
         void SetDefault(long id, string userName);
-        void Remove(long id);
+        void Remove(long id, string userName);
         void Change(GoodsRecipientAddressViewModel info);
         void Add(GoodsRecipientAddressViewModel info);
     }

@@ -16,7 +16,7 @@ namespace Com.ZenmeTro.Service.Interfaces
         DataSet GetQuotation(string userName, string status, int page, int pageSize, string dateScope);
         DataSet GetQuotationByCAS(string userName, string status, int page, int pageSize, string cas, string dateScope);
         void CancelTaskOfInquiry(long taskId, string userName);
-        void CancelInquiry(string inquiryNo, string reason, string note);
+        void CancelInquiry(string inquiryNo, string reason, string note, string userName);
         void SupplierCancelQuote(string inquiryNo, string reason, string note, string ification);
         DataTable GetCurrency();
         DataSet GetQuotation_Global(long inquiryListId, string userName);

@@ -6,7 +6,7 @@ namespace Com.ZenmeTro.Service.Member
     public interface ICollectionsAccountService
     {
         IList<CollectionsAccountViewModel> GetAccounts(string userName);
-        void ChangeDefault(int id);
+        void ChangeDefault(int id, string userName);
         void SaveCollectionsAccount(CollectionsAccountViewModel info);
     }
 }

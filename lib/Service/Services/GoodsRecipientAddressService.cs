@@ -22,9 +22,9 @@ namespace Com.ZenmeTro.Service.Services
             return this._goodsRecipientAddressRepository.GetAll(userName).Rows.Cast<DataRow>().Select(ToViewModel).ToList();
         }
 
-        public GoodsRecipientAddressViewModel Get(long id)
+        public GoodsRecipientAddressViewModel Get(long id, string userName)
         {
-            return this._goodsRecipientAddressRepository.Get(id).Rows.Cast<DataRow>().Select(ToViewModel).FirstOrDefault();
+            return this._goodsRecipientAddressRepository.Get(id, userName).Rows.Cast<DataRow>().Select(ToViewModel).FirstOrDefault();
         }
 
         public void SetDefault(long id, string userName)
@@ -32,9 +32,9 @@ namespace Com.ZenmeTro.Service.Services
             this._goodsRecipientAddressRepository.SetDefault(id, userName);
         }
 
-        public void Remove(long id)
+        public void Remove(long id, string userName)
         {
-            this._goodsRecipientAddressRepository.Remove(id);
+            this._goodsRecipientAddressRepository.Remove(id, userName);
         }
 
         public void Change(GoodsRecipientAddressViewModel info)

@@ -22,9 +22,9 @@ namespace Com.ZenmeTro.Service.Services
             return this._invoiceRepository.Get(userName).Rows.Cast<DataRow>().Select(ToViewModel).ToList();
         }
 
-        public InvoiceViewModel GetByPurchaseHelperBillingInfoID(long id)
+        public InvoiceViewModel GetByPurchaseHelperBillingInfoID(long id, string userName)
         {
-            return this._invoiceRepository.GetByPurchaseHelperBillingInfoID(id).Rows.Cast<DataRow>().Select(ToViewModel).FirstOrDefault();
+            return this._invoiceRepository.GetByPurchaseHelperBillingInfoID(id, userName).Rows.Cast<DataRow>().Select(ToViewModel).FirstOrDefault();
         }
 
         public void SetDefault(long id, string userName)
@@ -32,9 +32,9 @@ namespace Com.ZenmeTro.Service.Services
             this._invoiceRepository.SetDefault(id, userName);
         }
 
-        public void Remove(long id)
+        public void Remove(long id, string userName)
         {
-            this._invoiceRepository.Remove(id);
+            this._invoiceRepository.Remove(id, userName);
         }
 
         public void Change(InvoiceViewModel info)

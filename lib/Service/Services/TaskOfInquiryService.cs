@@ -125,9 +125,9 @@ namespace Com.ZenmeTro.Service.Services
             this._taskOfInquiryContractRepository.CancelTask(taskId, userName);
         }
 
-        public void CancelInquiry(string inquiryNo, string reason, string note)
+        public void CancelInquiry(string inquiryNo, string reason, string note, string userName)
         {
-            this._inquiryManagerRepository.CancelInquiry(inquiryNo, reason, note);
+            this._inquiryManagerRepository.CancelInquiry(inquiryNo, reason, note, userName);
         }
 
         public void SupplierCancelQuote(string inquiryNo, string reason, string note, string ification)

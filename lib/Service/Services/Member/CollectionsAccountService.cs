@@ -27,9 +27,9 @@ namespace Com.ZenmeTro.Service.Services.Member
                 }).ToList();
         }
 
-        public void ChangeDefault(int id)
+        public void ChangeDefault(int id, string userName)
         {
-            this._collectionsAccountRepository.ChangeDefault(id);
+            this._collectionsAccountRepository.ChangeDefault(id, userName);
         }
 
         public void SaveCollectionsAccount(CollectionsAccountViewModel info)
@@ -37,7 +37,7 @@ namespace Com.ZenmeTro.Service.Services.Member
             info.Id = this._collectionsAccountRepository.Add(info.Owner, info.BankName, info.RegistrationName, info.BankAccountNo);
             if (info.Default)
             {
-                this._collectionsAccountRepository.ChangeDefault(info.Id);
+                this._collectionsAccountRepository.ChangeDefault(info.Id, info.Owner);
             }
         }
     }

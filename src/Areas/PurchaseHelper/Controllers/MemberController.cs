@@ -80,7 +80,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         {
             ViewBag.fromPage = fr;
             ViewBag.Title = "修改收货地址";
-            var model = _IGoodsRecipientAddressService.Get(id);
+            var model = _IGoodsRecipientAddressService.Get(id, UserName);
 
             return View("AddRecipientAddress", model);
         }
@@ -95,7 +95,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         [HttpPost]
         public JsonResult DeleteRecipientAddress(long id)
         {
-            _IGoodsRecipientAddressService.Remove(id);
+            _IGoodsRecipientAddressService.Remove(id, UserName);
             return Json("1");
         }
 
@@ -105,7 +105,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             info.Owner = UserName;
             if (info.Id != -1)
             {
-                var temp = _IGoodsRecipientAddressService.Get(info.Id);
+                var temp = _IGoodsRecipientAddressService.Get(info.Id, UserName);
                 if (temp != null && temp.Id != -1)
                 {
                     _IGoodsRecipientAddressService.Change(info);
@@ -158,7 +158,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             ViewBag.BillingType = billingType;
             ViewBag.Title = "修改开票信息";
 
-            var model = _invoiceService.GetByPurchaseHelperBillingInfoID(id);
+            var model = _invoiceService.GetByPurchaseHelperBillingInfoID(id, UserName);
             return View("AddVTAInvoice", model);
         }
 
@@ -172,7 +172,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         [HttpPost]
         public JsonResult DeleteVTAInvoice(long id)
         {
-            _invoiceService.Remove(id);
+            _invoiceService.Remove(id, UserName);
             return Json("1");
         }
 
@@ -182,7 +182,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             info.Owner = UserName;
             if (info.PurchaseHelperBillingInfoID > 0)
             {
-                var temp = _invoiceService.GetByPurchaseHelperBillingInfoID(info.PurchaseHelperBillingInfoID);
+                var temp = _invoiceService.GetByPurchaseHelperBillingInfoID(info.PurchaseHelperBillingInfoID, UserName);
                 if (temp != null && temp.PurchaseHelperBillingInfoID != -1)
                 {
                     _invoiceService.Change(info);
@@ -227,7 +227,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         [HttpPost]
         public JsonResult SetDefaultPaymentInfo(int id)
         {
-            _collectionsAccountService.ChangeDefault(id);
+            _collectionsAccountService.ChangeDefault(id, UserName);
             return Json("1");
         }
 
@@ -236,10 +236,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         {
             try
             {
-                if (string.IsNullOrEmpty(info.Owner))
-                {
-                    info.Owner = UserName;
-                }
+                info.Owner = UserName;
 
                 var models = _collectionsAccountService.GetAccounts(UserName);
                 bool flag = false;
@@ -286,10 +283,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         [HttpPost]
         public ActionResult BaseInfo(PurchaseHelperContactViewModel contact)
         {
-            if (string.IsNullOrEmpty(contact.Owner))
-            {
-                contact.Owner = UserName;
-            }
+            contact.Owner = UserName;
             try
             {
                 _purchaseHelperContactService.Save(contact);
@@ -953,7 +947,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         }
 
         [HttpPost]
-        public JsonResult PhoneUserRelate(string mobile)
+        public JsonResult PhoneUserRelate(string mobile, string validateCode, int type)
         {
             if (string.IsNullOrEmpty(UserName))
             {
@@ -961,6 +955,11 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             }
             else
             {
+                var check = (CommonJsonResult)CheckMobileValidateCodeUser(mobile, validateCode, type);
+                if (check.Code != 0)
+                {
+                    return check;
+                }
                 int i = _personalInfoService.PhoneUserRelate(mobile, UserName);
                 if (i == -1)
                 {
@@ -1000,7 +999,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             }
         }
         [HttpPost]
-        public JsonResult EmailUserRelate(string email)
+        public JsonResult EmailUserRelate(string email, string validateCode, int type)
         {
             if (string.IsNullOrEmpty(UserName))
             {
@@ -1008,6 +1007,11 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             }
             else
             {
+                var check = (CommonJsonResult)CheckEmailValidateCodeUser(email, validateCode, type);
+                if (check.Code != 0)
+                {
+                    return check;
+                }
                 bool i = _personalInfoService.EmailUserRelate(email, UserName);
                 if (i)
                 {
@@ -1043,7 +1047,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             }
         }
         [HttpPost]
-        public JsonResult EmailUserRelateEN(string email)
+        public JsonResult EmailUserRelateEN(string email, string validateCode, int type)
         {
             if (string.IsNullOrEmpty(UserName))
             {
@@ -1051,6 +1055,11 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             }
             else
             {
+                var check = (CommonJsonResult)CheckEmailValidateCodeUserEN(email, validateCode, type);
+                if (check.Code != 0)
+                {
+                    return check;
+                }
                 bool i = _personalInfoService.EmailUserRelate(email, UserName);
                 if (i)
                 {
@@ -1065,7 +1074,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             }
         }
         [HttpPost]
-        public JsonResult PhoneUserRelateEN(string mobile)
+        public JsonResult PhoneUserRelateEN(string mobile, string validateCode, int type)
         {
             if (string.IsNullOrEmpty(UserName))
             {
@@ -1073,6 +1082,11 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             }
             else
             {
+                var check = (CommonJsonResult)CheckMobileValidateCodeUserEn(mobile, validateCode, type);
+                if (check.Code != 0)
+                {
+                    return check;
+                }
                 int i = _personalInfoService.PhoneUserRelate(mobile, UserName);
                 if (i == -1)
                 {

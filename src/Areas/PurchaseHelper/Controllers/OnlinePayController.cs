@@ -81,6 +81,10 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                         // 1.关闭未支付的订单 
                         WxPayAPI_LNKK.ClosePay cp = new WxPayAPI_LNKK.ClosePay();
                         WxPayAPI_LNKK.WxPayData resOut = cp.CloseOrder(onlinePaymentOrder.OnlinePaymentOrderId);
+                        if (resOut.GetValue("result_code")?.ToString() != "SUCCESS")
+                        {
+                            return new CommonJsonResult((int)ActionCode.Failure, "下单失败");
+                        }
                         // 2.关闭成功 原订单置为已取消 旧By 重建支付订单
                         //修改本站支付订单信息  置为已取消
                         onlinePaymentOrder.Status = (int)OnlinePaymentOrderStatus.Cancel;
@@ -379,6 +383,10 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                         // 1.关闭未支付的订单 
                         WxPayAPI.ClosePay cp = new WxPayAPI.ClosePay();
                         WxPayAPI.WxPayData resOut = cp.CloseOrder(paymentOrder.OnlinePaymentOrderId);
+                        if (resOut.GetValue("result_code")?.ToString() != "SUCCESS")
+                        {
+                            return new CommonJsonResult((int)ActionCode.Failure, "下单失败");
+                        }
                         // 2.关闭成功 原订单置为已取消 旧By 重建支付订单
                         //修改本站支付订单信息  置为已取消
                         paymentOrder.Status = (int)OnlinePaymentOrderStatus.Cancel;
@@ -441,6 +449,10 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                         // 1.关闭未支付的订单 
                         WxPayAPI_LNKK.ClosePay cp = new WxPayAPI_LNKK.ClosePay();
                         WxPayAPI_LNKK.WxPayData resOut = cp.CloseOrder(paymentOrder.OnlinePaymentOrderId);
+                        if (resOut.GetValue("result_code")?.ToString() != "SUCCESS")
+                        {
+                            return new CommonJsonResult((int)ActionCode.Failure, "下单失败");
+                        }
                         // 2.关闭成功 原订单置为已取消 旧By 重建支付订单
                         //修改本站支付订单信息  置为已取消
                         paymentOrder.Status = (int)OnlinePaymentOrderStatus.Cancel;

@@ -409,7 +409,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         [NeedLogin]
         public ActionResult CancelInquiry(string inuqiryNo, string reason, string note)
         {
-            _taskOfInquiryService.CancelInquiry(inuqiryNo, reason, note);
+            _taskOfInquiryService.CancelInquiry(inuqiryNo, reason, note, UserName);
 
             return Content("Success"); ;
         }
@@ -423,6 +423,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         }
 
 
+        [NeedLogin]
         [HttpPost]
         public ActionResult SaveQuation_global(string content)
         {
@@ -731,6 +732,10 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             {
                 req.Remark = remark;
             }
+            if (_purchaseOrderService.GetWaitDeliveryItem(UserName, itemId) == null)
+            {
+                return new CommonJsonResult(-1, "没有该待发货的采购单明细");
+            }
             try
             {
                 _purchaseOrderService.SaveDelivaryInfo(DeliveryInfoOfPurchaseOrderMapping.ConvertToDeliveryInfoOfPurchaseOrder(req));
@@ -849,7 +854,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         {
             if (!string.IsNullOrEmpty(u))
             {
-                DataTable dt = Com.ZenmeTro.Member.MemberService.GetSupplierReportBySaleName(u);
+                DataTable dt = Com.ZenmeTro.Member.MemberService.GetSupplierReportBySaleName(new DesEncrypt().Decrypt(u, "YOUR_KEY"));
                 ViewBag.SupplierReport = dt;
                 return View();
             }
