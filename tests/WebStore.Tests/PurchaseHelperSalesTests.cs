@@ -207,6 +207,7 @@ namespace WebStore.Tests
             Assert.Equal("T16ZT001", infos[0].GetProperty("NumberOfDelivery").GetString());
             Assert.Equal("中通快递", infos[0].GetProperty("Company").GetProperty("Name").GetString());
             Assert.Equal(JsonValueKind.Null, infos[1].GetProperty("Company").ValueKind);
+            Assert.DoesNotContain("T16ZT001", (await new Site().Post(Sales + "GetDeliveryInfo", ("Id", "169001"))).Body);
             (_, body) = await _site.Get(Sales + "AlreadyDeliverySaleOrder");
             Assert.Contains("T16已发货醛", body);
             Assert.Contains("T16待发货胺", body);

@@ -11,6 +11,7 @@ namespace Com.ZenmeTro.Service.Interfaces
         IList<ItemOfPurchaseOrderViewModel> GetAlreadyDeliveryItems(string userName, PagerSetting pager);
         IList<ItemOfPurchaseOrderViewModel> GetAlreadyDeliveryItems(string userName, string cas, PagerSetting pager);
         ItemOfPurchaseOrderViewModel GetWaitDeliveryItem(string userName, long itemId);
+        ItemOfPurchaseOrderViewModel GetAlreadyDeliveryItem(string userName, long itemId);
         void SaveDelivaryInfo(DeliveryInfoOfPurchaseOrder info);
         IList<DeliveryInfoOfPurchaseOrderViewModel> GetDeliveryInfos(long itemId);
     }

@@ -65,6 +65,14 @@ namespace Com.ZenmeTro.Service.Services
             return GetItems(userName, "", true, itemId, new PagerSetting(1, 1)).FirstOrDefault();
         }
 
+        /// <summary>
+        /// 该用户发过货的某一明细，没有时为 null
+        /// </summary>
+        public ItemOfPurchaseOrderViewModel GetAlreadyDeliveryItem(string userName, long itemId)
+        {
+            return GetItems(userName, "", false, itemId, new PagerSetting(1, 1)).FirstOrDefault();
+        }
+
         public void SaveDelivaryInfo(DeliveryInfoOfPurchaseOrder info)
         {
             this._purchaseOrderRepository.SaveDelivaryInfo(info);

@@ -783,10 +783,12 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             return View(items);
         }
 
+        [NeedLogin]
         [HttpPost]
         public ActionResult GetDeliveryInfo(long Id)
         {
-            IList<DeliveryInfoOfPurchaseOrderViewModel> viewModel = _purchaseOrderService.GetDeliveryInfos(Id);
+            // only the supplier who shipped the item reads its deliveries
+            IList<DeliveryInfoOfPurchaseOrderViewModel> viewModel = _purchaseOrderService.GetAlreadyDeliveryItem(UserName, Id) == null ? new List<DeliveryInfoOfPurchaseOrderViewModel>() : _purchaseOrderService.GetDeliveryInfos(Id);
             return new CommonJsonResult(0, "", viewModel, false);
         }
 
