@@ -88,7 +88,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             model.Remark = string.IsNullOrEmpty(model.Remark) ? "" : model.Remark.Replace("<", "&lt;").Replace(">", "&gt;");
             if (string.IsNullOrEmpty(UserName))//代表没登陆
             {
-                if (string.IsNullOrWhiteSpace(model.Email) || model.Email.Length > 80 || !System.Text.RegularExpressions.Regex.IsMatch(model.Email, @"^[a-zA-Z0-9.!#$%&'*+\/=?^_`{|}~-]+@[a-zA-Z0-9](?:[a-zA-Z0-9-]{0,61}[a-zA-Z0-9])?(?:\.[a-zA-Z0-9](?:[a-zA-Z0-9-]{0,61}[a-zA-Z0-9])?)*$"))
+                if (!IsInquiryEmail(model.Email))
                 {
                     return new CommonJsonResult(ResultCode.Error, "邮箱格式不正确");
                 }

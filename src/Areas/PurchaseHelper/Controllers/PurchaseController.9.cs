@@ -92,7 +92,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
 
             if (string.IsNullOrEmpty(UserName))
             {
-                if (string.IsNullOrWhiteSpace(info.Email) || info.Email.Length > 80 || !Regex.IsMatch(info.Email, @"^[a-zA-Z0-9.!#$%&'*+\/=?^_`{|}~-]+@[a-zA-Z0-9](?:[a-zA-Z0-9-]{0,61}[a-zA-Z0-9])?(?:\.[a-zA-Z0-9](?:[a-zA-Z0-9-]{0,61}[a-zA-Z0-9])?)*$"))
+                if (!IsInquiryEmail(info.Email))
                 {
                     return new CommonJsonResult(-1, "邮箱格式不正确");
                 }
@@ -224,6 +224,14 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                     return Content("fail");
                 }
             }
+        }
+
+        /// <summary>
+        /// 匿名询价的邮箱: 不为空, 不超过80, 格式同 DeletegateInquiryNoSession_EN 的检查
+        /// </summary>
+        private static bool IsInquiryEmail(string email)
+        {
+            return !string.IsNullOrWhiteSpace(email) && email.Length <= 80 && Regex.IsMatch(email, @"^[a-zA-Z0-9.!#$%&'*+\/=?^_`{|}~-]+@[a-zA-Z0-9](?:[a-zA-Z0-9-]{0,61}[a-zA-Z0-9])?(?:\.[a-zA-Z0-9](?:[a-zA-Z0-9-]{0,61}[a-zA-Z0-9])?)*$");
         }
 
         private void registerUser(string Email)
