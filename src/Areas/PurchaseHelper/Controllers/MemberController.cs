@@ -239,7 +239,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                 info.Owner = UserName;
 
                 var models = _collectionsAccountService.GetAccounts(UserName);
-                bool flag = false;
+                bool bExists = false;
                 if (models != null)
                 {
                     foreach (var t in models)
@@ -248,12 +248,12 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                             && t.RegistrationName.Equals(info.RegistrationName)
                             && t.BankAccountNo.Equals(info.BankAccountNo))
                         {
-                            flag = true;
+                            bExists = true;
                         }
                     }
                 }
 
-                if (!flag)
+                if (!bExists)
                 {
                     _collectionsAccountService.SaveCollectionsAccount(info);
                     return new CommonJsonResult(0, "", info.Id, false);
@@ -366,16 +366,16 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                 _personalInfoService.AddMobileValidateCodeUser(mobile, intCode.ToString(), DateTime.Now, type);
             }
 
-            string sTemp = "成功";
+            string sSmsResult = "成功";
             //测试环境不会真实发送
             if (!Request.Url.Authority.Contains("192.168.1.") && !Request.Url.Authority.Contains("localhost"))
             {
-                sTemp = Tools.SendSMS(intCode.ToString(), mobile);
+                sSmsResult = Tools.SendSMS(intCode.ToString(), mobile);
             }
 
-            if (!sTemp.Contains("成功"))
+            if (!sSmsResult.Contains("成功"))
             {
-                if (sTemp.Contains("手机号码超频"))
+                if (sSmsResult.Contains("手机号码超频"))
                 {
                     return new CommonJsonResult(-1, "获取验证码次数过多,请稍后再试");
                 }
@@ -530,16 +530,16 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                 _personalInfoService.AddMobileValidateCodeUser(mobile, intCode.ToString(), DateTime.Now, type);
             }
 
-            string sTemp = "成功";
+            string sSmsResult = "成功";
             //测试环境不会真实发送
             if (!Request.Url.Authority.Contains("192.168.1.") && !Request.Url.Authority.Contains("localhost"))
             {
-                sTemp = Tools.SendSMS(intCode.ToString(), mobile);
+                sSmsResult = Tools.SendSMS(intCode.ToString(), mobile);
             }
 
-            if (!sTemp.Contains("成功"))
+            if (!sSmsResult.Contains("成功"))
             {
-                if (sTemp.Contains("手机号码超频"))
+                if (sSmsResult.Contains("手机号码超频"))
                 {
                     return new CommonJsonResult(-1, "获取验证码次数过多,请稍后再试");
                 }
@@ -556,8 +556,8 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         [HttpPost]
         public JsonResult IsRepeaterUserName(string userName)
         {
-            bool bFlag = _accountService.RepeaterUserName(userName);
-            if (bFlag)
+            bool bExists = _accountService.RepeaterUserName(userName);
+            if (bExists)
             {
                 return new CommonJsonResult(1, "用户名已存在");
             }
@@ -570,8 +570,8 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         [HttpPost]
         public JsonResult IsRepeaterUserNameEN(string userName)
         {
-            bool bFlag = _accountService.RepeaterUserName(userName);
-            if (bFlag)
+            bool bExists = _accountService.RepeaterUserName(userName);
+            if (bExists)
             {
                 return new CommonJsonResult(1, "Username already exists");
             }
@@ -625,16 +625,16 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                 _personalInfoService.AddMobileValidateCodeUser(mobile, intCode.ToString(), DateTime.Now, type);
             }
 
-            string sTemp = "成功";
+            string sSmsResult = "成功";
             //测试环境不会真实发送
             if (!Request.Url.Authority.Contains("192.168.1.") && !Request.Url.Authority.Contains("localhost"))
             {
-                sTemp = Tools.SendSMS(intCode.ToString(), mobile);
+                sSmsResult = Tools.SendSMS(intCode.ToString(), mobile);
             }
 
-            if (!sTemp.Contains("成功"))
+            if (!sSmsResult.Contains("成功"))
             {
-                if (sTemp.Contains("手机号码超频"))
+                if (sSmsResult.Contains("手机号码超频"))
                 {
                     return new CommonJsonResult(-1, "Too many times to get the verification code, please try again later");
                 }
@@ -645,12 +645,12 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             }
             else
             {
-                string sPort = "";
+                string sPhoneUserName = "";
                 if (!_personalInfoService.IsPhoneUser(mobile))
                 {
-                    sPort = _accountService.HavePhoneUser(mobile);
+                    sPhoneUserName = _accountService.HavePhoneUser(mobile);
                 }
-                return new CommonJsonResult(0, "The verification code has been sent and is valid within 5 minutes." + "§" + sPort);
+                return new CommonJsonResult(0, "The verification code has been sent and is valid within 5 minutes." + "§" + sPhoneUserName);
             }
         }
         [HttpPost]
@@ -698,16 +698,16 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                 _personalInfoService.AddMobileValidateCodeUser(mobile, intCode.ToString(), DateTime.Now, type);
             }
 
-            string sTemp = "成功";
+            string sSmsResult = "成功";
             //测试环境不会真实发送
             if (!Request.Url.Authority.Contains("192.168.1.") && !Request.Url.Authority.Contains("localhost"))
             {
-                sTemp = Tools.SendSMS(intCode.ToString(), mobile);
+                sSmsResult = Tools.SendSMS(intCode.ToString(), mobile);
             }
 
-            if (!sTemp.Contains("成功"))
+            if (!sSmsResult.Contains("成功"))
             {
-                if (sTemp.Contains("手机号码超频"))
+                if (sSmsResult.Contains("手机号码超频"))
                 {
                     return new CommonJsonResult(-1, "Too many times to get the verification code, please try again later");
                 }
@@ -768,8 +768,8 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             {
                 return new CommonJsonResult(-1, "验证码已过期,请重新获取验证码");
             }
-            int intRusult = _personalInfoService.UpdateMobileValidateCodeUser(mobile, "", p.inputTime, type);
-            if (intRusult > 0)
+            int intResult = _personalInfoService.UpdateMobileValidateCodeUser(mobile, "", p.inputTime, type);
+            if (intResult > 0)
             {
                 return new CommonJsonResult(0, "验证成功");
             }
@@ -792,8 +792,8 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             {
                 return new CommonJsonResult(-1, "验证码已过期,请重新获取验证码");
             }
-            int intRusult = _personalInfoService.UpdateEmailValidateCode_User(email, "", p.inputTime, type);
-            if (intRusult > 0)
+            int intResult = _personalInfoService.UpdateEmailValidateCode_User(email, "", p.inputTime, type);
+            if (intResult > 0)
             {
                 return new CommonJsonResult(0, "验证成功");
             }
@@ -816,8 +816,8 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             {
                 return new CommonJsonResult(-1, "The verification code has expired, please obtain the verification code again");
             }
-            int intRusult = _personalInfoService.UpdateEmailValidateCode_User(email, "", p.inputTime, type);
-            if (intRusult > 0)
+            int intResult = _personalInfoService.UpdateEmailValidateCode_User(email, "", p.inputTime, type);
+            if (intResult > 0)
             {
                 return new CommonJsonResult(0, "Verified successfully");
             }
@@ -840,8 +840,8 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             {
                 return new CommonJsonResult(-1, "The verification code has expired, please obtain the verification code again");
             }
-            int intRusult = _personalInfoService.UpdateMobileValidateCodeUser(mobile, "", p.inputTime, type);
-            if (intRusult > 0)
+            int intResult = _personalInfoService.UpdateMobileValidateCodeUser(mobile, "", p.inputTime, type);
+            if (intResult > 0)
             {
                 return new CommonJsonResult(0, "Verified successfully");
             }
@@ -1012,8 +1012,8 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                 {
                     return check;
                 }
-                bool i = _personalInfoService.EmailUserRelate(email, UserName);
-                if (i)
+                bool bRelated = _personalInfoService.EmailUserRelate(email, UserName);
+                if (bRelated)
                 {
                     return new CommonJsonResult(0, "绑定成功");
                 }
@@ -1035,8 +1035,8 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             }
             else
             {
-                bool i = _personalInfoService.EmailUserUnBind(UserName);
-                if (i)
+                bool bUnbound = _personalInfoService.EmailUserUnBind(UserName);
+                if (bUnbound)
                 {
                     return new CommonJsonResult(0, "解绑成功");
                 }
@@ -1060,8 +1060,8 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                 {
                     return check;
                 }
-                bool i = _personalInfoService.EmailUserRelate(email, UserName);
-                if (i)
+                bool bRelated = _personalInfoService.EmailUserRelate(email, UserName);
+                if (bRelated)
                 {
                     return new CommonJsonResult(0, "Authentication is successful");
                 }
