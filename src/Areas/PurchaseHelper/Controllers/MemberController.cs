@@ -912,9 +912,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             var smtpSendPass = "<smtp-password>";
             var smtpSendUserDisplay = "ZenmeTro";
 
-            var flag = SendEmailHelper.SendEmail(smtpSendUser, smtpSendUserDisplay, smtpSendPass, email, "绑定邮箱验证码", sBody);
-
-            return flag;
+            return SendEmailHelper.SendEmail(smtpSendUser, smtpSendUserDisplay, smtpSendPass, email, "绑定邮箱验证码", sBody);
         }
         public bool SendEmailValidEN(string email, string verCode)
         {
@@ -941,9 +939,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             var smtpSendPass = "<smtp-password>";
             var smtpSendUserDisplay = "ZenmeTro";
 
-            var flag = SendEmailHelper.SendEmail(smtpSendUser, smtpSendUserDisplay, smtpSendPass, email, "Bind email verification code", sBody);
-
-            return flag;
+            return SendEmailHelper.SendEmail(smtpSendUser, smtpSendUserDisplay, smtpSendPass, email, "Bind email verification code", sBody);
         }
 
         [HttpPost]
