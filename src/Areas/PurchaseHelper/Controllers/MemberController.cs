@@ -732,7 +732,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         {
             lock (_IdentitySync)
             {
-                if (_Identity > 214748364)
+                if (_Identity > int.MaxValue / 10)
                 {
                     _Identity = 100;
                 }
