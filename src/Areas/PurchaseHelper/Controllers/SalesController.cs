@@ -83,24 +83,24 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         public ActionResult InquiryOrderManager_WaitQuatation(string cas, int page = 1)
         {
             PagerSetting pager = new PagerSetting(page, pageSize);
-            List<TaskOfWaitQuatationViewModel> GetInquiryOrderViewModels;
+            List<TaskOfWaitQuatationViewModel> inquiryOrders;
             if (string.IsNullOrWhiteSpace(cas))
             {
-                GetInquiryOrderViewModels = _taskOfInquiryService.GetTaskOfWaitQuatation(UserName, pager).ToList();
+                inquiryOrders = _taskOfInquiryService.GetTaskOfWaitQuatation(UserName, pager).ToList();
             }
             else
             {
-                GetInquiryOrderViewModels = _taskOfInquiryService.GetTaskOfWaitQuatation(UserName, cas, pager).ToList();
+                inquiryOrders = _taskOfInquiryService.GetTaskOfWaitQuatation(UserName, cas, pager).ToList();
             }
 
             if (Request.HttpMethod.ToLower() == "post")
             {
-                return new CommonJsonResult(0, "", JsonConvert.SerializeObject(new { list = GetInquiryOrderViewModels, PagerSetting = pager }), false);
+                return new CommonJsonResult(0, "", JsonConvert.SerializeObject(new { list = inquiryOrders, PagerSetting = pager }), false);
 
             }
             ViewBag.Pager = pager;
 
-            return View(GetInquiryOrderViewModels);
+            return View(inquiryOrders);
         }
         /// <summary>
         /// 询价订单管理-已经报价
@@ -112,24 +112,24 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         public ActionResult InquiryOrderManager_Quatation(string cas, int page = 1)
         {
             PagerSetting pager = new PagerSetting(page, pageSize);
-            List<TaskOfQuatationViewModel> GetInquiryOrderViewModels;
+            List<TaskOfQuatationViewModel> inquiryOrders;
             if (string.IsNullOrWhiteSpace(cas))
             {
-                GetInquiryOrderViewModels = _taskOfInquiryService.GetTaskOfQuatation(UserName, pager).ToList();
+                inquiryOrders = _taskOfInquiryService.GetTaskOfQuatation(UserName, pager).ToList();
             }
             else
             {
-                GetInquiryOrderViewModels = _taskOfInquiryService.GetTaskOfQuatation(UserName, cas, pager).ToList();
+                inquiryOrders = _taskOfInquiryService.GetTaskOfQuatation(UserName, cas, pager).ToList();
             }
 
             if (Request.HttpMethod.ToLower() == "post")
             {
-                return new CommonJsonResult(0, "", JsonConvert.SerializeObject(new { list = GetInquiryOrderViewModels, PagerSetting = pager }), false);
+                return new CommonJsonResult(0, "", JsonConvert.SerializeObject(new { list = inquiryOrders, PagerSetting = pager }), false);
 
             }
             ViewBag.Pager = pager;
 
-            return View(GetInquiryOrderViewModels);
+            return View(inquiryOrders);
         }
         /// <summary>
         /// 单一供应商端-给客户的报价-待报价（海外客户特使用）
@@ -141,31 +141,31 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         public ActionResult InquiryOrderManager_CustomerWaitQuote_Global(string cas, int page = 1, string dateScope = "threemonth")
         {
             PagerSetting pager = new PagerSetting(page, pageSize);
-            DataSet GetInquiryOrderViewModels;
+            DataSet inquiryOrders;
             if (string.IsNullOrWhiteSpace(cas))
             {
-                GetInquiryOrderViewModels = _taskOfInquiryService.GetSendInquirys(UserName, "wait", pager.Page, pager.PageSize, dateScope);
+                inquiryOrders = _taskOfInquiryService.GetSendInquirys(UserName, "wait", pager.Page, pager.PageSize, dateScope);
             }
             else
             {
-                GetInquiryOrderViewModels = _taskOfInquiryService.GetSendInquirysByCAS(UserName, "wait", pager.Page, pager.PageSize, cas, dateScope);
+                inquiryOrders = _taskOfInquiryService.GetSendInquirysByCAS(UserName, "wait", pager.Page, pager.PageSize, cas, dateScope);
             }
-            if (GetInquiryOrderViewModels != null && GetInquiryOrderViewModels.Tables != null && GetInquiryOrderViewModels.Tables.Count > 0 && GetInquiryOrderViewModels.Tables[0].Rows != null && GetInquiryOrderViewModels.Tables[0].Rows.Count > 0)
+            if (inquiryOrders != null && inquiryOrders.Tables != null && inquiryOrders.Tables.Count > 0 && inquiryOrders.Tables[0].Rows != null && inquiryOrders.Tables[0].Rows.Count > 0)
             {
-                pager.SetPages(int.Parse(GetInquiryOrderViewModels.Tables[0].Rows[0]["totalrecord"].ToString()));
+                pager.SetPages(int.Parse(inquiryOrders.Tables[0].Rows[0]["totalrecord"].ToString()));
             }
             if (Request.HttpMethod.ToLower() == "post")
             {
                 DataTable dt = new DataTable();
-                if (GetInquiryOrderViewModels != null && GetInquiryOrderViewModels.Tables != null && GetInquiryOrderViewModels.Tables.Count > 0)
+                if (inquiryOrders != null && inquiryOrders.Tables != null && inquiryOrders.Tables.Count > 0)
                 {
-                    dt = GetInquiryOrderViewModels.Tables[0];
+                    dt = inquiryOrders.Tables[0];
                 }
 
                 return new CommonJsonResult(0, "", JsonConvert.SerializeObject(new { list = dt, PagerSetting = pager }), false);
             }
             ViewBag.Pager = pager;
-            return View(GetInquiryOrderViewModels);
+            return View(inquiryOrders);
         }
         /// <summary>
         /// 单一供应商端-给客户的报价-已报价（海外客户使用）
@@ -177,32 +177,32 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         public ActionResult InquiryOrderManager_CustomerQuote_Global(string cas, int page = 1, string dateScope = "threemonth")
         {
             PagerSetting pager = new PagerSetting(page, pageSize);
-            DataSet GetInquiryOrderViewModels;
+            DataSet inquiryOrders;
             if (string.IsNullOrWhiteSpace(cas))
             {
-                GetInquiryOrderViewModels = _taskOfInquiryService.GetSendInquirys(UserName, "quoted", pager.Page, pager.PageSize, dateScope);
+                inquiryOrders = _taskOfInquiryService.GetSendInquirys(UserName, "quoted", pager.Page, pager.PageSize, dateScope);
             }
             else
             {
-                GetInquiryOrderViewModels = _taskOfInquiryService.GetSendInquirysByCAS(UserName, "quoted", pager.Page, pager.PageSize, cas, dateScope);
+                inquiryOrders = _taskOfInquiryService.GetSendInquirysByCAS(UserName, "quoted", pager.Page, pager.PageSize, cas, dateScope);
             }
 
-            if (GetInquiryOrderViewModels != null && GetInquiryOrderViewModels.Tables != null && GetInquiryOrderViewModels.Tables.Count > 0 && GetInquiryOrderViewModels.Tables[0].Rows != null && GetInquiryOrderViewModels.Tables[0].Rows.Count > 0)
+            if (inquiryOrders != null && inquiryOrders.Tables != null && inquiryOrders.Tables.Count > 0 && inquiryOrders.Tables[0].Rows != null && inquiryOrders.Tables[0].Rows.Count > 0)
             {
-                pager.SetPages(int.Parse(GetInquiryOrderViewModels.Tables[0].Rows[0]["totalrecord"].ToString()));
+                pager.SetPages(int.Parse(inquiryOrders.Tables[0].Rows[0]["totalrecord"].ToString()));
             }
             if (Request.HttpMethod.ToLower() == "post")
             {
                 DataTable dt = new DataTable();
-                if (GetInquiryOrderViewModels != null && GetInquiryOrderViewModels.Tables != null && GetInquiryOrderViewModels.Tables.Count > 0)
+                if (inquiryOrders != null && inquiryOrders.Tables != null && inquiryOrders.Tables.Count > 0)
                 {
-                    dt = GetInquiryOrderViewModels.Tables[0];
+                    dt = inquiryOrders.Tables[0];
                 }
 
                 return new CommonJsonResult(0, "", JsonConvert.SerializeObject(new { list = dt, PagerSetting = pager }), false);
             }
             ViewBag.Pager = pager;
-            return View(GetInquiryOrderViewModels);
+            return View(inquiryOrders);
         }
         /// <summary>
         /// 单一供应商端-给客户的报价-已报价，返回整个数据集（海外客户使用）
@@ -214,26 +214,26 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         public ActionResult InquiryOrderManager_CustomerQuote_Global_P(string cas, int page = 1, string dateScope = "threemonth")
         {
             PagerSetting pager = new PagerSetting(page, pageSize);
-            DataSet GetInquiryOrderViewModels;
+            DataSet inquiryOrders;
             if (string.IsNullOrWhiteSpace(cas))
             {
-                GetInquiryOrderViewModels = _taskOfInquiryService.GetSendInquirys(UserName, "quoted", pager.Page, pager.PageSize, dateScope);
+                inquiryOrders = _taskOfInquiryService.GetSendInquirys(UserName, "quoted", pager.Page, pager.PageSize, dateScope);
             }
             else
             {
-                GetInquiryOrderViewModels = _taskOfInquiryService.GetSendInquirysByCAS(UserName, "quoted", pager.Page, pager.PageSize, cas, dateScope);
+                inquiryOrders = _taskOfInquiryService.GetSendInquirysByCAS(UserName, "quoted", pager.Page, pager.PageSize, cas, dateScope);
             }
 
-            if (GetInquiryOrderViewModels != null && GetInquiryOrderViewModels.Tables != null && GetInquiryOrderViewModels.Tables.Count > 0 && GetInquiryOrderViewModels.Tables[0].Rows != null && GetInquiryOrderViewModels.Tables[0].Rows.Count > 0)
+            if (inquiryOrders != null && inquiryOrders.Tables != null && inquiryOrders.Tables.Count > 0 && inquiryOrders.Tables[0].Rows != null && inquiryOrders.Tables[0].Rows.Count > 0)
             {
-                pager.SetPages(int.Parse(GetInquiryOrderViewModels.Tables[0].Rows[0]["totalrecord"].ToString()));
+                pager.SetPages(int.Parse(inquiryOrders.Tables[0].Rows[0]["totalrecord"].ToString()));
             }
             if (Request.HttpMethod.ToLower() == "post")
             {
-                return new CommonJsonResult(0, "", JsonConvert.SerializeObject(new { list = GetInquiryOrderViewModels, PagerSetting = pager }), false);
+                return new CommonJsonResult(0, "", JsonConvert.SerializeObject(new { list = inquiryOrders, PagerSetting = pager }), false);
             }
             ViewBag.Pager = pager;
-            return View(GetInquiryOrderViewModels);
+            return View(inquiryOrders);
         }
         /// <summary>
         /// 单一供应商端-给客户的报价-已取消报价（海外客户使用）
@@ -246,33 +246,33 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         public ActionResult InquiryOrderManager_CustomerCancelQuote_Global(string cas, int page = 1, string dateScope = "threemonth")
         {
             PagerSetting pager = new PagerSetting(page, pageSize);
-            DataSet GetInquiryOrderViewModels ;
+            DataSet inquiryOrders ;
             if (string.IsNullOrWhiteSpace(cas))
             {
-                GetInquiryOrderViewModels = _taskOfInquiryService.GetSendInquirys(UserName, "cancel", pager.Page, pager.PageSize, dateScope);
+                inquiryOrders = _taskOfInquiryService.GetSendInquirys(UserName, "cancel", pager.Page, pager.PageSize, dateScope);
             }
             else
             {
-                GetInquiryOrderViewModels = _taskOfInquiryService.GetSendInquirysByCAS(UserName, "cancel", pager.Page, pager.PageSize, cas, dateScope);
+                inquiryOrders = _taskOfInquiryService.GetSendInquirysByCAS(UserName, "cancel", pager.Page, pager.PageSize, cas, dateScope);
             }
 
-            if (GetInquiryOrderViewModels != null && GetInquiryOrderViewModels.Tables != null && GetInquiryOrderViewModels.Tables.Count > 0 && GetInquiryOrderViewModels.Tables[0].Rows != null && GetInquiryOrderViewModels.Tables[0].Rows.Count > 0)
+            if (inquiryOrders != null && inquiryOrders.Tables != null && inquiryOrders.Tables.Count > 0 && inquiryOrders.Tables[0].Rows != null && inquiryOrders.Tables[0].Rows.Count > 0)
             {
-                pager.SetPages(int.Parse(GetInquiryOrderViewModels.Tables[0].Rows[0]["totalrecord"].ToString()));
+                pager.SetPages(int.Parse(inquiryOrders.Tables[0].Rows[0]["totalrecord"].ToString()));
             }
             if (Request.HttpMethod.ToLower() == "post")
             {
                 DataTable dt = new DataTable();
-                if (GetInquiryOrderViewModels != null && GetInquiryOrderViewModels.Tables != null && GetInquiryOrderViewModels.Tables.Count > 0)
+                if (inquiryOrders != null && inquiryOrders.Tables != null && inquiryOrders.Tables.Count > 0)
                 {
-                    dt = GetInquiryOrderViewModels.Tables[0];
+                    dt = inquiryOrders.Tables[0];
                 }
                 return new CommonJsonResult(0, "", JsonConvert.SerializeObject(new { list = dt, PagerSetting = pager }), false);
             }
 
             ViewBag.Pager = pager;
 
-            return View(GetInquiryOrderViewModels);
+            return View(inquiryOrders);
         }
 
         /// <summary>
@@ -285,33 +285,33 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         public ActionResult InquiryOrderManager_WaitQuatationEn(string cas, int page = 1, string dateScope = "threemonth")
         {
             PagerSetting pager = new PagerSetting(page, pageSize);
-            DataSet Dt;
+            DataSet ds;
             if (string.IsNullOrWhiteSpace(cas))
             {
-                Dt = _taskOfInquiryService.GetQuotation(UserName, "wait", pager.Page, pager.PageSize, dateScope);
+                ds = _taskOfInquiryService.GetQuotation(UserName, "wait", pager.Page, pager.PageSize, dateScope);
             }
             else
             {
-                Dt = _taskOfInquiryService.GetQuotationByCAS(UserName, "wait", pager.Page, pager.PageSize, cas, dateScope);
+                ds = _taskOfInquiryService.GetQuotationByCAS(UserName, "wait", pager.Page, pager.PageSize, cas, dateScope);
             }
 
-            if (Dt != null && Dt.Tables != null && Dt.Tables.Count > 0 && Dt.Tables[0].Rows != null && Dt.Tables[0].Rows.Count > 0)
+            if (ds != null && ds.Tables != null && ds.Tables.Count > 0 && ds.Tables[0].Rows != null && ds.Tables[0].Rows.Count > 0)
             {
-                pager.SetPages(int.Parse(Dt.Tables[0].Rows[0]["total"].ToString()));
+                pager.SetPages(int.Parse(ds.Tables[0].Rows[0]["total"].ToString()));
             }
             if (Request.HttpMethod.ToLower() == "post")
             {
                 DataTable dt = new DataTable();
-                if (Dt != null && Dt.Tables != null && Dt.Tables.Count > 0)
+                if (ds != null && ds.Tables != null && ds.Tables.Count > 0)
                 {
-                    dt = Dt.Tables[0];
+                    dt = ds.Tables[0];
                 }
 
                 return new CommonJsonResult(0, "", JsonConvert.SerializeObject(new { list = dt, PagerSetting = pager }), false);
             }
             ViewBag.Pager = pager;
 
-            return View(Dt);
+            return View(ds);
         }
 
         /// <summary>
@@ -324,33 +324,33 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         public ActionResult InquiryOrderManager_CancelQuoteEn(string cas, int page = 1, string dateScope = "threemonth")
         {
             PagerSetting pager = new PagerSetting(page, pageSize);
-            DataSet Dt;
+            DataSet ds;
             if (string.IsNullOrWhiteSpace(cas))
             {
-                Dt = _taskOfInquiryService.GetQuotation(UserName, "cancel", pager.Page, pager.PageSize, dateScope);
+                ds = _taskOfInquiryService.GetQuotation(UserName, "cancel", pager.Page, pager.PageSize, dateScope);
             }
             else
             {
-                Dt = _taskOfInquiryService.GetQuotationByCAS(UserName, "cancel", pager.Page, pager.PageSize, cas, dateScope);
+                ds = _taskOfInquiryService.GetQuotationByCAS(UserName, "cancel", pager.Page, pager.PageSize, cas, dateScope);
             }
 
-            if (Dt != null && Dt.Tables != null && Dt.Tables.Count > 0 && Dt.Tables[0].Rows != null && Dt.Tables[0].Rows.Count > 0)
+            if (ds != null && ds.Tables != null && ds.Tables.Count > 0 && ds.Tables[0].Rows != null && ds.Tables[0].Rows.Count > 0)
             {
-                pager.SetPages(int.Parse(Dt.Tables[0].Rows[0]["total"].ToString()));
+                pager.SetPages(int.Parse(ds.Tables[0].Rows[0]["total"].ToString()));
             }
             if (Request.HttpMethod.ToLower() == "post")
             {
                 DataTable dt = new DataTable();
-                if (Dt != null && Dt.Tables != null && Dt.Tables.Count > 0)
+                if (ds != null && ds.Tables != null && ds.Tables.Count > 0)
                 {
-                    dt = Dt.Tables[0];
+                    dt = ds.Tables[0];
                 }
 
                 return new CommonJsonResult(0, "", JsonConvert.SerializeObject(new { list = dt, PagerSetting = pager }), false);
             }
             ViewBag.Pager = pager;
 
-            return View(Dt);
+            return View(ds);
         }
 
         /// <summary>
@@ -363,34 +363,34 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         public ActionResult InquiryOrderManager_QuatationEn(string cas, int page = 1, string dateScope = "threemonth")
         {
             PagerSetting pager = new PagerSetting(page, pageSize);
-            DataSet Dt;
+            DataSet ds;
 
             if (string.IsNullOrWhiteSpace(cas))
             {
-                Dt = _taskOfInquiryService.GetQuotation(UserName, "quoted", pager.Page, pager.PageSize, dateScope);
+                ds = _taskOfInquiryService.GetQuotation(UserName, "quoted", pager.Page, pager.PageSize, dateScope);
             }
             else
             {
-                Dt = _taskOfInquiryService.GetQuotationByCAS(UserName, "quoted", pager.Page, pager.PageSize, cas, dateScope);
+                ds = _taskOfInquiryService.GetQuotationByCAS(UserName, "quoted", pager.Page, pager.PageSize, cas, dateScope);
             }
 
-            if (Dt != null && Dt.Tables != null && Dt.Tables.Count > 0 && Dt.Tables[0].Rows != null && Dt.Tables[0].Rows.Count > 0)
+            if (ds != null && ds.Tables != null && ds.Tables.Count > 0 && ds.Tables[0].Rows != null && ds.Tables[0].Rows.Count > 0)
             {
-                pager.SetPages(int.Parse(Dt.Tables[0].Rows[0]["total"].ToString()));
+                pager.SetPages(int.Parse(ds.Tables[0].Rows[0]["total"].ToString()));
             }
             if (Request.HttpMethod.ToLower() == "post")
             {
                 DataTable dt = new DataTable();
-                if (Dt != null && Dt.Tables != null && Dt.Tables.Count > 0)
+                if (ds != null && ds.Tables != null && ds.Tables.Count > 0)
                 {
-                    dt = Dt.Tables[0];
+                    dt = ds.Tables[0];
                 }
 
                 return new CommonJsonResult(0, "", JsonConvert.SerializeObject(new { list = dt, PagerSetting = pager }), false);
             }
             ViewBag.Pager = pager;
 
-            return View(Dt);
+            return View(ds);
         }
         /// <summary>
         /// 取消报价
@@ -429,8 +429,8 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         {
             Quote quote = JsonConvert.DeserializeObject<Quote>(content);
             string username = UserName;
-            var reuslt = _quotationContractOfInquiryTaskRepository.SaveQuote(quote, username);
-            if (reuslt > 0)
+            var result = _quotationContractOfInquiryTaskRepository.SaveQuote(quote, username);
+            if (result > 0)
             {
                 DataTable dt = _quotationContractOfInquiryTaskRepository.GetInquiryUserInfo(quote.Ification).Tables[0];
                 if (dt != null)
@@ -598,47 +598,47 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         {
             try
             {
-                QuotationContractOfInquiryTaskViewModel reponse = JsonConvert.DeserializeObject<QuotationContractOfInquiryTaskViewModel>(qj);
+                QuotationContractOfInquiryTaskViewModel quotation = JsonConvert.DeserializeObject<QuotationContractOfInquiryTaskViewModel>(qj);
 
                 List<string> errors = new List<string>();
 
-                if (reponse == null)
+                if (quotation == null)
                 {
                     errors.Add("供应商报价不能为空");
                 }
                 else
                 {
-                    if (reponse.Taskid <= 0)
+                    if (quotation.Taskid <= 0)
                     {
                         errors.Add("没有提供该报价的询价任务");
                     }
                     else
                     {
-                        if (reponse.DelieryWay == null)
+                        if (quotation.DelieryWay == null)
                         {
                             errors.Add("配送方式不能为空");
                         }
-                        else if (reponse.DelieryWay.Id <= 0)
+                        else if (quotation.DelieryWay.Id <= 0)
                         {
                             errors.Add("配送方式不能为空");
                         }
-                        if (reponse.InvoiceTypeOfInquiry == null)
+                        if (quotation.InvoiceTypeOfInquiry == null)
                         {
                             errors.Add("发票不能为空");
                         }
-                        else if (reponse.InvoiceTypeOfInquiry.Id <= 0)
+                        else if (quotation.InvoiceTypeOfInquiry.Id <= 0)
                         {
                             errors.Add("发票不能为空");
                         }
 
 
-                        if (reponse.Items == null)
+                        if (quotation.Items == null)
                         {
                             errors.Add("报价不能为空");
                         }
                         else
                         {
-                            if (reponse.Items.Count == 0)
+                            if (quotation.Items.Count == 0)
                             {
                                 errors.Add("报价不能为空");
                             }
@@ -652,13 +652,13 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                     return new CommonJsonResult(-1, String.Join("<br />", errors));
                 }
 
-                reponse.QuotationDate = DateTime.Now;
-                reponse.QuotationOperater = UserName;
+                quotation.QuotationDate = DateTime.Now;
+                quotation.QuotationOperater = UserName;
 
                 try
                 {
 
-                    _taskOfInquiryService.AddQuotationContract(reponse, UserName);
+                    _taskOfInquiryService.AddQuotationContract(quotation, UserName);
 
                 }
                 catch (Exception e)
