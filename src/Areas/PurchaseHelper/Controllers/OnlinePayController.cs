@@ -162,14 +162,14 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         public string PayOrderValidate(long saleOrderId, decimal amount, out SaleOrderViewModel saleOrder, out List<SaleOrderPaymentViewModel> salepayment)
         {
             saleOrder = _saleOrderService.GetSaleOrder(saleOrderId);
-            var paymets = _saleOrderService.GetSaleOrderPayments(saleOrderId.ToString());
-            if (paymets == null)
+            var payments = _saleOrderService.GetSaleOrderPayments(saleOrderId.ToString());
+            if (payments == null)
             {
                 salepayment = null;
             }
             else
             {
-                salepayment = paymets.ToList();
+                salepayment = payments.ToList();
             }
             //订单是否存在
             if (saleOrder == null)
