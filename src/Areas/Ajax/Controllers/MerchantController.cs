@@ -80,7 +80,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Ajax.Controllers
             DirectSalesProductSearch productSearchs = new DirectSalesProductSearch();
             // Result is padded to at least five digits. For example 42 becomes "00042", while
             // 123456 stays unchanged.
-            string direxitClient = productSearchs.TotalContractMerchant().ToString().PadLeft(5,'0');
+            string totalContractMerchant = productSearchs.TotalContractMerchant().ToString().PadLeft(5,'0');
             if (page < 1)
             {
                 page = 1;
@@ -111,7 +111,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Ajax.Controllers
             // Must run before the cid/bid check so that SortName, SortDesc and the filter list are
             // filled for every request that gets past it. Keys in searchCond are excluded from the
             // filters, so "sp" and "sd" fall through to the sort branch.
-            List<string> lst = getDirectConditions(conditaions, Request.HttpMethod.ToLower() == "post", searchCond, ref SortName,
+            List<string> filters = getDirectConditions(conditaions, Request.HttpMethod.ToLower() == "post", searchCond, ref SortName,
                     ref SortDesc);
             if (string.IsNullOrEmpty(cbsid) && brand == 0)
                 return Redirect("/DirectSalesProductGuide.aspx");
@@ -133,7 +133,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Ajax.Controllers
             }
             ProductSearchResultView searchResult = null;
             bool isJump = SearchDirectProduct(pager, keyWord, productSearchs, cbnumber, conditaions, SortName,
-                        SortDesc, lst, cbsid, ref Title, ref Properties, ref SafetyInformation, ref searchResult,
+                        SortDesc, filters, cbsid, ref Title, ref Properties, ref SafetyInformation, ref searchResult,
                         ref existsParameter, out DomesticSupplierCount,brand);
             if (isJump)
             {
@@ -142,7 +142,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Ajax.Controllers
                 return Redirect("/Ajax/Merchant/DirectSalesProductGuide?cbsid=" + cbsid + "&brandid=" + brand);
             }
 
-            SaveNewCustVisitInfo(Request.UserHostAddress, Request.Cookies["userName"] == null ? "" : Request.Cookies["userName"].Value, "Merchant/DirectSalesProductList.aspx?cid=" + cbsid + "&bid=" + brand.ToString(), string.IsNullOrEmpty(cbnumber) ? keyWord : cbnumber, page.ToString(), lst.Count == 0 ? "" : string.Join(",", lst));
+            SaveNewCustVisitInfo(Request.UserHostAddress, Request.Cookies["userName"] == null ? "" : Request.Cookies["userName"].Value, "Merchant/DirectSalesProductList.aspx?cid=" + cbsid + "&bid=" + brand.ToString(), string.IsNullOrEmpty(cbnumber) ? keyWord : cbnumber, page.ToString(), filters.Count == 0 ? "" : string.Join(",", filters));
 
             // searchResult stays null when neither a valid catalogue number nor a keyword was given,
             // or when the search found nothing; that counts as no products.
@@ -338,8 +338,8 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Ajax.Controllers
                         }
                         else
                         {
-                            List<Com.ZenmeTro.Product.Model.ConditionItem> list2 = (List<Com.ZenmeTro.Product.Model.ConditionItem>)item.Items;
-                            list2.Sort();
+                            List<Com.ZenmeTro.Product.Model.ConditionItem> list = (List<Com.ZenmeTro.Product.Model.ConditionItem>)item.Items;
+                            list.Sort();
                         }
                     }
                 }
@@ -363,21 +363,21 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Ajax.Controllers
         {
             // Only these keys are accepted as filters. Any other form or query key is ignored,
             // except the sort keys.
-            List<string> exitsName = new List<string>() { "st", "sp", "ec", "hp", "hg", "lg","dg", "s", "a", "b", "c", "d" };
-            List<string> str = new List<string>();
+            List<string> filterKeys = new List<string>() { "st", "sp", "ec", "hp", "hg", "lg","dg", "s", "a", "b", "c", "d" };
+            List<string> filters = new List<string>();
             if (post)
             {
                 foreach (string key in Request.Form.AllKeys)
                 {
-                    if (!noexits.Contains(key) && exitsName.Contains(key))
+                    if (!noexits.Contains(key) && filterKeys.Contains(key))
                     {
-                        str.Add(key + "=" + Request.Form[key]);
+                        filters.Add(key + "=" + Request.Form[key]);
                         // A filter value may hold several choices separated by '|'. For example
                         // "hp=1|3" becomes one Condition "hp" with items "1" and "3". An empty
                         // value gives a single empty item.
-                        string[] ojects = Request.Form[key].Split('|');
+                        string[] values = Request.Form[key].Split('|');
                         Condition con = new Condition(key, null, new List<ConditionItem>());
-                        foreach (string s in ojects)
+                        foreach (string s in values)
                         {
                             con.Items.Add(new ConditionItem(s, null));
                         }
@@ -398,12 +398,12 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Ajax.Controllers
             {
                 foreach (string key in Request.QueryString.AllKeys)
                 {
-                    if (!noexits.Contains(key) && exitsName.Contains(key))
+                    if (!noexits.Contains(key) && filterKeys.Contains(key))
                     {
-                        str.Add(key + "=" + Request.QueryString[key]);
-                        string[] ojects = Request.QueryString[key].Split('|');
+                        filters.Add(key + "=" + Request.QueryString[key]);
+                        string[] values = Request.QueryString[key].Split('|');
                         Condition con = new Condition(key, null, new List<ConditionItem>());
-                        foreach (string s in ojects)
+                        foreach (string s in values)
                         {
                             con.Items.Add(new ConditionItem(s, null));
                         }
@@ -416,7 +416,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Ajax.Controllers
                     }
                 }
             }
-            return str;
+            return filters;
         }
         
 
