@@ -86,13 +86,13 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Coupon.Controllers
         {
             // Id holds pairs such as "12|34-56|78", where each pair is contractId|inquiryId; empty
             // segments are dropped.
-            string[] inquiryIds = (Id ?? "").Split(new string[] { "-" }, StringSplitOptions.RemoveEmptyEntries);
-            List<long> inquirys = new List<long>(inquiryIds.Length);
+            string[] idPairs = (Id ?? "").Split(new string[] { "-" }, StringSplitOptions.RemoveEmptyEntries);
+            List<long> inquirys = new List<long>(idPairs.Length);
 
-            List<InquiryContractViewModel> inquirylist = new List<InquiryContractViewModel>(inquiryIds.Length);
-            foreach (string inquiryid in inquiryIds)
+            List<InquiryContractViewModel> inquirylist = new List<InquiryContractViewModel>(idPairs.Length);
+            foreach (string idPair in idPairs)
             {
-                string[] ids = inquiryid.Split(new string[] { "|" }, StringSplitOptions.RemoveEmptyEntries);
+                string[] ids = idPair.Split(new string[] { "|" }, StringSplitOptions.RemoveEmptyEntries);
                 // Pairs without exactly two parts are skipped, but a non-numeric part makes
                 // long.Parse throw.
                 if (ids.Length == 2)
@@ -116,12 +116,12 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Coupon.Controllers
             }
             IList<MarketingCouponForCustomerViewModel> alreadyReceivedCoupon = _marketingCouponService.GetReceiveCoupons(UserName);
             List<NoUseCoupon> noUseCouponBrandIdList = _marketingCouponService.GetNoUseCouponBrandId(UserName);
-            List<NoUseCoupon> NoUseCouponCoupons = _marketingCouponService.GetNoUseCouponBrandProductPackageId();
+            List<NoUseCoupon> noUseCouponPackageIdList = _marketingCouponService.GetNoUseCouponBrandProductPackageId();
             // The view reads the contracts and the brand and package exclusion lists from ViewBag,
             // so these keys must keep their names.
             ViewBag.InquiryContracts = inquirylist;
             ViewBag.NoUseCouponBrandIdList = noUseCouponBrandIdList;
-            ViewBag.NoUseCouponPackageIdList = NoUseCouponCoupons;
+            ViewBag.NoUseCouponPackageIdList = noUseCouponPackageIdList;
             ViewBag.IsWeChat = IsWeChat;
             if (alreadyReceivedCoupon != null && alreadyReceivedCoupon.Count > 0)
             {
