@@ -26,7 +26,6 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Activity.Controllers
         // GET: Activity/Expo
         public ActionResult Index(int year = 2019, string sc = "")
         {
-            string view = "";
             if (string.IsNullOrEmpty(OpenId))
             {
                 return Content(System.IO.File.ReadAllText(Server.MapPath("~/Error500.html")).Replace("$Html$", "请在微信中打开"));
@@ -73,8 +72,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Activity.Controllers
                 ViewBag.SC = sc;
                 ViewBag.BeginAt = begin;
                 ViewBag.R = scanRQCodeSucc;
-                view = "Index_" + year.ToString();
-                return View(view, scratchPrize);
+                return View("Index_" + year.ToString(), scratchPrize);
             }
 
             return View();
@@ -86,7 +84,6 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Activity.Controllers
         /// <returns></returns>
         public ActionResult RecievePrize(int year = 2019)
         {
-            string view = "";
             if (string.IsNullOrEmpty(OpenId))
             {
                 return Content(System.IO.File.ReadAllText(Server.MapPath("~/Error500.html")).Replace("$Html$", "请在微信中打开"));
@@ -98,8 +95,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Activity.Controllers
             else if (year == 2019)
             {
                 ViewBag.Reward = _activityService.GetWeiXinActivity5ServiceCardRewardRecieve(3, OpenId);
-                view = "RecievePrize_" + year.ToString();
-                return View(view);
+                return View("RecievePrize_" + year.ToString());
             }
 
             return View();
@@ -113,8 +109,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.Activity.Controllers
         [HttpPost]
         public ActionResult RecievePrizeAll(int activityId)
         {
-            string openid = OpenId;
-            _activityService.RecievePrizeAll(openid, activityId);
+            _activityService.RecievePrizeAll(OpenId, activityId);
             return Content("success");
         }
     }
