@@ -184,7 +184,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                     vo.Items.Add(new InquiryItemViewModel()
                     {
                         Number = item.Number,
-                        Unit = new PackAgeUnitOfInquiryProductViewModel((long)item.Unit,null),
+                        Unit = new PackAgeUnitOfInquiryProductViewModel(item.Unit,null),
                     });
                 }
                 if (string.IsNullOrEmpty(vo.CBNumber))

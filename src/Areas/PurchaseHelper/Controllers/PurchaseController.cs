@@ -93,14 +93,14 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             }
             if(couponForCustomerList!=null)
             {
-                couponForCustomerList = couponForCustomerList.Where(o => ((MarketingCouponViewModel)o).CouponUsePlatformID.GetEnumList<CouponUsePlatformEnum>().Contains(CouponUsePlatformEnum.PLATFORM)
-                                    || ((MarketingCouponViewModel)o).CouponUsePlatformID.GetEnumList<CouponUsePlatformEnum>().Contains(curPlat)).ToList();
+                couponForCustomerList = couponForCustomerList.Where(o => o.CouponUsePlatformID.GetEnumList<CouponUsePlatformEnum>().Contains(CouponUsePlatformEnum.PLATFORM)
+                                    || o.CouponUsePlatformID.GetEnumList<CouponUsePlatformEnum>().Contains(curPlat)).ToList();
             }
             foreach (var coupon in couponForCustomerList ?? new List<MarketingCouponForCustomerViewModel>())
             {
                 bool isHaveCanUseCoupon = false;
                 //产品
-                if (((MarketingCouponViewModel)coupon).BusinessMode.GetEnumList<BusinessModeEnum>().Contains(BusinessModeEnum.PLATFORM) || ((MarketingCouponViewModel)coupon).BusinessMode.GetEnumList<BusinessModeEnum>().Contains(BusinessModeEnum.PRODUCT_TO_PRODUCT))
+                if (coupon.BusinessMode.GetEnumList<BusinessModeEnum>().Contains(BusinessModeEnum.PLATFORM) || coupon.BusinessMode.GetEnumList<BusinessModeEnum>().Contains(BusinessModeEnum.PRODUCT_TO_PRODUCT))
                 {
                     decimal priceSum = 0;
                     //计算该优惠卡券的产品金额
@@ -109,7 +109,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                         var isNotContainsBrand = method1.Find(b => b.BrandId == inquiryContract.BrandId);
                         var isNotContainsPackage = method2.Find(p => p.BrandProductPackageId == inquiryContract.BrandProductPackageId);
                         bool isExisted = false;
-                        if ((isNotContainsBrand == null && isNotContainsPackage == null) || ((MarketingCouponViewModel)coupon).MarketingCouponTypeID == 1)
+                        if ((isNotContainsBrand == null && isNotContainsPackage == null) || coupon.MarketingCouponTypeID == 1)
                         {
                             isExisted = true; //在我有关的信息里面要是有剔除的地方就跳过去 
                         }
@@ -117,13 +117,13 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                         {
                             foreach (var quotationContract in inquiryContract.QuotationContract.FirstOrDefault().Items)
                             {
-                                if (((MarketingCouponViewModel)coupon).Owner == "sales@zenmetro.com")
+                                if (coupon.Owner == "sales@zenmetro.com")
                                 {
                                     priceSum = priceSum + quotationContract.Price;
                                 }
                                 else
                                 {
-                                    if (inquiryContract.QuotationContract.FirstOrDefault().DirectSupplierName == ((MarketingCouponViewModel)coupon).Owner)
+                                    if (inquiryContract.QuotationContract.FirstOrDefault().DirectSupplierName == coupon.Owner)
                                     {
                                         priceSum = priceSum + quotationContract.Price;
                                     }
@@ -131,7 +131,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                             }
                         }
                     }
-                    if (priceSum > 0 && priceSum >= ((MarketingCouponViewModel)coupon).BottomAmountMoney)
+                    if (priceSum > 0 && priceSum >= coupon.BottomAmountMoney)
                     {
                         if (!isHaveCanUseCoupon)
                         {
@@ -141,20 +141,20 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                     }
                 }
                 //平台
-                if (((MarketingCouponViewModel)coupon).BusinessMode.GetEnumList<BusinessModeEnum>().Contains(BusinessModeEnum.PLATFORM) || ((MarketingCouponViewModel)coupon).BusinessMode.GetEnumList<BusinessModeEnum>().Contains(BusinessModeEnum.PRODUCT_TO_PLATFORM))
+                if (coupon.BusinessMode.GetEnumList<BusinessModeEnum>().Contains(BusinessModeEnum.PLATFORM) || coupon.BusinessMode.GetEnumList<BusinessModeEnum>().Contains(BusinessModeEnum.PRODUCT_TO_PLATFORM))
                 {
                     decimal platFormPriceSum = 0;
                     foreach (var inquiryContract in purchasePlatPrice)
                     {
                         foreach (var quotationContract in inquiryContract.QuotationContract.FirstOrDefault().Items)
                         {
-                            if (((MarketingCouponViewModel)coupon).Owner == "sales@zenmetro.com")
+                            if (coupon.Owner == "sales@zenmetro.com")
                             {
                                 platFormPriceSum = platFormPriceSum + quotationContract.Price;
                             }
                             else
                             {
-                                if (inquiryContract.QuotationContract.FirstOrDefault().Owner == ((MarketingCouponViewModel)coupon).Owner)
+                                if (inquiryContract.QuotationContract.FirstOrDefault().Owner == coupon.Owner)
                                 {
                                     platFormPriceSum = platFormPriceSum + quotationContract.Price;
                                 }
@@ -162,7 +162,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
 
                         }
                     }
-                    if (platFormPriceSum > 0 && platFormPriceSum >= ((MarketingCouponViewModel)coupon).BottomAmountMoney)
+                    if (platFormPriceSum > 0 && platFormPriceSum >= coupon.BottomAmountMoney)
                     {
                         if (!isHaveCanUseCoupon)
                         {
