@@ -21,6 +21,7 @@ using Newtonsoft.Json;
 using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 using Com.ZenmeTro.Service.ViewModels;
+using Com.ZenmeTro.Service.ViewModels.Enum;
 
 namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
 {
@@ -194,7 +195,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                 var res = _InquiryService.AddDirectOrderInquiry(vo, UserName);//添加报价，回填合同id
                 //添加一个报价
                     var contract = _InquiryService.GetInquiryContract(res.IdOfInquiry);
-                    res.PackageId = contract.QuotationContract.FirstOrDefault().Items.FirstOrDefault(o => o.IsTax == (inquiry.InvoiceTypeID != 3)).Id;
+                    res.PackageId = contract.QuotationContract.FirstOrDefault().Items.FirstOrDefault(o => o.IsTax == (inquiry.InvoiceTypeID != (int)InvoiceTypeEnum.不开发票)).Id;
                 return Content(JsonConvert.SerializeObject(res));
             }
             catch (Exception ex)

@@ -94,7 +94,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             {
                 if (!IsInquiryEmail(info.Email))
                 {
-                    return new CommonJsonResult(-1, "邮箱格式不正确");
+                    return new CommonJsonResult(ResultCode.Error, "邮箱格式不正确");
                 }
                 var telvaliouser = _memberService.GetTelvalioUserByEmail(info.Email);
                 if (telvaliouser != null && telvaliouser.Count >= 1)
@@ -131,17 +131,17 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                 var identity = _InquiryService.GetIdentityByInquiryNo(result.ToString()).Tables[0];
 
                 DistributionOperator(identity.Rows[0]["InquiryUserName"].ToString(), identity.Rows[0]["InquiryEmail"].ToString());
-                return new CommonJsonResult(0, info.UserName, result);
+                return new CommonJsonResult(ResultCode.Success, info.UserName, result);
             }
             else
             {
                 if (result == -2)
                 {
-                    return new CommonJsonResult(-2, "You have already made an inquiry for the goods, we will contact you within 3 days.");
+                    return new CommonJsonResult(ResultCode.Duplicate, "You have already made an inquiry for the goods, we will contact you within 3 days.");
                 }
                 else
                 {
-                    return new CommonJsonResult(-1, "fail");
+                    return new CommonJsonResult(ResultCode.Error, "fail");
                 }
             }
         }

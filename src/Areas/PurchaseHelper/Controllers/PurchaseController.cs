@@ -109,7 +109,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                         var isNotContainsBrand = method1.Find(b => b.BrandId == inquiryContract.BrandId);
                         var isNotContainsPackage = method2.Find(p => p.BrandProductPackageId == inquiryContract.BrandProductPackageId);
                         bool isExisted = false;
-                        if ((isNotContainsBrand == null && isNotContainsPackage == null) || coupon.MarketingCouponTypeID == 1)
+                        if ((isNotContainsBrand == null && isNotContainsPackage == null) || coupon.MarketingCouponTypeID == (int)MarketingCouponType.礼品卡)
                         {
                             isExisted = true; //在我有关的信息里面要是有剔除的地方就跳过去 
                         }
