@@ -27,7 +27,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         public ActionResult BuildPurchaseOrder(string id, int InvoiceTypeId, long RecipientAddressId, long InvoiceId, string CouponsStr)
         {
             var arr = id.Split(new[] { "-" }, StringSplitOptions.RemoveEmptyEntries);
-            var arrRequried = new List<long>(arr.Length);
+            var quatationIds = new List<long>(arr.Length);
             var list = new List<InquiryContractViewModel>(arr.Length);
             foreach (var item in arr)
             {
@@ -42,7 +42,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                         p.IsDirectSalesSupply = (string.IsNullOrEmpty(p.DirectSupplierName) || p.SupplierNameOfQuatation == "采购帮优选商家") ? false : true;
                         return true;
                     });
-                    arrRequried.Add(quatationId);
+                    quatationIds.Add(quatationId);
                     if (o != null && o.Id > 0 && o.QuotationContract.Count > 0)
                     {
                         list.Add(o);
@@ -55,18 +55,18 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             InvoiceViewModel invoice = null;
 
             var msgList = new List<string>();
-            var flag = true;
+            var valid = true;
 
             if (list == null || list.Count <= 0)
             {
                 msgList.Add("错误询价信息");
-                flag = false;
+                valid = false;
             }
 
             if (InvoiceTypeId <= 0)
             {
                 msgList.Add("请选择发票类型");
-                flag = false;
+                valid = false;
             }
             else
             {
@@ -75,16 +75,16 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                     if (InvoiceId <= 0)
                     {
                         msgList.Add("请选择开票信息");
-                        flag = false;
+                        valid = false;
                     }
                     else
                     {
-                        var addInvoice = _InvoiceService.Get(UserName);
-                        invoice = addInvoice.FirstOrDefault(o => o.PurchaseHelperBillingInfoID == InvoiceId);
+                        var invoices = _InvoiceService.Get(UserName);
+                        invoice = invoices.FirstOrDefault(o => o.PurchaseHelperBillingInfoID == InvoiceId);
                         if (invoice == null)
                         {
                             msgList.Add("选择开票信息有误");
-                            flag = false;
+                            valid = false;
                         }
                     }
                 }
@@ -95,30 +95,30 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             if (RecipientAddressId <= 0)
             {
                 msgList.Add("请选择收货地址");
-                flag = false;
+                valid = false;
 
             }
             else
             {
-                var addList = _IGoodsRecipientAddressService.GetAll(UserName);
-                address = addList.FirstOrDefault(o => o.Id == RecipientAddressId);
+                var addresses = _IGoodsRecipientAddressService.GetAll(UserName);
+                address = addresses.FirstOrDefault(o => o.Id == RecipientAddressId);
                 if (address == null)
                 {
                     msgList.Add("选择收货地址有误");
-                    flag = false;
+                    valid = false;
                 }
                 else
                 {
                     if (address.CountyID <= 0)
                     {
                         msgList.Add("请选择收货地址");
-                        flag = false;
+                        valid = false;
                     }
 
                 }
 
             }
-            if (flag == false)
+            if (valid == false)
             {
                 return new CommonJsonResult(-1, string.Join("<br />", msgList));
             }
@@ -192,15 +192,15 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                 p.DisCountPrice = p.Price;
                 return true;
             }));
-            var zsIqs = inquiryContracts.FindAll(o => o.QuotationContract.FirstOrDefault().IsDirectSalesSupply == true);//自售供应商的询价单（含运费）
-            var ptIqs = inquiryContracts.FindAll(o => o.QuotationContract.FirstOrDefault().IsDirectSalesSupply == false); //平台供应商的询价单
+            var directSalesInquiries = inquiryContracts.FindAll(o => o.QuotationContract.FirstOrDefault().IsDirectSalesSupply == true);//自售供应商的询价单（含运费）
+            var platformInquiries = inquiryContracts.FindAll(o => o.QuotationContract.FirstOrDefault().IsDirectSalesSupply == false); //平台供应商的询价单
 
 
             var coupons = new List<MarketingCouponForCustomerViewModel>();
             if (!string.IsNullOrEmpty(CouponsStr))
                 coupons = JsonConvert.DeserializeObject<List<MarketingCouponForCustomerViewModel>>(CouponsStr);
 
-            var postSp = new SaleOrderTemplateViewModel
+            var saleOrderTemplate = new SaleOrderTemplateViewModel
             {
                 GoodsRecipientAddress = new List<GoodsRecipientAddressViewModel>(),
                 Inquirys = new List<InquiryAndQuatationViewModel>(),
@@ -212,7 +212,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                 SaleCompanyName = "",
             };
             address.Current = true;
-            postSp.GoodsRecipientAddress.Add(address);
+            saleOrderTemplate.GoodsRecipientAddress.Add(address);
 
             Dictionary<long, List<MarketingCouponForCustomerViewModel>> couponsList = new Dictionary<long, List<MarketingCouponForCustomerViewModel>>();
             foreach (var item in coupons)
@@ -222,17 +222,17 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                 if (EnumHelper.GetEnumList<BusinessModeEnum>(item.BusinessMode).Contains(BusinessModeEnum.OneBrand)
                 || EnumHelper.GetEnumList<BusinessModeEnum>(item.BusinessMode).Contains(BusinessModeEnum.TwoBrand))//只限定品牌的优惠券礼品卡
                 {
-                    foreach (var inquiry in zsIqs)
+                    foreach (var inquiry in directSalesInquiries)
                     {
                         var NoUseCouponBrandId = NoUseCouponBrandIdList.Find(b => b.BrandId == inquiry.BrandId);
                         var NoUseCouponPackageId = NoUseCouponPackageIdList.Find(p => p.BrandProductPackageId == inquiry.BrandProductPackageId);
-                        bool flag = false;
+                        bool canUseCoupon = false;
                         if (!(NoUseCouponBrandId != null || NoUseCouponPackageId != null) || item.MarketingCouponTypeID == (int)MarketingCouponType.礼品卡)
                         {
-                            flag = true;
+                            canUseCoupon = true;
                         }
 
-                        if (flag)
+                        if (canUseCoupon)
                         {
                             if (item.Owner == "sales@store.example")
                             {
@@ -260,7 +260,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                 if (EnumHelper.GetEnumList<BusinessModeEnum>(item.BusinessMode).Contains(BusinessModeEnum.OneBrand)
                     || EnumHelper.GetEnumList<BusinessModeEnum>(item.BusinessMode).Contains(BusinessModeEnum.TwoSupplier))//只限定供应商的优惠券礼品卡
                 {
-                    foreach (var inquiry in ptIqs)
+                    foreach (var inquiry in platformInquiries)
                     {
                         if (item.Owner == "sales@store.example")
                         {
@@ -363,10 +363,10 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                     tmp.QuatationItems.Add(r);
 
                 }
-                postSp.Inquirys.Add(tmp);
+                saleOrderTemplate.Inquirys.Add(tmp);
             }
 
-            return postSp;
+            return saleOrderTemplate;
         }
 
         /// <summary>
@@ -377,17 +377,17 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
         public ActionResult GetFreight(string id, long PurchaseHelperGoodsRecipientAddressID)
         {
             var arr = id.Split(new[] { "-" }, StringSplitOptions.RemoveEmptyEntries);
-            var arrRequried = new List<long>(arr.Length);
+            var quatationIds = new List<long>(arr.Length);
             foreach (var item in arr)
             {
                 var st = item.Split(new[] { "|" }, StringSplitOptions.RemoveEmptyEntries);
                 if (st.Length == 2)
                 {
                     long quatationId = long.Parse(st[1]);
-                    arrRequried.Add(quatationId);
+                    quatationIds.Add(quatationId);
                 }
             }
-            string idsStr = string.Join("-", arrRequried);
+            string idsStr = string.Join("-", quatationIds);
             var freighList = this._InquiryService.GetSupplierFreight(idsStr, PurchaseHelperGoodsRecipientAddressID);
             var s = freighList.Sum(o => o.Item2);
             return Content(s.ToString());

@@ -289,7 +289,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                 {
                     return Content("登录失效");
                 }
-                IList<PackAgeUnitOfInquiryProductViewModel> ps = _InquiryService.GetPackAgeUnits();//询价包装单位
+                IList<PackAgeUnitOfInquiryProductViewModel> units = _InquiryService.GetPackAgeUnits();//询价包装单位
 
 
 
@@ -337,7 +337,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                         }
                         float number = float.Parse(match.Groups[1].Value);
                         System.Text.RegularExpressions.Group unit = match.Groups[2];
-                        PackAgeUnitOfInquiryProductViewModel unitModel = ps.FirstOrDefault(o => o.Name.ToLower() == unit.Value.ToLower());
+                        PackAgeUnitOfInquiryProductViewModel unitModel = units.FirstOrDefault(o => o.Name.ToLower() == unit.Value.ToLower());
                         InquiryViewModel inquiryModel = new InquiryViewModel
                         {
                             Cas = cas,

@@ -129,19 +129,19 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             ViewBag.source = source;
             ViewBag.provincecname = provincecname;
             ViewBag.UserName = UserName;
-            var shootFrom = _InquiryService.GetPackAgeUnits();
+            var units = _InquiryService.GetPackAgeUnits();
             var goodsRecipientAddress = _IGoodsRecipientAddressService.GetAll(UserName);
             GoodsRecipientAddressViewModel defaultgoodsRecipientAddress = null;
             if (goodsRecipientAddress != null && goodsRecipientAddress.Count > 0)
             {
                 defaultgoodsRecipientAddress = goodsRecipientAddress.FirstOrDefault(o => o.Default);
             }
-            ViewBag.Units = shootFrom;
+            ViewBag.Units = units;
             ViewBag.DefaultGoodsRecipientAddress = defaultgoodsRecipientAddress;
-            DirectSalesProductSearch searchSight = new DirectSalesProductSearch();
+            DirectSalesProductSearch productSearch = new DirectSalesProductSearch();
 
-            ViewBag.SupplyInfo = searchSight.GetSupplyInfo(cbnumber, usercode);
-            ViewBag.ProductSpec = searchSight.GetProductSpec(cbnumber, usercode);
+            ViewBag.SupplyInfo = productSearch.GetSupplyInfo(cbnumber, usercode);
+            ViewBag.ProductSpec = productSearch.GetProductSpec(cbnumber, usercode);
             return View();
         }
 

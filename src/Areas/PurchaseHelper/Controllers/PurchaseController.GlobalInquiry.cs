@@ -99,14 +99,14 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                 var telvaliouser = _memberService.GetTelvalioUserByEmail(info.Email);
                 if (telvaliouser != null && telvaliouser.Count >= 1)
                 {
-                    Service.ViewModels.PurchaseHelperContactViewModel itemchemuser = telvaliouser.FirstOrDefault();
+                    Service.ViewModels.PurchaseHelperContactViewModel userInfo = telvaliouser.FirstOrDefault();
 
-                    info.UserName = itemchemuser.Owner;
+                    info.UserName = userInfo.Owner;
                     // an anonymous post only fills in a contact the account does not have yet
-                    if (string.IsNullOrEmpty(itemchemuser.ContactName))
+                    if (string.IsNullOrEmpty(userInfo.ContactName))
                     {
-                        _memberService.UpdateTelvaLioContact(itemchemuser.Owner, info.Name);
-                        _memberService.UpdateTelvaLioEmail(itemchemuser.Owner, info.Email);
+                        _memberService.UpdateTelvaLioContact(userInfo.Owner, info.Name);
+                        _memberService.UpdateTelvaLioEmail(userInfo.Owner, info.Email);
                     }
                 }
                 else
@@ -164,8 +164,8 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                 }
                 else
                 {
-                    Regex ts = new Regex(@"^[a-zA-Z0-9.!#$%&'*+\/=?^_`{|}~-]+@[a-zA-Z0-9](?:[a-zA-Z0-9-]{0,61}[a-zA-Z0-9])?(?:\.[a-zA-Z0-9](?:[a-zA-Z0-9-]{0,61}[a-zA-Z0-9])?)*$");
-                    if (!ts.IsMatch(Email))
+                    Regex emailRegex = new Regex(@"^[a-zA-Z0-9.!#$%&'*+\/=?^_`{|}~-]+@[a-zA-Z0-9](?:[a-zA-Z0-9-]{0,61}[a-zA-Z0-9])?(?:\.[a-zA-Z0-9](?:[a-zA-Z0-9-]{0,61}[a-zA-Z0-9])?)*$");
+                    if (!emailRegex.IsMatch(Email))
                     {
                         Listerror.Add("邮箱格式不正确");
                     }
@@ -290,7 +290,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                 InsertInquiryRecords(1, "李明");
             }
 
-            var Records = GetGetInquiryRecordsInfo();
+            var Records = GetInquiryRecordsInfo();
             if (Records != null && Records.Rows.Count > 0)
             {
                 if (Records.Rows[0]["RowNumber"].ToString() == "1")
@@ -322,7 +322,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
 
         }
 
-        private DataTable GetGetInquiryRecordsInfo()
+        private DataTable GetInquiryRecordsInfo()
         {
             Database db = DatabaseFactory.CreateDatabase(ConfigurationDatabase.DefaultDatabase);
             DataTable dt = new DataTable();

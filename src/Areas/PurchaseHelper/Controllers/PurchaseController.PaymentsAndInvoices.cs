@@ -47,15 +47,15 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                     List<ItemOfSaleOrderViewModel> itemOfSaleOrderViewModels =
                         itemList.Where(o => o.ParentSaleOrderId == parentsaleOrderId).ToList();
                     int freightcount = itemOfSaleOrderViewModels.Count(o => o.ProductName == "运费");
-                    int fk = itemOfSaleOrderViewModels.Count(o => o.ProductName == "押金");
-                    List<string> aa = new List<string>();
+                    int depositCount = itemOfSaleOrderViewModels.Count(o => o.ProductName == "押金");
+                    List<string> propertyList = new List<string>();
                     if (freightcount > 0)
                     {
-                        aa.Add("含运费");
+                        propertyList.Add("含运费");
                     }
-                    if (fk > 0)
+                    if (depositCount > 0)
                     {
-                        aa.Add("含押金");
+                        propertyList.Add("含押金");
                     }
                     long[] saleList = itemOfSaleOrderViewModels.Select(o => o.SaleOrderId).Distinct().ToArray();
                     var saleListAll = new List<object>(saleList.Length);
@@ -79,7 +79,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                         freightPricemodel = itemOfSaleOrderViewModels.Sum(o => o.Price),
                         wlcount = itemOfSaleOrderViewModels.Count(o => o.SalesCompanyId == "LNKK"),
                         notPayStatuscount = itemOfSaleOrderViewModels.Count(o => o.PayStatusDescription == "未付款"),
-                        Ids = string.Join(" ", aa)
+                        Ids = string.Join(" ", propertyList)
                     });
                 }
 
@@ -201,9 +201,9 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                 {
                     //可以开发票的产品明细
                     var items = _saleOrderService.GetItemsOfBillingSaleOrder(UserName, pager, cas, dateBegin, dateEnd);
-                    var tupe = _saleOrderService.GetcustomerInvoceStatistics(UserName, "", "", "");
-                    var idss = String.Join(",", items.Select(o => o.SaleOrderItemId));
-                    return this.Json(JsonConvert.SerializeObject(new { items = items, pages = pager.Pages, Statistics = tupe, idspasskey = Commons.GetUrlPassKey(UserName, idss) }));
+                    var statistics = _saleOrderService.GetcustomerInvoceStatistics(UserName, "", "", "");
+                    var saleOrderItemIds = String.Join(",", items.Select(o => o.SaleOrderItemId));
+                    return this.Json(JsonConvert.SerializeObject(new { items = items, pages = pager.Pages, Statistics = statistics, idspasskey = Commons.GetUrlPassKey(UserName, saleOrderItemIds) }));
                 }
 
                 if (searchType == 1)

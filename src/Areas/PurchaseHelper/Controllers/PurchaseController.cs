@@ -73,12 +73,12 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             }
 
 
-            List<NoUseCoupon> method1 = _marketingCouponService.GetNoUseCouponBrandId(this.UserName);
-            List<NoUseCoupon> method2 = _marketingCouponService.GetNoUseCouponBrandProductPackageId();
+            List<NoUseCoupon> noUseCouponBrandIdList = _marketingCouponService.GetNoUseCouponBrandId(this.UserName);
+            List<NoUseCoupon> noUseCouponPackageIdList = _marketingCouponService.GetNoUseCouponBrandProductPackageId();
             IList<MarketingCouponViewModel> couponList = _marketingCouponService.GetMarketingCoupons(this.UserName);
             //获取询盘引起的金额
-            var inquiryPlatPrice = inquiryContractList.Where(o => o.QuotationContract.FirstOrDefault().IsDirectSalesSupply);
-            var purchasePlatPrice = inquiryContractList.Where(o => !o.QuotationContract.FirstOrDefault().IsDirectSalesSupply);
+            var directSalesInquiries = inquiryContractList.Where(o => o.QuotationContract.FirstOrDefault().IsDirectSalesSupply);
+            var platformInquiries = inquiryContractList.Where(o => !o.QuotationContract.FirstOrDefault().IsDirectSalesSupply);
 
 
             var couponForCustomerList = _marketingCouponService.GetReceiveCoupons(this.UserName);
@@ -104,16 +104,16 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                 {
                     decimal priceSum = 0;
                     //计算该优惠卡券的产品金额
-                    foreach (var inquiryContract in inquiryPlatPrice)
+                    foreach (var inquiryContract in directSalesInquiries)
                     {
-                        var isNotContainsBrand = method1.Find(b => b.BrandId == inquiryContract.BrandId);
-                        var isNotContainsPackage = method2.Find(p => p.BrandProductPackageId == inquiryContract.BrandProductPackageId);
-                        bool isExisted = false;
-                        if ((isNotContainsBrand == null && isNotContainsPackage == null) || coupon.MarketingCouponTypeID == (int)MarketingCouponType.礼品卡)
+                        var noUseCouponBrand = noUseCouponBrandIdList.Find(b => b.BrandId == inquiryContract.BrandId);
+                        var noUseCouponPackage = noUseCouponPackageIdList.Find(p => p.BrandProductPackageId == inquiryContract.BrandProductPackageId);
+                        bool canUseCoupon = false;
+                        if ((noUseCouponBrand == null && noUseCouponPackage == null) || coupon.MarketingCouponTypeID == (int)MarketingCouponType.礼品卡)
                         {
-                            isExisted = true; //在我有关的信息里面要是有剔除的地方就跳过去 
+                            canUseCoupon = true; //在我有关的信息里面要是有剔除的地方就跳过去 
                         }
-                        if (isExisted)
+                        if (canUseCoupon)
                         {
                             foreach (var quotationContract in inquiryContract.QuotationContract.FirstOrDefault().Items)
                             {
@@ -144,7 +144,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                 if (coupon.BusinessMode.GetEnumList<BusinessModeEnum>().Contains(BusinessModeEnum.PLATFORM) || coupon.BusinessMode.GetEnumList<BusinessModeEnum>().Contains(BusinessModeEnum.PRODUCT_TO_PLATFORM))
                 {
                     decimal platFormPriceSum = 0;
-                    foreach (var inquiryContract in purchasePlatPrice)
+                    foreach (var inquiryContract in platformInquiries)
                     {
                         foreach (var quotationContract in inquiryContract.QuotationContract.FirstOrDefault().Items)
                         {
@@ -187,8 +187,8 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             ViewBag.CanUseCouponPrice = 0;
             ViewBag.HasMarkCoupon = couponList != null && couponList.Where(o => o.CouponUsePlatformID.GetEnumList<CouponUsePlatformEnum>().Contains(CouponUsePlatformEnum.PLATFORM)
                 || o.CouponUsePlatformID.GetEnumList<CouponUsePlatformEnum>().Contains(curPlat)).Count() > 0;
-            ViewBag.NoUseCouponBrandIdList = method1;
-            ViewBag.NoUseCouponPackageIdList = method2;
+            ViewBag.NoUseCouponBrandIdList = noUseCouponBrandIdList;
+            ViewBag.NoUseCouponPackageIdList = noUseCouponPackageIdList;
             return View(viewName);
         }
     }
