@@ -21,6 +21,7 @@ using Newtonsoft.Json;
 using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 using Com.ZenmeTro.Service.ViewModels;
+using Com.ZenmeTro.Service.ViewModels.Enum;
 
 namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
 {
@@ -128,19 +129,19 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
             ViewBag.source = source;
             ViewBag.provincecname = provincecname;
             ViewBag.UserName = UserName;
-            var shootFrom = _InquiryService.GetPackAgeUnits();
+            var units = _InquiryService.GetPackAgeUnits();
             var goodsRecipientAddress = _IGoodsRecipientAddressService.GetAll(UserName);
             GoodsRecipientAddressViewModel defaultgoodsRecipientAddress = null;
             if (goodsRecipientAddress != null && goodsRecipientAddress.Count > 0)
             {
                 defaultgoodsRecipientAddress = goodsRecipientAddress.FirstOrDefault(o => o.Default);
             }
-            ViewBag.Units = shootFrom;
+            ViewBag.Units = units;
             ViewBag.DefaultGoodsRecipientAddress = defaultgoodsRecipientAddress;
-            DirectSalesProductSearch searchSight = new DirectSalesProductSearch();
+            DirectSalesProductSearch productSearch = new DirectSalesProductSearch();
 
-            ViewBag.SupplyInfo = searchSight.GetSupplyInfo(cbnumber, usercode);
-            ViewBag.ProductSpec = searchSight.GetProductSpec(cbnumber, usercode);
+            ViewBag.SupplyInfo = productSearch.GetSupplyInfo(cbnumber, usercode);
+            ViewBag.ProductSpec = productSearch.GetProductSpec(cbnumber, usercode);
             return View();
         }
 
@@ -184,7 +185,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                     vo.Items.Add(new InquiryItemViewModel()
                     {
                         Number = item.Number,
-                        Unit = new PackAgeUnitOfInquiryProductViewModel((long)item.Unit,null),
+                        Unit = new PackAgeUnitOfInquiryProductViewModel(item.Unit,null),
                     });
                 }
                 if (string.IsNullOrEmpty(vo.CBNumber))
@@ -194,7 +195,7 @@ namespace Com.ZenmeTro.M.WebStore.Areas.PurchaseHelper.Controllers
                 var res = _InquiryService.AddDirectOrderInquiry(vo, UserName);//添加报价，回填合同id
                 //添加一个报价
                     var contract = _InquiryService.GetInquiryContract(res.IdOfInquiry);
-                    res.PackageId = contract.QuotationContract.FirstOrDefault().Items.FirstOrDefault(o => o.IsTax == (inquiry.InvoiceTypeID != 3)).Id;
+                    res.PackageId = contract.QuotationContract.FirstOrDefault().Items.FirstOrDefault(o => o.IsTax == (inquiry.InvoiceTypeID != (int)InvoiceTypeEnum.不开发票)).Id;
                 return Content(JsonConvert.SerializeObject(res));
             }
             catch (Exception ex)
