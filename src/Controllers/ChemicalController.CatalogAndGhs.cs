@@ -32,16 +32,16 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
         {
             ChemialCatalogViewModel node = _chemialCatalogService.GetChemicalCatalogNodeEN(id);
 
-            IList<ChemialCatalogViewModel> lst = _chemialCatalogService.GetChemicalCatalogPathFromENCatalog(id);
+            IList<ChemialCatalogViewModel> catalogPaths = _chemialCatalogService.GetChemicalCatalogPathFromENCatalog(id);
             // Each page holds 100 chemicals; page 3 starts at the 201st entry of the catalog node.
-            PagerSetting ps = new PagerSetting(page, 100);
+            PagerSetting pagerSetting = new PagerSetting(page, 100);
             // The same PagerSetting instance goes to the service and the view, so the view reads
             // whatever paging state the query left in it.
-            IList<ChemicalViewModel> lstChemical = _chemialCatalogService.GetChemicalsFromENCatalog(id, ps);
-            ViewBag.CatalogPaths = lst;
-            ViewBag.PagerSetting = ps;
+            IList<ChemicalViewModel> chemicals = _chemialCatalogService.GetChemicalsFromENCatalog(id, pagerSetting);
+            ViewBag.CatalogPaths = catalogPaths;
+            ViewBag.PagerSetting = pagerSetting;
 
-            ViewBag.Chemicals = lstChemical;
+            ViewBag.Chemicals = chemicals;
             ViewBag.id = id;
             return View(node);
         }
@@ -52,12 +52,12 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             ChemialCatalogViewModel node = _chemialCatalogService.GetChemicalCatalogNodeJP(id);
 
             // The path lists the catalog nodes leading to this id, used for the breadcrumb.
-            IList<ChemialCatalogViewModel> lst = _chemialCatalogService.GetChemicalCatalogPathFromJPCatalog(id);
-            PagerSetting ps = new PagerSetting(page, 100);
-            IList<ChemicalViewModel> lstChemical = _chemialCatalogService.GetChemicalsFromJPCatalog(id, ps);
-            ViewBag.CatalogPaths = lst;
-            ViewBag.PagerSetting = ps;
-            ViewBag.Chemicals = lstChemical;
+            IList<ChemialCatalogViewModel> catalogPaths = _chemialCatalogService.GetChemicalCatalogPathFromJPCatalog(id);
+            PagerSetting pagerSetting = new PagerSetting(page, 100);
+            IList<ChemicalViewModel> chemicals = _chemialCatalogService.GetChemicalsFromJPCatalog(id, pagerSetting);
+            ViewBag.CatalogPaths = catalogPaths;
+            ViewBag.PagerSetting = pagerSetting;
+            ViewBag.Chemicals = chemicals;
             return View(node);
         }
         #endregion

@@ -146,16 +146,16 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             // This one request object is reused. The "F" query must run before SymbolType is
             // switched to "C" for the structure image, or the related-chemicals lookup would use
             // "C".
-            var service = new ChemicalIdRequestToService(cbNumber);
-            service.SymbolType = "F";
-            var relatesChemical = _chemicalService.GetChemicals(service, language);
+            var request = new ChemicalIdRequestToService(cbNumber);
+            request.SymbolType = "F";
+            var relatesChemical = _chemicalService.GetChemicals(request, language);
             ViewBag.RelatesChemical = relatesChemical;
 
             ViewBag.Cas = id;
             ViewBag.CBNumber = cbNumber;
 
-            service.SymbolType = "C";
-            ViewBag.StructImage = _chemicalService.GetStructImage(service);
+            request.SymbolType = "C";
+            ViewBag.StructImage = _chemicalService.GetStructImage(request);
             // Log is written only after every lookup has succeeded.
             Com.ZenmeTro.Utils.MLog.AddLog(logInfo, "");
             return View(viewName, chemical);
@@ -195,11 +195,11 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
 
             ViewBag.Chemical = chemical;
 
-            var service = new ChemicalSupplierRequestToService();
-            service.ChemicalId = id;
-            service.SupplierId = supplierId.Value;
+            var request = new ChemicalSupplierRequestToService();
+            request.ChemicalId = id;
+            request.SupplierId = supplierId.Value;
 
-            var chemicalSumarys = _chemicalSupplyService.GetChemicalsForSupply(service, language);
+            var chemicalSumarys = _chemicalSupplyService.GetChemicalsForSupply(request, language);
 
             var viewName = "Supplier";
             if (Regex.IsMatch(language, "^en-us$", RegexOptions.IgnoreCase))

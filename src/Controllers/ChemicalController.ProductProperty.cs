@@ -78,11 +78,11 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             }
             else if (Regex.IsMatch(language, "^zh-cn$", RegexOptions.IgnoreCase))
             {
-                IList<ChemicalPropertyViewModel> strOthers_First = _chemicalService.GetChemicalPropertyForOther(new ChemicalIdRequestToService(id) { SymbolType = "农药领域应用" }, language);
-                ViewBag.Others_First = strOthers_First;
+                IList<ChemicalPropertyViewModel> othersFirst = _chemicalService.GetChemicalPropertyForOther(new ChemicalIdRequestToService(id) { SymbolType = "农药领域应用" }, language);
+                ViewBag.Others_First = othersFirst;
 
-                IList<ChemicalPropertyViewModel> strOthers_Second = _chemicalService.GetChemicalPropertyForOther(new ChemicalIdRequestToService(id) { SymbolType = "农药中毒急救措施" }, language);
-                ViewBag.Others_Second = strOthers_Second;
+                IList<ChemicalPropertyViewModel> othersSecond = _chemicalService.GetChemicalPropertyForOther(new ChemicalIdRequestToService(id) { SymbolType = "农药中毒急救措施" }, language);
+                ViewBag.Others_Second = othersSecond;
             }
             else if (Regex.IsMatch(language, "^ko-kr$", RegexOptions.IgnoreCase))
             {
@@ -93,42 +93,42 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             #endregion
 
             #region
-            string NewsID = string.Empty;
+            string newsList = string.Empty;
 
-            string NewsHTML = string.Empty;
+            string newsTitle = string.Empty;
 
-            DataTable dt1 = this._service.InitNewAContent(id);
+            DataTable news = this._service.InitNewAContent(id);
 
             // The "Related articles" block is built only when rows exist. With no rows,
             // Attr_NewsInfo is never set.
-            if (dt1 != null && dt1.Rows.Count > 0)
+            if (news != null && news.Rows.Count > 0)
             {
-                NewsHTML = "<div class=\"title arrow\"><b></b>Related articles</div>";
-                for (int i = 0; i < dt1.Rows.Count; i++)
+                newsTitle = "<div class=\"title arrow\"><b></b>Related articles</div>";
+                for (int i = 0; i < news.Rows.Count; i++)
                 {
-                    string Month = dt1.Rows[i]["inputTimeMonth"].ToString();
-                    string Day = dt1.Rows[i]["inputTimeDay"].ToString();
-                    string Year = dt1.Rows[i]["inputTimeYear"].ToString();
-                    NewsID += "<ul class=\"list-hh\">";
-                    NewsID += "<li>";
+                    string Month = news.Rows[i]["inputTimeMonth"].ToString();
+                    string Day = news.Rows[i]["inputTimeDay"].ToString();
+                    string Year = news.Rows[i]["inputTimeYear"].ToString();
+                    newsList += "<ul class=\"list-hh\">";
+                    newsList += "<li>";
                     // A non-empty NEWID links through its XBCPID. Otherwise the row's WebUrl is
                     // used as the path.
-                    if (dt1.Rows[i]["NEWID"].ToString().Length > 0)
+                    if (news.Rows[i]["NEWID"].ToString().Length > 0)
                     {
-                        string XBCPID = this._service.GetXBCPID(dt1.Rows[i]["NEWID"].ToString());
-                        NewsID = NewsID + "<h3><a target='_blank' href='/" + XBCPID + "'>" + dt1.Rows[i]["Title"].ToString() + "</a></h3>";
+                        string XBCPID = this._service.GetXBCPID(news.Rows[i]["NEWID"].ToString());
+                        newsList = newsList + "<h3><a target='_blank' href='/" + XBCPID + "'>" + news.Rows[i]["Title"].ToString() + "</a></h3>";
                     }
                     else
                     {
-                        NewsID = NewsID + "<h3><a target='_blank' href='/" + dt1.Rows[i]["WebUrl"].ToString() + "'>" + dt1.Rows[i]["Title"].ToString() + "</a></h3>";
+                        newsList = newsList + "<h3><a target='_blank' href='/" + news.Rows[i]["WebUrl"].ToString() + "'>" + news.Rows[i]["Title"].ToString() + "</a></h3>";
                     }
                     // The date is printed as month, day, a full-width comma and the year, in that
                     // order.
-                    NewsID = NewsID + "<span>" + Month + " " + Day + "，"+ Year +"</span>";
-                    NewsID += "</li>";
-                    NewsID += "</ul>";
+                    newsList = newsList + "<span>" + Month + " " + Day + "，"+ Year +"</span>";
+                    newsList += "</li>";
+                    newsList += "</ul>";
                 }
-                ViewBag.Attr_NewsInfo = NewsHTML + NewsID;
+                ViewBag.Attr_NewsInfo = newsTitle + newsList;
 
             }
             #endregion
@@ -149,17 +149,17 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             if (Regex.IsMatch(language, "^en-us$", RegexOptions.IgnoreCase))
             {
                 // English reads properties under symbol type "b1". Every other language uses "b".
-                IList<ChemicalPropertyViewModel> result = _chemicalService.GetChemicalPropertyForNatureOld(new ChemicalIdRequestToService(id) { SymbolType = "b1" }, language);
-                ViewBag.Natures = result;
+                IList<ChemicalPropertyViewModel> natures = _chemicalService.GetChemicalPropertyForNatureOld(new ChemicalIdRequestToService(id) { SymbolType = "b1" }, language);
+                ViewBag.Natures = natures;
             }
             else
             {
-                IList<ChemicalPropertyViewModel> result = _chemicalService.GetChemicalPropertyForNatureOld(new ChemicalIdRequestToService(id) { SymbolType = "b" }, language);
-                ViewBag.Natures = result;
+                IList<ChemicalPropertyViewModel> natures = _chemicalService.GetChemicalPropertyForNatureOld(new ChemicalIdRequestToService(id) { SymbolType = "b" }, language);
+                ViewBag.Natures = natures;
             }
 
-            IList<ChemicalPropertyViewModel> result1 = _chemicalService.GetChemicalPropertyForNatureOld(new ChemicalIdRequestToService(id) { SymbolType = "c" }, language);
-            ViewBag.Secutirys = result1;
+            IList<ChemicalPropertyViewModel> securities = _chemicalService.GetChemicalPropertyForNatureOld(new ChemicalIdRequestToService(id) { SymbolType = "c" }, language);
+            ViewBag.Secutirys = securities;
 
             // GHS data and prices are only loaded for English and Japanese. Each price list is
             // requested with its own market code, "EN" or "JP".
@@ -198,49 +198,49 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             #region 获取该化学产品的用途
             // These codes select the uses section per language. "D" is the Chinese default here,
             // while below it means German.
-            string tpye = "D";
+            string symbolType = "D";
             if (Regex.IsMatch(language, "^en-us$"))
             {
-                tpye = "E";
+                symbolType = "E";
             }
             else if (Regex.IsMatch(language, "^ja-jp$"))
             {
-                tpye = "JP";
+                symbolType = "JP";
             }
             else if (Regex.IsMatch(language, "^de-de$"))
             {
-                tpye = "DE";
+                symbolType = "DE";
             }
             else if (Regex.IsMatch(language, "^ko-kr$"))
             {
-                tpye = "KR";
+                symbolType = "KR";
             }
-            IList<ChemicalPropertyViewModel> result2 = _chemicalService.GetChemicalPropertyForNatureOld(new ChemicalIdRequestToService(id) { SymbolType = tpye }, language);
-            ViewBag.Uses = result2;
+            IList<ChemicalPropertyViewModel> uses = _chemicalService.GetChemicalPropertyForNatureOld(new ChemicalIdRequestToService(id) { SymbolType = symbolType }, language);
+            ViewBag.Uses = uses;
             #endregion
 
             #region 获取该化学产品的相关产品
             // The related-product codes differ from the use codes above. Chinese is "C" and German
             // is "D".
-            tpye = "C";
+            symbolType = "C";
             if (Regex.IsMatch(language, "^en-us$"))
             {
-                tpye = "E";
+                symbolType = "E";
             }
             else if (Regex.IsMatch(language, "^ja-jp$"))
             {
-                tpye = "J";
+                symbolType = "J";
             }
             else if (Regex.IsMatch(language, "^de-de$"))
             {
-                tpye = "D";
+                symbolType = "D";
             }
             else if (Regex.IsMatch(language, "^ko-kr$"))
             {
-                tpye = "K";
+                symbolType = "K";
             }
-            IList<ChemicalForRelateViewModel> result3 = _chemicalService.GetChemicals(new ChemicalIdRequestToService(id) { SymbolType = tpye }, language);
-            ViewBag.Relates = result3;
+            IList<ChemicalForRelateViewModel> relates = _chemicalService.GetChemicals(new ChemicalIdRequestToService(id) { SymbolType = symbolType }, language);
+            ViewBag.Relates = relates;
             #endregion
 
             #region 获取该化学产品的CAS登录号网址
@@ -258,10 +258,10 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             }
 
             //判断产品中性质数
-            string countIP = _chemicalService.GetIPType(Request.UserHostAddress);
+            string ipType = _chemicalService.GetIPType(Request.UserHostAddress);
             // ShowHtmlState is only set for IP type "A" on the Chinese page. Every other visitor
             // keeps state 0.
-            if (countIP == "A" && Regex.IsMatch(language, "^zh-cn$", RegexOptions.IgnoreCase))
+            if (ipType == "A" && Regex.IsMatch(language, "^zh-cn$", RegexOptions.IgnoreCase))
             {
                 int productNum = 0;
                 // A productNum that is not an integer, including null or empty, is stored as "0".

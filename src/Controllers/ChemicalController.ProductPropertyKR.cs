@@ -46,16 +46,16 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
 
             // zh-cn renders this base view name with no suffix. Each other language appends its
             // own culture suffix.
-            string _viewPath = "ProductProperty";
+            string viewName = "ProductProperty";
             if (Regex.IsMatch(language, @"^en-us$", RegexOptions.IgnoreCase))
             {
-                _viewPath += ".EN-US";
+                viewName += ".EN-US";
                 info.TwoModule = "EN";
                 info.PageUrl = "MChemicalProductPropertyEN";
             }
             else if (Regex.IsMatch(language, @"^ja-jp$", RegexOptions.IgnoreCase))
             {
-                _viewPath += ".JA-JP";
+                viewName += ".JA-JP";
                 // The catalogue path is set only for ja-jp.
                 ViewBag.CatalogPath = _chemialCatalogService.GetChemicalCatalogPathFromJPProduct(id);
 
@@ -64,7 +64,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             }
             else if (Regex.IsMatch(language, @"^de-de$", RegexOptions.IgnoreCase))
             {
-                _viewPath += ".DE-DE";
+                viewName += ".DE-DE";
                 info.TwoModule = "DE";
                 info.PageUrl = "MChemicalProductPropertyDE";
             }
@@ -85,7 +85,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             {
                 // ko-kr keeps the "KR" TwoModule and PageUrl set at the start, so only the view
                 // suffix changes here.
-                _viewPath += ".KR-KR";
+                viewName += ".KR-KR";
             }
 
             /*读取相关文章*/
@@ -275,7 +275,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                 // path returns without logging.
                 MLog.AddLog(info, "");
 
-                return View(_viewPath, model);
+                return View(viewName, model);
             }
         }
     }

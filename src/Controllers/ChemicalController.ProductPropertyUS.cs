@@ -22,7 +22,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
         [IPLimit]
         public ActionResult ProductPropertyUS(string language, string id)
         {
-            string layout = "ProductProperty";
+            string viewName = "ProductProperty";
 
 
             #region 写日志
@@ -43,19 +43,19 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             // lowercase "en-us" also gets the GHS, code and price data.
             if (Regex.IsMatch(language, @"^en-us$", RegexOptions.IgnoreCase))
             {
-                layout = "ProductProperty.US-US";
+                viewName = "ProductProperty.US-US";
             }
 
             #region 页面头部资讯
 
-            string strnews = string.Empty;
+            string newsHtml = string.Empty;
 
             DataTable dt = _service.InitNewAContent(id);
             // Attr_NewsInfo is only set when rows come back, so the view gets no value at all for
             // a chemical without articles.
             if (dt != null && dt.Rows.Count > 0)
             {
-                strnews = @"<div class=""title arrow""><b></b>Related articles</div>";
+                newsHtml = @"<div class=""title arrow""><b></b>Related articles</div>";
 
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
@@ -63,29 +63,29 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                     string day = dt.Rows[i]["inputTimeDay"].ToString();
                     string year = dt.Rows[i]["inputTimeYear"].ToString();
 
-                    strnews = strnews + "<ul class=\"list-hh\">";
+                    newsHtml = newsHtml + "<ul class=\"list-hh\">";
 
-                    strnews = strnews + "<li>";
+                    newsHtml = newsHtml + "<li>";
 
                     // Rows with a NEWID link through the path looked up by GetXBCPID; rows without
                     // one link to their stored WebUrl.
                     if (dt.Rows[i]["NEWID"].ToString().Length > 0)
                     {
                         string Newsfile = _service.GetXBCPID(dt.Rows[i]["NEWID"].ToString());
-                        strnews = strnews + "<h3><a target='_blank' href='/" + Newsfile + "'>" + dt.Rows[i]["Title"] + "</a></h3>";
+                        newsHtml = newsHtml + "<h3><a target='_blank' href='/" + Newsfile + "'>" + dt.Rows[i]["Title"] + "</a></h3>";
 
                     }
                     else
-                        strnews = strnews + "<h3><a target='_blank' href='/" + dt.Rows[i]["WebUrl"] + "'>" + dt.Rows[i]["Title"] + "</a></h3>";
+                        newsHtml = newsHtml + "<h3><a target='_blank' href='/" + dt.Rows[i]["WebUrl"] + "'>" + dt.Rows[i]["Title"] + "</a></h3>";
 
                     // Renders as "month day，year" with a full-width comma between day and year.
-                    strnews = strnews + "<span>" + month + " " + day + "，" + year + "</span>";
+                    newsHtml = newsHtml + "<span>" + month + " " + day + "，" + year + "</span>";
 
-                    strnews = strnews + "</li>";
-                    strnews = strnews + "</ul>";
+                    newsHtml = newsHtml + "</li>";
+                    newsHtml = newsHtml + "</ul>";
 
                 }
-                ViewBag.Attr_NewsInfo = strnews;
+                ViewBag.Attr_NewsInfo = newsHtml;
 
             }
 
@@ -250,7 +250,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             // no log entry.
             MLog.AddLog(info, "");
 
-            return View(layout, model);
+            return View(viewName, model);
         }
 
     }

@@ -69,39 +69,39 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                 logInfo.PageUrl = "MProductChemicalPropertiesDE";
             }
 
-            string str1 = string.Empty;
-            string str2 = string.Empty;
+            string newsList = string.Empty;
+            string newsTitle = string.Empty;
             // NewsInfo is set only when at least one news row exists. Otherwise the view gets no
             // value for it.
             DataTable news = _service.InitNewAContent(id);
             if (news != null && news.Rows.Count > 0)
             {
-                str2 = "<div class=\"title arrow\"><b></b>Related articles</div>";
+                newsTitle = "<div class=\"title arrow\"><b></b>Related articles</div>";
                 for (int index = 0; index < news.Rows.Count; ++index)
                 {
-                    string str3 = news.Rows[index]["inputTimeMonth"].ToString();
-                    string str4 = news.Rows[index]["inputTimeDay"].ToString();
-                    string str5 = news.Rows[index]["inputTimeYear"].ToString();
-                    str1 += "<ul class=\"list-hh\">";
-                    str1 += "<li>";
+                    string month = news.Rows[index]["inputTimeMonth"].ToString();
+                    string day = news.Rows[index]["inputTimeDay"].ToString();
+                    string year = news.Rows[index]["inputTimeYear"].ToString();
+                    newsList += "<ul class=\"list-hh\">";
+                    newsList += "<li>";
                     // Rows with a NEWID link through the XBCPID returned for it. Rows without one
                     // link to their stored WebUrl.
                     if (news.Rows[index]["NEWID"].ToString().Length > 0)
                     {
                         //XBCPID 編碼
                         string XBCPID = _service.GetXBCPID(news.Rows[index]["NEWID"].ToString());
-                        str1 = str1 + "<h3><a target='_blank' href='/" + HttpUtility.HtmlAttributeEncode(XBCPID) + "'>" + HttpUtility.HtmlEncode(news.Rows[index]["Title"].ToString()) + "</a></h3>";
+                        newsList = newsList + "<h3><a target='_blank' href='/" + HttpUtility.HtmlAttributeEncode(XBCPID) + "'>" + HttpUtility.HtmlEncode(news.Rows[index]["Title"].ToString()) + "</a></h3>";
                     }
                     else
-                        str1 = str1 + "<h3><a target='_blank' href='/" + HttpUtility.HtmlAttributeEncode(news.Rows[index]["WebUrl"].ToString()) + "'>" + HttpUtility.HtmlEncode(news.Rows[index]["Title"].ToString()) + "</a></h3>";
+                        newsList = newsList + "<h3><a target='_blank' href='/" + HttpUtility.HtmlAttributeEncode(news.Rows[index]["WebUrl"].ToString()) + "'>" + HttpUtility.HtmlEncode(news.Rows[index]["Title"].ToString()) + "</a></h3>";
                     // The date is written as "month day，year" with a full-width comma, each part
                     // HTML-encoded.
-                    str1 = str1 + "<span>" + HttpUtility.HtmlEncode(str3) + " " + HttpUtility.HtmlEncode(str4) + "，" + HttpUtility.HtmlEncode(str5) + "</span>";
-                    str1 += "</li>";
-                    str1 += "</ul>";
+                    newsList = newsList + "<span>" + HttpUtility.HtmlEncode(month) + " " + HttpUtility.HtmlEncode(day) + "，" + HttpUtility.HtmlEncode(year) + "</span>";
+                    newsList += "</li>";
+                    newsList += "</ul>";
                 }
 
-                ViewBag.NewsInfo = str2 + str1;
+                ViewBag.NewsInfo = newsTitle + newsList;
             }
 
             var model = _chemicalService.GetChemical(new ChemicalIdRequestToService(id), language);
@@ -168,8 +168,8 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                 ViewBag.userNameStr = "false";
             }
             #region 提示
-            string ipstr = _chemicalService.GetIPType(Request.UserHostAddress);
-            if (ipstr == "A" && Regex.IsMatch(language, "^zh-cn$", RegexOptions.IgnoreCase))
+            string ipType = _chemicalService.GetIPType(Request.UserHostAddress);
+            if (ipType == "A" && Regex.IsMatch(language, "^zh-cn$", RegexOptions.IgnoreCase))
             {
                 int productnum;
                 // A productNum that is not an integer is replaced with "0", so the Int32.Parse

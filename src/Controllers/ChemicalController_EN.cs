@@ -58,7 +58,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             // The view looks up every entry by its string key, so renaming a key here means
             // changing the view as well.
             Dictionary<string, Object> dicResult = new Dictionary<string, Object>();
-            string strTagName = "ProductDetail_EN";
+            string viewName = "ProductDetail_EN";
 
             SupplierProduct spp = new SupplierProduct();
             SupplierManagement spm = new SupplierManagement();
@@ -122,7 +122,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             Utils.MLog.AddLog(log, "");
             #endregion
 
-            return View(strTagName, dicResult);
+            return View(viewName, dicResult);
         }
 
         [SupportGobalization(Culture = "^(?:zh-cn|en-us|ja-jp|de-de|ko-kr)$")]
