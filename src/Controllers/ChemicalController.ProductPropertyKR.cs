@@ -224,8 +224,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                 //获取公司认证信息
                 ViewBag.CompanyAuthenticationID = "";
                 ViewBag.userNameStr = "false";
-                string _userName = UserName;
-                if (!string.IsNullOrEmpty(_userName))
+                if (!string.IsNullOrEmpty(UserName))
                 {
                     ViewBag.userNameStr = "true";
                 }

@@ -61,7 +61,6 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             string viewName = "ProductDetail_EN";
 
             SupplierProduct spp = new SupplierProduct();
-            SupplierManagement spm = new SupplierManagement();
             DataSet dsProductDetail = spp.GetProductDetailById(id);
             DataSet dsSupplierBusinessModel = spp.GetSupplierInfoByProductId(id);
             // The detail DataSet is read by position: table 0 holds images, 1 packages, 2 the
