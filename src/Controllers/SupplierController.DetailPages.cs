@@ -41,8 +41,8 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             // Page number shown in the title is page / 100 + 1, so any page value from 0 to 99
             // gives "Page 1" and 100 to 199 gives "Page 2"; the pager itself is built from the raw
             // page value.
-            string temp = language == "zh-cn" ? "产品目录_第" + (page / 100 + 1) + "页_Zenmetro" : " Product Catalog_Page " + (page / 100 + 1) + "_Zenmetro";
-            ViewBag.Title = string.Format("{0}{1}", supplier.Name, temp);
+            string titleSuffix = language == "zh-cn" ? "产品目录_第" + (page / 100 + 1) + "页_Zenmetro" : " Product Catalog_Page " + (page / 100 + 1) + "_Zenmetro";
+            ViewBag.Title = string.Format("{0}{1}", supplier.Name, titleSuffix);
             if (language == "zh-cn")
             {
                 ViewBag.KeyWords = supplier.Name + "，产品目录，联系电话，公司简介，用户评价";

@@ -58,20 +58,20 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             }
             SynonymViewModel synonymViewModel = _chemicalService.GetSynonym(new ChemicalIdRequestToService(chemicalId), language);
             ViewBag.Synonym = synonymViewModel;
-            var viceId = Request.QueryString["ProvID"];
+            var provID = Request.QueryString["ProvID"];
             var pageNumber = Request.QueryString["start"];
             ChemicalIdAndProviceIdRequestToService request = new ChemicalIdAndProviceIdRequestToService();
             request.ChemicalId = chemicalId;
             // With no ProvID the supplier list and the selected area both default to 1000; the
             // same value is parsed again for ViewBag.AreaId.
-            request.ProviceId = String.IsNullOrEmpty(viceId) ? 1000 : int.Parse(viceId);//默认为中国大陆
+            request.ProviceId = String.IsNullOrEmpty(provID) ? 1000 : int.Parse(provID);//默认为中国大陆
             // "start" is 1-based in the query string and the pager is 0-based, so start=1 gives
             // page 0; a missing value also gives page 0, and start=0 gives -1.
             int pageNumberInt = String.IsNullOrEmpty(pageNumber) ? 0 : checked(int.Parse(pageNumber) - 1);
             PagerSetting pager = new PagerSetting(pageNumberInt);
             IList<SupplierViewModel> suppliers = _supplierService.GetSuppliers(request, BusinessRangeByCountryViewModel.All, pager, language);
             ViewBag.Pager = pager;
-            ViewBag.AreaId = String.IsNullOrEmpty(viceId) ? 1000 : int.Parse(viceId);
+            ViewBag.AreaId = String.IsNullOrEmpty(provID) ? 1000 : int.Parse(provID);
             ViewBag.ShowHtmlState = 0;
             ViewBag.productNum = chemicalDetail.dangerProductNum;
             ViewBag.CompanyAuthenticationID = "";

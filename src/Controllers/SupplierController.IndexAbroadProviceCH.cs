@@ -75,10 +75,10 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             if (ipType == "A" && Regex.IsMatch(language, "^zh-cn$", RegexOptions.IgnoreCase))
             {
            
-                int num = 0;
+                int productNum = 0;
                 // productNum arrives as a string; anything non-numeric is replaced with "0" so the
                 // int.Parse calls below cannot fail on it.
-                if (!int.TryParse(ViewBag.productNum, out num))
+                if (!int.TryParse(ViewBag.productNum, out productNum))
                 {
                     ViewBag.productNum = "0";
                 }

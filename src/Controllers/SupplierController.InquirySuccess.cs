@@ -26,10 +26,10 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
         [SupportGobalization(Culture = "^(?:zh-cn|en-us|ja-jp|de-de|ko-kr)$")]
         public ActionResult InquirySuccess(string language, InquiryerViewModel inquiryer)
         {
-            string sendEmailTemplateName = "InquirySuccess";
+            string viewName = "InquirySuccess";
             if (Regex.IsMatch(language, "^en-us$", RegexOptions.IgnoreCase))
             {
-                sendEmailTemplateName += ".EN-US";
+                viewName += ".EN-US";
             }
             if (ModelState.IsValid)
             {
@@ -116,18 +116,18 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             {
                 ViewBag.Message = Account.InquiryFalid;
             }
-            return View(sendEmailTemplateName);
+            return View(viewName);
         }
         #region EN 
         [SupportGobalization(Culture = "^(?:zh-cn|en-us|ja-jp|de-de|ko-kr)$")]
         public ActionResult SupplierListEN(string id)
         {
-            var ret = "SupplierIndexEN";
+            var viewName = "SupplierIndexEN";
             var resultChem = _chemicalService.GetChemical(new ChemicalIdRequestToService(id), "");
             ViewBag.Chemical = resultChem;
             var resultSym = _chemicalService.GetSynonym(new ChemicalIdRequestToService(id), "");
             ViewBag.Synonym = resultSym;
-            return View(ret);
+            return View(viewName);
         }
         #endregion
     }

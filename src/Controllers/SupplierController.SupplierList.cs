@@ -114,14 +114,14 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             if (!string.IsNullOrEmpty(UserName))
                 ViewBag.userNameStr = "true";
             //发送的IP地址
-            var teststr = _chemicalService.GetIPType(Request.UserHostAddress);
+            var ipType = _chemicalService.GetIPType(Request.UserHostAddress);
             //如果是黑名单游客，那么最后一条产品记录必须登录才能查看
-            if (teststr == "A")
+            if (ipType == "A")
             {
-                var numT = 0;
+                var productNum = 0;
                 // A product count that is not an integer is stored as "0", so the int.Parse calls
                 // below read a number.
-                if (!int.TryParse(ViewBag.productNum, out numT))
+                if (!int.TryParse(ViewBag.productNum, out productNum))
                 {
                     ViewBag.productNum = "0";
                 }
