@@ -8,9 +8,6 @@ using Com.ZenmeTro.Infrastructure.Utility;
 using System;
 using System.Text.RegularExpressions;
 using Com.ZenmeTro.M.WebStore.HttpModule;
-using Com.ZenmeTro.Service;
-using Com.ZenmeTro.Service.Messages;
-using Com.ZenmeTro.Service.ViewModels;
 namespace Com.ZenmeTro.M.WebStore.Controllers
 {
     public partial class SupplierController : BaseController
