@@ -58,10 +58,9 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             // The view looks up every entry by its string key, so renaming a key here means
             // changing the view as well.
             Dictionary<string, Object> dicResult = new Dictionary<string, Object>();
-            string strTagName = "ProductDetail_EN";
+            string viewName = "ProductDetail_EN";
 
             SupplierProduct spp = new SupplierProduct();
-            SupplierManagement spm = new SupplierManagement();
             DataSet dsProductDetail = spp.GetProductDetailById(id);
             DataSet dsSupplierBusinessModel = spp.GetSupplierInfoByProductId(id);
             // The detail DataSet is read by position: table 0 holds images, 1 packages, 2 the
@@ -122,7 +121,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             Utils.MLog.AddLog(log, "");
             #endregion
 
-            return View(strTagName, dicResult);
+            return View(viewName, dicResult);
         }
 
         [SupportGobalization(Culture = "^(?:zh-cn|en-us|ja-jp|de-de|ko-kr)$")]

@@ -8,9 +8,6 @@ using Com.ZenmeTro.Infrastructure.Utility;
 using System;
 using System.Text.RegularExpressions;
 using Com.ZenmeTro.M.WebStore.HttpModule;
-using Com.ZenmeTro.Service;
-using Com.ZenmeTro.Service.Messages;
-using Com.ZenmeTro.Service.ViewModels;
 namespace Com.ZenmeTro.M.WebStore.Controllers
 {
     public partial class SupplierController : BaseController
@@ -75,10 +72,10 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             if (ipType == "A" && Regex.IsMatch(language, "^zh-cn$", RegexOptions.IgnoreCase))
             {
            
-                int num = 0;
+                int productNum = 0;
                 // productNum arrives as a string; anything non-numeric is replaced with "0" so the
                 // int.Parse calls below cannot fail on it.
-                if (!int.TryParse(ViewBag.productNum, out num))
+                if (!int.TryParse(ViewBag.productNum, out productNum))
                 {
                     ViewBag.productNum = "0";
                 }
