@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 
 namespace Com.ZenmeTro.M.WebStore.App_Start
 {
-    public static class Commmon
+    public static class Common
     {
         public static string ReplaceHtmlTag(string html, int length = 0)
         {
