@@ -47,9 +47,9 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
                 return base.InvokeAction(controllerContext, actionName);
             }
             //获取控制器
-            ActivityBaseController wxwv = controllerContext.Controller as ActivityBaseController;
+            ActivityBaseController activityController = controllerContext.Controller as ActivityBaseController;
             //如果控制器为空
-            if (wxwv == null)
+            if (activityController == null)
             {
                 return base.InvokeAction(controllerContext, actionName);
 
@@ -60,23 +60,23 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
             if (isWxEnv)
             {
                 //微信认证检测
-                if (WxApiInit(controllerContext, wxwv))
+                if (WxApiInit(controllerContext, activityController))
                 {
                     return true;
                 }
             }
             //会话中没有登录信息
-            if (System.Web.HttpContext.Current.Session["Envoy"] == null || string.IsNullOrEmpty(wxwv.UserName))
+            if (System.Web.HttpContext.Current.Session["Envoy"] == null || string.IsNullOrEmpty(activityController.UserName))
             {
-                 var loginName=  wxwv.GetLoginCookie();
+                 var loginName=  activityController.GetLoginCookie();
                  if (string.IsNullOrEmpty(loginName))
                  {
                      //微信环境下按OpenId取登录名
                      if (isWxEnv)
                      {
-                         if (!string.IsNullOrEmpty(wxwv.OpenId))
+                         if (!string.IsNullOrEmpty(activityController.OpenId))
                          {
-                             var wxuser = wxwv.MemberService.GetMemberInfoByOpenId(wxwv.OpenId);
+                             var wxuser = activityController.MemberService.GetMemberInfoByOpenId(activityController.OpenId);
                              if (wxuser != null && !string.IsNullOrEmpty(wxuser.UserName))
                              {
                                  loginName = wxuser.UserName;
@@ -86,13 +86,13 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
                  }
                  if (!string.IsNullOrEmpty(loginName))
                  {
-                     wxwv.ReSetLogin(loginName);
+                     activityController.ReSetLogin(loginName);
                  }
                  else
                  {
                      if (this.IsAuthentication(controllerContext, actionName))
                      {
-                         wxwv.TransferToLoginUrl().ExecuteResult(controllerContext);
+                         activityController.TransferToLoginUrl().ExecuteResult(controllerContext);
                          return true;
                      }
                  }
@@ -139,9 +139,9 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
         /// 微信认证流程
         /// </summary>
         /// <param name="controllerContext"></param>
-        /// <param name="wxwv"></param>
+        /// <param name="activityController"></param>
         /// <returns></returns>
-        private bool WxApiInit(ControllerContext controllerContext, ActivityBaseController wxwv)
+        private bool WxApiInit(ControllerContext controllerContext, ActivityBaseController activityController)
         {
             Tuple<string, string, string> tuple;
             #region   微信认证流
@@ -150,29 +150,29 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
             {
                 var code = controllerContext.HttpContext.Request.QueryString["code"];
 
-                if (!wxwv.InitWxApi(code))
+                if (!activityController.InitWxApi(code))
                 {
                     //重试
                     string url = TransformerOAuthUrl(controllerContext.HttpContext.Request);
-                    wxwv.OAuthIntro(url).ExecuteResult(controllerContext);
+                    activityController.OAuthIntro(url).ExecuteResult(controllerContext);
                     return true;//转向认证
                 }
             }
             //检测cookie
-            tuple = wxwv.GetOAuthCookie();
+            tuple = activityController.GetOAuthCookie();
             if (tuple == null || string.IsNullOrEmpty(tuple.Item1))
             {
                 //发起认证
                 string url = TransformerOAuthUrl(controllerContext.HttpContext.Request);
-                wxwv.OAuthIntro(url).ExecuteResult(controllerContext);
+                activityController.OAuthIntro(url).ExecuteResult(controllerContext);
                 return true;//转向认证
             }
             else
-                if (!wxwv.InitWxApi(tuple.Item1, tuple.Item2, tuple.Item3))
+                if (!activityController.InitWxApi(tuple.Item1, tuple.Item2, tuple.Item3))
                 {
                     //重试
                     string url = TransformerOAuthUrl(controllerContext.HttpContext.Request);
-                    wxwv.OAuthIntro(url).ExecuteResult(controllerContext);
+                    activityController.OAuthIntro(url).ExecuteResult(controllerContext);
                     return true;//转向认证
                 }
                 else
@@ -307,14 +307,14 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
         /// <returns></returns>
         public WxOAuthApi CreateWxApi()
         {
-            var tuplesx = this.GetOAuthCookie();
-            if (tuplesx == null)
+            var oauthCookie = this.GetOAuthCookie();
+            if (oauthCookie == null)
                 return null;
             else
             {
-                string accessToken = tuplesx.Item1;
-                string refreshToken = tuplesx.Item2;
-                string openId = tuplesx.Item3;
+                string accessToken = oauthCookie.Item1;
+                string refreshToken = oauthCookie.Item2;
+                string openId = oauthCookie.Item3;
 
                 return api = new WxOAuthApi(openId, accessToken, refreshToken);
             }

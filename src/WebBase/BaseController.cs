@@ -214,8 +214,8 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
                     r = false;
                 else
                 {
-                    bool isHasNeedLoginOnmethod1 = filterContext.ActionDescriptor.GetCustomAttributes(typeof(NoNeedLoginAttribute), false).Length > 0;
-                    if (isHasNeedLoginOnmethod1)
+                    bool isHasNoNeedLoginOnmethod = filterContext.ActionDescriptor.GetCustomAttributes(typeof(NoNeedLoginAttribute), false).Length > 0;
+                    if (isHasNoNeedLoginOnmethod)
                         r = false;
                 }
             }

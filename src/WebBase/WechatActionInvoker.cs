@@ -134,8 +134,8 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
                     r = false;
                 else
                 {
-                    bool isHasNeedLoginOnmethod1 = actionDescriptor.GetCustomAttributes(typeof(NoNeedLoginAttribute), false).Length > 0;
-                    if (isHasNeedLoginOnmethod1)
+                    bool isHasNoNeedLoginOnmethod = actionDescriptor.GetCustomAttributes(typeof(NoNeedLoginAttribute), false).Length > 0;
+                    if (isHasNoNeedLoginOnmethod)
                         r = false;
                 }
             }
@@ -148,9 +148,9 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
         /// 判断微信网页授权信息
         /// </summary>
         /// <param name="controllerContext"></param>
-        /// <param name="wxwv"></param>
+        /// <param name="wechatController"></param>
         /// <returns></returns>
-        private bool WxApiInit(ControllerContext controllerContext, WechatController wxwv)
+        private bool WxApiInit(ControllerContext controllerContext, WechatController wechatController)
         {
             #region ========是否微信授权口===========
             if (!string.IsNullOrEmpty(controllerContext.HttpContext.Request.QueryString["code"]))
@@ -158,27 +158,27 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
                 //如果是微信授权返回地址，则通过获取微信授权信息，否则判断有效性
                 string code = controllerContext.HttpContext.Request.QueryString["code"];
 
-                if (!wxwv.InitWxApi(code))
+                if (!wechatController.InitWxApi(code))
                 {
                     var returnUrl = TransformerOAuthUrl(controllerContext.HttpContext.Request);
-                    wxwv.OAuthIntro(returnUrl).ExecuteResult(controllerContext);
+                    wechatController.OAuthIntro(returnUrl).ExecuteResult(controllerContext);
                     return true;
                 }
             }
-            var oauthCookie = wxwv.GetOAuthCookie();
+            var oauthCookie = wechatController.GetOAuthCookie();
             if (oauthCookie == null || string.IsNullOrEmpty(oauthCookie.Item1))
             {
                 var returnUrl = TransformerOAuthUrl(controllerContext.HttpContext.Request);
-                wxwv.OAuthIntro(returnUrl).ExecuteResult(controllerContext);
+                wechatController.OAuthIntro(returnUrl).ExecuteResult(controllerContext);
                 return true;
             }
             else
             {
                 //是否有过了授权
-                if (!wxwv.InitWxApi(oauthCookie.Item1, oauthCookie.Item2, oauthCookie.Item3))
+                if (!wechatController.InitWxApi(oauthCookie.Item1, oauthCookie.Item2, oauthCookie.Item3))
                 {
                     var returnUrl = TransformerOAuthUrl(controllerContext.HttpContext.Request);
-                    wxwv.OAuthIntro(returnUrl).ExecuteResult(controllerContext);
+                    wechatController.OAuthIntro(returnUrl).ExecuteResult(controllerContext);
                     return true;
                 }
                 else

@@ -129,14 +129,14 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
         /// <returns></returns>
         public WxOAuthApi CreateWxApi()
         {
-            var tuplesx = this.GetOAuthCookie();
-            if (tuplesx == null)
+            var oauthCookie = this.GetOAuthCookie();
+            if (oauthCookie == null)
                 return null;
             else
             {
-                string accessToken = tuplesx.Item1;
-                string refreshToken = tuplesx.Item2;
-                string openId = tuplesx.Item3;
+                string accessToken = oauthCookie.Item1;
+                string refreshToken = oauthCookie.Item2;
+                string openId = oauthCookie.Item3;
 
                 return api = new WxOAuthApi(openId, accessToken, refreshToken);
             }
