@@ -96,14 +96,14 @@ namespace Com.ZenmeTro.M.WebStore
                  Exception exception = Server.GetLastError().GetBaseException();
                  if (exception != null)
                  {
-                     int httCode = 404;
-                     httCode = (exception as HttpException).GetHttpCode();
+                     int httpCode = 404;
+                     httpCode = (exception as HttpException).GetHttpCode();
 
                      List<int> allowCode = new List<int>()
                     {
                         400,401,403,404,405,406,412,500,501,502,503
                     };
-                     if (!allowCode.Contains(httCode))
+                     if (!allowCode.Contains(httpCode))
                      {
                          Response.StatusCode = 500;
                      }

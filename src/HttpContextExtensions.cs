@@ -174,15 +174,15 @@ namespace Com.ZenmeTro.M.WebStore
                 return GetIp();
             }
         }
-        public static bool IsIPAddress(string str1)
+        public static bool IsIPAddress(string ip)
         {
         
-            if ((str1 == null) || (str1 == string.Empty) || str1.Length < 7 || str1.Length > 15) return false;
+            if ((ip == null) || (ip == string.Empty) || ip.Length < 7 || ip.Length > 15) return false;
 
             string regformat = @"^\d{1,3}[\.]\d{1,3}[\.]\d{1,3}[\.]\d{1,3}$";
 
             var regex = new Regex(regformat, RegexOptions.IgnoreCase);
-            return regex.IsMatch(str1);
+            return regex.IsMatch(ip);
 
         }
         /// <summary>

@@ -54,14 +54,14 @@ namespace Com.ZenmeTro.M.WebStore.App_Start
             {
                 // Passing true for inherit also counts attributes declared on base controller
                 // classes.
-                var Attr = Source.GetCustomAttributes(typeof(NoOverWriteAttibute), true).Count();
-                var Attr1 = Source.GetCustomAttributes(typeof(OverWriteAttibute), true).Count();
-                if (Attr1 > 0)//重写
+                var NoOverWriteCount = Source.GetCustomAttributes(typeof(NoOverWriteAttibute), true).Count();
+                var OverWriteCount = Source.GetCustomAttributes(typeof(OverWriteAttibute), true).Count();
+                if (OverWriteCount > 0)//重写
                 {
                     filterContext.HttpContext.Response.Filter = new CompressStyleFilter(filterContext.HttpContext.Response.Filter,
                         filterContext.HttpContext);
                 }
-                else if (Attr <= 0)
+                else if (NoOverWriteCount <= 0)
                 {
                     filterContext.HttpContext.Response.Filter = new CompressStyleFilter(filterContext.HttpContext.Response.Filter,
                        filterContext.HttpContext);

@@ -518,7 +518,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start
         /// <returns></returns>
         private static bool NetMailSend(string smtpName, string mailFrom, string mailFromPwd, string fromUserName, string mailTo, string toUserName, string mailSubject, string mailBody, string strFileName)
         {
-            Boolean msg = false;
+            Boolean isSent = false;
             System.Net.Mail.SmtpClient client = new System.Net.Mail.SmtpClient(smtpName, int.Parse(ConfigurationManager.AppSettings["SmtpPort"]));
             client.Timeout = 99999;
             // Mono's SmtpClient throws on UseDefaultCredentials=true; the credentials below are set explicitly
@@ -574,14 +574,14 @@ namespace Com.ZenmeTro.M.WebStore.App_Start
             try
             {
                 client.Send(message);
-                msg = true;
+                isSent = true;
             }
             catch (System.Exception)
             {
-                msg = false;
+                isSent = false;
             }
 
-            return msg;
+            return isSent;
         }
 
         /// <summary>

@@ -23,20 +23,20 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
                 object value = pi == null || !pi.CanRead ? null : pi.GetValue(typeObj, null);
                 if (value == null)
                     continue;
-                Type to_do = value.GetType();
-                if (to_do == typeof(long) || to_do == typeof(int))
+                Type valueType = value.GetType();
+                if (valueType == typeof(long) || valueType == typeof(int))
                 {
                     strReturn = strReturn + "<" + strName + ">" + (value == null ? null : value.ToString()) +
                                 "</" + strName + ">";
                 }
-                else if (to_do == typeof(string))
+                else if (valueType == typeof(string))
                 {
                     strReturn = strReturn + "<" + strName + "><![CDATA[" + (value == null ? null : value.ToString()) +
                                 "]]></" + strName + ">";
                 }
-                else if (to_do.GetInterface("System.Collections.ICollection") != null)
+                else if (valueType.GetInterface("System.Collections.ICollection") != null)
                 {
-                    if (to_do == typeof(ReturnArticle[]))
+                    if (valueType == typeof(ReturnArticle[]))
                     {
                         strReturn += "<Articles>";
                         var list = value as Array;
