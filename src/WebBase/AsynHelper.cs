@@ -25,7 +25,7 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
         }
         public static void InvokeTaskSeconds(Action cmd, int waitMilliseconds)
         {
-           var task= Task.Factory.StartNew(() =>
+           Task.Factory.StartNew(() =>
             {
                 if (waitMilliseconds < 0)
                     waitMilliseconds = 0;

@@ -136,8 +136,7 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
                 return "";
             else
             {
-                string userName = Com.ZenmeTro.M.WebStore.App_Start.Security.DecrypteString(userToken);
-                return userName;
+                return Com.ZenmeTro.M.WebStore.App_Start.Security.DecrypteString(userToken);
 
             }
         }
@@ -234,8 +233,7 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
                 }
             }
 
-            dynamic viewBag1 = this.ViewBag;
-            viewBag1.IsWechat = this.IsWeChat;
+            ViewBag.IsWechat = this.IsWeChat;
             base.OnActionExecuting(filterContext);
         }
 

@@ -24,8 +24,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
                 DataSet ds = new DataSet();
                 ds.ReadXml(XmlReader.Create(new StringReader(xml), new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }));
                 DataRow dr = ds.Tables[0].Rows[0];
-                T model = AutoMapper.Mapper.Map<DataRow, T>(dr);
-                return model;
+                return AutoMapper.Mapper.Map<DataRow, T>(dr);
             }
             catch (Exception)
             {

@@ -249,8 +249,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
                 " →<a href=\"https://api.portal.example/PurchaseHelper/Sales/AddProduct\"> 发布产品点这里</a>：最全求购信息抢先知" +
                 "  你比同行快了不只一点点\n →<a href=\"https://api.portal.example/PurchaseHelper/Purchase/AddInquiry\">找原料点这里</a>：优质产品价格更优惠" +
                 "  全程交易保障让你更安心\n\n\n更多详情请您登陆官网：\n http://www.portal.example/ProductIndex.aspx", from, to);
-            string strxml = model.ToXml();
-            return strxml;
+            return model.ToXml();
         }
 
         /// <summary>
@@ -260,34 +259,29 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
         private string ReplyTextMsg(DataTable dt, string from, string to)
         {
             RecevTextMessageModel modelrv = this.ConvertRecevTextMessageModel(dt);
-            string strxml = modelrv.ToXml();
             if (modelrv.Content == "有事")//在这里做回复文本消息的处理
             {
                 ReturnTextMessageModel model = new ReturnTextMessageModel("有什么事吗", from, to);
-                string strxml2 = model.ToXml();
-                return strxml2;
+                return model.ToXml();
             }
             if (modelrv.Content.Contains("报名"))//在这里做回复文本消息的处理
             {
                 string applyContent = "是否想要参加《企业专访》活动？请点击下方链接报名。\n 报名链接：\n http://forms.portal.example/apply";
                 ReturnTextMessageModel model = new ReturnTextMessageModel(applyContent, from, to);
-                string strxml2 = model.ToXml();
-                return strxml2;
+                return model.ToXml();
             }
             if (modelrv.Content.Contains("专访"))//在这里做回复文本消息的处理
             {
                 string visitcontent = "是否想要参加《企业专访》活动？请点击下方链接报名。\n 报名链接：\n http://forms.portal.example/apply";
                 ReturnTextMessageModel model = new ReturnTextMessageModel(visitcontent, from, to);
-                string strxml2 = model.ToXml();
-                return strxml2;
+                return model.ToXml();
             }
             if (modelrv.Content.Contains("联系方式") || modelrv.Content.Contains("产品查询") || modelrv.Content.Contains("订单")
                 || modelrv.Content.Contains("采购"))
             {
                 string customercontent = "订购产品请拨打400-000-0000 \n 查询产品登录官网 \n http://www.portal.example \n 如需帮助，请添加客服qq：123456789咨询。";
                 ReturnTextMessageModel modelcustomer = new ReturnTextMessageModel(customercontent, from, to);
-                string strxmlcustomer = modelcustomer.ToXml();
-                return strxmlcustomer;
+                return modelcustomer.ToXml();
             }
             if (modelrv.Content.Contains("验证码"))//在这里做回复文本消息的处理
             {
@@ -296,8 +290,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
                 string copyvali_code = BusinessConstant.CopyValidCode[copycoderdm];
                 string copyvisitcontent = @"感谢关注！验证码是：" + copyvali_code + "\n\n我们提供以下服务：\n信息查阅，产品推广，采购，销售。";
                 ReturnTextMessageModel copyvalicode_modelcopy = new ReturnTextMessageModel(copyvisitcontent, from, to);
-                string copyvalicode_strxml = copyvalicode_modelcopy.ToXml();
-                return copyvalicode_strxml;
+                return copyvalicode_modelcopy.ToXml();
             }
             if (modelrv.Content.Trim().ToUpper() == "TDBJ")
             {
@@ -313,8 +306,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
                     visitcontent = "退订报价提醒消息失败";
                 }
                 ReturnTextMessageModel model = new ReturnTextMessageModel(visitcontent, from, to);
-                string strxml2 = model.ToXml();
-                return strxml2;
+                return model.ToXml();
             }
             else//工作日非工作时间回复
             {
@@ -340,8 +332,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
             List<ReturnArticle> listArticle = new List<ReturnArticle>();
             listArticle.Add(new ReturnArticle() { Description = "参与zenmetro集五“服”活动，福卡换礼品，就有机会获得小米蓝牙耳机哦！", PicUrl = "https://api.portal.example/Content/images/Expo/2019/2019_5service_share.jpg", Title = "不过年也扫福 | 快来CPHI展会参与集五“服”活动吧！", Url = "https://mp.weixin.qq.com/s/rfVDV_PaUVsncwh_4LsbfA" });
             ReturnNewsMessageModel model = new ReturnNewsMessageModel(listArticle, from, to);
-            string strxml = model.ToXml();
-            return strxml;
+            return model.ToXml();
         }
 
         private string voteReply(string from, string to)
@@ -349,8 +340,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
             List<ReturnArticle> listArticle = new List<ReturnArticle>();
             listArticle.Add(new ReturnArticle() { Description = "评选活动火热进行中，快来为你喜爱的品牌投票吧！投票结束后还可抽奖领好礼，中奖率100%哦。另外，还可进群瓜分万元红包！", PicUrl = "https://api.portal.example/images/vote_third.jpg", Title = "年终盛典丨2018ZenmeTro优质供应商评选活动投票开始啦！", Url = "https://mp.weixin.qq.com/s/ey6CZmAf7kYvYnaatGrUiA" });
             ReturnNewsMessageModel model = new ReturnNewsMessageModel(listArticle, from, to);
-            string strxml = model.ToXml();
-            return strxml;
+            return model.ToXml();
         }
 
         private RecevTextMessageModel ConvertRecevTextMessageModel(DataTable dt)
@@ -597,8 +587,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
                 Dictionary<string, string> resDic = JsonConvert.DeserializeObject<Dictionary<string, string>>(res);
                 if (resDic != null && resDic.ContainsKey("ticket"))
                 {
-                    string ticket = resDic["ticket"];
-                    return ticket;
+                    return resDic["ticket"];
                 }
                 else
                 {
@@ -645,8 +634,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start.WeiXinApi
                 Dictionary<string, string> resDic = JsonConvert.DeserializeObject<Dictionary<string, string>>(res);
                 if (resDic != null && resDic.ContainsKey("ticket"))
                 {
-                    string ticket = resDic["ticket"];
-                    return ticket;
+                    return resDic["ticket"];
                 }
                 else
                 {
