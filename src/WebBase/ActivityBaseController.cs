@@ -104,8 +104,7 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
             catch (Exception ex)
             {
                 //访问失败,跳转到错误页
-                ActionResult rr = (controllerContext.Controller as ActivityBaseController).TransferToErrorUrl(ex.Message);
-                rr.ExecuteResult(controllerContext);
+                activityController.TransferToErrorUrl(ex.Message).ExecuteResult(controllerContext);
                 return true;
             }
        }

@@ -104,7 +104,7 @@ namespace Com.ZenmeTro.M.WebStore.WebBase
                 catch (System.Exception ex)
                 {
                     //异常转发
-                    (controllerContext.Controller as WechatController).TransferToErrorUrl(System.Web.HttpUtility.HtmlEncode(ex.Message)).ExecuteResult(controllerContext);
+                    wechatController.TransferToErrorUrl(System.Web.HttpUtility.HtmlEncode(ex.Message)).ExecuteResult(controllerContext);
                     return true;
                 }
             }
