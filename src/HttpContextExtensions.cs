@@ -90,17 +90,17 @@ namespace Com.ZenmeTro.M.WebStore
         public static string GetCookieValue(this HttpCookieCollection cookies, string name)
         {
             string value = null;
-            var envoyCookie = cookies[name];
-            if (envoyCookie != null)
-                value = envoyCookie.Value;
+            var cookie = cookies[name];
+            if (cookie != null)
+                value = cookie.Value;
             return value;
         }
         public static string GetCookieValue(this HttpContextBase hcb, string name)
         {
             string value = null;
-            var envoyCookie = hcb.Request.Cookies[name];
-            if (envoyCookie != null)
-                value = envoyCookie.Value;
+            var cookie = hcb.Request.Cookies[name];
+            if (cookie != null)
+                value = cookie.Value;
             return value;
         }
         #endregion
