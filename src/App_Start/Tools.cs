@@ -184,7 +184,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start
         /// </summary>
         /// <param name="cbnumber"></param>
         /// <returns></returns>
-        public static List<string> GetGetProductSYMBOL(string cbnumber,string language)
+        public static List<string> GetProductSYMBOL(string cbnumber,string language)
         {
             string lang = "CNP";
             string proName = "LP_GetProductSYMBOL";
@@ -206,7 +206,7 @@ namespace Com.ZenmeTro.M.WebStore.App_Start
             return new_list;
         }
 
-        public static List<string> GetGetProductSYMBOLUS(string cbnumber,string language)
+        public static List<string> GetProductSYMBOLUS(string cbnumber,string language)
         {
             string lang = "CNP";
             string proName = "LP_GetProductSYMBOL";
