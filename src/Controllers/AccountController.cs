@@ -53,7 +53,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
         [SupportGobalization(Culture = "^(?:zh-cn|en-us|ja-jp|de-de|ko-kr)$")]
         public ActionResult Sign(string language)
         {
-            var _returnUrl = string.IsNullOrEmpty(Request["ReturnUrl"]) ? "zh-cn" : Request["ReturnUrl"].ToString();
+            var _returnUrl = string.IsNullOrEmpty(Request["ReturnUrl"]) ? "zh-cn" : Request["ReturnUrl"];
 
             var _cid = Request["cid"];
             var _bid = Request["bid"];
@@ -615,7 +615,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
         [SupportGobalization(Culture = "^(?:zh-cn|en-us|ja-jp|de-de|ko-kr)$")]
         public ActionResult Register(string ReturnUrl)
         {
-            var language = string.IsNullOrEmpty(Request["language"]) ? "zh-cn" : Request["language"].ToString();
+            var language = string.IsNullOrEmpty(Request["language"]) ? "zh-cn" : Request["language"];
 
             var _cid = Request["cid"];
             var _bid = Request["bid"];

@@ -20,7 +20,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers {
                 viewName += ".EN-US";
             }
             if (language == "en-us") {
-                ViewBag.AmpHtmlHref = "https://amp.zenmetro.example" + Request.Url.PathAndQuery.ToString();
+                ViewBag.AmpHtmlHref = "https://amp.zenmetro.example" + Request.Url.PathAndQuery;
             }
             return View(viewName);
         }

@@ -980,7 +980,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                 }
 
                 stringBuilder.AppendLine("\t\t");
-                stringBuilder.AppendLine("\t                <input class=\"org-btn fr\" type=\"button\" value=\"Inquiry\" onclick=\"LoadUrl('/PurchaseHelper/Purchase/AddInquiryEn?cas=" + HttpUtility.UrlEncode(Convert.ToString(product.Cas)) + "&productName=" + HttpUtility.UrlEncode(Convert.ToString(product.EnglishName)) + "&cbnumber=" + HttpUtility.UrlEncode(Convert.ToString(product.CBNumber)) + "&merge=" + HttpUtility.UrlEncode(Convert.ToString(product.CBSID)) + "')\">\t");
+                stringBuilder.AppendLine("\t                <input class=\"org-btn fr\" type=\"button\" value=\"Inquiry\" onclick=\"LoadUrl('/PurchaseHelper/Purchase/AddInquiryEn?cas=" + HttpUtility.UrlEncode(product.Cas) + "&productName=" + HttpUtility.UrlEncode(product.EnglishName) + "&cbnumber=" + HttpUtility.UrlEncode(product.CBNumber) + "&merge=" + HttpUtility.UrlEncode(product.CBSID) + "')\">\t");
                 stringBuilder.AppendLine("\t            </div>\t");
                 stringBuilder.AppendLine("\t\t");
                 stringBuilder.AppendLine("\t            <div class=\"Pro-info\">\t");
@@ -1025,7 +1025,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                 stringBuilder.AppendLine("\t                        </ul>\t");
                 foreach (PackAge pk in product.PackAges)
                 {
-                    stringBuilder.AppendLine("  <p class=\"bjgray\"> <span class=\"color_red\">￥" + HttpUtility.HtmlEncode(Convert.ToString(pk.Price)) + "</span>/" + HttpUtility.HtmlEncode(Convert.ToString(pk.Grade)) + "</p>");
+                    stringBuilder.AppendLine("  <p class=\"bjgray\"> <span class=\"color_red\">￥" + HttpUtility.HtmlEncode(Convert.ToString(pk.Price)) + "</span>/" + HttpUtility.HtmlEncode(pk.Grade) + "</p>");
                 }
                 stringBuilder.AppendLine("\t\t");
                 stringBuilder.AppendLine("\t                    </div>\t");

@@ -48,7 +48,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             string lastId = "";
             IList<ChemicalFromSearch> result = new List<ChemicalFromSearch>();
 
-            ViewBag.AmpHtmlHref = "https://amp.zenmetro.example" + Request.Url.PathAndQuery.ToString();
+            ViewBag.AmpHtmlHref = "https://amp.zenmetro.example" + Request.Url.PathAndQuery;
             if (page == null)
             {
                 page = 1;
@@ -1176,7 +1176,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
         [SupportGobalization(Culture = "^(?:zh-cn|en-us|ja-jp|de-de|ko-kr)$")]
         public ActionResult ProductList_EN(string cbn, string kwd, int page = 1)
         {
-            ViewBag.AmpHtmlHref = "https://amp.zenmetro.example" + Request.Url.PathAndQuery.ToString();
+            ViewBag.AmpHtmlHref = "https://amp.zenmetro.example" + Request.Url.PathAndQuery;
             if (string.IsNullOrWhiteSpace(cbn) && string.IsNullOrWhiteSpace(kwd))
             {
                 return Redirect("/ProductIndex_EN.aspx");
