@@ -17,20 +17,14 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
 			// instead of a server error.
 			if (controllerType == null)
 			{
-				throw new HttpException(404, string.Format(CultureInfo.CurrentUICulture, "not found controller {0}", new object[]
-				{
-					requestContext.HttpContext.Request.Path
-				}));
+				throw new HttpException(404, string.Format(CultureInfo.CurrentUICulture, "not found controller {0}", requestContext.HttpContext.Request.Path));
 			}
 			// If the container returns an object that is not an IController, the "as" cast gives
 			// null, which is also sent as a 404.
 			IController controller = ObjectFactory.GetInstance(controllerType) as IController;
 			if (controller == null)
 			{
-				throw new HttpException(404, string.Format(CultureInfo.CurrentUICulture, "not found controller {0}", new object[]
-				{
-					requestContext.HttpContext.Request.Path
-				}));
+				throw new HttpException(404, string.Format(CultureInfo.CurrentUICulture, "not found controller {0}", requestContext.HttpContext.Request.Path));
 			}
 			return controller;
 		}
