@@ -763,7 +763,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
 
                 if (wxuser != null && wxuser.subscribe == 1 && !string.IsNullOrEmpty(wxuser.openid))
                 {
-                    var r = _accountService.BindWeiXinUser(OpenId, userName);
+                    _accountService.BindWeiXinUser(OpenId, userName);
                 }
                 return new CommonJsonResult(0, "注册成功");
             }
@@ -1322,7 +1322,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
 
                 if (wxuser != null && wxuser.subscribe == 1 && !string.IsNullOrEmpty(wxuser.openid))
                 {
-                    var r = _accountService.BindWeiXinUserEn(OpenId, userName);
+                    _accountService.BindWeiXinUserEn(OpenId, userName);
                 }
                 return new CommonJsonResult(0, "registration success");
             }

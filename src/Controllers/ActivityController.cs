@@ -72,7 +72,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                     var arr = ids.Split(new[] { '-' }, StringSplitOptions.RemoveEmptyEntries);
                     foreach (var i in arr)
                     {
-                        var res = _activityService.VoteSupplierOfSelection(i, Request.UserHostAddress, UserName, OpenId);
+                        _activityService.VoteSupplierOfSelection(i, Request.UserHostAddress, UserName, OpenId);
                         
                     }
                     return new CommonJsonResult(0, "");

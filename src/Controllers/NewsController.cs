@@ -558,8 +558,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
         public static string StripHT(string strHtml)
         {
             Regex objRegExp = new Regex("<.+?>", RegexOptions.IgnoreCase);
-            string strOutput = objRegExp.Replace(strHtml, "");
-            return strOutput;
+            return objRegExp.Replace(strHtml, "");
         }
     }
 }

@@ -7,7 +7,6 @@ using Com.ZenmeTro.MDatabase.Model;
 using Com.ZenmeTro.Utils;
 using Com.ZenmeTro.M.WebStore.WebBase;
 using Com.ZenmeTro.M.WebStore.App_Start;
-using Com.ZenmeTro.Product.Repository;
 
 namespace Com.ZenmeTro.M.WebStore.Controllers
 {
@@ -24,7 +23,6 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
         {
             // Handles one series page: loads the series data set once and fills ViewBag for the
             // view; SEO fields are set only when the related-product table has rows.
-            string cas = string.Empty;
             DataTable dtTelvaLioSeriesInfo;
             DataTable dtTelvaLioSeriesProducts;
             DataTable dtTelvaLioSeriesProductsPrice;
@@ -32,9 +30,6 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             string title = "";
             string KeyWords = "";
             string Description = "";
-            #region 2014-8-9 启用ES
-            ProductSearch pdatabase = new ProductSearch();
-            #endregion
 
             string SeriesNumber = Request.QueryString["SeriesNumber"];
 
@@ -79,15 +74,13 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
         /// <returns></returns>
         public DataSet GetTelvaLioSeriesInfoByCbnumber(string SeriesNumber)
         {
-            DataSet ds = new DataSet();
             IDatabase db = new Com.ZenmeTro.MDatabase.Database("SqlServerTelvaLio");
             System.Collections.Generic.List<MDbParameter> parame = new System.Collections.Generic.List<MDbParameter>();
             // The query value is passed through unchecked; a missing SeriesNumber reaches the
             // procedure as null.
             parame.Add(new MDbParameter("SeriesNumber", SeriesNumber));
             // Connection name and procedure name must match the database configuration.
-            ds = db.ExecuteProcedureReturnDataSet("TelvaLio.dbo.[SP_GetTelvaLioSeriesInfoByCbnumber_CN]", parame);
-            return ds;
+            return db.ExecuteProcedureReturnDataSet("TelvaLio.dbo.[SP_GetTelvaLioSeriesInfoByCbnumber_CN]", parame);
         }
     }
 }

@@ -68,7 +68,6 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                     // the request is logged under module "404" and answered with status 404.
                     if (s == null || ValueProc.AsInt( s.Id,0)<=0)
                     {
-                        MLog log = new MLog();
                         LogInfo logInfo = new LogInfo();
                         logInfo.Module = "404";
                         logInfo.TwoModule = "SupplyInfo";
