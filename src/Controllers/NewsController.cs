@@ -461,7 +461,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                         {
                             if (set.Tables[0].Rows.Count > 0)
                             {
-                                isMain = set.Tables[0].Rows[0]["IsMainProduct"].ToString() == "1" ? true : false;
+                                isMain = set.Tables[0].Rows[0]["IsMainProduct"].ToString() == "1";
                                 mainEn = set.Tables[0].Rows[0]["ProductEnName"].ToString();
                                 mainOrderEn = set.Tables[0].Rows[0]["ProdENameOrder"].ToString();
                                 maincasEn = set.Tables[0].Rows[0]["CAS"].ToString();

@@ -962,7 +962,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                         UserName = UserName,
                         SortName = SortName,
                         SortDesc = SortDesc,
-                        CouponList = CouponList != null && CouponList.Count > 0 ? true : false,
+                        CouponList = CouponList != null && CouponList.Count > 0,
                         CouponData = CouponData,
                     }));
 
