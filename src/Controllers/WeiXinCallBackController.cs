@@ -68,9 +68,9 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
         [SupportGobalization(Culture = @"^(?:zh-cn|en-us|ja-jp|de-de|ko-kr)$")]
         public ActionResult GetJsApiTicket()
         {
-            string accessToken = WxMpConfig.WXJsApiTicket;
+            string jsApiTicket = WxMpConfig.WXJsApiTicket;
             DateTime lastGetTicketAt = WxMpConfig.lastGetTicketAt;
-            return Json(new { accessToken = accessToken, lastGetTicketAt = lastGetTicketAt.ToString("yyyy-MM-dd HH:mm:ss") }, JsonRequestBehavior.AllowGet);
+            return Json(new { accessToken = jsApiTicket, lastGetTicketAt = lastGetTicketAt.ToString("yyyy-MM-dd HH:mm:ss") }, JsonRequestBehavior.AllowGet);
         }
 
         /// <summary>
