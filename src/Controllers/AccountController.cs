@@ -1070,8 +1070,8 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
         [SupportGobalization(Culture = "^(?:zh-cn|en-us|ja-jp|de-de|ko-kr)$")]
         public ActionResult SavePersonalInfo(string Info)
         {
-            System.Web.Script.Serialization.JavaScriptSerializer jsonCoverter = new System.Web.Script.Serialization.JavaScriptSerializer();
-            Service.ViewModels.PersonalInfoModel info = jsonCoverter.Deserialize<Service.ViewModels.PersonalInfoModel>(Info);
+            System.Web.Script.Serialization.JavaScriptSerializer jsonConverter = new System.Web.Script.Serialization.JavaScriptSerializer();
+            Service.ViewModels.PersonalInfoModel info = jsonConverter.Deserialize<Service.ViewModels.PersonalInfoModel>(Info);
 
             string msg = "";
             if (info.checkcode.ToLower() != HttpContext.Session["Identify"].ToString().ToLower())
@@ -1138,19 +1138,19 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                         _openid = cookie.Item3;
                     }
                 }
-                var cookieMemberId = "";
+                var memberUserName = "";
                 if (!string.IsNullOrEmpty(_openid))
                 {
                     var memberInfo = MemberService.GetMemberInfoByOpenId(_openid);
                     if (memberInfo != null && !string.IsNullOrEmpty(memberInfo.UserName))
                     {
-                        cookieMemberId = memberInfo.UserName;
+                        memberUserName = memberInfo.UserName;
                     }
                 }
-                if (!string.IsNullOrEmpty(cookieMemberId))
+                if (!string.IsNullOrEmpty(memberUserName))
                 {
-                    ReSetLogin(cookieMemberId);
-                    return new CommonJsonResult(0, cookieMemberId, true);
+                    ReSetLogin(memberUserName);
+                    return new CommonJsonResult(0, memberUserName, true);
                 }
                 else
                 {
