@@ -52,7 +52,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             {
                 // A separate pager of 6 items per page is built only for the image-product section
                 // and handed to the view.
-                PagerSetting pager1 = new PagerSetting(page, 6);
+                PagerSetting imagePager = new PagerSetting(page, 6);
 
                 strPath += ".EN-US";
                 //new chemicals 
@@ -64,9 +64,9 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                 // products and table 1 their prices, which means two round trips per request.
                 ViewBag.ImageProduct = _chemicalService.ImageProduct_Globa(page, 6).Tables[0];
                 ViewBag.ImageProductPrice = _chemicalService.ImageProduct_Globa(page, 6).Tables[1];
-                IList<ChemialCatalogViewModel> cataloggs = _chemicalCatalogService.GetChemicalCatalogRootEN();
-                ViewBag.Roots = cataloggs;
-                ViewBag.Pager = pager1;
+                IList<ChemialCatalogViewModel> catalogs = _chemicalCatalogService.GetChemicalCatalogRootEN();
+                ViewBag.Roots = catalogs;
+                ViewBag.Pager = imagePager;
                 return View(strPath);
             }
             //德语
@@ -97,19 +97,19 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
         [SupportGobalization(Culture = "^(?:zh-cn|en-us|ja-jp|de-de|ko-kr)$")]
         public ActionResult ImageProduct_Global(int page = 1)
         {
-            PagerSetting _pager = new PagerSetting(page, 6);
+            PagerSetting pager = new PagerSetting(page, 6);
             var data = _chemicalService.ImageProduct_Globa(page, 6);
             // A POST returns the same data and pager serialized as JSON for paging on the client;
             // any other method renders the full view.
             if (Request.HttpMethod.ToLower() == "post")
             {
-                var model_Return = new { dt = data, pager = _pager };
+                var model_Return = new { dt = data, pager = pager };
 
                 return new CommonJsonResult(0, "", JsonConvert.SerializeObject(model_Return), false);
             }
             else
             {
-                ViewBag.Pager = _pager;
+                ViewBag.Pager = pager;
                 return View(data);
             }
         }
