@@ -43,9 +43,9 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                 return View("NotSupportGobalization");
             }
             // Each row's keywords are rewritten in place before the list goes to the view.
-            foreach (var temp in supplierChemicalPriceList)
+            foreach (var price in supplierChemicalPriceList)
             {
-                temp.KeyWordsToREWriteUrl = _supplierChemicalPriceService.REWriteUrl(temp.KeyWordsToREWriteUrl);
+                price.KeyWordsToREWriteUrl = _supplierChemicalPriceService.REWriteUrl(price.KeyWordsToREWriteUrl);
             }
             ViewBag.PriceProperty = _supplierChemicalPriceService.GetSupplierChemicalPriceProperty(new CasRequestToService(id), language);
             //获取相关化学品
@@ -72,9 +72,9 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
 
             // Page numbers are 1-based for the service; the default page 0 is treated as page 1,
             // so 0 and 1 return the same rows.
-            int currectCount = page == 0 ? 1 : page;
+            int currentPage = page == 0 ? 1 : page;
             const int pageSize = 5;
-            var reagentPriceViewModel = _supplierChemicalPriceService.GetProductReagentPrice(productCBNumber, currectCount, pageSize);
+            var reagentPriceViewModel = _supplierChemicalPriceService.GetProductReagentPrice(productCBNumber, currentPage, pageSize);
             //获取化学产品属性值
             var productPropertyViewModel = _supplierChemicalPriceService.GetProductProperty(productCBNumber,"b");
 
@@ -123,14 +123,14 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                 // per page gives Ceiling(2.4) = 3 pages.
                 ViewBag.PageCount = System.Math.Ceiling(recordCount / pageSize);
                 ViewBag.PageSize = pageSize;
-                ViewBag.Page = currectCount;
+                ViewBag.Page = currentPage;
                 ViewBag.RecordCount = recordCount;
                 ViewBag.CBNumber = productCBNumber;
             }
             else
             {
                 ViewBag.PageCount = 0;
-                ViewBag.Page = currectCount;
+                ViewBag.Page = currentPage;
                 ViewBag.CBNumber = productCBNumber;
             }
 
