@@ -35,9 +35,9 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             // A missing start means the first page, at offset 0.
             if (!start.HasValue) { start = 0; }
             var pager = new PagerSetting(start.Value);
-            var s = _chemicalSupplyService.GetChemicalsForSupply(language, pager);
+            var supplies = _chemicalSupplyService.GetChemicalsForSupply(language, pager);
             // An empty result shows the NotSupportGobalization view instead of an empty list.
-            if(s.Count==0)
+            if(supplies.Count==0)
                 return View("NotSupportGobalization");
             ViewBag.Pages = pager.Pages;
             ViewBag.PageSize = pager.PageSize;
@@ -45,28 +45,28 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             // gives page 1, 99 gives page 1 and 150 gives page 2.
             int page = (pager.Page + 100) / 100;
             ViewBag.Page = page;
-            return View(s);
+            return View(supplies);
         }
          public ActionResult SearchSupply(string language,string key)
         {
             // The search key is not used, so this always renders the Index view with an empty
             // list.
-            var s = new List<ChemicalSupplyViewModel>();
+            var supplies = new List<ChemicalSupplyViewModel>();
  
             ViewBag.Pages =1;
             ViewBag.PageSize = 100;
-            return View("Index",s);
+            return View("Index",supplies);
         }
 
         [SupportGobalization(Culture = @"^zh-cn$")]
         public ActionResult Detail(string language, int id)
         {
-            LogInfo l=new LogInfo();
+            LogInfo visitLog=new LogInfo();
                      
-            var s = _chemicalSupplyService.GetChemicalsForSupply(language, new ChemicalSupplyIdRequestService(id));
+            var supply = _chemicalSupplyService.GetChemicalsForSupply(language, new ChemicalSupplyIdRequestService(id));
                     // A null result or an Id that is missing or not positive counts as no offer:
                     // the request is logged under module "404" and answered with status 404.
-                    if (s == null || ValueProc.AsInt( s.Id,0)<=0)
+                    if (supply == null || ValueProc.AsInt( supply.Id,0)<=0)
                     {
                         LogInfo logInfo = new LogInfo();
                         logInfo.Module = "404";
@@ -86,51 +86,51 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                     }
 
                     //摘取数字编号并超链接
-                    if (!string.IsNullOrEmpty(s.Cas))
+                    if (!string.IsNullOrEmpty(supply.Cas))
                     {
                         // The greedy ".*" means that when Cas holds several links, the capture is
                         // the text of the last one.
-                        var matches = Regex.Match(s.Cas, "<a .*>(.*)</a>");
+                        var matches = Regex.Match(supply.Cas, "<a .*>(.*)</a>");
                         if (matches.Success)
                         {
-                            s.Cas = matches.Groups[1].Value;
+                            supply.Cas = matches.Groups[1].Value;
                         }
                     }
 
-                    var d = _chemicalSupplyService.GetRelatedChemicalsForSupply(language,
+                    var relatedSupplies = _chemicalSupplyService.GetRelatedChemicalsForSupply(language,
                                                                                 new ChemicalSupplyIdRequestService(id));
-                    ViewBag.RelatedChemicalsForSupply = d;
-                    var o =
+                    ViewBag.RelatedChemicalsForSupply = relatedSupplies;
+                    var otherProducts =
                         _chemicalSupplyService.GetChemicalsSupplysForSupplier(
                             new ChemicalSupplierRequestToService {SupplierId = id}, language);
-                    ViewBag.OtherProducts = o;
-                    var cg = _chemialCatalogService.GetChemicalCatalog(new ChemicalIdRequestToService(s.CBNumber),
+                    ViewBag.OtherProducts = otherProducts;
+                    var catalogNodes = _chemialCatalogService.GetChemicalCatalog(new ChemicalIdRequestToService(supply.CBNumber),
                                                                        language);
-                    ViewBag.Nodes = cg; //左侧分类导航
+                    ViewBag.Nodes = catalogNodes; //左侧分类导航
                     ViewBag.Id = id;
                     #region 禁用售卖html
                     // State 0 means no sale-restriction block is shown.
                     ViewBag.ShowHtmlState = 0;
                     // Index 0 of the lookup is the product count and index 1 is the forbidden
                     // flag.
-                    ViewBag.productNum = _chemicalService.GetGovermentforbidProductNum(s.CBNumber)[0];
+                    ViewBag.productNum = _chemicalService.GetGovermentforbidProductNum(supply.CBNumber)[0];
                     ViewBag.CompanyAuthenticationID = "";//企业认证id
-                    ViewBag.ISGovermentforbidProduct = _chemicalService.GetGovermentforbidProductNum(s.CBNumber)[1];
+                    ViewBag.ISGovermentforbidProduct = _chemicalService.GetGovermentforbidProductNum(supply.CBNumber)[1];
                     ViewBag.userNameStr = "false";
                     if (!string.IsNullOrEmpty(UserName))
                     {
                         ViewBag.userNameStr = "true";
                     }
-                    string status = _chemicalService.GetIPType(Request.UserHostAddress);//查找IP类型
-                        int bb=0;
+                    string ipType = _chemicalService.GetIPType(Request.UserHostAddress);//查找IP类型
+                        int productNum=0;
                         // The restricted-product display state is set only for IP type "A" on
                         // zh-cn, matched without regard to case. Every other visitor keeps state
                         // 0.
-                        if (status=="A"&&(Regex.IsMatch(language, @"^zh-cn$", RegexOptions.IgnoreCase)))
+                        if (ipType=="A"&&(Regex.IsMatch(language, @"^zh-cn$", RegexOptions.IgnoreCase)))
                         {
                             // A count that is not numeric is reset to "0", so the int.Parse calls
                             // below cannot fail on it.
-                            if (!int.TryParse(ViewBag.productNum, out bb))
+                            if (!int.TryParse(ViewBag.productNum, out productNum))
                             {
                                 ViewBag.productNum="0";
                             }
@@ -160,19 +160,19 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                     #endregion 禁用售卖
 
                     #region 日志写法
-                    l.Module = "BookScore";
-                    l.LogType = "4";
-                    l.TwoModule = "CN";
-                    l.PageUrl = "MSupplyInfo";
-                    l.CBNumber = Utils.Utils.GetString(s.CBNumber);
-                    l.IP = Request.UserHostAddress;
-                    l.LoginUserName = UserName;
+                    visitLog.Module = "BookScore";
+                    visitLog.LogType = "4";
+                    visitLog.TwoModule = "CN";
+                    visitLog.PageUrl = "MSupplyInfo";
+                    visitLog.CBNumber = Utils.Utils.GetString(supply.CBNumber);
+                    visitLog.IP = Request.UserHostAddress;
+                    visitLog.LoginUserName = UserName;
                     #endregion
 
                     // The view log is written only after an offer was found.
-                    MLog.AddLog(l, "");
+                    MLog.AddLog(visitLog, "");
 
-                    return View(s);
+                    return View(supply);
         }
     }
 }
