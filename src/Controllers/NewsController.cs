@@ -55,16 +55,16 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                 return View("NotSupportGobalization");
             }
             
-            string blockCHN = "false";
-            if (!string.IsNullOrEmpty(UserName)) { blockCHN = "true"; }
+            string loggedIn = "false";
+            if (!string.IsNullOrEmpty(UserName)) { loggedIn = "true"; }
             int productNum = 0;
             ViewBag.ShowHtmlState = 0;
             ViewBag.CompanyAuthenticationID = "";
             ViewBag.productNum = _chemicalService.GetGovermentforbidProductNum(id)[0];
             ViewBag.ISGovermentforbidProduct = _chemicalService.GetGovermentforbidProductNum(id)[1];
-            ViewBag.userNameStr = blockCHN;
-            string ISp = _chemicalService.GetIPType(Request.UserHostAddress);
-            if (ISp == "A" && System.Text.RegularExpressions.Regex.IsMatch(language, @"^zh-cn$", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+            ViewBag.userNameStr = loggedIn;
+            string ipType = _chemicalService.GetIPType(Request.UserHostAddress);
+            if (ipType == "A" && System.Text.RegularExpressions.Regex.IsMatch(language, @"^zh-cn$", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
             {
                 if (!int.TryParse(ViewBag.productNum, out productNum))
                 {
@@ -74,11 +74,11 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                 {
                     ViewBag.ShowHtmlState = 3;
                 }
-                if (int.Parse(ViewBag.productNum) > 0 && blockCHN == "false")
+                if (int.Parse(ViewBag.productNum) > 0 && loggedIn == "false")
                 {
                     ViewBag.ShowHtmlState = 1;
                 }
-                if (int.Parse(ViewBag.productNum) > 0 && blockCHN == "true")
+                if (int.Parse(ViewBag.productNum) > 0 && loggedIn == "true")
                 {
                     ViewBag.CompanyAuthenticationID = _chemicalService.GetCompanyAuthenticationID(UserName);
                     if (int.Parse(ViewBag.CompanyAuthenticationID) == 0)
@@ -113,16 +113,16 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             ViewBag.RelationNews = model;
 
 
-            string blockCHN = "false";
-            if (!string.IsNullOrEmpty(UserName)) { blockCHN = "true"; }
+            string loggedIn = "false";
+            if (!string.IsNullOrEmpty(UserName)) { loggedIn = "true"; }
             int productNum = 0;
             ViewBag.ShowHtmlState = 0;
             ViewBag.CompanyAuthenticationID = "";
             ViewBag.productNum = _chemicalService.GetGovermentforbidProductNum(data.ChemicalId)[0];
             ViewBag.ISGovermentforbidProduct = _chemicalService.GetGovermentforbidProductNum(data.ChemicalId)[1];
-            ViewBag.userNameStr = blockCHN;
-            string ISp = _chemicalService.GetIPType(Request.UserHostAddress);
-            if (ISp == "A" && System.Text.RegularExpressions.Regex.IsMatch(language, @"^zh-cn$", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+            ViewBag.userNameStr = loggedIn;
+            string ipType = _chemicalService.GetIPType(Request.UserHostAddress);
+            if (ipType == "A" && System.Text.RegularExpressions.Regex.IsMatch(language, @"^zh-cn$", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
             {
                 if (!int.TryParse(ViewBag.productNum, out productNum))
                 {
@@ -132,11 +132,11 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                 {
                     ViewBag.ShowHtmlState = 3;
                 }
-                if (int.Parse(ViewBag.productNum) > 0 && blockCHN == "false")
+                if (int.Parse(ViewBag.productNum) > 0 && loggedIn == "false")
                 {
                     ViewBag.ShowHtmlState = 1;
                 }
-                if (int.Parse(ViewBag.productNum) > 0 && blockCHN == "true")
+                if (int.Parse(ViewBag.productNum) > 0 && loggedIn == "true")
                 {
                     ViewBag.CompanyAuthenticationID = _chemicalService.GetCompanyAuthenticationID(UserName);
                     if (int.Parse(ViewBag.CompanyAuthenticationID) == 0)
