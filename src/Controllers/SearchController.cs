@@ -524,11 +524,11 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             if (productView != null && productView.TotalProduct > 0)
             {
                 ProductSearch p = new ProductSearch();
-                int proucntCount = productView.Products.Count;
-                if (proucntCount > 0)
+                int productCount = productView.Products.Count;
+                if (productCount > 0)
                 {
-                    int[] pid = new int[proucntCount];
-                    for (int j = 0; j < proucntCount; j++)
+                    int[] pid = new int[productCount];
+                    for (int j = 0; j < productCount; j++)
                     {
                         pid[j] = productView.Products[j].Id;
                     }
@@ -536,7 +536,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                     // matched back by Id. A product with no returned row keeps the values it
                     // already had.
                     var productsWithSuppliers = p.GetProductsAndSuppliersById(string.Join("|", pid));
-                    for (int i = 0; i < proucntCount; i++)
+                    for (int i = 0; i < productCount; i++)
                     {
                         var view = productView.Products[i];
                         var nRecords = productsWithSuppliers.Count;
@@ -673,9 +673,9 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                         con.Add(key + "=" + Request.Form[key]);
                         // A filter value can hold several options separated by "|". Each option
                         // becomes its own ConditionItem under the same key.
-                        string[] usesp = Request.Form[key].Split('|');
+                        string[] values = Request.Form[key].Split('|');
                         Condition item = new Condition(key, null, new List<ConditionItem>());
-                        foreach (string s in usesp)
+                        foreach (string s in values)
                         {
                             item.Items.Add(new ConditionItem(s, null));
                         }
@@ -690,9 +690,9 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                     if (!noexits.Contains(key) && Keys.Contains(key))
                     {
                         con.Add(key + "=" + Request.QueryString[key]);
-                        string[] usesp = Request.QueryString[key].Split('|');
+                        string[] values = Request.QueryString[key].Split('|');
                         Condition item = new Condition(key, null, new List<ConditionItem>());
-                        foreach (string s in usesp)
+                        foreach (string s in values)
                         {
                             item.Items.Add(new ConditionItem(s, null));
                         }
@@ -1119,9 +1119,9 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                     if (!noexits.Contains(key) && Keys.Contains(key))
                     {
                         con.Add(key + "=" + Request.Form[key]);
-                        string[] usesp = Request.Form[key].Split('|');
+                        string[] values = Request.Form[key].Split('|');
                         Condition item = new Condition(key, null, new List<ConditionItem>());
-                        foreach (string s in usesp)
+                        foreach (string s in values)
                         {
                             item.Items.Add(new ConditionItem(s, null));
                         }
@@ -1142,9 +1142,9 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                     if (!noexits.Contains(key) && Keys.Contains(key))
                     {
                         con.Add(key + "=" + Request.QueryString[key]);
-                        string[] usesp = Request.QueryString[key].Split('|');
+                        string[] values = Request.QueryString[key].Split('|');
                         Condition item = new Condition(key, null, new List<ConditionItem>());
-                        foreach (string s in usesp)
+                        foreach (string s in values)
                         {
                             item.Items.Add(new ConditionItem(s, null));
                         }
@@ -1375,16 +1375,16 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             if (productView != null && productView.TotalProduct > 0)
             {
                 ProductSearchEN p = new ProductSearchEN("en");
-                int proucntCount = productView.Products.Count;
-                if (proucntCount > 0)
+                int productCount = productView.Products.Count;
+                if (productCount > 0)
                 {
-                    int[] pid = new int[proucntCount];
-                    for (int j = 0; j < proucntCount; j++)
+                    int[] pid = new int[productCount];
+                    for (int j = 0; j < productCount; j++)
                     {
                         pid[j] = productView.Products[j].Id;
                     }
                     var productsWithSuppliers = p.GetProductsAndSuppliersById(string.Join("|", pid));
-                    for (int i = 0; i < proucntCount; i++)
+                    for (int i = 0; i < productCount; i++)
                     {
                         var view = productView.Products[i];
                         for (int j = 0; j < productsWithSuppliers.Count; j++)
