@@ -98,24 +98,24 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                 // 2. 每页展现记录数
                 int pageSize = 10;
 
-                string keyworodTemp = kwd == null ? "" : kwd.Trim();
+                string keywordTemp = kwd == null ? "" : kwd.Trim();
                 string type = "";
                 // A keyword of the form "name_type" is split on '_': the part after the first
                 // underscore picks the lookup type and the part before it becomes the search word.
                 // "benzene_2" gives kwd "benzene" and type "2"; "a_b_c" gives kwd "a" and type
                 // "b", and the rest is dropped.
-                if (!string.IsNullOrEmpty(keyworodTemp) && keyworodTemp.Split('_').Length > 1)
+                if (!string.IsNullOrEmpty(keywordTemp) && keywordTemp.Split('_').Length > 1)
                 {
-                    type = keyworodTemp.Split('_')[1];
-                    kwd = keyworodTemp.Split('_')[0];
+                    type = keywordTemp.Split('_')[1];
+                    kwd = keywordTemp.Split('_')[0];
                 }
                 // A keyword with no underscore defaults to type "1", so a plain search still goes
                 // through the URL detail lookup below. An empty keyword leaves type "", which
                 // skips that lookup.
-                if (!string.IsNullOrEmpty(keyworodTemp) && keyworodTemp.Split('_').Length == 1)
+                if (!string.IsNullOrEmpty(keywordTemp) && keywordTemp.Split('_').Length == 1)
                 {
                     type = "1";
-                    kwd = keyworodTemp;
+                    kwd = keywordTemp;
                 }
                 FirstEmpty = kwd;
                 string isLucene = "";
@@ -545,7 +545,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
 
             SupplierProduct supplierProduct = new SupplierProduct();
             // The keyword is read before VerifyIP, but it is used only inside the verified branch.
-            string de = Utils.Utils.GetRequest(Request, "kwd");
+            string keyword = Utils.Utils.GetRequest(Request, "kwd");
             if (supplierProduct.VerifyIP(Request.UserHostAddress))
             {
                 CountNumValue = 100;
@@ -565,43 +565,43 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                 // 2. 每页展现记录数
                 int pageSize = 10;
 
-                string keyworodTemp = de == null ? "" : de.Trim();
+                string keywordTemp = keyword == null ? "" : keyword.Trim();
                 string type = "";
-                if (!string.IsNullOrEmpty(keyworodTemp) && keyworodTemp.Split('_').Length > 1)
+                if (!string.IsNullOrEmpty(keywordTemp) && keywordTemp.Split('_').Length > 1)
                 {
-                    type = keyworodTemp.Split('_')[1];
-                    de = keyworodTemp.Split('_')[0];
+                    type = keywordTemp.Split('_')[1];
+                    keyword = keywordTemp.Split('_')[0];
                 }
-                if (!string.IsNullOrEmpty(keyworodTemp) && keyworodTemp.Split('_').Length == 1)
+                if (!string.IsNullOrEmpty(keywordTemp) && keywordTemp.Split('_').Length == 1)
                 {
                     type = "1";
-                    de = keyworodTemp;
+                    keyword = keywordTemp;
                 }
-                FirstEmpty = de;
+                FirstEmpty = keyword;
                 string isLucene = "";
                 if (type != "0" && type != "")
                 {
                     int queryKeyWordType = 0;
-                    if (!String.IsNullOrEmpty(de) &&
-                       Regex.IsMatch(de, "\\d-\\d{2}-\\d{1}", RegexOptions.IgnoreCase))
+                    if (!String.IsNullOrEmpty(keyword) &&
+                       Regex.IsMatch(keyword, "\\d-\\d{2}-\\d{1}", RegexOptions.IgnoreCase))
                     {
                         queryKeyWordType = 1;
                     }
-                    else if (!String.IsNullOrEmpty(de) &&
-                        Regex.IsMatch(de, "^CB[0-9]+$", RegexOptions.IgnoreCase))
+                    else if (!String.IsNullOrEmpty(keyword) &&
+                        Regex.IsMatch(keyword, "^CB[0-9]+$", RegexOptions.IgnoreCase))
                     {
                         queryKeyWordType = 2;
                     }
-                    DataSet ds = supplierProduct.GetProductSearchSupplierURLDetail(de, int.Parse(type), queryKeyWordType);
+                    DataSet ds = supplierProduct.GetProductSearchSupplierURLDetail(keyword, int.Parse(type), queryKeyWordType);
                     if (ds != null && ds.Tables.Count > 0)
                     {
                         if (ds.Tables[0].Rows.Count > 0)
                         {
                             isLucene = ds.Tables[0].Rows[0]["IsLucene"].ToString();
                             cbnumber = ds.Tables[0].Rows[0]["CBNumber"].ToString();
-                            de = ds.Tables[0].Rows[0]["ProductEnName"].ToString();
+                            keyword = ds.Tables[0].Rows[0]["ProductEnName"].ToString();
                             OriginalProdEName = ds.Tables[0].Rows[0]["OriginalProdEName"].ToString();
-                            FirstEmpty = de;
+                            FirstEmpty = keyword;
                         }
 
                     }
@@ -657,14 +657,14 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                 {
                     if (conditions.Count == 0)
                     {
-                        productView = supplierProduct.SearchFromLucenc(de, cbnumber, true, page, pageSize);
+                        productView = supplierProduct.SearchFromLucenc(keyword, cbnumber, true, page, pageSize);
                     }
                     else
                     {
                         bool isregex = true; //2-5位字母 and  1-6位数字
-                        productView = supplierProduct.SencondSearchFromLucenc(de, cbnumber, conditions, isregex, true, page, pageSize);
+                        productView = supplierProduct.SencondSearchFromLucenc(keyword, cbnumber, conditions, isregex, true, page, pageSize);
                     }
-                    ProductNavigation += de;
+                    ProductNavigation += keyword;
                 }
                 else
                 {
@@ -699,15 +699,15 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                             ViewBag.Title = OriginalProdEName;
                         }
                     }
-                    else if (!string.IsNullOrEmpty(de) && Regex.IsMatch(de, "^CB[0-9]+$", RegexOptions.IgnoreCase))
+                    else if (!string.IsNullOrEmpty(keyword) && Regex.IsMatch(keyword, "^CB[0-9]+$", RegexOptions.IgnoreCase))
                     {
                         if (conditions.Count == 0)
                         {
-                            productView = supplierProduct.SearchFromSql(de, page, pageSize);
+                            productView = supplierProduct.SearchFromSql(keyword, page, pageSize);
                         }
                         else
                         {
-                            productView = supplierProduct.SencondSearchFromSql(de, conditions, page, pageSize);
+                            productView = supplierProduct.SencondSearchFromSql(keyword, conditions, page, pageSize);
                         }
                         if (productView != null && productView.StandardProduct != null)
                         {
@@ -715,7 +715,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                             {
                                 OriginalProdEName = productView.StandardProduct.EnglishName;
                             }
-                            ProductNavigation += GetNavigate(de, productView.StandardProduct.EnglishName);
+                            ProductNavigation += GetNavigate(keyword, productView.StandardProduct.EnglishName);
                             if (page > 1)
                             {
                                 ViewBag.Title = OriginalProdEName + " - Page " + page + " --- Chemical Information Search";
@@ -732,9 +732,9 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                     }
                     else
                     {
-                        if (!string.IsNullOrEmpty(de))
+                        if (!string.IsNullOrEmpty(keyword))
                         {
-                            string[] strCbnumberList = supplierProduct.SearchCbNumberByKeyword(HttpUtility.UrlDecode(de));
+                            string[] strCbnumberList = supplierProduct.SearchCbNumberByKeyword(HttpUtility.UrlDecode(keyword));
                             if (strCbnumberList.Length > 1)
                             {
                                 if (conditions.Count == 0)
@@ -769,14 +769,14 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                             {
                                 if (conditions.Count == 0)
                                 {
-                                    productView = supplierProduct.SearchFromLucenc(HttpUtility.HtmlEncode(de), "", false, page, pageSize);
+                                    productView = supplierProduct.SearchFromLucenc(HttpUtility.HtmlEncode(keyword), "", false, page, pageSize);
                                 }
                                 else
                                 {
                                     bool isregex = true; //2-5位字母 and  1-6位数字
-                                    productView = supplierProduct.SencondSearchFromLucenc(HttpUtility.HtmlEncode(de), "", conditions, false, isregex, page, pageSize);
+                                    productView = supplierProduct.SencondSearchFromLucenc(HttpUtility.HtmlEncode(keyword), "", conditions, false, isregex, page, pageSize);
                                 }
-                                ProductNavigation += HttpUtility.HtmlEncode(de);
+                                ProductNavigation += HttpUtility.HtmlEncode(keyword);
                             }
                         }
                         else
