@@ -52,11 +52,11 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                             // Select filters by expression on the city table's provparentId
                             // column, so a province without cities gets no "c" key at all.
                             var cityData = city.Tables[1].Select("provparentId=" + pv["provId"].ToString());
-                            int c = cityData.Length;
-                            if (c > 0)
+                            int cityCount = cityData.Length;
+                            if (cityCount > 0)
                             {
                                 cityjson.Append(",\"c\":[");
-                                for (int i = 0; i < c; i++)
+                                for (int i = 0; i < cityCount; i++)
                                 {
                                     var ct = cityData[i]; //DataRow 
                                     cityjson.Append("{");
@@ -67,11 +67,11 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                                         // Counties are matched to cities through the cityId
                                         // column; a city without counties gets no "a" key.
                                         var countyData = city.Tables[2].Select("cityId=" + ct["CityId"].ToString());
-                                        int d = countyData.Length;
-                                        if (d > 0)
+                                        int countyCount = countyData.Length;
+                                        if (countyCount > 0)
                                         {
                                             cityjson.Append(",\"a\":[");
-                                            for (int k = 0; k < d; k++)
+                                            for (int k = 0; k < countyCount; k++)
                                             {
                                                 var cnt = countyData[k]; //DataRow
                                                 cityjson.Append("{");
@@ -81,13 +81,13 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                                                 // Separators are added only between elements, so no
                                                 // trailing comma appears, e.g. three counties give
                                                 // two commas.
-                                                if (k < (d - 1)) cityjson.Append(",");
+                                                if (k < (countyCount - 1)) cityjson.Append(",");
                                             }
                                             cityjson.Append("]");
                                         }
                                     }
                                     cityjson.Append("}");
-                                    if (i < (c - 1)) cityjson.Append(",");
+                                    if (i < (cityCount - 1)) cityjson.Append(",");
                                 }
                                 cityjson.Append("]");
 
