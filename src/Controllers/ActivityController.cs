@@ -44,9 +44,9 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             {
                 if (!string.IsNullOrEmpty(OpenId))
                 {
-                    var r = MemberService.GetMemberInfoByOpenId(OpenId);
-                    if (r != null && !string.IsNullOrEmpty(r.UserName))
-                        ReSetLogin(r.UserName);
+                    var member = MemberService.GetMemberInfoByOpenId(OpenId);
+                    if (member != null && !string.IsNullOrEmpty(member.UserName))
+                        ReSetLogin(member.UserName);
                     else
                     {
                         var uri = Request.Url.AbsoluteUri;
