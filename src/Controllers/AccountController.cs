@@ -53,7 +53,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
         [SupportGobalization(Culture = "^(?:zh-cn|en-us|ja-jp|de-de|ko-kr)$")]
         public ActionResult Sign(string language)
         {
-            var _returnUrl = string.IsNullOrEmpty(Request["ReturnUrl"]) ? "zh-cn" : Request["ReturnUrl"].ToString();
+            var _returnUrl = string.IsNullOrEmpty(Request["ReturnUrl"]) ? "zh-cn" : Request["ReturnUrl"];
 
             var _cid = Request["cid"];
             var _bid = Request["bid"];
@@ -615,7 +615,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
         [SupportGobalization(Culture = "^(?:zh-cn|en-us|ja-jp|de-de|ko-kr)$")]
         public ActionResult Register(string ReturnUrl)
         {
-            var language = string.IsNullOrEmpty(Request["language"]) ? "zh-cn" : Request["language"].ToString();
+            var language = string.IsNullOrEmpty(Request["language"]) ? "zh-cn" : Request["language"];
 
             var _cid = Request["cid"];
             var _bid = Request["bid"];
@@ -763,7 +763,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
 
                 if (wxuser != null && wxuser.subscribe == 1 && !string.IsNullOrEmpty(wxuser.openid))
                 {
-                    var r = _accountService.BindWeiXinUser(OpenId, userName);
+                    _accountService.BindWeiXinUser(OpenId, userName);
                 }
                 return new CommonJsonResult(0, "注册成功");
             }
@@ -1070,8 +1070,8 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
         [SupportGobalization(Culture = "^(?:zh-cn|en-us|ja-jp|de-de|ko-kr)$")]
         public ActionResult SavePersonalInfo(string Info)
         {
-            System.Web.Script.Serialization.JavaScriptSerializer jsonCoverter = new System.Web.Script.Serialization.JavaScriptSerializer();
-            Service.ViewModels.PersonalInfoModel info = jsonCoverter.Deserialize<Service.ViewModels.PersonalInfoModel>(Info);
+            System.Web.Script.Serialization.JavaScriptSerializer jsonConverter = new System.Web.Script.Serialization.JavaScriptSerializer();
+            Service.ViewModels.PersonalInfoModel info = jsonConverter.Deserialize<Service.ViewModels.PersonalInfoModel>(Info);
 
             string msg = "";
             if (info.checkcode.ToLower() != HttpContext.Session["Identify"].ToString().ToLower())
@@ -1138,19 +1138,19 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                         _openid = cookie.Item3;
                     }
                 }
-                var cookieMemberId = "";
+                var memberUserName = "";
                 if (!string.IsNullOrEmpty(_openid))
                 {
                     var memberInfo = MemberService.GetMemberInfoByOpenId(_openid);
                     if (memberInfo != null && !string.IsNullOrEmpty(memberInfo.UserName))
                     {
-                        cookieMemberId = memberInfo.UserName;
+                        memberUserName = memberInfo.UserName;
                     }
                 }
-                if (!string.IsNullOrEmpty(cookieMemberId))
+                if (!string.IsNullOrEmpty(memberUserName))
                 {
-                    ReSetLogin(cookieMemberId);
-                    return new CommonJsonResult(0, cookieMemberId, true);
+                    ReSetLogin(memberUserName);
+                    return new CommonJsonResult(0, memberUserName, true);
                 }
                 else
                 {
@@ -1322,7 +1322,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
 
                 if (wxuser != null && wxuser.subscribe == 1 && !string.IsNullOrEmpty(wxuser.openid))
                 {
-                    var r = _accountService.BindWeiXinUserEn(OpenId, userName);
+                    _accountService.BindWeiXinUserEn(OpenId, userName);
                 }
                 return new CommonJsonResult(0, "registration success");
             }

@@ -44,9 +44,9 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
             {
                 if (!string.IsNullOrEmpty(OpenId))
                 {
-                    var r = MemberService.GetMemberInfoByOpenId(OpenId);
-                    if (r != null && !string.IsNullOrEmpty(r.UserName))
-                        ReSetLogin(r.UserName);
+                    var member = MemberService.GetMemberInfoByOpenId(OpenId);
+                    if (member != null && !string.IsNullOrEmpty(member.UserName))
+                        ReSetLogin(member.UserName);
                     else
                     {
                         var uri = Request.Url.AbsoluteUri;
@@ -72,7 +72,7 @@ namespace Com.ZenmeTro.M.WebStore.Controllers
                     var arr = ids.Split(new[] { '-' }, StringSplitOptions.RemoveEmptyEntries);
                     foreach (var i in arr)
                     {
-                        var res = _activityService.VoteSupplierOfSelection(i + "", Request.UserHostAddress, UserName, OpenId);
+                        _activityService.VoteSupplierOfSelection(i, Request.UserHostAddress, UserName, OpenId);
                         
                     }
                     return new CommonJsonResult(0, "");
